@@ -1,0 +1,15 @@
+namespace Advantech.AmaxForm
+{
+	/// <summary>
+	/// Kind of content being downloaded to the device.
+	/// </summary>
+	public enum AmaxDlType
+	{
+		
+		Image,
+		
+		DeviceFw,
+		
+		DeviceEeprom
+	}
+}

@@ -1,0 +1,13 @@
+using NLog;
+using NLog.Config;
+
+namespace Advantech.AdamForm
+{
+    public class LoggerInitializer
+    {
+        public static void NLogInit()
+        {
+            LogManager.Configuration = new XmlLoggingConfiguration("NLog.config");
+        }
+    }
+}

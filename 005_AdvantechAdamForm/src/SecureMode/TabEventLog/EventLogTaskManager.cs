@@ -1,0 +1,3 @@
+namespace Advantech.AdamForm.SecureMode.TabEventLog
+{
+}

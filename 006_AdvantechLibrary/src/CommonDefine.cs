@@ -1,0 +1,12 @@
+namespace Advantech.Library
+{
+	/// <summary>
+	/// Holds no members and is only constructible.
+	/// </summary>
+	internal class CommonDefine
+	{
+	    public CommonDefine()
+	    {
+	    }
+	}
+}

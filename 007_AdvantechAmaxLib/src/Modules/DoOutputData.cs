@@ -1,0 +1,10 @@
+namespace Advantech.AmaxLib.Modules
+{
+    /// <summary>
+    /// State of one DO channel.
+    /// </summary>
+    public struct DoOutputData
+    {
+        public bool doStatus;
+    }
+}
