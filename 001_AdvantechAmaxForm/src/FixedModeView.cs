@@ -146,7 +146,7 @@ namespace Advantech.AmaxForm
         public void TreeViewBeginUpdate(ModbusCommandType modbusType)
         {
             // Every value other than Reg is treated as the coil tree.
-            if (modbusType == ModbusCommandType.Reg)
+            if (modbusType == ModbusCommandType.HoldRegister)
             {
                 m_treeViewAdvReg.BeginUpdate();
             }
@@ -158,7 +158,7 @@ namespace Advantech.AmaxForm
 
         public void TreeViewEndUpdate(ModbusCommandType modbusType)
         {
-            if (modbusType == ModbusCommandType.Reg)
+            if (modbusType == ModbusCommandType.HoldRegister)
             {
                 m_treeViewAdvReg.EndUpdate();
             }

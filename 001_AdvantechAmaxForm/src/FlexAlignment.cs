@@ -6,6 +6,7 @@ namespace Advantech.AmaxForm
 	public enum FlexAlignment
 	{
 		EightBits,
+		Byte_Align = EightBits,
 		SixteenBits
 	}
 }

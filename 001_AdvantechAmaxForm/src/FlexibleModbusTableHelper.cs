@@ -18,7 +18,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private static void AddAiBurnoutFunction(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("BurnOut", funcType, FunctionBitMap.FR_AI);
+            function = new FmFunction("BurnOut", funcType, FunctionBitMap.AI);
             function.auxiliaryKeyList.Add("BurnOut");
             function.auxiliaryKeyList.Add("OverRange");
             function.auxiliaryKeyList.Add("UnderRange");
@@ -36,14 +36,14 @@ namespace Advantech.AmaxForm
             FmFunction fromCatalogFunction;
             FmKey fromCatalogKey;
 
-            fromCatalogFunction = new FmFunction("Raw", FunctionType.SingleKey, FunctionBitMap.FR_AI);
+            fromCatalogFunction = new FmFunction("Raw", FunctionType.SingleKey, FunctionBitMap.AI);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Raw Data";
             fromCatalogKey.keyName = "Raw";
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Scale", FunctionType.SingleKey, FunctionBitMap.FR_AI);
+            fromCatalogFunction = new FmFunction("Scale", FunctionType.SingleKey, FunctionBitMap.AI);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Scale Data";
             fromCatalogKey.keyName = "Scale";
@@ -82,7 +82,7 @@ namespace Advantech.AmaxForm
             FmFunction fromCatalogFunction;
             FmKey fromCatalogKey;
 
-            fromCatalogFunction = new FmFunction("Raw", FunctionType.SingleKey, FunctionBitMap.FR_AO);
+            fromCatalogFunction = new FmFunction("Raw", FunctionType.SingleKey, FunctionBitMap.AO);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Raw Data";
             fromCatalogKey.keyName = "Raw";
@@ -94,7 +94,7 @@ namespace Advantech.AmaxForm
 
         private static void AddAoBurnoutFunction(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("BurnOut", funcType, FunctionBitMap.FR_AO);
+            function = new FmFunction("BurnOut", funcType, FunctionBitMap.AO);
             function.auxiliaryKeyList.Add("BurnOut");
 
             FmKey pdoKey = new FmKey();
@@ -106,7 +106,7 @@ namespace Advantech.AmaxForm
 
         private static void AddAoEnOutputCurrentUnder4mA(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("EnOutputCurrentUnder4mA", funcType, FunctionBitMap.FR_AO);
+            function = new FmFunction("EnOutputCurrentUnder4mA", funcType, FunctionBitMap.AO);
             function.auxiliaryKeyList.Add("EnOutputCurrentUnder4mA");
 
             FmKey pdoKey = new FmKey();
@@ -126,7 +126,7 @@ namespace Advantech.AmaxForm
             FmFunction fromCatalogFunction;
             FmKey fromCatalogKey;
 
-            fromCatalogFunction = new FmFunction("Raw", FunctionType.SingleKey, FunctionBitMap.FR_AO);
+            fromCatalogFunction = new FmFunction("Raw", FunctionType.SingleKey, FunctionBitMap.AO);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Raw Data";
             fromCatalogKey.keyName = "ReadBack";
@@ -171,7 +171,7 @@ namespace Advantech.AmaxForm
             {
                 coefficient = FunctionType.EightBitAlignedKey;
             }
-            function = new FmFunction("Locate Module", coefficient, FunctionBitMap.FR_MODULE_CFG);
+            function = new FmFunction("Locate Module", coefficient, FunctionBitMap.General);
             function.isSelected = false;
             function.auxiliaryKeyList.Add("LocateModule");
 
@@ -181,7 +181,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("AI Sampling Rate", FunctionType.SingleKey, FunctionBitMap.FR_AI);
+            function = new FmFunction("AI Sampling Rate", FunctionType.SingleKey, FunctionBitMap.AI);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "AI Sampling Rate";
@@ -189,7 +189,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("DI Enable Filter", FunctionType.SingleKey, FunctionBitMap.FR_DI);
+            function = new FmFunction("DI Enable Filter", FunctionType.SingleKey, FunctionBitMap.DI);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "DI Enable Filter";
@@ -197,7 +197,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("DI Filter Time", FunctionType.SingleKey, FunctionBitMap.FR_DI);
+            function = new FmFunction("DI Filter Time", FunctionType.SingleKey, FunctionBitMap.DI);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "DI Filter Time";
@@ -223,7 +223,7 @@ namespace Advantech.AmaxForm
             // The function name and its auxiliary key use "BurnOut", but the key name is
             // EnBurnOut. Lookups by function name and lookups by key name therefore use different
             // strings.
-            function = new FmFunction("BurnOut", coefficient, FunctionBitMap.FR_AI);
+            function = new FmFunction("BurnOut", coefficient, FunctionBitMap.AI);
             function.isSelected = false;
             function.auxiliaryKeyList.Add("BurnOut");
 
@@ -233,7 +233,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Input Range Type", FunctionType.SingleKey, FunctionBitMap.FR_AI);
+            function = new FmFunction("Input Range Type", FunctionType.SingleKey, FunctionBitMap.AI);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Input Range Type";
@@ -241,7 +241,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Burnout Value", FunctionType.SingleKey, FunctionBitMap.FR_AI);
+            function = new FmFunction("Burnout Value", FunctionType.SingleKey, FunctionBitMap.AI);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Burnout Value";
@@ -267,7 +267,7 @@ namespace Advantech.AmaxForm
 
             // Both DO safe-state entries use the aligned packing, unlike the AO catalog, where
             // Safe State Value is a single key.
-            function = new FmFunction("Safe State", coefficient, FunctionBitMap.FR_DO);
+            function = new FmFunction("Safe State", coefficient, FunctionBitMap.DO);
             function.isSelected = false;
             function.auxiliaryKeyList.Add("SafeState");
 
@@ -277,7 +277,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Safe State Value", coefficient, FunctionBitMap.FR_DO);
+            function = new FmFunction("Safe State Value", coefficient, FunctionBitMap.DO);
             function.isSelected = false;
             function.auxiliaryKeyList.Add("SafeStateValue");
 
@@ -303,7 +303,7 @@ namespace Advantech.AmaxForm
             FmKey key;
             catalog.isSelected = false;
 
-            function = new FmFunction("Mode Select", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Mode Select", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Mode Select";
@@ -311,7 +311,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Enable Z Pulse Reset", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Enable Z Pulse Reset", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Enable Z Pulse Reset";
@@ -319,7 +319,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Z Input Polarity", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Z Input Polarity", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Z Input Polarity";
@@ -327,7 +327,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Z And Gate Pin Active Polarity", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Z And Gate Pin Active Polarity", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Z and Gate Pin Active Polarity";
@@ -335,7 +335,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Frequency Measure Input Select", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Frequency Measure Input Select", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Frequency Measure Input Select";
@@ -343,7 +343,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Activates Reversion Of Rotation", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Activates Reversion Of Rotation", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Activates Reversion Of Rotation";
@@ -351,7 +351,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Compare Source Select", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Compare Source Select", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Compare Source Select";
@@ -359,7 +359,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Compare Latch Polarity", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Compare Latch Polarity", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Compare Latch Polarity";
@@ -367,7 +367,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Compare Output Polarity", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Compare Output Polarity", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Compare Output Polarity";
@@ -375,7 +375,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Compare Output Positive Width", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Compare Output Positive Width", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Compare Output Positive Width";
@@ -383,7 +383,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Pulse Train Positive Width", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Pulse Train Positive Width", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Pulse Train Positive Width";
@@ -391,7 +391,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Pulse Train Negative Width", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Pulse Train Negative Width", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Pulse Train Negative Width";
@@ -399,7 +399,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Pulse Train Number", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Pulse Train Number", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Pulse Train Number";
@@ -407,7 +407,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Enable External Pulse Reset", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Enable External Pulse Reset", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Enable External Pulse Reset";
@@ -415,7 +415,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("External Input Polarity", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("External Input Polarity", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "External Input Polarity";
@@ -423,7 +423,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Enable Reload Counter", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Enable Reload Counter", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Enable Reload Counter";
@@ -431,7 +431,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Reload Counter Value", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Reload Counter Value", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Reload Counter Value";
@@ -439,7 +439,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Input Filter Time", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Config);
+            function = new FmFunction("Input Filter Time", FunctionType.SingleKey, FunctionBitMap.CNT);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Input Filter Time";
@@ -467,7 +467,7 @@ namespace Advantech.AmaxForm
                 coefficient = FunctionType.EightBitAlignedKey;
             }
 
-            function = new FmFunction("Slew Rate", coefficient, FunctionBitMap.FR_AO);
+            function = new FmFunction("Slew Rate", coefficient, FunctionBitMap.AO);
             function.isSelected = false;
             function.auxiliaryKeyList.Add("SlewRate");
 
@@ -477,7 +477,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Safe State", coefficient, FunctionBitMap.FR_AO);
+            function = new FmFunction("Safe State", coefficient, FunctionBitMap.AO);
             function.isSelected = false;
             function.auxiliaryKeyList.Add("SafeState");
 
@@ -487,7 +487,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Startup State", coefficient, FunctionBitMap.FR_AO);
+            function = new FmFunction("Startup State", coefficient, FunctionBitMap.AO);
             function.isSelected = false;
             function.auxiliaryKeyList.Add("StartupState");
 
@@ -497,7 +497,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Output Range Type", FunctionType.SingleKey, FunctionBitMap.FR_AO);
+            function = new FmFunction("Output Range Type", FunctionType.SingleKey, FunctionBitMap.AO);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Output Range Type";
@@ -505,7 +505,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Slew Rate Setting", FunctionType.SingleKey, FunctionBitMap.FR_AO);
+            function = new FmFunction("Slew Rate Setting", FunctionType.SingleKey, FunctionBitMap.AO);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Slew Rate Setting";
@@ -513,7 +513,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Safe State Value", FunctionType.SingleKey, FunctionBitMap.FR_AO);
+            function = new FmFunction("Safe State Value", FunctionType.SingleKey, FunctionBitMap.AO);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Safe State Value";
@@ -521,7 +521,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Startup State Value", FunctionType.SingleKey, FunctionBitMap.FR_AO);
+            function = new FmFunction("Startup State Value", FunctionType.SingleKey, FunctionBitMap.AO);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Startup State Value";
@@ -529,7 +529,7 @@ namespace Advantech.AmaxForm
             function.key = key;
             catalog.functionList.Add(function);
 
-            function = new FmFunction("Output current under 4mA", FunctionType.SingleKey, FunctionBitMap.FR_AO);
+            function = new FmFunction("Output current under 4mA", FunctionType.SingleKey, FunctionBitMap.AO);
             function.isSelected = false;
             key = new FmKey();
             key.alaisName = "Output current under 4mA";
@@ -561,7 +561,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private static void AddDiValueFunction(out FmFunction function)
         {
-            function = new FmFunction("Value", FunctionType.SingleKey, FunctionBitMap.FR_DI);
+            function = new FmFunction("Value", FunctionType.SingleKey, FunctionBitMap.DI);
 
             FmKey pdoKey = new FmKey();
             pdoKey.alaisName = "DI Value";
@@ -597,7 +597,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private static void AddDoValueFunction(out FmFunction function)
         {
-            function = new FmFunction("Value", FunctionType.SingleKey, FunctionBitMap.FR_DO);
+            function = new FmFunction("Value", FunctionType.SingleKey, FunctionBitMap.DO);
 
             FmKey pdoKey = new FmKey();
             pdoKey.alaisName = "DO Value";
@@ -634,7 +634,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private static void AddCounterSettingFunction(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("Counter setting", funcType, FunctionBitMap.FR_Counter_Control);
+            function = new FmFunction("Counter setting", funcType, FunctionBitMap.CNT);
             function.auxiliaryKeyList.Add("Set_Counter");
             function.auxiliaryKeyList.Add("Enable_Latch_Z");
             function.auxiliaryKeyList.Add("Enable_Latch_External");
@@ -651,7 +651,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private static void AddCounterSettingV2Function(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("Counter setting V2", funcType, FunctionBitMap.FR_Counter_Control);
+            function = new FmFunction("Counter setting V2", funcType, FunctionBitMap.CNT);
             function.auxiliaryKeyList.Add("Enable_Latch_Z");
             function.auxiliaryKeyList.Add("Enable_Latch_External_Rising");
             function.auxiliaryKeyList.Add("Set_Counter");
@@ -668,7 +668,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private static void AddCounterCompareSettingFunction(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("Counter Compare setting", funcType, FunctionBitMap.FR_Counter_Control);
+            function = new FmFunction("Counter Compare setting", funcType, FunctionBitMap.CNT);
             function.auxiliaryKeyList.Add("Set_Position_Compare_Offset");
             function.auxiliaryKeyList.Add("Set_Position_Compare_Direction");
             function.auxiliaryKeyList.Add("Enable_Position_Compare");
@@ -706,7 +706,7 @@ namespace Advantech.AmaxForm
             AddCounterCompareSettingFunction(out fromCatalogFunction, coefficient);
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Counter Value", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Control);
+            fromCatalogFunction = new FmFunction("Counter Value", FunctionType.SingleKey, FunctionBitMap.CNT);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Counter Value";
             fromCatalogKey.keyName = "Set_Counter_Value";
@@ -739,7 +739,7 @@ namespace Advantech.AmaxForm
 
         private static void AddCounterStateFunction(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("Counter State", funcType, FunctionBitMap.FR_Counter_Status);
+            function = new FmFunction("Counter State", funcType, FunctionBitMap.CNT);
             function.auxiliaryKeyList.Add("Set_Counter_Done");
             function.auxiliaryKeyList.Add("Latch_Z_Valid");
             function.auxiliaryKeyList.Add("Latch_External_Valid");
@@ -758,7 +758,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private static void AddCounterStateV2Function(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("Counter State V2", funcType, FunctionBitMap.FR_Counter_Status);
+            function = new FmFunction("Counter State V2", funcType, FunctionBitMap.CNT);
             function.auxiliaryKeyList.Add("Latch_Z_Valid");
             function.auxiliaryKeyList.Add("Latch_External_Valid");
             function.auxiliaryKeyList.Add("Set_Counter_Done");
@@ -786,7 +786,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private static void AddCounterEncoderPinStateFunction(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("Encoder Pin State", funcType, FunctionBitMap.FR_Counter_Status);
+            function = new FmFunction("Encoder Pin State", funcType, FunctionBitMap.CNT);
             function.auxiliaryKeyList.Add("Status_of_Input_A");
             function.auxiliaryKeyList.Add("Status_of_Input_B");
             function.auxiliaryKeyList.Add("Status_of_Input_Z");
@@ -800,7 +800,7 @@ namespace Advantech.AmaxForm
 
         private static void AddCounterEncoderPinStateV2Function(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("Encoder Pin State V2", funcType, FunctionBitMap.FR_Counter_Status);
+            function = new FmFunction("Encoder Pin State V2", funcType, FunctionBitMap.CNT);
             function.auxiliaryKeyList.Add("Status_of_Input_A");
             function.auxiliaryKeyList.Add("Status_of_Input_B");
             function.auxiliaryKeyList.Add("Status_of_Input_Z");
@@ -815,7 +815,7 @@ namespace Advantech.AmaxForm
 
         private static void AddCounterPulseTrainOutputStateFunction(out FmFunction function, FunctionType funcType)
         {
-            function = new FmFunction("Pulse Train Output State", funcType, FunctionBitMap.FR_Counter_Status);
+            function = new FmFunction("Pulse Train Output State", funcType, FunctionBitMap.CNT);
             function.auxiliaryKeyList.Add("Enable_Pulse_Train_Output_Done");
 
             FmKey pdoKey = new FmKey();
@@ -848,21 +848,21 @@ namespace Advantech.AmaxForm
             fromCatalog.functionList.Add(fromCatalogFunction);
 
             FmKey fromCatalogKey;
-            fromCatalogFunction = new FmFunction("Counter Value", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Status);
+            fromCatalogFunction = new FmFunction("Counter Value", FunctionType.SingleKey, FunctionBitMap.CNT);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Counter Value";
             fromCatalogKey.keyName = "Counter_Value";
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Latch Value", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Status);
+            fromCatalogFunction = new FmFunction("Latch Value", FunctionType.SingleKey, FunctionBitMap.CNT);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Latch Value";
             fromCatalogKey.keyName = "Latch_Value";
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Frequency Value", FunctionType.SingleKey, FunctionBitMap.FR_Counter_Status);
+            fromCatalogFunction = new FmFunction("Frequency Value", FunctionType.SingleKey, FunctionBitMap.CNT);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Frequency Value";
             fromCatalogKey.keyName = "Frequency_Value";
@@ -904,7 +904,7 @@ namespace Advantech.AmaxForm
             FmKey fromCatalogKey;
 
             fromCatalogKey = new FmKey();
-            fromCatalogFunction = new FmFunction("Power Warning", FunctionType.GroupKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("Power Warning", FunctionType.GroupKey, FunctionBitMap.Power);
             fromCatalogFunction.auxiliaryKeyList.Add("Over_Voltage_1");
             fromCatalogFunction.auxiliaryKeyList.Add("Under_Voltage_1");
             fromCatalogFunction.auxiliaryKeyList.Add("Over_Voltage_2");
@@ -917,7 +917,7 @@ namespace Advantech.AmaxForm
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Power State", FunctionType.GroupKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("Power State", FunctionType.GroupKey, FunctionBitMap.Power);
             fromCatalogFunction.auxiliaryKeyList.Add("Voltage_1");
             fromCatalogFunction.auxiliaryKeyList.Add("Voltage_2");
             fromCatalogFunction.auxiliaryKeyList.Add("Current");
@@ -928,7 +928,7 @@ namespace Advantech.AmaxForm
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("ID_Switch", FunctionType.SingleKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("ID_Switch", FunctionType.SingleKey, FunctionBitMap.Power);
 
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "ID_Switch";
@@ -936,7 +936,7 @@ namespace Advantech.AmaxForm
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Current_SubDevice_Count", FunctionType.SingleKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("Current_SubDevice_Count", FunctionType.SingleKey, FunctionBitMap.Power);
 
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Current SubDevice Count";
@@ -944,7 +944,7 @@ namespace Advantech.AmaxForm
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Device ID", FunctionType.SingleKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("Device ID", FunctionType.SingleKey, FunctionBitMap.Power);
 
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Device ID";
@@ -952,7 +952,7 @@ namespace Advantech.AmaxForm
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Cable Redundancy Status", FunctionType.SingleKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("Cable Redundancy Status", FunctionType.SingleKey, FunctionBitMap.Power);
 
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Cable Redundancy Status";
@@ -960,7 +960,7 @@ namespace Advantech.AmaxForm
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Cable Redundancy Linking", FunctionType.SingleKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("Cable Redundancy Linking", FunctionType.SingleKey, FunctionBitMap.Power);
 
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Cable Redundancy Linking";
@@ -968,7 +968,7 @@ namespace Advantech.AmaxForm
             fromCatalogFunction.key = fromCatalogKey;
             fromCatalog.functionList.Add(fromCatalogFunction);
 
-            fromCatalogFunction = new FmFunction("Module Error", FunctionType.SingleKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("Module Error", FunctionType.SingleKey, FunctionBitMap.Power);
 
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Module Error";
@@ -990,7 +990,7 @@ namespace Advantech.AmaxForm
             FmKey fromCatalogKey;
 
             fromCatalogKey = new FmKey();
-            fromCatalogFunction = new FmFunction("Device Control", FunctionType.SingleKey, FunctionBitMap.FR_Power_State_Warning);
+            fromCatalogFunction = new FmFunction("Device Control", FunctionType.SingleKey, FunctionBitMap.Power);
             fromCatalogKey = new FmKey();
             fromCatalogKey.alaisName = "Device Control";
             fromCatalogKey.keyName = "Device_Control";
@@ -1065,32 +1065,32 @@ namespace Advantech.AmaxForm
             // module bit is queried.
             if (catalogName.Contains("AI"))
             {
-                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.FR_AI);
+                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.AI);
             }
             else if (catalogName.Contains("AO"))
             {
-                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.FR_AO);
+                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.AO);
             }
             else if (catalogName.Contains("DI"))
             {
-                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.FR_DI);
+                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.DI);
 
                 // The DI lookup falls back to the power-state bit. This gives the fallback path a
                 // module when no DI module is found at this index.
                 if (amaxModule == null)
                 {
-                    amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.FR_Power_State_Warning);
+                    amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.Power);
                 }
             }
             else if (catalogName.Contains("DO"))
             {
-                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.FR_DO);
+                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.DO);
             }
             else if(catalogName.Contains("Counter"))
             {
                 // Counter catalogs always look the module up by the counter config bit, including
                 // the status and control catalogs.
-                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.FR_Counter_Config);
+                amaxModule = EcatSystem.GetModule(ModuleIdIndex, FunctionBitMap.CNT);
             }
 
             if (amaxModule != null)

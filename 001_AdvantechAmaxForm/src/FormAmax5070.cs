@@ -226,7 +226,7 @@ namespace Advantech.AmaxForm
                 }
 
                 // The tree is reloaded only when the wait ended with TaskFinished.
-                if (result.WaitingStatus == TaskWaitingStatus.TaskFinished)
+                if (result.WaitingStatus == TaskWaitingStatus.Finished)
                 {
                     selNode.Nodes.Clear();
                     m_TreeView.SelectedNode = null;
@@ -839,15 +839,15 @@ namespace Advantech.AmaxForm
             for (int i = 0, n = m_ecatSys.GetSubDeviceCount(); i < n; ++i)
             {
                 var subDevice = m_ecatSys.GetEcatSubDevice(i);
-                if (subDevice.GetDeviceInfo().CurrentState != ErrSubDeviceState.ERR_NONE)
+                if (subDevice.GetDeviceInfo().CurrentState != ErrSubDeviceState.ErrorFree)
                     continue;
 
-                var communicationModule = (CommunicationModule)m_ecatSys.GetModule(i, FunctionBitMap.ComFunction);
+                var communicationModule = (CommunicationModule)m_ecatSys.GetModule(i, FunctionBitMap.COM);
                 if (communicationModule == null)
                     continue;
 
                 ushort port = 0;
-                if (communicationModule.GetModbusRtuPort(ref port) != AmaxErr.AMAX_SUCCESS)
+                if (communicationModule.GetModbusRtuPort(ref port) != AmaxErr.AmaxSuccess)
                     continue;
 
 
@@ -896,7 +896,7 @@ namespace Advantech.AmaxForm
             for (int i = 0; i < nSubdeviceCount; i++)
             {
                 DeviceInfo devInfo = m_ecatSys.GetEcatSubDevice(i).GetDeviceInfo();
-                if (devInfo.CurrentState == ErrSubDeviceState.ERR_NONE)
+                if (devInfo.CurrentState == ErrSubDeviceState.ErrorFree)
                 {
                     if (devInfo.IsPreDefineSupported &&
                         !devInfo.IsPredefinePdoAssigned &&
@@ -964,7 +964,7 @@ namespace Advantech.AmaxForm
                 MessageBox.Show("Device rescan is timeout !", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 return;
             }
-            else if (waitResult == TaskWaitingStatus.TaskFinished)
+            else if (waitResult == TaskWaitingStatus.Finished)
             {
                 selNode.Nodes.Clear();
                 m_TreeView.SelectedNode = null;
@@ -979,11 +979,11 @@ namespace Advantech.AmaxForm
         /// </summary>
         private FuncCheckStatus CheckTopologyScanFinished()
         {
-            FuncCheckStatus checkResult = FuncCheckStatus.FetchFail;
+            FuncCheckStatus checkResult = FuncCheckStatus.Failed;
             Advantech.AmaxLib.TopologyStatus topologyStatus = default(Advantech.AmaxLib.TopologyStatus);
             if (m_ecatSys.GetTopologyStatus(ref topologyStatus) && topologyStatus.ScanBusy == 0)
             {
-                checkResult = FuncCheckStatus.Success;
+                checkResult = FuncCheckStatus.Finished;
             }
             return checkResult;
         }
@@ -1015,7 +1015,7 @@ namespace Advantech.AmaxForm
                 MessageBox.Show("System restart is timeout !", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 return;
             }
-            else if (waitResult == TaskWaitingStatus.TaskFinished)
+            else if (waitResult == TaskWaitingStatus.Finished)
             {
                 selNode.Nodes.Clear();
                 m_TreeView.SelectedNode = null;
@@ -1085,7 +1085,7 @@ namespace Advantech.AmaxForm
                 MessageBox.Show("Setting up cable redundancy setup is timeout !", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 return;
             }
-            else if (waitResult == TaskWaitingStatus.TaskFinished)
+            else if (waitResult == TaskWaitingStatus.Finished)
             {
                 selNode.Nodes.Clear();
                 m_TreeView.SelectedNode = null;

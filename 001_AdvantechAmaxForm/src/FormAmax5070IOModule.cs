@@ -183,7 +183,7 @@ namespace Advantech.AmaxForm
                             this.InitialDataTabPages();
                         }
                         bool enable = false;
-                        if (this.GetLocateSetting(ref enable) == AmaxErr.Success)
+                        if (this.GetLocateSetting(ref enable) == AmaxErr.AmaxSuccess)
                         {
                             this.btnEnableLocate.Visible = true;
                             this.lblLocate.Visible = true;
@@ -226,7 +226,7 @@ namespace Advantech.AmaxForm
             string str = null;
             string str2 = null;
             string str3 = null;
-            subDevice.Sdo.ReadFwVersion(ref str);
+            subDevice.Sdo.ReadFwVersion(out str);
             if (str != null)
             {
                 // new char[1] holds one '\0', so trailing NUL padding is trimmed from the version
@@ -235,7 +235,7 @@ namespace Advantech.AmaxForm
             }
             if (this.m_showVendorIdInFwInfo)
             {
-                subDevice.Sdo.ReadVendorIDInOD(ref str3);
+                subDevice.Sdo.ReadVendorIDInOD(out str3);
                 if (int.TryParse(str3, out int vendorId))
                 {
                     // The vendor ID is shown as four hex digits; for example, 1234 shows as
@@ -247,7 +247,7 @@ namespace Advantech.AmaxForm
                     str = str + " (Vendor ID: Unknown)";
                 }
             }
-            subDevice.Sdo.ReadEncoderFwVersion(ref str2);
+            subDevice.Sdo.ReadEncoderFwVersion(out str2);
             bool isSupportFwDl = AmaxHelper.IsSupportFwDownload(devInfo.ProductType, str);
             bool isSupportEncoderFwDl = AmaxHelper.IsSupportEncoderFwDownload(devInfo.ProductType, str2);
             bool isSupportEepromDl = AmaxHelper.IsSupportEepromDownload(devInfo.ProductType);
@@ -348,10 +348,10 @@ namespace Advantech.AmaxForm
         {
             SettingAmaxComPort setting = new SettingAmaxComPort();
             TabAmaxComPortPage tabAmaxPageBase = new TabAmaxComPortPage(ref this.m_ecatSys, this.m_subDeviceId, setting);
-            this.InitAmaxBaseTab(tabAmaxPageBase, FunctionBitMap.ComPortGpio.ToString());
+            this.InitAmaxBaseTab(tabAmaxPageBase, FunctionBitMap.COM.ToString());
             // This page uses the setting control itself as the tab content, without a module info
             // wrapper.
-            this.AddPageToTabCtrl(FunctionBitMap.ComPortGpio.ToString(), setting, CmpResource.IDX_IMGTPG_COMPORT);
+            this.AddPageToTabCtrl(FunctionBitMap.COM.ToString(), setting, CmpResource.IDX_IMGTPG_COMPORT);
             isSupportLoadSaveConfig |= tabAmaxPageBase.IsSupportLoadSaveConfig();
         }
 
@@ -449,7 +449,7 @@ namespace Advantech.AmaxForm
         private AmaxErr GetLocateSetting(ref bool enable)
         {
             FunctionBitMap functionBitMap = this.m_ecatSys.GetFunctionBitMap(this.m_subDeviceId);
-            AmaxErr success = AmaxErr.Unknown;
+            AmaxErr success = AmaxErr.AmaxCommandFailed;
             IAmaxModule module = null;
             // The first function module found, in AI, AO, DI, DO, CNT, Power, ComPortGpio order,
             // answers the locate request.
@@ -471,7 +471,7 @@ namespace Advantech.AmaxForm
                                 module = this.m_ecatSys.GetModule(this.m_subDeviceId, FunctionBitMap.Power);
                                 if (module == null)
                                 {
-                                    module = this.m_ecatSys.GetModule(this.m_subDeviceId, FunctionBitMap.ComPortGpio);
+                                    module = this.m_ecatSys.GetModule(this.m_subDeviceId, FunctionBitMap.COM);
                                 }
                             }
                         }
@@ -486,7 +486,7 @@ namespace Advantech.AmaxForm
             {
                 // With no function module at all this error is returned, which keeps the locate
                 // controls hidden.
-                success = AmaxErr.InvalidParameter_3;
+                success = AmaxErr.AmaxInvalidParameter;
             }
             return success;
         }
@@ -494,7 +494,7 @@ namespace Advantech.AmaxForm
         private AmaxErr EnableLocate(bool enable)
         {
             FunctionBitMap functionBitMap = this.m_ecatSys.GetFunctionBitMap(this.m_subDeviceId);
-            AmaxErr success = AmaxErr.Success;
+            AmaxErr success = AmaxErr.AmaxSuccess;
             IAmaxModule module = null;
             // Same search order as GetLocateSetting, so reading and writing the locate state go
             // through the same module.
@@ -516,7 +516,7 @@ namespace Advantech.AmaxForm
                                 module = this.m_ecatSys.GetModule(this.m_subDeviceId, FunctionBitMap.Power);
                                 if (module == null)
                                 {
-                                    module = this.m_ecatSys.GetModule(this.m_subDeviceId, FunctionBitMap.ComPortGpio);
+                                    module = this.m_ecatSys.GetModule(this.m_subDeviceId, FunctionBitMap.COM);
                                 }
                             }
                         }
@@ -529,20 +529,20 @@ namespace Advantech.AmaxForm
             }
             else
             {
-                success = AmaxErr.InvalidParameter_3;
+                success = AmaxErr.AmaxInvalidParameter;
             }
             return success;
         }
 
         private void btnEnableLocate_Click(object sender, EventArgs e)
         {
-            AmaxErr err = AmaxErr.Success;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             // The button text holds the current state: "Disable" means locate is on. The text
             // changes only after the device accepts the change.
             if (this.btnEnableLocate.Text == "Disable")
             {
                 err = this.EnableLocate(false);
-                if (err == AmaxErr.Success)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     this.btnEnableLocate.Text = "Enable";
                 }
@@ -550,12 +550,12 @@ namespace Advantech.AmaxForm
             else
             {
                 err = this.EnableLocate(true);
-                if (err == AmaxErr.Success)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     this.btnEnableLocate.Text = "Disable";
                 }
             }
-            if (err != AmaxErr.Success)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 MessageBox.Show(AmaxHelper.BuildErrorMessage("Locate module", err), "Error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             }
@@ -707,16 +707,16 @@ namespace Advantech.AmaxForm
         private AdamForm.FuncCheckStatus CheckFwDownloadFinished()
         {
             // Done maps to Success and Failed to Failed. A failed status query or any other state
-            // maps to Error.
-            AdamForm.FuncCheckStatus error = AdamForm.FuncCheckStatus.Error;
-            DeviceFwDownloadStatus status = DeviceFwDownloadStatus.Failed;
+            // maps to InProgress.
+            AdamForm.FuncCheckStatus error = AdamForm.FuncCheckStatus.InProgress;
+            DeviceFwDownloadStatus status = DeviceFwDownloadStatus.DLsubDevFail;
             if (this.m_ecatSys.GetDeviceFwDownloadStatus(this.m_subDeviceId, ref status))
             {
-                if (status == DeviceFwDownloadStatus.Done)
+                if (status == DeviceFwDownloadStatus.DLsubDevSuccess)
                 {
-                    return AdamForm.FuncCheckStatus.Success;
+                    return AdamForm.FuncCheckStatus.Finished;
                 }
-                if (status == DeviceFwDownloadStatus.Failed)
+                if (status == DeviceFwDownloadStatus.DLsubDevFail)
                 {
                     return AdamForm.FuncCheckStatus.Failed;
                 }
@@ -726,15 +726,15 @@ namespace Advantech.AmaxForm
 
         private AdamForm.FuncCheckStatus CheckEepromDownloadFinished()
         {
-            AdamForm.FuncCheckStatus error = AdamForm.FuncCheckStatus.Error;
-            DeviceFwDownloadStatus status = DeviceFwDownloadStatus.Failed;
+            AdamForm.FuncCheckStatus error = AdamForm.FuncCheckStatus.InProgress;
+            DeviceFwDownloadStatus status = DeviceFwDownloadStatus.DLsubDevFail;
             if (this.m_ecatSys.GetDeviceEepromDownloadStatus(this.m_subDeviceId, ref status))
             {
-                if (status == DeviceFwDownloadStatus.Done)
+                if (status == DeviceFwDownloadStatus.DLsubDevSuccess)
                 {
-                    return AdamForm.FuncCheckStatus.Success;
+                    return AdamForm.FuncCheckStatus.Finished;
                 }
-                if (status == DeviceFwDownloadStatus.Failed)
+                if (status == DeviceFwDownloadStatus.DLsubDevFail)
                 {
                     return AdamForm.FuncCheckStatus.Failed;
                 }
@@ -744,13 +744,13 @@ namespace Advantech.AmaxForm
 
         private AdamForm.FuncCheckStatus CheckFwDownloadDeviceToReboot()
         {
-            AdamForm.FuncCheckStatus error = AdamForm.FuncCheckStatus.Error;
+            AdamForm.FuncCheckStatus error = AdamForm.FuncCheckStatus.InProgress;
             // The error state is refreshed first so that the state checked next is current; only
             // NoErr counts as rebooted.
             this.m_ecatSys.GetEcatSubDevice(this.m_subDeviceId).RefreshModuleErrorState();
-            if (this.m_ecatSys.GetEcatSubDevice(this.m_subDeviceId).GetDeviceInfo().CurrentState == ErrSubDeviceState.NoErr)
+            if (this.m_ecatSys.GetEcatSubDevice(this.m_subDeviceId).GetDeviceInfo().CurrentState == ErrSubDeviceState.ErrorFree)
             {
-                error = AdamForm.FuncCheckStatus.Success;
+                error = AdamForm.FuncCheckStatus.Finished;
             }
             return error;
         }
@@ -779,7 +779,7 @@ namespace Advantech.AmaxForm
                             status.ShowDialog();
                             TaskWaitingStatus waitingStatus = status.WaitingStatus;
                             status.Dispose();
-                            if (waitingStatus == TaskWaitingStatus.TimeOut)
+                            if (waitingStatus == TaskWaitingStatus.Timeout)
                             {
                                 MessageBox.Show("Download process is timeout !", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                             }
@@ -787,7 +787,7 @@ namespace Advantech.AmaxForm
                             {
                                 MessageBox.Show("Download Failed!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                             }
-                            else if (waitingStatus == TaskWaitingStatus.Success)
+                            else if (waitingStatus == TaskWaitingStatus.Finished)
                             {
                                 // The result of the reboot wait is not checked; success is
                                 // reported once the firmware task itself finished.
@@ -874,7 +874,7 @@ namespace Advantech.AmaxForm
                             status.ShowDialog();
                             TaskWaitingStatus waitingStatus = status.WaitingStatus;
                             status.Dispose();
-                            if (waitingStatus == TaskWaitingStatus.TimeOut)
+                            if (waitingStatus == TaskWaitingStatus.Timeout)
                             {
                                 MessageBox.Show("Download process is timeout !", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                             }
@@ -882,7 +882,7 @@ namespace Advantech.AmaxForm
                             {
                                 MessageBox.Show("Download Failed!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                             }
-                            else if (waitingStatus == TaskWaitingStatus.Success)
+                            else if (waitingStatus == TaskWaitingStatus.Finished)
                             {
                                 successState = true;
                                 // The module object is renewed before the refresh reads device

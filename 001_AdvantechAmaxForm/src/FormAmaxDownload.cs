@@ -320,12 +320,12 @@ namespace Advantech.AmaxForm
                 }
 
                 // Device types other than 5070 and 5072 skip the type check.
-                if (m_ecatSys.AdamDeviceType == EcatDeviceType.Amax5070 && fileHeader.deviceType != (UInt16)DeviceType.Amax5070)
+                if (m_ecatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5070 && fileHeader.deviceType != (UInt16)DeviceType.Amax5070)
                 {
                     return AmaxDlErr.IncorrectFileFormat;
                 }
 
-                if (m_ecatSys.AdamDeviceType == EcatDeviceType.Amax5072 && fileHeader.deviceType != (UInt16)DeviceType.Amax5072)
+                if (m_ecatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5072 && fileHeader.deviceType != (UInt16)DeviceType.Amax5072)
                 {
                     return AmaxDlErr.IncorrectFileFormat;
                 }

@@ -152,14 +152,14 @@ namespace Advantech.AmaxForm
                 this.btnCounterStart.Visible = false;
                 this.btnClear.Visible = false;
             }
-            else if (tmpDiCntMode == DiCounterMode.Counter)
+            else if (tmpDiCntMode == DiCounterMode.CounterMode)
             {
                 this.tabCtlDiCntConfig.SelectedTab = this.tabCounterMode;
                 this.btnCounterStart.Visible = true;
                 this.btnClear.Visible = true;
             }
-            else if ((tmpDiCntMode == DiCounterMode.RisingLatch) ||
-                     (tmpDiCntMode == DiCounterMode.FallingLatch))
+            else if ((tmpDiCntMode == DiCounterMode.LowToHighLatchMode) ||
+                     (tmpDiCntMode == DiCounterMode.HighToLowLatchMode))
             {
                 // Both latch edges share one page. Clear stays visible to reset the latch, but
                 // there is no start/stop.

@@ -43,7 +43,7 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 int channelNum = (int)this.m_amaxAiModule.GetChannelCount();
 
                 for (int i = 0; i < channelNum; i++)
@@ -51,12 +51,12 @@ namespace Advantech.AmaxForm
                     // Codes are written straight into the cache. A failure partway through leaves
                     // the cache with a mix of new and old codes, and the column is not updated.
                     ret = this.m_amaxAiModule.GetRange(i, ref this.m_usRanges[i]);
-                    if (ret != AmaxErr.SUCCESS)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                 }
-                if (ret == AmaxErr.SUCCESS)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     string[] strArr = new string[channelNum];
                     for (int i = 0; i < strArr.Length; i++)
@@ -235,7 +235,7 @@ namespace Advantech.AmaxForm
             int[] iBurnoutMode;
             ushort sampleRateValue = 0;
             bool enableWindFlow = false;
-            AmaxErr amaxErr = AmaxErr.SUCCESS;
+            AmaxErr amaxErr = AmaxErr.AmaxSuccess;
             string errMsg = "";
 
             if (ret == true)
@@ -260,12 +260,12 @@ namespace Advantech.AmaxForm
                 for (int i = 0; i < moduleIOConfig.Ai.AiTotal; i++)
                 {
                     amaxErr = this.m_amaxAiModule.SetRange((int)i, usRanges[i]);
-                    if (amaxErr != AmaxErr.SUCCESS)
+                    if (amaxErr != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                 }
-                if (amaxErr != AmaxErr.SUCCESS)
+                if (amaxErr != AmaxErr.AmaxSuccess)
                 {
                     errMsg = AmaxHelper.BuildErrorMessage("Set Range", amaxErr);
                     this.AppendStatusBarMesage(errMsg);
@@ -276,33 +276,33 @@ namespace Advantech.AmaxForm
                     // Each later step runs only if every earlier step succeeded, so the first
                     // failure skips everything after it. Burnout mode is written before burnout
                     // enable.
-                    if (amaxErr == AmaxErr.SUCCESS)
+                    if (amaxErr == AmaxErr.AmaxSuccess)
                     {
                         for (int i = 0; i < moduleIOConfig.Ai.AiTotal; i++)
                         {
                             amaxErr = this.m_amaxAiModule.SetBurnoutReact(i, iBurnoutMode[i]);
-                            if (amaxErr != AmaxErr.SUCCESS)
+                            if (amaxErr != AmaxErr.AmaxSuccess)
                             {
                                 break;
                             }
                         }
-                        if (amaxErr != AmaxErr.SUCCESS)
+                        if (amaxErr != AmaxErr.AmaxSuccess)
                         {
                             errMsg = AmaxHelper.BuildErrorMessage("Set Burnout Mode", amaxErr);
                             this.AppendStatusBarMesage(errMsg);
                         }
                     }
-                    if (amaxErr == AmaxErr.SUCCESS)
+                    if (amaxErr == AmaxErr.AmaxSuccess)
                     {
                         for (int i = 0; i < moduleIOConfig.Ai.AiTotal; i++)
                         {
                             amaxErr = this.m_amaxAiModule.SetBurnOutEnable(i, bBurnoutEnable[i]);
-                            if (amaxErr != AmaxErr.SUCCESS)
+                            if (amaxErr != AmaxErr.AmaxSuccess)
                             {
                                 break;
                             }
                         }
-                        if (amaxErr != AmaxErr.SUCCESS)
+                        if (amaxErr != AmaxErr.AmaxSuccess)
                         {
                             errMsg = AmaxHelper.BuildErrorMessage("Set Burnout Mode Enable Setting", amaxErr);
                             this.AppendStatusBarMesage(errMsg);
@@ -312,10 +312,10 @@ namespace Advantech.AmaxForm
 
                 if (this.m_isSupportSampleRate)
                 {
-                    if (amaxErr == AmaxErr.SUCCESS)
+                    if (amaxErr == AmaxErr.AmaxSuccess)
                     {
                         amaxErr = this.m_amaxAiModule.SetSamplingRate(sampleRateValue);
-                        if (amaxErr != AmaxErr.SUCCESS)
+                        if (amaxErr != AmaxErr.AmaxSuccess)
                         {
                             errMsg = AmaxHelper.BuildErrorMessage("Set Sampling Rage", amaxErr);
                             this.AppendStatusBarMesage(errMsg);
@@ -325,10 +325,10 @@ namespace Advantech.AmaxForm
 
                 if (this.m_isSupportWindFlow)
                 {
-                    if (amaxErr == AmaxErr.SUCCESS)
+                    if (amaxErr == AmaxErr.AmaxSuccess)
                     {
                         amaxErr = this.m_amaxAiModule.SetWindFlowEnable(enableWindFlow);
-                        if (amaxErr != AmaxErr.SUCCESS)
+                        if (amaxErr != AmaxErr.AmaxSuccess)
                         {
                             errMsg = AmaxHelper.BuildErrorMessage("Set WindFlow Enable Setting", amaxErr);
                             this.AppendStatusBarMesage(errMsg);

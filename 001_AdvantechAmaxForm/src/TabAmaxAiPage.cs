@@ -34,11 +34,11 @@ namespace Advantech.AmaxForm
             {
                 m_settingAiView.SetRangeComboBox(displayStrArray);
                 var _cjcOffset = 0;
-                if (AiModule.GetChannelCjcOffset(0, ref _cjcOffset) == AmaxErr.SUCCESS)
+                if (AiModule.GetChannelCjcOffset(0, ref _cjcOffset) == AmaxErr.AmaxSuccess)
                 {
                     m_isSupprtCjcCalibrationByChannel = true;
                 }
-                else if (AiModule.GetCjcOffset(ref _cjcOffset) == AmaxErr.SUCCESS)
+                else if (AiModule.GetCjcOffset(ref _cjcOffset) == AmaxErr.AmaxSuccess)
                 {
                     m_isSupprtCjcCalibration = true;
                 }
@@ -48,13 +48,13 @@ namespace Advantech.AmaxForm
             // Only channel 0 is probed. ERR_INVALID_PARAM aborts the whole page setup, while any
             // other failure just means burnout is unsupported and setup continues without it.
             AmaxErr ret = AiModule.GetBurnOutEnable(0, ref _burnoutEnable);
-            if (ret == AmaxErr.ERR_INVALID_PARAM)
+            if (ret == AmaxErr.AmaxInvalidParameter)
             {
                 var errMsg = AmaxHelper.BuildErrorMessage("Initial AI Page,GetBurnOutEnable", ret);
                 ShowMesageByMessageBox(true, "Error", errMsg);
                 return;
             }
-            else if (ret == AmaxErr.SUCCESS)
+            else if (ret == AmaxErr.AmaxSuccess)
             {
                 //Support get/set burnout API
 
@@ -73,13 +73,13 @@ namespace Advantech.AmaxForm
             // other non-success hides the sampling-rate controls, and success also seeds
             // m_iSampleRate.
             ret = AiModule.GetSamplingRate(ref m_iSampleRate);
-            if (ret == AmaxErr.ERR_INVALID_PARAM)
+            if (ret == AmaxErr.AmaxInvalidParameter)
             {
                 var errMsg = AmaxHelper.BuildErrorMessage("Initial AI Page", ret);
                 ShowMesageByMessageBox(true, "Error", errMsg);
                 return;
             }
-            else if (ret == AmaxErr.SUCCESS)
+            else if (ret == AmaxErr.AmaxSuccess)
             {
                 m_isSupportSampleRate = true;
                 if (AiModule.GetSamplingRateEnum(out displayStrArray, out valueArray))
@@ -89,13 +89,13 @@ namespace Advantech.AmaxForm
             }
 
             ret = AiModule.GetWindFlowEnable(ref m_bWindFlowEnable);
-            if (ret == AmaxErr.ERR_INVALID_PARAM)
+            if (ret == AmaxErr.AmaxInvalidParameter)
             {
                 var errMsg = AmaxHelper.BuildErrorMessage("Initial AI Page", ret);
                 ShowMesageByMessageBox(true, "Error", errMsg);
                 return;
             }
-            else if (ret == AmaxErr.SUCCESS)
+            else if (ret == AmaxErr.AmaxSuccess)
             {
                 m_isSupportWindFlow = true;
             }
@@ -163,7 +163,7 @@ namespace Advantech.AmaxForm
                 m_infoDataView.UpdateColumnTreeViewNode(j, ColumeIndex, m_fieldIndexMap[IDX_COLUMN_TYPE], (OneRowAiType).ToString());
             }
             //Ethernet/IP Channel
-            if (m_eCatSys.AdamDeviceType == AdamType.Adam6200_Ecat_EIP) //EthernetIp
+            if (m_eCatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5070) //Modbus
             {
                 // On this device type, 4x holding-register addresses go into column 2 and 0x coil
                 // addresses go into column 3.
@@ -253,7 +253,7 @@ namespace Advantech.AmaxForm
         private bool ApplyCjcCalibrationSetting(int channel, int cjcOffset, ref int cjcOffsetReadBack)
         {
             bool result = false;
-            var ret = AmaxErr.ERR_INVALID_SEQUENCE;
+            var ret = AmaxErr.AmaxCommandFailed;
             // A channel of -1 selects the module-wide CJC offset; any other value is passed as a
             // channel index.
             if (channel == -1)
@@ -265,7 +265,7 @@ namespace Advantech.AmaxForm
                 ret = m_amaxAiModule.SetChannelCjcOffset(channel, cjcOffset);
             }
 
-            if (ret == AmaxErr.SUCCESS)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 ShowMesageByMessageBox(false, "Information", "Set CJC offset done!");
                 if (channel == -1)
@@ -279,7 +279,7 @@ namespace Advantech.AmaxForm
 
                 // If the read-back fails, the written value is echoed so the dialog still shows
                 // something. A successful write still returns true.
-                if (ret != AmaxErr.SUCCESS)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     cjcOffsetReadBack = cjcOffset;
                 }
@@ -298,7 +298,7 @@ namespace Advantech.AmaxForm
         private bool GetCjcCalibrationSetting(int channel, ref int cjcOffsetReadBack)
         {
             bool result = false;
-            var ret = AmaxErr.ERR_INVALID_SEQUENCE;
+            var ret = AmaxErr.AmaxCommandFailed;
             if (channel == -1)
             {
                 ret = m_amaxAiModule.GetCjcOffset(ref cjcOffsetReadBack);
@@ -308,7 +308,7 @@ namespace Advantech.AmaxForm
                 ret = m_amaxAiModule.GetChannelCjcOffset(channel, ref cjcOffsetReadBack);
             }
 
-            if (ret == AmaxErr.SUCCESS)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 result = true;
             }
@@ -414,9 +414,9 @@ namespace Advantech.AmaxForm
             {
                 SetTimerEnable(false);
             }
-            AmaxErr ret = AmaxErr.SUCCESS;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             ret = m_amaxAiModule.SetWindFlowEnable(bEnable);
-            if (ret == AmaxErr.SUCCESS)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 ShowMesageByMessageBox(false, "Information", "Set under wind flow done!");
             }
@@ -438,7 +438,7 @@ namespace Advantech.AmaxForm
             {
                 SetTimerEnable(false);
             }
-            AmaxErr ret = AmaxErr.ERR_INVALID_SEQUENCE;
+            AmaxErr ret = AmaxErr.AmaxCommandFailed;
 
             string[] strArr;
             int[] ulArr;
@@ -450,7 +450,7 @@ namespace Advantech.AmaxForm
             {
                 ret = m_amaxAiModule.SetSamplingRate((ushort)ulArr[sampleRateIdx]);
             }
-            if (isOk && ret == AmaxErr.SUCCESS)
+            if (isOk && ret == AmaxErr.AmaxSuccess)
             {
                 ShowMesageByMessageBox(false, "Information", "Set sampling rate done!");
                 RefreshAiSamplingRate();
@@ -474,7 +474,7 @@ namespace Advantech.AmaxForm
                 SetTimerEnable(false);
             }
 
-            AmaxErr ret = AmaxErr.SUCCESS;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             string[] strArr;
             int[] valueArray;
 
@@ -486,7 +486,7 @@ namespace Advantech.AmaxForm
                 for (int i = 0; i < channelNum; i++)
                 {
                     ret = m_amaxAiModule.SetBurnOutEnable(i, bEnable);
-                    if (ret != AmaxErr.SUCCESS)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
@@ -494,7 +494,7 @@ namespace Advantech.AmaxForm
                     // through the enum list each time.
                     m_amaxAiModule.GetBurnOutReactEnum(out strArr, out valueArray);
                     ret = m_amaxAiModule.SetBurnoutReact(i, valueArray[burnoutModeIdx]);
-                    if (ret != AmaxErr.SUCCESS)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
@@ -507,14 +507,14 @@ namespace Advantech.AmaxForm
                 var channelIndex = m_infoDataView.SelectedRootNodeIndex;
 
                 ret = m_amaxAiModule.SetBurnOutEnable(channelIndex, bEnable);
-                if (ret == AmaxErr.SUCCESS)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     m_amaxAiModule.GetBurnOutReactEnum(out strArr, out valueArray);
                     ret = m_amaxAiModule.SetBurnoutReact(channelIndex, valueArray[burnoutModeIdx]);
                 }
             }
 
-            if (ret == AmaxErr.SUCCESS)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 ShowMesageByMessageBox(false, "Information", "Set burnout enable function done!");
                 RefreshAiBurnoutSetting();
@@ -569,7 +569,7 @@ namespace Advantech.AmaxForm
         private void RefreshAiSamplingRate()
         {
             AmaxErr ret = m_amaxAiModule.GetSamplingRate(ref m_iSampleRate);
-            if (ret != AmaxErr.SUCCESS)
+            if (ret != AmaxErr.AmaxSuccess)
             {
                 string errMsg = AmaxHelper.BuildErrorMessage("Get Sampling Rate", ret);
                 ShowMesageByMessageBox(true, "Error", errMsg);
@@ -581,23 +581,23 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 int channelNum = (int)m_amaxAiModule.GetChannelCount();
 
                 for (int i = 0; i < channelNum; i++)
                 {
                     ret = m_amaxAiModule.GetBurnOutEnable(i, ref m_bBurnoutEnable[i]);
-                    if (ret != AmaxErr.SUCCESS)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                     ret = m_amaxAiModule.GetBurnoutReact(i, ref m_iBurnoutMode[i]);
-                    if (ret != AmaxErr.SUCCESS)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                 }
-                if (ret == AmaxErr.SUCCESS)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     string[] burnoutDetectAry = new string[channelNum];
                     string[] burnoutModeAry = new string[channelNum];
@@ -661,14 +661,14 @@ namespace Advantech.AmaxForm
                 Array.Copy(m_usRanges, 0, backupValueArr, 0, m_usRanges.Length);
 
                 m_amaxAiModule.GetRangeEnum(out string[] _strArr, out int[] _ulArr);
-                AmaxErr ret = AmaxErr.SUCCESS;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 if (i_bApplyAll)
                 {
                     for (int i = 0; i < backupValueArr.Length; i++)
                     {
                         backupValueArr[i] = _ulArr[i_cbxRange.SelectedIndex];
                         ret = m_amaxAiModule.SetRange(i, backupValueArr[i]);
-                        if (ret != AmaxErr.SUCCESS)
+                        if (ret != AmaxErr.AmaxSuccess)
                         {
                             bOk = false;
                             break;
@@ -682,7 +682,7 @@ namespace Advantech.AmaxForm
                     // nodes are in "Ch0".."ChN" order.
                     backupValueArr[idx] = _ulArr[i_cbxRange.SelectedIndex];
                     ret = m_amaxAiModule.SetRange(idx, backupValueArr[idx]);
-                    if (ret != AmaxErr.SUCCESS)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         bOk = false;
                     }
@@ -742,9 +742,9 @@ namespace Advantech.AmaxForm
 
             if (m_isSupportWindFlow)
             {
-                AmaxErr ret = AmaxErr.SUCCESS;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 ret = AiModule.GetWindFlowEnable(ref m_bWindFlowEnable);
-                if (ret == AmaxErr.SUCCESS)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     settingAI.RefreshWindFlowEnable(m_bWindFlowEnable);
                 }

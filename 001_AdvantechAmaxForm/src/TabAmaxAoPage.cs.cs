@@ -95,17 +95,17 @@ namespace Advantech.AmaxForm
                 m_settingAoView.SetSlewRateComboBox(rangeNames);
 
             float fNothing = 0;
-            // Probe channel 0 to see whether the module supports the below-4mA output. ERR_BURNOUT
+            // Probe channel 0 to see whether the module supports the below-4mA output. AmaxBurnout
             // aborts the whole setup and leaves the handlers unhooked and the field map empty.
             // Success turns the feature on. Any other error leaves it off and hides nothing.
             AmaxErr err = (AoModule.GetOutUnder4mAValue(0, ref fNothing));
-            if (err == AmaxErr.ERR_BURNOUT)
+            if (err == AmaxErr.AmaxBurnout)
             {
                 string strMsg = AmaxHelper.BuildErrorMessage("Initial AO Page,GetOutUnder4mAValue", err);
                 ShowMesageByMessageBox(true, "Error", strMsg);
                 return;
             }
-            else if(err ==AmaxErr.ERR_SUCCESS)
+            else if(err ==AmaxErr.AmaxSuccess)
             {
                 m_isSupportOutUnder4mA = true;
                 m_settingAoView.VisibleOutputUnder4mASetting(m_isSupportOutUnder4mA);
@@ -180,7 +180,7 @@ namespace Advantech.AmaxForm
             for (int idx = 0; idx < uiNumChannel; idx++)
             {
                 this.m_infoDataView.UpdateColumnTreeViewNode(idx, dataColumnIdx, this.m_fieldIndexMap[(int)FieldDefine.TYPE],
-                            FunctionBitMap.AnalogOutput.ToString());
+                            FunctionBitMap.AO.ToString());
             }
 
             // For this device type, Modbus addresses fill column 2 from the 4x table and column 3
@@ -421,10 +421,10 @@ namespace Advantech.AmaxForm
                     return;
                 }
 
-                AmaxErr err = AmaxErr.ERR_SUCCESS;
+                AmaxErr err = AmaxErr.AmaxSuccess;
                 err = m_amaxAoModule.SetCurrentValue(idxChannel, fValue);
 
-                if (err == AmaxErr.ERR_SUCCESS)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     m_settingAoView.RefreshOutputPanel(fUpperRange, fLowerRange, (float)fValue,
                         AmaxHelper.GetValueFormatByRange(m_iRanges[idxChannel]));
@@ -462,7 +462,7 @@ namespace Advantech.AmaxForm
                 SetTimerEnable(false);
 
             bool bApplyActionStart = true;
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             if (m_infoDataView.SelectedRootNodeIndex == -1 && !i_bApplyAll)
             {
@@ -493,7 +493,7 @@ namespace Advantech.AmaxForm
                         iRange[ch] = rawValues[i_cbxRange.SelectedIndex];
 
                         err = m_amaxAoModule.SetRange(ch, iRange[ch]);
-                        if (err != AmaxErr.ERR_SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
@@ -506,7 +506,7 @@ namespace Advantech.AmaxForm
                     err = m_amaxAoModule.SetRange(sletedChannel, iRange[sletedChannel]);
                 }
 
-                if (err == AmaxErr.ERR_SUCCESS)
+                if (err == AmaxErr.AmaxSuccess)
                 { 
                     ShowErrorMessage(false, "Information", "Set ranges done!");
                     RefreshRanges();
@@ -554,7 +554,7 @@ namespace Advantech.AmaxForm
             if (fUpperRange - fLowerRange == 0)
             {
                 ShowErrorMessage(true, "Error", "GetRangeHighLow() failed!");
-                return AmaxErr.ERR_FAILED;
+                return AmaxErr.AmaxCommandFailed;
             }
 
             if ((fValue > fUpperRange) || (fValue < fLowerRange))
@@ -565,13 +565,13 @@ namespace Advantech.AmaxForm
                     + " ~ "
                     + fUpperRange
                     + "."));
-                return AmaxErr.ERR_FAILED;
+                return AmaxErr.AmaxCommandFailed;
             }
 
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             err = m_amaxAoModule.SetSafetyValueFloat(idxChannel, fValue);
 
-            if (err != AmaxErr.ERR_SUCCESS)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string msg = AmaxHelper.BuildErrorMessage("Set safety value", err);
                 ShowErrorMessage(true, "Error", msg);
@@ -604,7 +604,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private void settingAO_ApplySafeySettingClick(int idxChannel, bool enabled, string strVal, bool i_bApplyAll)
         {
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             try
             {
@@ -615,11 +615,11 @@ namespace Advantech.AmaxForm
                     for (int ch = 0; ch < amaxAoModuleChTotal; ch++)
                     {
                         err = m_amaxAoModule.SetSafetyValueEnable(ch, enabled);
-                        if (err != AmaxErr.ERR_SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                             break;
 
                         err = SetAOSafetyValue(ch, strVal);
-                        if (err != AmaxErr.ERR_SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
@@ -627,13 +627,13 @@ namespace Advantech.AmaxForm
                 {
                     err = m_amaxAoModule.SetSafetyValueEnable(m_infoDataView.SelectedRootNodeIndex, enabled);
 
-                    if (err == AmaxErr.ERR_SUCCESS)
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         err = SetAOSafetyValue(m_infoDataView.SelectedRootNodeIndex, strVal);
                     }
                 }
 
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     string msg = AmaxHelper.BuildErrorMessage("Set safety setting", err);
                     ShowErrorMessage(true, "Error", msg);
@@ -653,7 +653,7 @@ namespace Advantech.AmaxForm
 
         private void settingAO_ApplyOutUnder4mASettingClick(int idxChannel, bool enabled, string strVal, bool i_bApplyAll)
         {
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             try
             {
@@ -676,11 +676,11 @@ namespace Advantech.AmaxForm
                     {
                         // For each channel, the value is written before its enable flag.
                         err = m_amaxAoModule.SetOutUnder4mAValue(ch, inputValue);
-                        if (err != AmaxErr.ERR_SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                             break;
 
                         err = m_amaxAoModule.SetOutUnder4mAValueEnable(ch, enabled);
-                        if (err != AmaxErr.ERR_SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                             break;
 
                     }
@@ -688,13 +688,13 @@ namespace Advantech.AmaxForm
                 else
                 {
                     err = m_amaxAoModule.SetOutUnder4mAValue(m_infoDataView.SelectedRootNodeIndex, inputValue);
-                    if (err == AmaxErr.ERR_SUCCESS)
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         err = m_amaxAoModule.SetOutUnder4mAValueEnable(m_infoDataView.SelectedRootNodeIndex, enabled);
                     }   
                 }
 
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     string msg = AmaxHelper.BuildErrorMessage("Set output current under 4mA setting", err);
                     ShowErrorMessage(true, "Error", msg);
@@ -722,7 +722,7 @@ namespace Advantech.AmaxForm
             uint amaxAoModuleChTotal = m_amaxAoModule.GetChannelCount();
             string[] rangeNames;
             int[] rawValues;
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             m_amaxAoModule.GetSlewRateEnum(out rangeNames, out rawValues);
             //--- Apply all
@@ -731,11 +731,11 @@ namespace Advantech.AmaxForm
                 for (int ch = 0; ch < amaxAoModuleChTotal; ch++)
                 {
                     err = m_amaxAoModule.SetSlewRateEnable(ch, slewRateEnabled);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
 
                     err = m_amaxAoModule.SetSlewRate(ch, rawValues[i_cbxSlewRate.SelectedIndex]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
             }
@@ -743,7 +743,7 @@ namespace Advantech.AmaxForm
             {
                 //--- Apply selected
                 err = m_amaxAoModule.SetSlewRateEnable(m_infoDataView.SelectedRootNodeIndex, slewRateEnabled);
-                if (err == AmaxErr.ERR_SUCCESS)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     err = m_amaxAoModule.SetSlewRate(m_infoDataView.SelectedRootNodeIndex,
                         rawValues[i_cbxSlewRate.SelectedIndex]);
@@ -751,7 +751,7 @@ namespace Advantech.AmaxForm
                
             }
 
-            if (err != AmaxErr.ERR_SUCCESS)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string msg = AmaxHelper.BuildErrorMessage("Set slew rate setting", err);
                 ShowErrorMessage(true, "Error", msg);
@@ -768,7 +768,7 @@ namespace Advantech.AmaxForm
             string[] szRanges;
             uint amaxAoModuleChTotal;
 
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             try
             {
@@ -779,11 +779,11 @@ namespace Advantech.AmaxForm
                     // already read keep their new codes and the rest keep the old ones.
                     err = m_amaxAoModule.GetRange(ch, ref m_iRanges[ch]);
 
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     string msg = AmaxHelper.BuildErrorMessage("Get Value Range", err);
                     ShowErrorMessage(true, "Error", msg);
@@ -811,18 +811,18 @@ namespace Advantech.AmaxForm
         private void RefreshSlewRate()
         {
             uint amaxAoModuleChTotal = this.m_amaxAoModule.GetChannelCount();
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             for (int ch = 0; ch < amaxAoModuleChTotal; ch++)
             {
                 err = m_amaxAoModule.GetSlewRate(ch, ref m_iAOSlewRates[ch]);
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                     break;
 
                 err = m_amaxAoModule.GetSlewRateEnable(ch, ref m_bIsEnableSlewRate[ch]);
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                     break;
             }
-            if (err == AmaxErr.ERR_SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 string[] rangeNames;
                 int[] rawValues;
@@ -856,7 +856,7 @@ namespace Advantech.AmaxForm
 
         private void RefreshSafetySetting()
         {
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             String szMsg = "";
             try
             {
@@ -866,10 +866,10 @@ namespace Advantech.AmaxForm
                 {
                     err = m_amaxAoModule.GetSafetyValueEnable(iCh, ref enables[iCh]);
 
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     szMsg = AmaxHelper.BuildErrorMessage("Get Safety Enable Setting", err);
                     this.AppendStatusBarMesage(szMsg);
@@ -886,11 +886,11 @@ namespace Advantech.AmaxForm
                 for (int iCh = 0; iCh < amaxAoModuleChTotal; iCh++)
                 {
                     err = m_amaxAoModule.GetSaftyValueFloat(iCh, ref d[iCh]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     szMsg = AmaxHelper.BuildErrorMessage("Get Safety Values", err);
                     this.AppendStatusBarMesage(szMsg);
@@ -932,7 +932,7 @@ namespace Advantech.AmaxForm
                 return;
             }
 
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             String szMsg = "";
             try
             {
@@ -942,10 +942,10 @@ namespace Advantech.AmaxForm
                 {
                     err = m_amaxAoModule.GetOutUnder4mAValueEnable(iCh, ref enables[iCh]);
 
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     szMsg = AmaxHelper.BuildErrorMessage("Get Output Current Under 4mA Setting", err);
                     this.AppendStatusBarMesage(szMsg);
@@ -960,11 +960,11 @@ namespace Advantech.AmaxForm
                 for (int iCh = 0; iCh < amaxAoModuleChTotal; iCh++)
                 {
                     err = m_amaxAoModule.GetOutUnder4mAValue(iCh, ref d[iCh]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     szMsg = AmaxHelper.BuildErrorMessage("Get Output Current Under 4mA", err);
                     this.AppendStatusBarMesage(szMsg);
@@ -1002,8 +1002,8 @@ namespace Advantech.AmaxForm
             m_slaveId = slaveId;
             // The cast assumes GetModule returns an AoModule for the analog output function. The
             // whole page is set up from here, including the first device reads.
-            m_amaxAoModule = (AoModule)m_eCatSys.GetModule(slaveId, FunctionBitMap.AnalogOutput);
-            m_eCatSys.GetGeneralModule(slaveId, ref m_amaxGeneralModule);
+            m_amaxAoModule = (AoModule)m_eCatSys.GetModule(slaveId, FunctionBitMap.AO);
+            m_eCatSys.GetGeneralModule(slaveId, out m_amaxGeneralModule);
             this.m_infoDataView = infoDataView;
             this.m_settingAoView = settingAoView;
 
@@ -1175,7 +1175,7 @@ namespace Advantech.AmaxForm
             float[] outUnder4mAValueArray;
 
             bool bShowResult = true;
-            AmaxErr err = AmaxErr.ERR_SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             String szMsg = "";
 
             // Sized from the saved AoTotal, not from the module, so ChannelStatus must hold at
@@ -1207,55 +1207,55 @@ namespace Advantech.AmaxForm
                 for (int i = 0; i < moduleIOConfig.Ao.AoTotal; i++)
                 {
                     err = m_amaxAoModule.SetRange(i, rangeCodeArray[i]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     szMsg = AmaxHelper.BuildErrorMessage("Set ranges", err);
                     this.AppendStatusBarMesage(szMsg);
                 }
             }
 
-            if (err == AmaxErr.ERR_SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Ao.AoTotal; i++)
                 {
                     err = m_amaxAoModule.SetSlewRate(i, slewRateArray[i]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     szMsg = AmaxHelper.BuildErrorMessage("Set AO Slew Rate", err);
                     this.AppendStatusBarMesage(szMsg);
                 }
             }
 
-            if (err == AmaxErr.ERR_SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Ao.AoTotal; i++)
                 {
                     err = m_amaxAoModule.SetSlewRateEnable(i, enableSlewRateArray[i]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
-                if (err != AmaxErr.ERR_SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     szMsg = AmaxHelper.BuildErrorMessage("Enable AO Slew Rate", err);
                     this.AppendStatusBarMesage(szMsg);
                 }
             }
 
-            if (err == AmaxErr.ERR_SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Ao.AoTotal; i++)
                 {
                     err = m_amaxAoModule.SetSafetyValueFloat(i, safetyValueArray[i]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
@@ -1266,12 +1266,12 @@ namespace Advantech.AmaxForm
                 }
             }
 
-            if (err == AmaxErr.ERR_SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Ao.AoTotal; i++)
                 {
                     err = m_amaxAoModule.SetSafetyValueEnable(i, enableSafetyValueArray[i]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
@@ -1282,12 +1282,12 @@ namespace Advantech.AmaxForm
                 }
             }
 
-            if (err == AmaxErr.ERR_SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Ao.AoTotal; i++)
                 {
                     err = m_amaxAoModule.SetOutUnder4mAValue(i, outUnder4mAValueArray[i]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
@@ -1298,12 +1298,12 @@ namespace Advantech.AmaxForm
                 }
             }
 
-            if (err == AmaxErr.ERR_SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Ao.AoTotal; i++)
                 {
                     err = m_amaxAoModule.SetOutUnder4mAValueEnable(i, enableOutUnder4mAValueArray[i]);
-                    if (err != AmaxErr.ERR_SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                         break;
                 }
 
@@ -1315,7 +1315,7 @@ namespace Advantech.AmaxForm
             }
 
             // The result is true only when every stage succeeded for every channel.
-            return (err == AmaxErr.ERR_SUCCESS);
+            return (err == AmaxErr.AmaxSuccess);
         }
 
         /// <summary>

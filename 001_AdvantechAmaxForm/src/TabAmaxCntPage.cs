@@ -190,8 +190,8 @@ namespace Advantech.AmaxForm
             m_slaveId = slaveId;
             // The cast assumes GetModule returns a CounterModule for the Counter function bit. Any
             // other type throws InvalidCastException here.
-            m_amaxCntModule = (CounterModule)m_eCatSys.GetModule(m_slaveId, FunctionBitMap.Counter);
-            m_eCatSys.GetGeneralModule(slaveId, ref m_amaxGeneralModule);
+            m_amaxCntModule = (CounterModule)m_eCatSys.GetModule(m_slaveId, FunctionBitMap.CNT);
+            m_eCatSys.GetGeneralModule(slaveId, out m_amaxGeneralModule);
             m_infoDataView = infoDataView;
             m_settingCntView = settingCntView;
             // Must run last in the constructor, because it uses the module and both views set just
@@ -442,11 +442,11 @@ namespace Advantech.AmaxForm
             const int dataColumnIdx = 1;
             for (int i = 0; i < count; i++)
             {
-                m_infoDataView.UpdateColumnTreeViewNode(i, dataColumnIdx, m_fieldIndexMap[(int)FieldDefine.TYPE], FunctionBitMap.Counter.ToString());
+                m_infoDataView.UpdateColumnTreeViewNode(i, dataColumnIdx, m_fieldIndexMap[(int)FieldDefine.TYPE], FunctionBitMap.CNT.ToString());
             }
             // On the AMAX_5070 the address columns show Modbus addresses: column 2 for the 4x
             // table and column 3 for the 0x table.
-            if ((int)m_eCatSys.AdamDeviceType == (int)AdvDeviceID.AMAX_5070)
+            if ((int)m_eCatSys.AdamDeviceType == (int)Advantech.Adam.AdamType.Amax5070)
             {
                 List<SlaveModbusTable> tmpModbusConfigList;
                 m_eCatSys.GetModbusTable4x(out tmpModbusConfigList);
@@ -546,7 +546,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private void m_settingCntView_ApplyPulseGatePolarityClick(int pulseGatePolarityIdx, bool i_bApplyAll)
         {
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
 
             // Without a selected channel, a single-channel apply has no target. The check comes
             // before the timer is stopped, so returning here leaves the timer as it was.
@@ -576,7 +576,7 @@ namespace Advantech.AmaxForm
                     for (int i = 0; i < count; i++)
                     {
                         ret = m_amaxCntModule.SetZPinAsGatePolarity(i, pulseGatePolarity[pulseGatePolarityIdx]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
@@ -585,7 +585,7 @@ namespace Advantech.AmaxForm
                     ret = m_amaxCntModule.SetZPinAsGatePolarity(m_infoDataView.SelectedRootNodeIndex, pulseGatePolarity[pulseGatePolarityIdx]);
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     RefreshPulseGateSetting();
                 }
@@ -668,7 +668,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null)
                 SetTimerEnable(false);
 
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             try
             {
                 uint count = m_amaxCntModule.GetChannelCount();
@@ -678,7 +678,7 @@ namespace Advantech.AmaxForm
                     for (int i = 0; i < count; i++)
                     {
                         ret = SetPulseTrainOutputSettings(i, isEnable, pulseTrainPosiWidth, pulseTrainNegaWidth, pulseTrainNumber);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
@@ -687,7 +687,7 @@ namespace Advantech.AmaxForm
                     ret = SetPulseTrainOutputSettings(m_infoDataView.SelectedRootNodeIndex, isEnable, pulseTrainPosiWidth, pulseTrainNegaWidth, pulseTrainNumber);
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     RefreshPulseTrainOutputSetting();
                 }
@@ -713,18 +713,18 @@ namespace Advantech.AmaxForm
         /// </summary>
         private AmaxErr SetPulseTrainOutputSettings(int ch, bool isEnable, int pulseTrainPosiWidth, int pulseTrainNegaWidth, int pulseTrainNumber)
         {
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             ret = m_amaxCntModule.SetPulseTrainOutputEnable(ch, false);
-            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 ret = m_amaxCntModule.SetPulseTrainOutputPosWidth(ch, (UInt32)pulseTrainPosiWidth);
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     ret = m_amaxCntModule.SetPulseTrainOutputNegWidth(ch, (UInt32)pulseTrainNegaWidth);
-                    if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret == AmaxErr.AmaxSuccess)
                     {
                         ret = m_amaxCntModule.SetPulseTrainOutputNumber(ch, (UInt32)pulseTrainNumber);
-                        if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret == AmaxErr.AmaxSuccess)
                         {
                             if (isEnable)
                                 ret = m_amaxCntModule.SetPulseTrainOutputEnable(ch, true);
@@ -799,7 +799,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null)
                 SetTimerEnable(false);
 
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             try
             {
                 uint count = m_amaxCntModule.GetChannelCount();
@@ -809,7 +809,7 @@ namespace Advantech.AmaxForm
                     for (int i = 0; i < count; i++)
                     {
                         ret = SetPositionCompareSetting(isEnable, i, iSrcIdx, iLatchPolarityIdx, outPolarityIdx, iWidth, (CompareDirection)iDirIdx, iOffset);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
@@ -818,7 +818,7 @@ namespace Advantech.AmaxForm
                     ret = SetPositionCompareSetting(isEnable, m_infoDataView.SelectedRootNodeIndex, iSrcIdx, iLatchPolarityIdx, outPolarityIdx, iWidth, (CompareDirection)iDirIdx, iOffset);
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     RefreshCompareSetting();
                 }
@@ -848,29 +848,29 @@ namespace Advantech.AmaxForm
             string[] Source;
             int[] value;
             AmaxErr ret = m_amaxCntModule.SetPositionCompareEnable(ch, false);
-            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 m_amaxCntModule.GetPositionCompareSourceSelectEnum(out Source, out value);
                 ret = m_amaxCntModule.SetPositionCompareSourceSelect(ch, value[iSrcIdx]);
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     m_amaxCntModule.GetPositionCompareLatchPolarityEnum(out Source, out value);
                     ret = m_amaxCntModule.SetPositionCompareLatchPolarity(ch, value[iLatchPolarityIdx]);
-                    if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret == AmaxErr.AmaxSuccess)
                     {
                         m_amaxCntModule.GetPositionCompareOutputPolarityEnum(out Source, out value);
                         ret = m_amaxCntModule.SetPositionCompareOutputPolarity(ch, value[outPolarityIdx]);
-                        if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret == AmaxErr.AmaxSuccess)
                         {
                             ret = m_amaxCntModule.SetPositionCompareOutputWidth(ch, iWidth);
-                            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                            if (ret == AmaxErr.AmaxSuccess)
                             {
                                 // The device takes direction as a bool, where true means Reverse.
                                 // This matches how RefreshCompareSetting reads it back.
                                 bool dirValue = iDirIdx == CompareDirection.Reverse;
                                 ret = m_amaxCntModule.SetCompareOffsetValue(ch, iOffset, dirValue);
 
-                                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                                if (ret == AmaxErr.AmaxSuccess)
                                 {
                                     if (enable)
                                         ret = m_amaxCntModule.SetPositionCompareEnable(ch, true);
@@ -896,7 +896,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null)
                 SetTimerEnable(false);
 
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
 
             try
             {
@@ -911,7 +911,7 @@ namespace Advantech.AmaxForm
                     for (int i = 0; i < count; i++)
                     {
                         ret = m_amaxCntModule.SetReversionOfRotation(i, reverseRotation[iReverseRotationIdx]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
@@ -920,7 +920,7 @@ namespace Advantech.AmaxForm
                     ret = m_amaxCntModule.SetReversionOfRotation(m_infoDataView.SelectedRootNodeIndex, reverseRotation[iReverseRotationIdx]);
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     RefreshReversionOfRotation();
                 }
@@ -952,7 +952,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null)
                 SetTimerEnable(false);
 
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
 
             try
             {
@@ -967,7 +967,7 @@ namespace Advantech.AmaxForm
                     for (int i = 0; i < count; i++)
                     {
                         ret = m_amaxCntModule.SetFreqMeasureInput(i, freqInput[freqInputIdx]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
@@ -976,7 +976,7 @@ namespace Advantech.AmaxForm
                     ret = m_amaxCntModule.SetFreqMeasureInput(m_infoDataView.SelectedRootNodeIndex, freqInput[freqInputIdx]);
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     RefreshFreqInputSetting();
                 }
@@ -1011,7 +1011,7 @@ namespace Advantech.AmaxForm
             bool CntBoundaryEnable = false;
             // Boundary support is detected by reading channel 0. Any error code counts as
             // unsupported, and so does a module with no channels.
-            if (CounterModule.GetCntBoundaryEnable(0, ref CntBoundaryEnable) == AmaxErr.SUCCESS_NO_ERROR)
+            if (CounterModule.GetCntBoundaryEnable(0, ref CntBoundaryEnable) == AmaxErr.AmaxSuccess)
             {
                 m_isCntBoundarySupported = true;
                 m_settingCntView.SetCounterBoundaryVisable(true);
@@ -1098,16 +1098,16 @@ namespace Advantech.AmaxForm
 
             m_isZPinLatchSupported = CounterModule.IsZPinLatchSupported();
             if (m_isZPinLatchSupported)
-                zpinFunctionList.Add(ExternalPinFunction.Latch.ToString());
+                zpinFunctionList.Add(ExternalPinFunction.Latch_Counter.ToString());
             m_isZPinResetSupported = CounterModule.IsZPinResetSupported();
             if (m_isZPinResetSupported)
-                zpinFunctionList.Add(ExternalPinFunction.Reset.ToString());
+                zpinFunctionList.Add(ExternalPinFunction.Reset_Counter.ToString());
             m_isLPinLatchSupported = CounterModule.IsLPinLatchSupported();
             if (m_isLPinLatchSupported)
-                lpinFunctionList.Add(ExternalPinFunction.Latch.ToString());
+                lpinFunctionList.Add(ExternalPinFunction.Latch_Counter.ToString());
             m_isLPinResetSupported = CounterModule.IsLPinResetSupported();
             if (m_isLPinResetSupported)
-                lpinFunctionList.Add(ExternalPinFunction.Reset.ToString());
+                lpinFunctionList.Add(ExternalPinFunction.Reset_Counter.ToString());
             
 
             // The pulse gate and the Z pin functions are exclusive. With any Z function the gate
@@ -1273,7 +1273,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null)
                 SetTimerEnable(false);
 
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             uint count = m_amaxCntModule.GetChannelCount();
             //Create default  Enum Arrays
             string[] polarityStr;
@@ -1285,7 +1285,7 @@ namespace Advantech.AmaxForm
                 for (int i = 0; i < count; i++)
                 {
                     ret = ApplyZPinFunction(i, bZpinEnable, polarity[iZpinLatchPolarityIdx], iZpinFunctionStr);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
             }
@@ -1295,7 +1295,7 @@ namespace Advantech.AmaxForm
                 ret = ApplyZPinFunction(curChannel, bZpinEnable, polarity[iZpinLatchPolarityIdx], iZpinFunctionStr);
             }
 
-            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 RefreshCntZPinSetting();
                 // Uses the selected channel even after an apply-all. With no selection the index
@@ -1330,7 +1330,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null)
                 SetTimerEnable(false);
 
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             uint count = m_amaxCntModule.GetChannelCount();
             //Create default  Enum Arrays
             string[] polarityStr;
@@ -1342,7 +1342,7 @@ namespace Advantech.AmaxForm
                 for (int i = 0; i < count; i++)
                 {
                     ret = ApplyLPinFunction(i, bLpinEnable, polarity[iLpinLatchPolarityIdx], iLpinFunctionStr);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
             }
@@ -1352,7 +1352,7 @@ namespace Advantech.AmaxForm
                 ret = ApplyLPinFunction(curChannel, bLpinEnable, polarity[iLpinLatchPolarityIdx], iLpinFunctionStr);
             }
 
-            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 RefreshCntLPinSetting();
                 int curChannel = m_infoDataView.SelectedRootNodeIndex;
@@ -1382,17 +1382,17 @@ namespace Advantech.AmaxForm
             // bar and leaves the list unchanged. Any exception is swallowed.
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetZpinFunction(i, ref m_bCntZpinEnable[i], ref m_CntZpinFunction[i], ref m_iCntZpinPolarity[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Get Counter Z Pin setting", ret);
                     AppendStatusBarMesage(szMsg);
@@ -1443,17 +1443,17 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetLpinFunction(i, ref m_bCntLpinEnable[i], ref m_CntLpinFunction[i], ref m_iCntLpinPolarity[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Get Counter L Pin setting", ret);
                     AppendStatusBarMesage(szMsg);
@@ -1501,33 +1501,33 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetPositionCompareSourceSelect(i, ref m_iCompareSource[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPositionCompareLatchPolarity(i, ref m_iCompareLPinPolarity[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPositionCompareOutputPolarity(i, ref m_iCompareOutputPolarity[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPositionCompareOutputWidth(i, ref m_uiCompareOutputWidth[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPositionCompareDirection(i, ref m_bCompareDirection[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPositionCompareValue(i, ref m_uiCompareOffsetValue[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPositionCompareEnable(i, ref m_bCompareEnabled[i]);
                 }
 
                 //讀值失敗
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Get Counter Compare setting", ret);
                     AppendStatusBarMesage(szMsg);
@@ -1627,24 +1627,24 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetPulseTrainOutputEnable(i, ref m_bPulseTrainOutputEnable[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPulseTrainOutputPosWidth(i, ref m_iPulseTrainPosWidth[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPulseTrainOutputNegWidth(i, ref m_iPulseTrainNegWidth[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
 
                     ret = m_amaxCntModule.GetPulseTrainOutputNumber(i, ref m_iPulseTrainNumber[i]);
                 }
 
                 //讀值失敗
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Get Pulse train output setting", ret);
                     AppendStatusBarMesage(szMsg);
@@ -1690,7 +1690,7 @@ namespace Advantech.AmaxForm
 
             UInt32 u32CntBoundary = 0;
             bool isValid = true;
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
 
             if (m_infoDataView.SelectedRootNodeIndex == -1 && i_bApplyAll == false)
             {
@@ -1743,24 +1743,24 @@ namespace Advantech.AmaxForm
                         // Per channel, the value is written before the enable. A failure skips the
                         // enable and the remaining channels.
                         ret = m_amaxCntModule.SetCntBoundaryValue(i, u32CntBoundary);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret != AmaxErr.AmaxSuccess)
                             break;
 
                         ret = m_amaxCntModule.SetCntBoundaryEnable(i, bCntBoundaryEnable);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
                 else
                 {
                     ret = m_amaxCntModule.SetCntBoundaryValue(m_infoDataView.SelectedRootNodeIndex, u32CntBoundary);
-                    if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret == AmaxErr.AmaxSuccess)
                     {
                         ret = m_amaxCntModule.SetCntBoundaryEnable(m_infoDataView.SelectedRootNodeIndex, bCntBoundaryEnable);
                     }
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     RefreshCntBoundarySetting();
                     // The view is refreshed with the entered values, not the values read back.
@@ -1785,21 +1785,21 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetCntBoundaryValue(i, ref m_uiCntBoundary[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
 
                     ret = m_amaxCntModule.GetCntBoundaryEnable(i, ref m_bCntBoundaryEnable[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Get CntBoundary setting", ret);
                     AppendStatusBarMesage(szMsg);
@@ -1833,17 +1833,17 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetZPinAsGatePolarity(i, ref m_iPulseGatePolarity[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Get Gate setting", ret);
                     AppendStatusBarMesage(szMsg);
@@ -1894,7 +1894,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null)
                 SetTimerEnable(false);
 
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             uint count = m_amaxCntModule.GetChannelCount();
 
             if (i_bApplyAll == true)
@@ -1902,7 +1902,7 @@ namespace Advantech.AmaxForm
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.SetCntValue(i, ui_CurrentCntVal);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
             }
@@ -1911,7 +1911,7 @@ namespace Advantech.AmaxForm
                 ret = m_amaxCntModule.SetCntValue(m_infoDataView.SelectedRootNodeIndex, ui_CurrentCntVal);
             }
 
-            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 RefreshCntSetValues();
             }
@@ -1933,17 +1933,17 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetCntValue(i, ref m_uiCntSetValue[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     AppendStatusBarMesage("GetCntValue Failed! ");
                     return;
@@ -1983,7 +1983,7 @@ namespace Advantech.AmaxForm
 
         private void m_settingCntView_ApplyFilterClick(int filterIdx, bool i_bApplyAll)
         {
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
 
             if (m_infoDataView.SelectedRootNodeIndex == -1 && i_bApplyAll == false)
             {
@@ -2006,7 +2006,7 @@ namespace Advantech.AmaxForm
                     for (int i = 0; i < count; i++)
                     {
                         ret = m_amaxCntModule.SetInputFilter(i, filter[filterIdx]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                        if (ret != AmaxErr.AmaxSuccess)
                             break;
                     }
                 }
@@ -2015,7 +2015,7 @@ namespace Advantech.AmaxForm
                     ret = m_amaxCntModule.SetInputFilter(m_infoDataView.SelectedRootNodeIndex, filter[filterIdx]);
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     RefreshDigitalFilter();
                 }
@@ -2052,7 +2052,7 @@ namespace Advantech.AmaxForm
                 SetTimerEnable(false);
 
             uint count = m_amaxCntModule.GetChannelCount();
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
 
             //自動產生列舉陣列
             string[] modeStr;
@@ -2067,7 +2067,7 @@ namespace Advantech.AmaxForm
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.SetCntMode(i, selectedValue);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
             }
@@ -2076,7 +2076,7 @@ namespace Advantech.AmaxForm
                 ret = m_amaxCntModule.SetCntMode(m_infoDataView.SelectedRootNodeIndex, selectedValue);
             }
 
-            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 RefreshCntMode();
                 var counterMode = modeStr[i_cbxRange.SelectedIndex];
@@ -2100,17 +2100,17 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetCntMode(i, ref m_iCntMode[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     //判斷UI Form 物件是否有被Dispose
                     if (m_infoDataView == null)
@@ -2159,17 +2159,17 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetInputFilter(i, ref m_iFreqInput[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     //判斷UI Form 物件是否有被Dispose
                     if (m_infoDataView == null)
@@ -2216,17 +2216,17 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetFreqMeasureInput(i, ref m_iFreqInput[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     //判斷UI Form 物件是否有被Dispose
                     if (m_infoDataView == null)
@@ -2270,17 +2270,17 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
                     ret = m_amaxCntModule.GetReversionOfRotation(i, ref m_iCntReverseRotation[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
 
                 //讀值失敗
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     //判斷UI Form 物件是否有被Dispose
                     if (m_infoDataView == null)
@@ -2903,7 +2903,7 @@ namespace Advantech.AmaxForm
             bool[] compareDirection = new bool[moduleIOConfig.Cnt.CntTotal];
             int[] pulseGatePolarity = new int[moduleIOConfig.Cnt.CntTotal];
 
-            AmaxErr ret = AmaxErr.SUCCESS_NO_ERROR;
+            AmaxErr ret = AmaxErr.AmaxSuccess;
             string Msg = "";
             for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
             {
@@ -2956,22 +2956,22 @@ namespace Advantech.AmaxForm
             {
                 // Mode goes first, so the settings written after it land in the new mode.
                 ret = m_amaxCntModule.SetCntMode(i, mode[i]);
-                if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                if (ret != AmaxErr.AmaxSuccess) break;
             }
-            if (ret != AmaxErr.SUCCESS_NO_ERROR)
+            if (ret != AmaxErr.AmaxSuccess)
             {
                 Msg = AmaxHelper.BuildErrorMessage("Set modes", ret);
                 AppendStatusBarMesage(Msg);
             }
 
-            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                 {
                     ret = m_amaxCntModule.SetInputFilter(i, filter[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
                 }
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     Msg = AmaxHelper.BuildErrorMessage("Set Filter", ret);
                     AppendStatusBarMesage(Msg);
@@ -2980,14 +2980,14 @@ namespace Advantech.AmaxForm
 
             if (m_isZPinLatchSupported || m_isZPinResetSupported)
             {
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetZpinFunction(i, zpinEnable[i], (ExternalPinFunction)zpinFunction[i], zpinPolarity[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Z pin setting", ret);
                         AppendStatusBarMesage(Msg);
@@ -2997,14 +2997,14 @@ namespace Advantech.AmaxForm
 
             if (m_isLPinLatchSupported || m_isLPinResetSupported)
             {
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetLpinFunction(i, lpinEnable[i], (ExternalPinFunction)lpinFunction[i], lpinPolarity[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set L pin setting", ret);
                         AppendStatusBarMesage(Msg);
@@ -3012,14 +3012,14 @@ namespace Advantech.AmaxForm
                 }
             }
 
-            if (ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (ret == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                 {
                     ret = m_amaxCntModule.SetCntValue(i, setCntValue[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
                 }
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     Msg = AmaxHelper.BuildErrorMessage("Set Counter Value", ret);
                     AppendStatusBarMesage(Msg);
@@ -3028,27 +3028,27 @@ namespace Advantech.AmaxForm
 
             if (m_isCntBoundarySupported)
             {
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetCntBoundaryValue(i, cntBoundaryValue[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Boundary Value", ret);
                         AppendStatusBarMesage(Msg);
                     }
                 }
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetCntBoundaryEnable(i, cntBoundaryEnabled[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Boundary Enable setting", ret);
                         AppendStatusBarMesage(Msg);
@@ -3056,41 +3056,41 @@ namespace Advantech.AmaxForm
                 }
             }
 
-            if (m_isPulseGateSupported && ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (m_isPulseGateSupported && ret == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                 {
                     ret = m_amaxCntModule.SetZPinAsGatePolarity(i, pulseGatePolarity[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
                 }
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     Msg = AmaxHelper.BuildErrorMessage("Set Pulse Gate Polarity setting", ret);
                     AppendStatusBarMesage(Msg);
                 }
             }
 
-            if (m_isFreqInputSrcSupported && ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (m_isFreqInputSrcSupported && ret == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                 {
                     ret = m_amaxCntModule.SetFreqMeasureInput(i, freqInput[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
                 }
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     Msg = AmaxHelper.BuildErrorMessage("Set Frequency Input setting", ret);
                     AppendStatusBarMesage(Msg);
                 }
             }
-            if (m_isReversionOfRotationSupported && ret == AmaxErr.SUCCESS_NO_ERROR)
+            if (m_isReversionOfRotationSupported && ret == AmaxErr.AmaxSuccess)
             {
                 for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                 {
                     ret = m_amaxCntModule.SetReversionOfRotation(i, reverseRotation[i]);
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                    if (ret != AmaxErr.AmaxSuccess) break;
                 }
-                if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     Msg = AmaxHelper.BuildErrorMessage("Set Reversion Of Rotation setting", ret);
                     AppendStatusBarMesage(Msg);
@@ -3098,70 +3098,70 @@ namespace Advantech.AmaxForm
             }
             if(m_isPositionCompareSupported)
             {
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetPositionCompareSourceSelect(i, compareSource[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Compare Source setting", ret);
                         AppendStatusBarMesage(Msg);
                     }
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetPositionCompareLatchPolarity(i, compareLPinPolarity[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Compare Latch Polarity setting", ret);
                         AppendStatusBarMesage(Msg);
                     }
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetPositionCompareOutputPolarity(i, compareOutputPolarity[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Compare Output Polarity setting", ret);
                         AppendStatusBarMesage(Msg);
                     }
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetPositionCompareOutputWidth(i, compareOutputWidth[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Compare Output Width setting", ret);
                         AppendStatusBarMesage(Msg);
                     }
                 }
 
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetCompareOffsetValue(i, compareOffsetValue[i], compareDirection[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Compare Offset Value setting", ret);
                         AppendStatusBarMesage(Msg);
@@ -3169,21 +3169,21 @@ namespace Advantech.AmaxForm
                 }
 
                 // Enable is written last, after source, polarities, width and offset are in place.
-                if (ret == AmaxErr.SUCCESS_NO_ERROR)
+                if (ret == AmaxErr.AmaxSuccess)
                 {
                     for (int i = 0; i < moduleIOConfig.Cnt.CntTotal; i++)
                     {
                         ret = m_amaxCntModule.SetPositionCompareEnable(i, compareEnabled[i]);
-                        if (ret != AmaxErr.SUCCESS_NO_ERROR) break;
+                        if (ret != AmaxErr.AmaxSuccess) break;
                     }
-                    if (ret != AmaxErr.SUCCESS_NO_ERROR)
+                    if (ret != AmaxErr.AmaxSuccess)
                     {
                         Msg = AmaxHelper.BuildErrorMessage("Set Compare enable setting", ret);
                         AppendStatusBarMesage(Msg);
                     }
                 }
             }
-            return ret == AmaxErr.SUCCESS_NO_ERROR;
+            return ret == AmaxErr.AmaxSuccess;
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace Advantech.AmaxForm
         /// </summary>
         private void ApplySettingClick(AmaxComSetting comSetting)
         {
-            AmaxErr retErr = AmaxErr.Success;
+            AmaxErr retErr = AmaxErr.AmaxSuccess;
             string errorMsg = "";
             try
             {
@@ -123,7 +123,7 @@ namespace Advantech.AmaxForm
                 // index outside valueArray throws and is reported through the catch below.
                 int comPortInterface = valueArray[comSetting.ComPortInterfaceIdx];
                 retErr = m_amaxComModule.SetComPortInterface(comPortInterface);
-                if (retErr != AmaxErr.Success)
+                if (retErr != AmaxErr.AmaxSuccess)
                 {
                     errorMsg = AmaxHelper.BuildErrorMessage("Set Comm Port Interface", retErr);
                 }
@@ -133,7 +133,7 @@ namespace Advantech.AmaxForm
                     m_amaxComModule.GetBaudrateEnum(out enumStringArray, out valueArray);
                     int baudrate = valueArray[comSetting.BaudrateIdx];
                     retErr = m_amaxComModule.SetBaudrate(baudrate);
-                    if (retErr != AmaxErr.Success)
+                    if (retErr != AmaxErr.AmaxSuccess)
                     {
                         errorMsg = AmaxHelper.BuildErrorMessage("Set Baudrate", retErr);
                     }
@@ -141,7 +141,7 @@ namespace Advantech.AmaxForm
                     {
                         //Set TerminalResistor
                         retErr = m_amaxComModule.SetTerminalResistor(comSetting.TerminalResistor);
-                        if (retErr != AmaxErr.Success)
+                        if (retErr != AmaxErr.AmaxSuccess)
                         {
                             errorMsg = AmaxHelper.BuildErrorMessage("Set Terminal Resistor", retErr);
                         }
@@ -149,7 +149,7 @@ namespace Advantech.AmaxForm
                         {
                             //Set Receive Timeout
                             retErr = m_amaxComModule.SetRxOptimizationTimeOut(comSetting.ReceiveTimeout);
-                            if (retErr != AmaxErr.Success)
+                            if (retErr != AmaxErr.AmaxSuccess)
                             {
                                 errorMsg = AmaxHelper.BuildErrorMessage("Set Rx Optimization TimeOut", retErr);
                             }
@@ -160,12 +160,12 @@ namespace Advantech.AmaxForm
                                 if (dataFrameIdx == -1)
                                 {
                                     errorMsg = "The combination of DataBits, StopBits, and Parity is not supported.";
-                                    retErr = AmaxErr.Fail; // Return an error code
+                                    retErr = AmaxErr.AmaxCommandFailed; // Return an error code
                                 }
                                 else
                                 {
                                     retErr = m_amaxComModule.SetDataFrame(dataFrameIdx);
-                                    if (retErr != AmaxErr.Success)
+                                    if (retErr != AmaxErr.AmaxSuccess)
                                     {
                                         errorMsg = AmaxHelper.BuildErrorMessage("Set Data Frame", retErr);
                                     }
@@ -183,7 +183,7 @@ namespace Advantech.AmaxForm
                                         // already been set.
                                         if (isAssignedByOtherModule)
                                         {
-                                            retErr = AmaxErr.Warning; //Only show Waring
+                                            retErr = AmaxErr.AmaxCommandFailed; //Only show Waring
                                             string strUsedModbusRtuPortList = string.Join(",", m_modbusRtuPortHasBeenAssigned);
                                             errorMsg = $"The Modbus RTU Port {comSetting.ModbusRtuPort} has been assigned to other module." +
                                                 $" The occupied ports are [{strUsedModbusRtuPortList}]";
@@ -191,7 +191,7 @@ namespace Advantech.AmaxForm
                                         else
                                         {
                                             retErr = m_amaxComModule.SetModbusRtuPort(comSetting.ModbusRtuPort);
-                                            if (retErr != AmaxErr.Success)
+                                            if (retErr != AmaxErr.AmaxSuccess)
                                             {
                                                 errorMsg = AmaxHelper.BuildErrorMessage("Set Modbus Rtu Port", retErr);
                                             }
@@ -209,10 +209,10 @@ namespace Advantech.AmaxForm
                 // Any exception, including an out-of-range combo box index, is reported as a
                 // warning rather than an error code, but still shows the error dialog because it
                 // is not Success.
-                retErr = AmaxErr.Warning; //If an exec has been caught, only output warning message.
+                retErr = AmaxErr.AmaxCommandFailed; //If an exec has been caught, only output warning message.
             }
 
-            if (retErr != AmaxErr.Success)
+            if (retErr != AmaxErr.AmaxSuccess)
             {
                 ShowErrorMessage(true, "Error", errorMsg);
             }
@@ -322,7 +322,7 @@ namespace Advantech.AmaxForm
         {
             m_eCatSys = EcatSystem;
             m_slaveId = slaveId;
-            m_amaxComModule = (CommunicationModule)m_eCatSys.GetModule(slaveId, FunctionBitMap.Com);
+            m_amaxComModule = (CommunicationModule)m_eCatSys.GetModule(slaveId, FunctionBitMap.COM);
 
             m_settingComPortView = settingComPortView;
             RefreshUsedModbusRtuPortList(slaveId);
@@ -344,12 +344,12 @@ namespace Advantech.AmaxForm
                 // with itself.
                 if (i != slaveId)
                 {
-                    CommunicationModule comModule = (CommunicationModule)m_eCatSys.GetModule(i, FunctionBitMap.Com);
+                    CommunicationModule comModule = (CommunicationModule)m_eCatSys.GetModule(i, FunctionBitMap.COM);
 
                     if (comModule != null)
                     {
                         ushort modbusRtuPort = 0;
-                        if (comModule.GetModbusRtuPort(ref modbusRtuPort) == AmaxErr.Success)
+                        if (comModule.GetModbusRtuPort(ref modbusRtuPort) == AmaxErr.AmaxSuccess)
                         {
                             if (!modbusRtuPortList.Contains(modbusRtuPort))
                             {
@@ -414,11 +414,11 @@ namespace Advantech.AmaxForm
         /// </summary>
         private void RefreshModbusRtuPort()
         {
-            AmaxErr retErr = AmaxErr.Success;
+            AmaxErr retErr = AmaxErr.AmaxSuccess;
             try
             {
                 retErr = m_amaxComModule.GetModbusRtuPort(ref m_usModbusRtuPort);
-                if (retErr != AmaxErr.Success)
+                if (retErr != AmaxErr.AmaxSuccess)
                 {
                     string errMsg = AmaxHelper.BuildErrorMessage("Get Modbus Rtu Port", retErr);
                     ShowErrorMessage(true, "Error", errMsg);
@@ -429,11 +429,11 @@ namespace Advantech.AmaxForm
 
         private void RefreshReceiveTimeout()
         {
-            AmaxErr retErr = AmaxErr.Success;
+            AmaxErr retErr = AmaxErr.AmaxSuccess;
             try
             {
                 retErr = m_amaxComModule.GetRxOptimizationTimeOut(ref m_iRxOptimizationTimeOut);
-                if (retErr != AmaxErr.Success)
+                if (retErr != AmaxErr.AmaxSuccess)
                 {
                     string errMsg = AmaxHelper.BuildErrorMessage("Get Rx Optimization Time Out", retErr);
                     ShowErrorMessage(true, "Error", errMsg);
@@ -443,11 +443,11 @@ namespace Advantech.AmaxForm
         }
         private void RefreshTernimalResistor()
         {
-            AmaxErr retErr = AmaxErr.Success;
+            AmaxErr retErr = AmaxErr.AmaxSuccess;
             try
             {
                 retErr = m_amaxComModule.GetTerminalResistor(ref m_bIsEnableTerminalResistor);
-                if (retErr != AmaxErr.Success)
+                if (retErr != AmaxErr.AmaxSuccess)
                 {
                     string errMsg = AmaxHelper.BuildErrorMessage("Get Terminal Resistor", retErr);
                     ShowErrorMessage(true, "Error", errMsg);
@@ -458,13 +458,13 @@ namespace Advantech.AmaxForm
         private void RefreshDataFrame()
         {
             string strBits = "";
-            AmaxErr retErr = AmaxErr.Success;
+            AmaxErr retErr = AmaxErr.AmaxSuccess;
             try
             {
                 // The name read here is not stored; only the id in m_iDataFrameId is kept and
                 // later used by the view refresh.
                 retErr = m_amaxComModule.GetDataFrame(ref m_iDataFrameId);
-                if (retErr == AmaxErr.Success)
+                if (retErr == AmaxErr.AmaxSuccess)
                 {
                     m_amaxComModule.GetDataFrameName(m_iDataFrameId, ref strBits);
                 }
@@ -479,11 +479,11 @@ namespace Advantech.AmaxForm
         private void RefreshBaudrate()
         {
             string strBits = "";
-            AmaxErr retErr = AmaxErr.Success;
+            AmaxErr retErr = AmaxErr.AmaxSuccess;
             try
             {
                 retErr = m_amaxComModule.GetBaudrate(ref m_iBaudrateId);
-                if (retErr == AmaxErr.Success)
+                if (retErr == AmaxErr.AmaxSuccess)
                 {
                     m_amaxComModule.GetBaudrateName(m_iBaudrateId, ref strBits);
                 }
@@ -498,11 +498,11 @@ namespace Advantech.AmaxForm
 
         private void RefreshComModuleMode()
         {
-            AmaxErr retErr = AmaxErr.Success;
+            AmaxErr retErr = AmaxErr.AmaxSuccess;
             try
             {
                 retErr = m_amaxComModule.GetComModuleMode(ref m_iComModuleMode);
-                if (retErr != AmaxErr.Success)
+                if (retErr != AmaxErr.AmaxSuccess)
                 {
                     string errMsg = AmaxHelper.BuildErrorMessage("Get Com Module Mode", retErr);
                     ShowErrorMessage(true, "Error", errMsg);
@@ -514,11 +514,11 @@ namespace Advantech.AmaxForm
         private void RefreshComPortInterface()
         {
             string strBits = "";
-            AmaxErr retErr = AmaxErr.Success;
+            AmaxErr retErr = AmaxErr.AmaxSuccess;
             try
             {
                 retErr = m_amaxComModule.GetComPortInterface(ref m_iComPortInterfaceId);
-                if (retErr == AmaxErr.Success)
+                if (retErr == AmaxErr.AmaxSuccess)
                 {
                     m_amaxComModule.GetComPortInterfaceName(m_iComPortInterfaceId, ref strBits);
                 }
@@ -593,45 +593,45 @@ namespace Advantech.AmaxForm
             // ComTotal throws here.
             for (int i = 0; i < moduleIOConfig.Com.ComTotal; i++)
             {
-                AmaxErr ret = AmaxErr.Success;
+                AmaxErr ret = AmaxErr.AmaxSuccess;
 
                 ret = m_amaxComModule.SetComPortInterface(moduleIOConfig.Com.ComPortSetting[i].ComPortInterfaceId);
-                if (ret != AmaxErr.Success)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Set Comm Port Interface", ret);
                     AppendStatusBarMesage(szMsg);
                 }
 
                 ret = m_amaxComModule.SetBaudrate(moduleIOConfig.Com.ComPortSetting[i].BaudrateId);
-                if (ret != AmaxErr.Success)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Set Baudrate", ret);
                     AppendStatusBarMesage(szMsg);
                 }
 
                 ret = m_amaxComModule.SetTerminalResistor(moduleIOConfig.Com.ComPortSetting[i].TerminalResistor);
-                if (ret != AmaxErr.Success)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Set Terminal Resistor", ret);
                     AppendStatusBarMesage(szMsg);
                 }
 
                 ret = m_amaxComModule.SetRxOptimizationTimeOut(moduleIOConfig.Com.ComPortSetting[i].ReceiveTimeout);
-                if (ret != AmaxErr.Success)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Set Rx Optimization TimeOut", ret);
                     AppendStatusBarMesage(szMsg);
                 }
 
                 ret = m_amaxComModule.SetDataFrame(moduleIOConfig.Com.ComPortSetting[i].DataFrameId);
-                if (ret != AmaxErr.Success)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Set Data Frame", ret);
                     AppendStatusBarMesage(szMsg);
                 }
 
                 ret = m_amaxComModule.SetModbusRtuPort(moduleIOConfig.Com.ComPortSetting[i].ModbusRtuPort);
-                if (ret != AmaxErr.Success)
+                if (ret != AmaxErr.AmaxSuccess)
                 {
                     string szMsg = AmaxHelper.BuildErrorMessage("Set Modbus Rtu Port", ret);
                     AppendStatusBarMesage(szMsg);

@@ -131,13 +131,13 @@ namespace Advantech.AmaxForm
             // handlers are wired and no columns are built in that case. Any other failure only
             // leaves the filter marked as unsupported.
             AmaxErr err = DiModule.GetFilterEnable(ref bEnable);
-            if (err == AmaxErr.FeatureNotSupported)
+            if (err == AmaxErr.AmaxFunctionNotSupported)
             {
                 string szErrStr = AmaxHelper.BuildErrorMessage("Initial DI Page", err);
                 ShowMesageByMessageBox(true, "Error", szErrStr);
                 return;
             }
-            if (err == AmaxErr.Success)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 m_isSupportFilter = true;
             }
@@ -147,7 +147,7 @@ namespace Advantech.AmaxForm
             // counter-related branch on this page keys off that flag.
             err = DiModule.GetDiMode(out m_diMode);
 
-            if (err == AmaxErr.Success)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 m_isSupportSoftDiCounter = true;
                 // Offers every DiCounterMode name, using its Description attribute where one
@@ -163,7 +163,7 @@ namespace Advantech.AmaxForm
                 m_isSupportSoftDiCounter = false;
                 m_diMode = new byte[uiNumOfCh];
                 // Without counters, the only choice offered is plain DI mode.
-                dioModeItem.Add(GetDescription(DiCounterMode.DI_MODE));
+                dioModeItem.Add(GetDescription(DiCounterMode.DiMode));
             }
 
             // Channel 0 seeds the combo, so at least one channel is required. With zero channels
@@ -237,7 +237,7 @@ namespace Advantech.AmaxForm
             // On an Adam5070 the address sub-rows come from Modbus tables: 4x registers go in
             // sub-row 2 and 0x coils in sub-row 3. Other devices get EtherNet/IP offsets, and only
             // when the mapping mode is 0.
-            if (m_eCatSys.AdamDeviceType == AdamType.Adam5070)
+            if (m_eCatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5070)
             {
                 List<SlaveModbusTable> lstModbusTable;
                 m_eCatSys.GetModbusTable4x(out lstModbusTable);
@@ -249,7 +249,7 @@ namespace Advantech.AmaxForm
                 {
                     // Counter registers are written into sub-row 2 as well. For the counter
                     // columns they fill in the 4x addresses the earlier table did not cover.
-                    m_eCatSys.GetModbusTableDiCounter4x(ref lstModbusTable);
+                    m_eCatSys.GetModbusTableDiCounter4x(out lstModbusTable);
                     if (lstModbusTable != null && lstModbusTable.Count > 0)
                     {
                         AddModbusAddressToColumnTree(lstModbusTable, 2, (int)((DiModule)DiModule).GetChannelCount());
@@ -323,9 +323,9 @@ namespace Advantech.AmaxForm
             }
             if (bStatus)
             {
-                AmaxErr err = AmaxErr.Success;
+                AmaxErr err = AmaxErr.AmaxSuccess;
                 int idxSel = this.m_infoDataView.SelectedRootNodeIndex;
-                if (m_diMode[idxSel] == (int)DiCounterMode.CONTINUOUS)
+                if (m_diMode[idxSel] == (int)DiCounterMode.CounterMode)
                 {
                     err = m_amaxDiModule.SetDiCounterValue(idxSel, 0);
                 }
@@ -335,7 +335,7 @@ namespace Advantech.AmaxForm
                     err = m_amaxDiModule.ClearDiChannelFlag(idxSel, flag);
                 }
 
-                if (err != AmaxErr.Success)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     String szMsg = AmaxHelper.BuildErrorMessage("Clear", err);
                     ShowMesageByMessageBox(true, "Error", szMsg);
@@ -355,7 +355,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null) SetTimerEnable(false);
 
             bool bStatus = true;
-            AmaxErr err = AmaxErr.Success;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             if (this.m_infoDataView.SelectedRootNodeIndex == -1)
             {
                 this.ShowMesageByMessageBox(false, "Information", "Please select the target channel in the listview!");
@@ -364,7 +364,7 @@ namespace Advantech.AmaxForm
             if (bStatus)
             {
                 err = m_amaxDiModule.SetDiCounterStart(this.m_infoDataView.SelectedRootNodeIndex, start);
-                if (err == AmaxErr.Success)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     this.ShowMesageByMessageBox(false, "Information", "Counter " + (start ? "started" : "stopped") + " successfully!");
 
@@ -388,7 +388,7 @@ namespace Advantech.AmaxForm
             // Returns before the timer is disabled, so nothing needs restoring on this path.
             if (!m_isSupportSoftDiCounter) return;
             System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
-            AmaxErr err = AmaxErr.Success;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             if (SetTimerEnable != null) SetTimerEnable(false);
 
@@ -411,13 +411,13 @@ namespace Advantech.AmaxForm
                 {
                     err = m_amaxDiModule.SetDiChannelModeAllChannel((uint)selectedIndex);
 
-                    if (err != AmaxErr.Success) bRet = false;
+                    if (err != AmaxErr.AmaxSuccess) bRet = false;
                 }
                 else
                 {
                     err = m_amaxDiModule.SetDiChannelMode(idxSel, (uint)selectedIndex);
 
-                    if (err != AmaxErr.Success) bRet = false;
+                    if (err != AmaxErr.AmaxSuccess) bRet = false;
                 }
 
                 if (bRet)
@@ -426,7 +426,7 @@ namespace Advantech.AmaxForm
                     // successful store, the read-back waits one second, and the UI thread is
                     // blocked for that time.
                     err = m_amaxDiModule.CheckAndLoadDiConfigFile();
-                    if (err == AmaxErr.Success)
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         System.Threading.Thread.Sleep(1000);
                     }
@@ -482,10 +482,10 @@ namespace Advantech.AmaxForm
         /// </summary>
         void RefreshDiMode()
         {
-            AmaxErr err = AmaxErr.Success;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             byte[] diMod;
             err = m_amaxDiModule.GetDiMode(out diMod);
-            if (err != AmaxErr.Success)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string szErrStr = AmaxHelper.BuildErrorMessage("DI mode setting", err);
                 ShowMesageByMessageBox(true, "Error", szErrStr);
@@ -553,7 +553,7 @@ namespace Advantech.AmaxForm
             uint uiCntStartVal = 0;
             uint uiCntBoundryVal = 0;
             bool bRet = true;
-            AmaxErr err = AmaxErr.Success;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             if (this.m_infoDataView.SelectedRootNodeIndex == -1 && !i_bApplyAll)
             {
@@ -601,7 +601,7 @@ namespace Advantech.AmaxForm
                 if (i_bApplyAll)
                 {
                     err = m_amaxDiModule.SetDiMaxCounterValueAllChannel(uiCntBoundryVal);
-                    if (err == AmaxErr.Success)
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         err = m_amaxDiModule.SetDiStartupCounterValueAllChannel(uiCntStartVal);
                     }
@@ -609,16 +609,16 @@ namespace Advantech.AmaxForm
                 else
                 {
                     err = m_amaxDiModule.SetDiMaxCounterValue(m_infoDataView.SelectedRootNodeIndex, uiCntBoundryVal);
-                    if (err == AmaxErr.Success)
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         err = m_amaxDiModule.SetDiStartupCounterValue(m_infoDataView.SelectedRootNodeIndex, uiCntStartVal);
                     }
                 }
 
-                if (bRet && err == AmaxErr.Success)
+                if (bRet && err == AmaxErr.AmaxSuccess)
                 {
                     err = m_amaxDiModule.CheckAndLoadDiConfigFile();
-                    if (err == AmaxErr.Success)
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         System.Threading.Thread.Sleep(1000);
                     }
@@ -633,7 +633,7 @@ namespace Advantech.AmaxForm
 
                 // On success, the read-back from the device updates the columns. The view fields
                 // are then set to the values the user entered.
-                if (err == AmaxErr.Success)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     RefreshCntBoundarySetting();
                     m_settingDiView.RefreshCNTBoundary(uiCntBoundryVal);
@@ -663,9 +663,9 @@ namespace Advantech.AmaxForm
                 string[] szaJuTrap;
 
                 uint uiNumOfCh = m_amaxDiModule.GetChannelCount();
-                AmaxErr err = AmaxErr.Success;
-                err = m_amaxDiModule.GetDiMaxCounterValueAllChannel(ref m_uiCntBoundary);
-                if (err == AmaxErr.Success)
+                AmaxErr err = AmaxErr.AmaxSuccess;
+                err = m_amaxDiModule.GetDiMaxCounterValueAllChannel(out m_uiCntBoundary);
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     if (m_infoDataView == null) return;
                     szaJuTrap = new string[uiNumOfCh];
@@ -694,7 +694,7 @@ namespace Advantech.AmaxForm
                 string[] szaStartValue;
 
                 uint uiNumOfCh = m_amaxDiModule.GetChannelCount();
-                if (m_amaxDiModule.GetDiStartupCounterValueAllChannel(ref m_uiCntStartupValue) == AmaxErr.Success)
+                if (m_amaxDiModule.GetDiStartupCounterValueAllChannel(out m_uiCntStartupValue) == AmaxErr.AmaxSuccess)
                 {
                     if (m_infoDataView == null) return;
                     szaStartValue = new string[uiNumOfCh];
@@ -773,7 +773,7 @@ namespace Advantech.AmaxForm
             if (SetTimerEnable != null) SetTimerEnable(false);
 
             bool bSts = false;
-            AmaxErr err = AmaxErr.BadError;
+            AmaxErr err = AmaxErr.AmaxCommandFailed;
             string[] tmpFilterTime;
             int[] tmpFilterTags;
             bSts = m_amaxDiModule.GetFilterTimeEnum(out tmpFilterTime, out tmpFilterTags);
@@ -781,11 +781,11 @@ namespace Advantech.AmaxForm
             {
                 err = this.m_amaxDiModule.SetFilterTime((ushort)tmpFilterTags[filterIdx]);
 
-                if (err == AmaxErr.Success)
+                if (err == AmaxErr.AmaxSuccess)
                     err = this.m_amaxDiModule.SetFilterEnable(i_bEnable);
             }
 
-            if (bSts && err == AmaxErr.Success)
+            if (bSts && err == AmaxErr.AmaxSuccess)
             {
                 this.ShowMesageByMessageBox(false, "Information", "Set filter setting succeeded.");
                 RefreshDiFilterSetting();
@@ -804,14 +804,14 @@ namespace Advantech.AmaxForm
         /// </summary>
         void RefreshDiFilterSetting()
         {
-            AmaxErr err = AmaxErr.Success;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             err = m_amaxDiModule.GetFilterTime(ref m_filterTime);
-            if (err == AmaxErr.Success)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 err = m_amaxDiModule.GetFilterEnable(ref m_filterEnable);
             }
 
-            if (err != AmaxErr.Success)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string szErrStr = AmaxHelper.BuildErrorMessage("Get Filter Setting", err);
                 ShowMesageByMessageBox(true, "Error", szErrStr);
@@ -825,7 +825,7 @@ namespace Advantech.AmaxForm
         /********************
         *	Public functions
         *******************/
-        public override void TabSelectedIndexChanged()
+        public void TabSelectedIndexChanged()
         {
             // Refreshes the caches from the device before pushing them into the view.
             if (m_isSupportFilter)
@@ -850,15 +850,15 @@ namespace Advantech.AmaxForm
             }
         }
 
-        public override event EventHandler_SetTimerEnable SetTimerEnable;
-        public override event EventHandler_AppendErrorMessage AppendErrorMessage;
-        public override event EventHandler_ShowErrorMessage ShowErrorMessage;
+        public event EventHandler_SetTimerEnable SetTimerEnable;
+        public event EventHandler_AppendErrorMessage AppendErrorMessage;
+        public event EventHandler_ShowErrorMessage ShowErrorMessage;
 
         /// <summary>
         /// Polled by the timer. Any exception and any failed read return false, after the value
         /// column may already have been updated.
         /// </summary>
-        public override bool RefreshData()
+        public bool RefreshData()
         {
             uint uiNumOfCh = 0;
             int iSelIdx = 0;
@@ -903,7 +903,7 @@ namespace Advantech.AmaxForm
                     uint[] uiDiCnt = new uint[uiNumOfCh];
 
                     byte[] cFlag = null;
-                    if (m_amaxDiModule.GetDiChannelFlag(ref cFlag) != AmaxErr.Success)
+                    if (m_amaxDiModule.GetDiChannelFlag(out cFlag) != AmaxErr.AmaxSuccess)
                     {
                         this.AppendStatusBarMesage("Read DI Channel Flag Failed");
                         return false;
@@ -933,7 +933,7 @@ namespace Advantech.AmaxForm
                         }
                     }
 
-                    if (m_amaxDiModule.GetDiCounterValueAllChannel(ref uiDiCnt) != AmaxErr.Success)
+                    if (m_amaxDiModule.GetDiCounterValueAllChannel(out uiDiCnt) != AmaxErr.AmaxSuccess)
                     {
                         this.AppendStatusBarMesage("Read Counter Value Failed");
                         return false;
@@ -1002,7 +1002,7 @@ namespace Advantech.AmaxForm
         /// Reads fresh values from the device before copying them. Counter settings are included
         /// only on counter-capable modules, so CntSetting stays null otherwise.
         /// </summary>
-        public override bool GetConfigFromDevice(ref ModuleIOConfig moduleIOConfig)
+        public bool GetConfigFromDevice(ref ModuleIOConfig moduleIOConfig)
         {
             moduleIOConfig.IsDiModule = true;
             moduleIOConfig.Di = new AmaxLib.DI.DI();
@@ -1035,11 +1035,11 @@ namespace Advantech.AmaxForm
         /// Expects Di, and CntSetting with at least DiTotal entries when counters are supported.
         /// Filter failures are reported but do not stop the counter writes.
         /// </summary>
-        public override bool SetConfigToDevice(ref AmaxLib.ModuleIOConfig moduleIOConfig)
+        public bool SetConfigToDevice(ref ModuleIOConfig moduleIOConfig)
         {
             UInt16 uiFilterTime = 0;
             bool bFilterSetting = false;
-            AmaxErr err = AmaxErr.Success;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             String szMsg = "";
 
             uiFilterTime = moduleIOConfig.Di.DiFilterTime;
@@ -1047,19 +1047,19 @@ namespace Advantech.AmaxForm
 
             if (m_isSupportFilter)
             {
-                if (err == AmaxErr.Success)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     err = m_amaxDiModule.SetFilterTime(uiFilterTime);
-                    if (err != AmaxErr.Success)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         szMsg = AmaxHelper.BuildErrorMessage("Set Filter Time", err);
                         this.AppendStatusBarMesage(szMsg);
                     }
                 }
-                if (err == AmaxErr.Success)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     err = m_amaxDiModule.SetFilterEnable(bFilterSetting);
-                    if (err != AmaxErr.Success)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         szMsg = AmaxHelper.BuildErrorMessage("Set Filter Enable Setting", err);
                         this.AppendStatusBarMesage(szMsg);
@@ -1079,7 +1079,7 @@ namespace Advantech.AmaxForm
                 {
                     uiaModeSetting[i] = moduleIOConfig.Di.CntSetting[i].DiMode;
                     err = m_amaxDiModule.SetDiChannelMode(i, uiaModeSetting[i]);
-                    if (err != AmaxErr.Success)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         szMsg = AmaxHelper.BuildErrorMessage("Set DI Mode", err);
                         this.AppendStatusBarMesage(szMsg);
@@ -1087,7 +1087,7 @@ namespace Advantech.AmaxForm
                     }
                     uiaMaxCounter[i] = moduleIOConfig.Di.CntSetting[i].DiCntBoundary;
                     err = m_amaxDiModule.SetDiMaxCounterValue(i, uiaMaxCounter[i]);
-                    if (err != AmaxErr.Success)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         szMsg = AmaxHelper.BuildErrorMessage("Set Counter Boundary", err);
                         this.AppendStatusBarMesage(szMsg);
@@ -1095,7 +1095,7 @@ namespace Advantech.AmaxForm
                     }
                     uiaStartupVal[i] = moduleIOConfig.Di.CntSetting[i].DiCntStartupValue;
                     err = m_amaxDiModule.SetDiStartupCounterValue(i, uiaStartupVal[i]);
-                    if (err != AmaxErr.Success)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         szMsg = AmaxHelper.BuildErrorMessage("Set Counter Startup Value", err);
                         this.AppendStatusBarMesage(szMsg);
@@ -1103,7 +1103,7 @@ namespace Advantech.AmaxForm
                     }
                 }
 
-                if (err == AmaxErr.Success)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     // The one-second pause follows the reload whatever its result, and it blocks
                     // the caller.
@@ -1111,13 +1111,13 @@ namespace Advantech.AmaxForm
                     System.Threading.Thread.Sleep(1000);
                 }
             }
-            return err == AmaxErr.Success;
+            return err == AmaxErr.AmaxSuccess;
         }
 
         /// <summary>
         /// Save and load are offered only when at least one configurable feature exists.
         /// </summary>
-        public override bool IsSupportLoadSaveConfig()
+        public bool IsSupportLoadSaveConfig()
         {
             if (m_isSupportFilter || m_isSupportSoftDiCounter)
                 return true;

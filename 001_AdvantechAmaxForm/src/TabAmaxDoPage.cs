@@ -100,7 +100,7 @@ namespace Advantech.AmaxForm
         {
             m_eCatSys = EcatSystem;
             m_slaveId = slaveId;
-            m_amaxDoModule = (DoModule)m_eCatSys.GetModule(slaveId, FunctionBitMap.FBM_DO);
+            m_amaxDoModule = (DoModule)m_eCatSys.GetModule(slaveId, FunctionBitMap.DO);
             m_infoDataView = infoDataView;
             m_settingDoView = settingDoView;
             this.InitialPage(ref m_amaxDoModule);
@@ -121,13 +121,13 @@ namespace Advantech.AmaxForm
                 // whole setup before any handler is attached or any column is built. Any other
                 // failure just leaves the safety feature off and setup continues.
                 AmaxErr err = DoModule.GetSafetyValueEnable(0, ref bVal);
-                if (err == AmaxErr.NOT_SUPPORT)
+                if (err == AmaxErr.AmaxFunctionNotSupported)
                 {
                     string strErrMsg = AmaxHelper.BuildErrorMessage("Initial DO Page", err);
                     this.ShowMesageByMessageBox(true, "Error", strErrMsg);
                     return;
                 }
-                else if (err == AmaxErr.SUCCESS)
+                else if (err == AmaxErr.AmaxSuccess)
                 {
                     m_isSupportSafetyValue = true;
                     m_doSafetyVals = new bool[chCnt];
@@ -140,7 +140,7 @@ namespace Advantech.AmaxForm
                 // m_doMode[idx] lookups still have an element to read. In that case the combo box
                 // offers only the no-pulse entry.
                 err = DoModule.GetOdmDoMode(out m_doMode);
-                if (err == AmaxErr.SUCCESS)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     this.m_isSupportDoPulseOut = true;
                     // The combo entries follow Enum.GetValues order. ApplyDoMode later sends the
@@ -154,12 +154,12 @@ namespace Advantech.AmaxForm
                 else
                 {
                     m_doMode = new byte[chCnt];
-                    doPulseOutMode.Add(GetDescription(DoPulseOutMode.ModeNoPulse));
+                    doPulseOutMode.Add(GetDescription(DoPulseOutMode.DoMode));
                 }
                 // Channel 0's mode sets the initial combo selection and which pulse controls are
                 // visible, so the module must report at least one channel.
                 m_settingDoView.InitDoModeComboBox(doPulseOutMode.ToArray(), m_doMode[0]);
-                m_settingDoView.ShowPulseOutControlByMode(m_doMode[0] != (byte)DoPulseOutMode.ModeNoPulse, m_doMode[0] == (byte)DoPulseOutMode.ModeContinuousPulse);
+                m_settingDoView.ShowPulseOutControlByMode(m_doMode[0] != (byte)DoPulseOutMode.DoMode, m_doMode[0] == (byte)DoPulseOutMode.PulseOutModeContinuous);
                 // These caches stay zero until the first Refresh* call. Each refresh then swaps in
                 // the array returned by the module.
                 m_pulseOutHighWidth = new uint[chCnt];
@@ -224,13 +224,13 @@ namespace Advantech.AmaxForm
                 int uiRow = 1;  //增加uiRow增加前先改為1
                 for (int ch = 0; ch < chCnt; ch++)
                 {
-                    m_infoDataView.UpdateColumnTreeViewNode(ch, uiRow, m_fieldIndexMap[(int)FieldDefine.IDX_COLUMN_TYPE], FunctionBitMap.FBM_DO.ToString());
+                    m_infoDataView.UpdateColumnTreeViewNode(ch, uiRow, m_fieldIndexMap[(int)FieldDefine.IDX_COLUMN_TYPE], FunctionBitMap.DO.ToString());
                 }
 
                 // On this Ethernet device type, holding-register addresses (the 4x table) go to
                 // row 2 and coil addresses (the 0x table) go to row 3. The pulse 4x table also
                 // writes into row 2, so its entries land on the same row as the first table.
-                if (m_eCatSys.AdamDeviceType == Adam.ADAM_5000E.ADAM_5070_ETHERNET1)
+                if (m_eCatSys.AdamDeviceType == Adam.AdamType.Amax5070)
                 {
                     List<SlaveModbusTable> modbusTableList;
                     m_eCatSys.GetModbusTable4x(out modbusTableList);
@@ -241,7 +241,7 @@ namespace Advantech.AmaxForm
 
                     if (m_isSupportDoPulseOut)
                     {
-                        m_eCatSys.GetModbusTableDoPulse4x(ref modbusTableList);
+                        m_eCatSys.GetModbusTableDoPulse4x(out modbusTableList);
                         if (modbusTableList != null)
                         {
                             if (modbusTableList.Count > 0)
@@ -334,7 +334,7 @@ namespace Advantech.AmaxForm
         {
             try
             {
-                settingDoView.ShowPulseOutControlByMode(m_doMode[idxSel] != (byte)DoPulseOutMode.ModeNoPulse, m_doMode[idxSel] == (byte)DoPulseOutMode.ModeContinuousPulse);
+                settingDoView.ShowPulseOutControlByMode(m_doMode[idxSel] != (byte)DoPulseOutMode.DoMode, m_doMode[idxSel] == (byte)DoPulseOutMode.PulseOutModeContinuous);
                 settingDoView.RefreshDoMode(m_doMode[idxSel]);
                 settingDoView.RefreshPulseOutSetting((int)m_pulseOutHighWidth[idxSel], (int)m_pulseOutLowWidth[idxSel], (int)m_pulseOutCount[idxSel]);
             }
@@ -352,7 +352,7 @@ namespace Advantech.AmaxForm
             }
 
             AmaxErr err = m_amaxDoModule.SetOdmPulseOutFlag(channel, false);
-            if (err != AmaxErr.SUCCESS)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string strErrMsg = AmaxHelper.BuildErrorMessage("Stop DO pulse out", err);
                 this.ShowMesageByMessageBox(true, "Error", strErrMsg);
@@ -372,7 +372,7 @@ namespace Advantech.AmaxForm
             }
 
             AmaxErr err = m_amaxDoModule.SetOdmPulseOutFlag(channel, true);
-            if (err != AmaxErr.SUCCESS)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string strErrMsg = AmaxHelper.BuildErrorMessage("Start DO pulse out", err);
                 this.ShowMesageByMessageBox(true, "Error", strErrMsg);
@@ -386,7 +386,7 @@ namespace Advantech.AmaxForm
 
         void settingDO_ApplyDoPulseOutSettingClick(int highLevelWidth, int lowLevelWidth, int pulseOutCnt, bool i_bApplyAll)
         {
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             if (SetTimerEnable != null)
             {
                 SetTimerEnable(false);
@@ -411,14 +411,14 @@ namespace Advantech.AmaxForm
                 if (i_bApplyAll)
                 {
                     err = m_amaxDoModule.SetOdmPulseOutHighWidthAllChannel((uint)highLevelWidth);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         bHasError = false;
                     }
                     else
                     {
                         err = m_amaxDoModule.SetOdmPulseOutLowWidthAllChannel((uint)lowLevelWidth);
-                        if (err != AmaxErr.SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                         {
                             bHasError = false;
                         }
@@ -429,10 +429,10 @@ namespace Advantech.AmaxForm
                             // any mode change made on the device since then.
                             for (int ch = 0; ch < m_doMode.Length; ch++)
                             {
-                                if (m_doMode[ch] == (byte)DoPulseOutMode.ModeContinuousPulse)
+                                if (m_doMode[ch] == (byte)DoPulseOutMode.PulseOutModeContinuous)
                                 {
                                     err = m_amaxDoModule.SetOdmPulseOutCount(ch, (uint)pulseOutCnt);
-                                    if (err != AmaxErr.SUCCESS)
+                                    if (err != AmaxErr.AmaxSuccess)
                                     {
                                         bHasError = false;
                                         break;
@@ -445,23 +445,23 @@ namespace Advantech.AmaxForm
                 else
                 {
                     err = m_amaxDoModule.SetOdmPulseOutHighWidth(chanel, (uint)highLevelWidth);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         bHasError = false;
                     }
                     else
                     {
                         err = m_amaxDoModule.SetOdmPulseOutLowWidth(chanel, (uint)lowLevelWidth);
-                        if (err != AmaxErr.SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                         {
                             bHasError = false;
                         }
                         else
                         {
-                            if (m_doMode[chanel] == (byte)DoPulseOutMode.ModeContinuousPulse)
+                            if (m_doMode[chanel] == (byte)DoPulseOutMode.PulseOutModeContinuous)
                             {
                                 err = m_amaxDoModule.SetOdmPulseOutCount(chanel, (uint)pulseOutCnt);
-                                if (err != AmaxErr.SUCCESS)
+                                if (err != AmaxErr.AmaxSuccess)
                                 {
                                     bHasError = false;
                                 }
@@ -475,7 +475,7 @@ namespace Advantech.AmaxForm
                     // The module writes the pulse settings to its startup configuration. The
                     // one-second pause blocks the UI thread before the values are read back.
                     err = m_amaxDoModule.OdmCheckAndLoadPulseConfigFile();
-                    if (err == AmaxErr.SUCCESS)
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         Thread.Sleep(1000);
                     }
@@ -529,7 +529,7 @@ namespace Advantech.AmaxForm
 
             Cursor.Current = Cursors.WaitCursor;
 
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             if (SetTimerEnable != null)
             {
@@ -559,7 +559,7 @@ namespace Advantech.AmaxForm
                 {
                     // The combo index is sent as the mode number.
                     err = m_amaxDoModule.SetOdmPulseOutModeAllChannel((uint)selectedIndex);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         bHasError = false;
                     }
@@ -567,7 +567,7 @@ namespace Advantech.AmaxForm
                 else
                 {
                     err = m_amaxDoModule.SetOdmPulseOutMode(chanel, (uint)selectedIndex);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         bHasError = false;
                     }
@@ -576,7 +576,7 @@ namespace Advantech.AmaxForm
                 if (bHasError)
                 {
                     err = m_amaxDoModule.OdmCheckAndLoadPulseConfigFile();
-                    if (err == AmaxErr.SUCCESS)
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         Thread.Sleep(1000);
                     }
@@ -629,10 +629,10 @@ namespace Advantech.AmaxForm
                 idxSel = 0;
             }
 
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             byte[] mode;
             err = m_amaxDoModule.GetOdmDoMode(out mode);
-            if (err != AmaxErr.SUCCESS)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string strErrMsg = AmaxHelper.BuildErrorMessage("Get DO mode", err);
                 this.ShowMesageByMessageBox(true, "Error", strErrMsg);
@@ -655,11 +655,11 @@ namespace Advantech.AmaxForm
         /// </summary>
         private void RefreshPulseOutCount()
         {
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             uint[] count;
 
             err = m_amaxDoModule.GetOdmPulseOutCountAllChannel(out count);
-            if (err != AmaxErr.SUCCESS)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string strErrMsg = AmaxHelper.BuildErrorMessage("Get DO pulse out count", err);
                 this.ShowMesageByMessageBox(true, "Error", strErrMsg);
@@ -676,11 +676,11 @@ namespace Advantech.AmaxForm
 
         private void RefreshPulseOutHighWidth()
         {
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             uint[] highWidth;
 
             err = m_amaxDoModule.GetOdmPulseOutHighWidthAllChannel(out highWidth);
-            if (err != AmaxErr.SUCCESS)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string strErrMsg = AmaxHelper.BuildErrorMessage("Get DO pulse out high width", err);
                 this.ShowMesageByMessageBox(true, "Error", strErrMsg);
@@ -697,11 +697,11 @@ namespace Advantech.AmaxForm
 
         private void RefreshPulseOutLowWidth()
         {
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             uint[] lowWidth;
 
             err = m_amaxDoModule.GetOdmPulseOutLowWidthAllChannel(out lowWidth);
-            if (err != AmaxErr.SUCCESS)
+            if (err != AmaxErr.AmaxSuccess)
             {
                 string strErrMsg = AmaxHelper.BuildErrorMessage("Get DO pulse out low width", err);
                 this.ShowMesageByMessageBox(true, "Error", strErrMsg);
@@ -861,7 +861,7 @@ namespace Advantech.AmaxForm
         void formSafetySetting_ApplySafetyValueClick(int subDeviceId, bool[] bVal, bool[] bEnable, bool bApplyToModuleFsv)
         {
             int channelCnt = (int)m_amaxDoModule.GetChannelCount();
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
 
             int chan = 0;
             // Each channel's value is written before its enable flag. The loop stops at the first
@@ -870,19 +870,19 @@ namespace Advantech.AmaxForm
             for (chan = 0; chan < channelCnt; ++chan)
             {
                 err = m_amaxDoModule.SetSafetyValue(chan, bVal[chan]);
-                if (err != AmaxErr.SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     break;
                 }
 
                 err = m_amaxDoModule.SetSafetyValueEnable(chan, bEnable[chan]);
-                if (err != AmaxErr.SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     break;
                 }
             }
 
-            if (err == AmaxErr.SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 RefreshSafetySetting();
                 this.ShowMesageByMessageBox(false, "Infomation", "Set safety value ok!");
@@ -902,7 +902,7 @@ namespace Advantech.AmaxForm
         private void RefreshSafetySetting()
         {
             uint channel;
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             try
             {
                 channel = m_amaxDoModule.GetChannelCount();
@@ -910,26 +910,26 @@ namespace Advantech.AmaxForm
                 for (int ch = 0; ch < (int)channel; ch++)
                 {
                     err = m_amaxDoModule.GetSafetyValue(ch, ref m_doSafetyVals[ch]);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                 }
 
                 // The enable flags are read only after every value read has succeeded.
-                if (err == AmaxErr.SUCCESS)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     for (int ch = 0; ch < (int)channel; ch++)
                     {
                         err = m_amaxDoModule.GetSafetyValueEnable(ch, ref m_doSafetyEnable[ch]);
-                        if (err != AmaxErr.SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                         {
                             break;
                         }
                     }
                 }
 
-                if (err == AmaxErr.SUCCESS)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     string[] sVal = new string[(int)channel];
                     string[] sVal2 = new string[(int)channel];
@@ -969,7 +969,7 @@ namespace Advantech.AmaxForm
             }
 
             AmaxErr err = m_amaxDoModule.SetCurrentValue(channel, bState);
-            if (err == AmaxErr.SUCCESS)
+            if (err == AmaxErr.AmaxSuccess)
             {
                 // After a successful write, the Value column is redrawn at once instead of waiting
                 // for the next timer tick.
@@ -1051,11 +1051,11 @@ namespace Advantech.AmaxForm
                 // The start button is updated only when the selected channel is in a pulse mode.
                 // If the start-flag read fails, this returns false before the Value column is
                 // updated.
-                if (m_doMode[idx] != (byte)DoPulseOutMode.ModeNoPulse)
+                if (m_doMode[idx] != (byte)DoPulseOutMode.DoMode)
                 {
                     bool[] startFlag = new bool[chanel];
-                    err = m_amaxDoModule.GetOdmPulseOutStartFlag(ref startFlag);
-                    if (err == AmaxErr.SUCCESS)
+                    err = m_amaxDoModule.GetOdmPulseOutStartFlag(out startFlag);
+                    if (err == AmaxErr.AmaxSuccess)
                     {
                         if (startFlag.Length > idx)
                         {
@@ -1069,8 +1069,8 @@ namespace Advantech.AmaxForm
                 }
 
                 uint[] remainCount = new uint[chanel];
-                err = m_amaxDoModule.GetOdmRemainPulseOutCountAllChannel(ref remainCount);
-                if (err == AmaxErr.SUCCESS)
+                err = m_amaxDoModule.GetOdmRemainPulseOutCountAllChannel(out remainCount);
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     remainPulseOutCount = new string[chanel];
 
@@ -1080,7 +1080,7 @@ namespace Advantech.AmaxForm
                     }
                     // The remaining count is shown in the panel only for continuous-pulse
                     // channels, but the column is filled for all channels.
-                    if (m_doMode[idx] == (byte)DoPulseOutMode.ModeContinuousPulse)
+                    if (m_doMode[idx] == (byte)DoPulseOutMode.PulseOutModeContinuous)
                     {
                         this.m_settingDoView.RefreshRemainPulseOutCount(remainCount[idx]);
                     }
@@ -1156,7 +1156,7 @@ namespace Advantech.AmaxForm
             bool bHasError = true;
             bool[] setSafetyValue;
             bool[] setSafetyEnable;
-            AmaxErr err = AmaxErr.SUCCESS;
+            AmaxErr err = AmaxErr.AmaxSuccess;
             string strErrorMsg = "";
             // Loading requires ChannelStatus to hold at least DoTotal entries for each supported
             // feature. Here the enable flag is written before the value.
@@ -1173,18 +1173,18 @@ namespace Advantech.AmaxForm
                 for (int chan = 0; chan < moduleIOConfig.Do.DoTotal; ++chan)
                 {
                     err = m_amaxDoModule.SetSafetyValueEnable(chan, setSafetyEnable[chan]);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
 
                     err = m_amaxDoModule.SetSafetyValue(chan, setSafetyValue[chan]);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                 }
-                if (err != AmaxErr.SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     strErrorMsg = AmaxHelper.BuildErrorMessage("Set Safety Setting", err);
                     this.AppendStatusBarMesage(strErrorMsg);
@@ -1209,39 +1209,39 @@ namespace Advantech.AmaxForm
                 for (int chan = 0; chan < moduleIOConfig.Do.DoTotal; ++chan)
                 {
                     err = m_amaxDoModule.SetOdmPulseOutMode(chan, (uint)setDoMode[chan]);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                     err = m_amaxDoModule.SetOdmPulseOutHighWidth(chan, setPulseHighWidth[chan]);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                     err = m_amaxDoModule.SetOdmPulseOutLowWidth(chan, setPulseLowWidth[chan]);
-                    if (err != AmaxErr.SUCCESS)
+                    if (err != AmaxErr.AmaxSuccess)
                     {
                         break;
                     }
                     // Counts are applied only to channels loaded as continuous pulse, based on the
                     // mode value in the file.
-                    if (setDoMode[chan] == (byte)DoPulseOutMode.ModeContinuousPulse)
+                    if (setDoMode[chan] == (byte)DoPulseOutMode.PulseOutModeContinuous)
                     {
                         err = m_amaxDoModule.SetOdmPulseOutCount(chan, setPulseCount[chan]);
-                        if (err != AmaxErr.SUCCESS)
+                        if (err != AmaxErr.AmaxSuccess)
                         {
                             break;
                         }
                     }
                 }
-                if (err != AmaxErr.SUCCESS)
+                if (err != AmaxErr.AmaxSuccess)
                 {
                     strErrorMsg = AmaxHelper.BuildErrorMessage("Set DO Pulse Out Setting", err);
                     this.AppendStatusBarMesage(strErrorMsg);
                     bHasError = false;
                 }
 
-                if (err == AmaxErr.SUCCESS)
+                if (err == AmaxErr.AmaxSuccess)
                 {
                     // The startup configuration is written only after every channel succeeds, and
                     // the pause gives the module time before later calls.

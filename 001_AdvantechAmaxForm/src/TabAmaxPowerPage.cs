@@ -207,7 +207,7 @@ namespace Advantech.AmaxForm
                 {
                     // The local coupler has no sub-device PDO, so its entries come from a
                     // generated list and its start offset stays 0.
-                    Amax5072HelperFunc.GenerateAmax5072LocalIOPdoList(AmaxHelper.DataSourceType.Pdo, ref amax5072EcatOdEntryList);
+                    Amax5072HelperFunc.GenerateAmax5072LocalIOPdoList(AmaxHelper.DataSourceType.PdoInput, out amax5072EcatOdEntryList);
                 }
                 else
                 {
@@ -377,7 +377,7 @@ namespace Advantech.AmaxForm
                 m_infoDataView.UpdateColumnTreeViewNode(
                     DiRootIndex + i, dataColumnIndex,
                     m_diFieldIndexMap[(int)DiField.Type],
-                    FunctionBitMap.IoFunctionType.ToString());
+                    FunctionBitMap.DI.ToString());
 
                 int modbusColumnIndex = 2;
                 if ((int)m_eCatSys.AdamDeviceType == amax5070DeviceTypeCode)
@@ -508,9 +508,9 @@ namespace Advantech.AmaxForm
             else
             {
                 PowerModule pwrModule =
-                  (PowerModule)m_eCatSys.GetModule(slaveId, FunctionBitMap.PowerInputData);
+                  (PowerModule)m_eCatSys.GetModule(slaveId, FunctionBitMap.Power);
                 m_pwrInterface = pwrModule;
-                m_eCatSys.GetGeneralModule(slaveId, ref this.m_amaxGeneralModule);
+                m_eCatSys.GetGeneralModule(slaveId, out this.m_amaxGeneralModule);
             }
 
             m_infoDataView = infoDataView;
@@ -626,7 +626,7 @@ namespace Advantech.AmaxForm
                 // mismatch throws, and the catch turns that into false.
                 if (m_slaveId == LocalSlaveId)
                 {
-                    if (((CouplerModule)m_pwrInterface).ReadInputData(ref powerInputData) == false)
+                    if (((CouplerModule)m_pwrInterface).ReadInputData(out powerInputData) == false)
                     {
                         AppendStatusBarMesage("Read Power Data Error!");
                         return false;
@@ -634,7 +634,7 @@ namespace Advantech.AmaxForm
                 }
                 else
                 {
-                    if (((PowerModule)m_pwrInterface).ReadInputData(ref powerInputData) == false)
+                    if (((PowerModule)m_pwrInterface).ReadInputData(out powerInputData) == false)
                     {
                         AppendStatusBarMesage("Read Power Data Error!");
                         return false;

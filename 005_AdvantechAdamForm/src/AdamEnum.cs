@@ -72,7 +72,10 @@ namespace Advantech.AdamForm
     {
         Disable = 0x00,
         Enable = 0x01,
-        SecurityPasswordNotSetYet = 0xFF
+        SecurityPasswordNotSetYet = 0xFF,
+        // Names the main window uses for the disabled mode.
+        TlsSecurityModeNone = Disable,
+        TlsSecurityModeDisable = Disable
     }
 
     public enum TlsCmdResponserType

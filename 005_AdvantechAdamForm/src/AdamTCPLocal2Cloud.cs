@@ -384,7 +384,6 @@ namespace Advantech.AdamForm
             chkboxMqttTLSUseCer.Enabled = chkboxMqttTLS.Checked;
         }
 
-        public delegate bool EventHandler_VerifyPassword();
         public event EventHandler_VerifyPassword VerifyPassword;
 
         bool m_userClicked;

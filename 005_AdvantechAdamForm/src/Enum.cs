@@ -96,7 +96,12 @@ namespace Advantech.AdamForm
         RemoteSearch = 2,
 
         [EnumDescription("Diag Anywhere Search")]
-        DiagAnywhereSearch = 3
+        DiagAnywhereSearch = 3,
+
+        // Names the main window and the EdgeHub pages ask for the UDP search under.
+        Local = UDPSearch,
+        EthernetAPI = UDPSearch,
+        Advantech = UDPSearch
     }
 
     /// <summary>
@@ -213,7 +218,11 @@ namespace Advantech.AdamForm
     {
         DefaultSetting,  
         DisableDPIAware,
-        AutoFontSize
+        AutoFontSize,
+        // Names the main window reads the automatic font size mode under.
+        SecureMode = AutoFontSize,
+        Customized = AutoFontSize,
+        NTPageLayout = AutoFontSize
     }
 
     /// <summary>

@@ -3556,7 +3556,7 @@ namespace Advantech.AdamForm
 								if (!UtPasswordUtility.GetTlsSecurityModeEnable(ref adamUDP, out securityMode))
 									securityMode = TlsSecurityMode.Disable;
 								AdamInformation adamObject = (AdamInformation)m_adamList[m_iIndex];
-								m_bPwdPass = UtPasswordUtility.ValidatePasswordWithPreSetValue(ref m_tlsServer, adamUDP.GetIP(), AdamType.Adam6200, ref adamObject, securityMode);
+								m_bPwdPass = UtPasswordUtility.ValidatePasswordWithPreSetValue(ref m_tlsServer, adamUDP.GetIP(), AdamType.Adam6200, ref adamObject, securityMode, null);
 								formPrompt.Update();
 								m_UpdateForm.Update();
 							}

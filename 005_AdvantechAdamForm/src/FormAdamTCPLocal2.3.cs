@@ -592,7 +592,7 @@ namespace Advantech.AdamForm
                 if (m_adamTCPLocal2Cloud != null)
                 {
                     m_adamTCPLocal2Cloud.CheckCloudEnableStatus();
-                    if (m_adamTCPLocal2Cloud.CloudStatusCheck == CloudStatusCheckEnum.AllDisabled)
+                    if (m_adamTCPLocal2Cloud.CloudStatusCheck == AdamTCPLocal2Cloud.CloudStatusCheckEnum.AllDisabled)
                     {
                         UpdateStreamTrapApplyButton(true);
                     }
@@ -873,7 +873,7 @@ namespace Advantech.AdamForm
                 if (m_adamTCPLocal2Cloud != null)
                 {
                     m_adamTCPLocal2Cloud.CheckCloudEnableStatus();
-                    if (m_adamTCPLocal2Cloud.CloudStatusCheck == CloudStatusCheckEnum.AllDisabled) {
+                    if (m_adamTCPLocal2Cloud.CloudStatusCheck == AdamTCPLocal2Cloud.CloudStatusCheckEnum.AllDisabled) {
                         UpdateStreamTrapApplyButton(true);
                     } else {
                         UpdateStreamTrapApplyButton(false);

@@ -889,7 +889,7 @@ namespace Advantech.AdamForm
             if (m_SnmpStatusCheck == SnmpStatusCheckEnum.NotChecked)
                 CheckSnmpEnableStatus();
 
-            if (m_adamTCPLocal2Cloud.CloudStatusCheck == CloudStatusCheckEnum.NotChecked)
+            if (m_adamTCPLocal2Cloud.CloudStatusCheck == AdamTCPLocal2Cloud.CloudStatusCheckEnum.NotChecked)
                 m_adamTCPLocal2Cloud.CheckCloudEnableStatus();
 
             // The SNMP state must be known before the cloud button state is updated, which is why

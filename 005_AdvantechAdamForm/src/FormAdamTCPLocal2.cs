@@ -6,7 +6,6 @@ namespace Advantech.AdamForm
 {
     public partial class FormAdamTCPLocal2 : Form
     {
-        public delegate void EventHandler_NetworkSettingChanged(object sender, EmArgs e);
 
         public event EventHandler_NetworkSettingChanged NetworkSettingChanged;
 

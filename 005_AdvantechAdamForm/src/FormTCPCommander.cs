@@ -1522,7 +1522,7 @@ namespace Advantech.AdamForm
 			}
 			else if (cbxModbusType.SelectedIndex == 2)
 			{
-				if (adamTCP.Modbus(m_iSlave).ReadHoldingRegs(m_iStart, m_iLen, out var o_iHoldingRegisters))
+				if (adamTCP.Modbus(m_iSlave).ReadHoldingRegs(m_iStart, m_iLen, out int[] o_iHoldingRegisters))
 				{
 					m_iValid++;
 					for (int k = 0; k < m_iLen; k++)
@@ -1531,7 +1531,7 @@ namespace Advantech.AdamForm
 					}
 				}
 			}
-			else if (adamTCP.Modbus(m_iSlave).ReadInputRegs(m_iStart, m_iLen, out var o_iInputRegisters))
+			else if (adamTCP.Modbus(m_iSlave).ReadInputRegs(m_iStart, m_iLen, out int[] o_iInputRegisters))
 			{
 				m_iValid++;
 				for (int l = 0; l < m_iLen; l++)

@@ -9,6 +9,7 @@ using System.Net;
 using System.Net.Sockets;
 using Advantech.Adam;
 using Advantech.AdamForm.AdamRestfulLib;
+using Advantech.Library;
 
 namespace Advantech.AdamForm
 {

@@ -17,6 +17,8 @@ namespace Advantech.AmaxLib
         AmaxNotSupported,
         AmaxSlaveNotFound,
         AmaxPdoMappingError,
+        AmaxNeedDelay,
+        AmaxBurnout,
     }
 
 }

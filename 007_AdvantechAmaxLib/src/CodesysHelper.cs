@@ -8,7 +8,7 @@ namespace Advantech.AmaxLib
     /// </summary>
     public class CodesysHelper
     {
-        public enum IoNodeAccessMode { ReadOnly = 0, ReadWrite = 1, WriteOnly = 2 };
+        public enum IoNodeAccessMode { ReadOnly = 0, ReadWrite = 1, WriteOnly = 2, NoAccess = 3, UserAccess = 4 };
         public enum ModbusFixedModeType { Input = 0, Output = 1 };
 
         /// <summary>

@@ -22,13 +22,13 @@ namespace Advantech.AmaxLib
         private readonly Dictionary<FunctionBitMap, IAmaxModule> _modules = new Dictionary<FunctionBitMap, IAmaxModule>();
         private static readonly Dictionary<FunctionBitMap, Func<EcatSubDevice, IAmaxModule>> _creators = new Dictionary<FunctionBitMap, Func<EcatSubDevice, IAmaxModule>>
         {
-            { FunctionBitMap.Ai, slave => new AiModule(slave) },
-            { FunctionBitMap.Ao, slave => new AoModule(slave) },
-            { FunctionBitMap.Di, slave => new DiModule(slave) },
-            { FunctionBitMap.Do, slave => new DoModule(slave) },
-            { FunctionBitMap.Counter, slave => new CounterModule(slave) },
+            { FunctionBitMap.AI, slave => new AiModule(slave) },
+            { FunctionBitMap.AO, slave => new AoModule(slave) },
+            { FunctionBitMap.DI, slave => new DiModule(slave) },
+            { FunctionBitMap.DO, slave => new DoModule(slave) },
+            { FunctionBitMap.CNT, slave => new CounterModule(slave) },
             { FunctionBitMap.Power, slave => new PowerModule(slave) },
-            { FunctionBitMap.Communication, slave => new CommunicationModule(slave) },
+            { FunctionBitMap.COM, slave => new CommunicationModule(slave) },
         };
 
         /// <summary>

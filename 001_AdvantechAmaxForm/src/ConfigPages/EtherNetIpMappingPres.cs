@@ -10,6 +10,7 @@ using Advantech.AmaxLib.Core;
 using Advantech.AmaxLib.Protocol;
 using Advantech.IOUserCtl;
 using Aga.Controls.Tree;
+using Node = Aga.Controls.Tree.Node;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Advantech.AdamForm;
@@ -164,9 +165,9 @@ namespace Advantech.AmaxForm.ConfigPages
             // device.
             Thread.Sleep(1000);
 
-            if (FtpHelper.CheckFileExisted(m_ecatSys.IpAddress, fileName))
+            if (FtpHelper.CheckFileExisted(m_ecatSys.IpAddress, fileName, ""))
             {
-                if (!FtpHelper.DeleteFileFromDevice(m_ecatSys.IpAddress, fileName))
+                if (!FtpHelper.DeleteFileFromDevice(m_ecatSys.IpAddress, fileName, ""))
                 {
                     m_ethernetIpMappingView.ShowMessageBox(
                         true, 
@@ -495,7 +496,7 @@ namespace Advantech.AmaxForm.ConfigPages
         AdamForm.FuncCheckStatus CheckMappingModeChangedFinished()
         {
             bool isModeSettingBusy = true;
-            AdamForm.FuncCheckStatus returnStatus = AdamForm.FuncCheckStatus.NotfinishYet;
+            AdamForm.FuncCheckStatus returnStatus = AdamForm.FuncCheckStatus.InProgress;
 
             // A failed busy query also leaves the status at NotfinishYet, so the wait dialog keeps
             // polling until it times out.
@@ -503,7 +504,7 @@ namespace Advantech.AmaxForm.ConfigPages
             {
                 if (isModeSettingBusy == false)
                 {
-                    returnStatus = AdamForm.FuncCheckStatus.Success;
+                    returnStatus = AdamForm.FuncCheckStatus.Finished;
                 }
             }
 
@@ -522,7 +523,7 @@ namespace Advantech.AmaxForm.ConfigPages
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 
             // Only a timeout counts as failure. Any other wait status is treated as finished.
-            if (result == TaskWaitingStatus.TIME_OUT)
+            if (result == TaskWaitingStatus.Timeout)
             {
                 m_ethernetIpMappingView.ShowMessageBox(
                     true,
@@ -567,7 +568,7 @@ namespace Advantech.AmaxForm.ConfigPages
 
         void RefreshFlexibleModeStatus()
         {
-            FlexibleModeState state = FlexibleModeState.Unchecked;
+            FlexibleModeState state = FlexibleModeState.Unmatched;
 
             m_ecatSys.Amax5072GetFlexibleModeMapState(ref state);
 
@@ -663,7 +664,7 @@ namespace Advantech.AmaxForm.ConfigPages
             for (int i = 0; i < currentDeviceCount; i++)
             {
                 m_ecatSys.GetEcatSubDevice(i).RefreshModuleErrorState();
-                if (m_ecatSys.GetEcatSubDevice(i).GetDeviceInfo().CurrentState != ErrSubDeviceState.NO_ERROR)
+                if (m_ecatSys.GetEcatSubDevice(i).GetDeviceInfo().CurrentState != ErrSubDeviceState.ErrorFree)
                 {
                     m_ethernetIpMappingView.ShowMessageBox(
                         true, 
@@ -701,7 +702,7 @@ namespace Advantech.AmaxForm.ConfigPages
                 // Flexible mode
                 if (mode == 1)
                 {
-                    FlexibleModeState status = FlexibleModeState.Unchecked;
+                    FlexibleModeState status = FlexibleModeState.Unmatched;
                     m_ecatSys.Amax5072GetFlexibleModeMapState(ref status);
 
                     // The device file is read back only when the map state is Matched. Otherwise

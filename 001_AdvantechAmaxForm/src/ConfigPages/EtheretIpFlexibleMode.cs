@@ -31,8 +31,8 @@ namespace Advantech.AmaxForm.ConfigPages
         public EtheretIpFlexibleMode(Advantech.AmaxLib.Core.EcatSystem currEcat)
         {
             m_currEcat = currEcat;
-            Amax5072HelperFunc.GenerateAmax5072LocalIOPdoList(AmaxHelper.DataSourceType.DataSourceType_Input, ref m_amax5072LocalInputPdoList);
-            Amax5072HelperFunc.GenerateAmax5072LocalIOPdoList(AmaxHelper.DataSourceType.DataSourceType_Output, ref m_amax5072LocalOutputPdoList);
+            Amax5072HelperFunc.GenerateAmax5072LocalIOPdoList(AmaxHelper.DataSourceType.PdoInput, out m_amax5072LocalInputPdoList);
+            Amax5072HelperFunc.GenerateAmax5072LocalIOPdoList(AmaxHelper.DataSourceType.PdoOutput, out m_amax5072LocalOutputPdoList);
             InitKeyViewInputCatalogList();
             InitKeyViewOutputCatalogList();
             InitDeviceViewInputCatalogList();
@@ -44,13 +44,13 @@ namespace Advantech.AmaxForm.ConfigPages
             // The device view is a structural copy of the key view, so both share catalog and
             // function names that later lookups by name rely on.
             InitDeviceViewCatalogList(m_keyViewInputCatalogList, out m_deviceViewInputCatalogList);
-            RefreshGroupCatalogList(AmaxHelper.DataSourceType.DataSourceType_Input);
+            RefreshGroupCatalogList(AmaxHelper.DataSourceType.PdoInput);
         }
 
         private void InitDeviceViewOutputCatalogList()
         {
             InitDeviceViewCatalogList(m_keyViewOutputCatalogList, out m_deviceViewOutputCatalogList);
-            RefreshGroupCatalogList(AmaxHelper.DataSourceType.DataSourceType_Output);
+            RefreshGroupCatalogList(AmaxHelper.DataSourceType.PdoOutput);
         }
 
         private void InitKeyViewInputCatalogList()
@@ -114,7 +114,7 @@ namespace Advantech.AmaxForm.ConfigPages
             string pdoName;
             string keyName = entry.Name;
 
-            if (dataSourceType == AmaxHelper.DataSourceType.DataSourceType_Input)
+            if (dataSourceType == AmaxHelper.DataSourceType.PdoInput)
             {
                 // A bare three-character AO name is extended so it compares equal to the readback
                 // PDO name on input and the raw PDO name on output.
@@ -136,7 +136,7 @@ namespace Advantech.AmaxForm.ConfigPages
 
             IAmaxModule module = m_currEcat.GetModule(subDeviceId, function.functionBitMap);
             List<FmCatalog> cataLogList;
-            if (dataSourceType == AmaxHelper.DataSourceType.DataSourceType_Input)
+            if (dataSourceType == AmaxHelper.DataSourceType.PdoInput)
                 cataLogList = m_deviceViewInputCatalogList;
             else
                 cataLogList = m_deviceViewOutputCatalogList;
@@ -171,7 +171,7 @@ namespace Advantech.AmaxForm.ConfigPages
                 if (subDeviceId != -1)
                     newEntry.instantCount = FlexibleModbusTableHelper.GetInstantInfo(m_currEcat, subDeviceId, catalog.catalogName, FlexibleModbusTableHelper.InstantInfoType.InstantIndexOffset, ref newEntry.paraInterval);
 
-                if (deviceViewFunc.functionType == FunctionType.NoAlignedKey)
+                if (deviceViewFunc.functionType == FunctionType.SingleKey)
                 {
                     
                     // A zero interval means the instances are packed in one object. For bit data,
@@ -262,7 +262,7 @@ namespace Advantech.AmaxForm.ConfigPages
                     if (entry.BitSize == 1)
                     {
                         newEntry.dataSizePerKey = (uint)entry.BitSize;
-                        uint totalsize = (uint)((ulong)(newEntry.dataSizePerKey) * deviceViewFunc.auxiliaryKeyList.LongCount());
+                        uint totalsize = (uint)((long)(newEntry.dataSizePerKey) * deviceViewFunc.auxiliaryKeyList.LongCount());
                         uint dataBytes = ((uint)(totalsize)) / 8;
                         dataBytes++;
                         newEntry.instantDataSize = dataBytes * 8;
@@ -273,7 +273,7 @@ namespace Advantech.AmaxForm.ConfigPages
                         // The size is in bits; 4 keys of 16 bits give 64 bits, 8 bytes per
                         // instance times the instance count.
                         newEntry.dataSizePerKey = (uint)entry.BitSize;
-                        newEntry.instantDataSize = (uint)((ulong)(newEntry.dataSizePerKey) * deviceViewFunc.auxiliaryKeyList.LongCount());
+                        newEntry.instantDataSize = (uint)((long)(newEntry.dataSizePerKey) * deviceViewFunc.auxiliaryKeyList.LongCount());
                         newEntry.totalDataSize = (newEntry.instantDataSize / 8) * newEntry.instantCount;
                     }
                 
@@ -292,7 +292,7 @@ namespace Advantech.AmaxForm.ConfigPages
             int _moduleCount;
             
             // 1. To match KeyName with AMAX5072 PDO entries belongs to Processor. (Let Module Id to be -1)
-            if (dataSourceType == AmaxHelper.DataSourceType.DataSourceType_Input)
+            if (dataSourceType == AmaxHelper.DataSourceType.PdoInput)
                 foreach (EcatOdEntry entry in m_amax5072LocalInputPdoList)
                     MatchKeyNameWithModuleEntry(catalog, function, entry, -1, dataSourceType);
             else
@@ -308,10 +308,10 @@ namespace Advantech.AmaxForm.ConfigPages
                     // entries.
                     if (module.GetDeviceInfo().IsGroupIdComplict)
                         continue;
-                    if (dataSourceType == AmaxHelper.DataSourceType.DataSourceType_Input)
-                        module.Pdo.GetInputList(ref pdoEntryList);
+                    if (dataSourceType == AmaxHelper.DataSourceType.PdoInput)
+                        module.Pdo.GetInputList(out pdoEntryList);
                     else
-                        module.Pdo.GetOutputList(ref pdoEntryList);
+                        module.Pdo.GetOutputList(out pdoEntryList);
                     foreach (EcatOdEntry entry in pdoEntryList)
                         MatchKeyNameWithModuleEntry(catalog, function, entry, _module, dataSourceType);
                 }
@@ -325,7 +325,7 @@ namespace Advantech.AmaxForm.ConfigPages
         private void RefreshGroupCatalogList(AmaxHelper.DataSourceType dataSourceType)
         {
             List<FmCatalog> keyViewCatLogList;
-            if (dataSourceType == Advantech.AmaxLib.AmaxHelper.DataSourceType.DataSourceType_Input)
+            if (dataSourceType == Advantech.AmaxLib.AmaxHelper.DataSourceType.PdoInput)
                 keyViewCatLogList = m_keyViewInputCatalogList;
             else
                 keyViewCatLogList = m_keyViewOutputCatalogList;
@@ -425,7 +425,7 @@ namespace Advantech.AmaxForm.ConfigPages
         /// </summary>
         public void GetDeviceViewCatalogList(EthernetIpDirection direction, out List<FmCatalog> deviceViewCatalogList)
         {
-            if(direction == EthernetIpDirection.Mobdus_Read_Input)
+            if(direction == EthernetIpDirection.Input)
                 deviceViewCatalogList = m_deviceViewInputCatalogList;
             else
                 deviceViewCatalogList = m_deviceViewOutputCatalogList;

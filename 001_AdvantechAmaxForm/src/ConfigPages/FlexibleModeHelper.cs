@@ -133,7 +133,7 @@ namespace Advantech.AmaxForm.ConfigPages
             // Coil catalogs hold SetDoArray data; every other command type goes to the register
             // catalogs, and the same choice must be made again in MatchKeyNameWithModuleEntry and
             // RefreshGroupCatalogList.
-            if (modbusType == ModbusCommandType.SetDoArray)
+            if (modbusType == ModbusCommandType.Coil)
             {
                 deviceViewCatalogList = groupInfo.m_deviceViewCoilCatalogList;
             }
@@ -180,8 +180,8 @@ namespace Advantech.AmaxForm.ConfigPages
                                 isMatched = true;
                                 FmEntry flexKey = new FmEntry(table.ModuleNameWithID, function.key.keyName);
                                 flexKey.subDeviceId = table.SubDeviceId;
-                                flexKey.dataSourceType = AmaxHelper.DataSourceType.FixedModbus;
-                                flexKey.modbusFixedModeType = ((tempModbusInfo.IoType == Advantech.AmaxLib.Protocol.IoType.input) ? CodesysHelper.ModbusFixedModeType.ModbusSlaveTx : CodesysHelper.ModbusFixedModeType.ModbusSlaveRx);
+                                flexKey.dataSourceType = AmaxHelper.DataSourceType.ModbusFixedModeTable;
+                                flexKey.modbusFixedModeType = ((tempModbusInfo.IoType == Advantech.AmaxLib.Protocol.IoType.InputPDO) ? CodesysHelper.ModbusFixedModeType.Input : CodesysHelper.ModbusFixedModeType.Output);
                                 // Turns a 1-based Modbus word address into a 0-based byte offset:
                                 // for example address 5 gives (5 - 1) * 2 = 8. A subAddress of 8
                                 // or more means the high byte of that word, so it becomes 9.
@@ -192,7 +192,7 @@ namespace Advantech.AmaxForm.ConfigPages
                                 }
                                 flexKey.dataType = tempModbusInfo.dataType;
                                 flexKey.instantCount = FlexibleModbusTableHelper.GetInstantInfo(m_currEcat, table.SubDeviceId, catalog.catalogName, FlexibleModbusTableHelper.InstantInfoType.InstantDataSize, ref flexKey.paraInterval);
-                                if (matchedFunction.functionType == FunctionType.BitKey)
+                                if (matchedFunction.functionType == FunctionType.SingleKey)
                                 {
                                     // When the length unit is not "bit" it counts 16-bit words, so
                                     // it is scaled to bits here; for example 2 words gives 32 bits
@@ -258,7 +258,7 @@ namespace Advantech.AmaxForm.ConfigPages
                                 // Register tables are counted in 16-bit words, so an odd byte
                                 // count is rounded up to an even number before it is added to the
                                 // function and catalog totals; coil totals stay as they are.
-                                if (modbusType == ModbusCommandType.SetAoArray)
+                                if (modbusType == ModbusCommandType.HoldRegister)
                                 {
                                     if (tableSize % 2 > 0)tableSize++;
                                 }
@@ -292,7 +292,7 @@ namespace Advantech.AmaxForm.ConfigPages
             string pdoName;
             string strMemberName = ((TypeSubItemEntry)entry).Name;
             List<FmCatalog> deviceViewCatalogList;
-            if (modbusType == ModbusCommandType.SetDoArray)
+            if (modbusType == ModbusCommandType.Coil)
             {
                 deviceViewCatalogList = groupInfo.m_deviceViewCoilCatalogList;
             }
@@ -315,7 +315,7 @@ namespace Advantech.AmaxForm.ConfigPages
                 }
                 FmEntry flexEntry = new FmEntry(ecatSubDevice.GetDeviceInfo().UniqueDeviceName, strMemberName);
                 flexEntry.subDeviceId = subDeviceId;
-                flexEntry.dataSourceType = AmaxHelper.DataSourceType.FixedSdo;
+                flexEntry.dataSourceType = AmaxHelper.DataSourceType.Sdo;
                 // An Access flag of true is mapped to read-only, and anything else to read-write.
                 flexEntry.sdoAccessMode = ((TypeSubItemEntry)entry).Access == true ? CodesysHelper.IoNodeAccessMode.ReadOnly : CodesysHelper.IoNodeAccessMode.ReadWrite;
                 flexEntry.indexStart = entry.Index;
@@ -326,7 +326,7 @@ namespace Advantech.AmaxForm.ConfigPages
                 // always use an interval of 16.
                 flexEntry.paraInterval = 16;
                 uint totalBytesOfCurrentFunction = 0;
-                if (matchedFunction.functionType == FunctionType.BitKey)
+                if (matchedFunction.functionType == FunctionType.SingleKey)
                 {
                     flexEntry.indexEnd = flexEntry.indexStart;
                     flexEntry.indexSubEnd = flexEntry.indexSubStart;
@@ -386,7 +386,7 @@ namespace Advantech.AmaxForm.ConfigPages
         private void RefreshGroupCatalogList(List<SlaveModbusTable> modbusTable, FlexibleModeGroupInfo groupInfo, ModbusCommandType modbusType)
         {
             List<FmCatalog> keyViewCatalogList;
-            if (modbusType == ModbusCommandType.SetDoArray)
+            if (modbusType == ModbusCommandType.Coil)
             {
                 keyViewCatalogList = this.m_keyViewCoilCatalogList;
             }
@@ -443,7 +443,7 @@ namespace Advantech.AmaxForm.ConfigPages
                 // The Modbus table is read on every call, even when the cached list is returned
                 // and the table is not used.
                 m_currEcat.GetModbusTable4x(out modbusTable);
-                if (modbusType == ModbusCommandType.SetDoArray)
+                if (modbusType == ModbusCommandType.Coil)
                 {
                     if (groupInfo.m_deviceViewCoilCatalogList == null)
                     {
@@ -469,10 +469,10 @@ namespace Advantech.AmaxForm.ConfigPages
             List<FmCatalog> regCatalogList = null;
             // Both device views have to exist before start addresses are updated;
             // GetDeviceViewCatalogList builds any view that is missing.
-            GetDeviceViewCatalogList(groupId, ModbusCommandType.SetDoArray, out coilCatalogList);
-            GetDeviceViewCatalogList(groupId, ModbusCommandType.SetAoArray, out regCatalogList);
-            UpdateStartAddress(coilCatalogList, ModbusCommandType.SetDoArray);
-            UpdateStartAddress(regCatalogList, ModbusCommandType.SetAoArray);
+            GetDeviceViewCatalogList(groupId, ModbusCommandType.Coil, out coilCatalogList);
+            GetDeviceViewCatalogList(groupId, ModbusCommandType.HoldRegister, out regCatalogList);
+            UpdateStartAddress(coilCatalogList, ModbusCommandType.Coil);
+            UpdateStartAddress(regCatalogList, ModbusCommandType.HoldRegister);
         }
     }
 }

@@ -193,7 +193,7 @@ namespace Advantech.AmaxForm.ConfigPages
             {
                 EcatSubDevice ecatSubDevice = EcatSystem.GetEcatSubDevice(i);
                 DeviceInfo devInfo = ecatSubDevice.GetDeviceInfo();
-                if ((devInfo.CurrentState == ErrSubDeviceState.NoError) && !devInfo.IsGroupIdComplict && (devInfo.GroupId == groupId))
+                if ((devInfo.CurrentState == ErrSubDeviceState.ErrorFree) && !devInfo.IsGroupIdComplict && (devInfo.GroupId == groupId))
                 {
                     var jsonDevSubObj = new JObject()
                     {
@@ -275,7 +275,7 @@ namespace Advantech.AmaxForm.ConfigPages
         /// Unlike GenerateDeviceJsonObject it does not leave out devices in an error state, and it
         /// does not drop the product code that the file reader skips, so the counts can differ.
         /// </summary>
-        public static List<FmDeviceInfo> GetCurrentDeviceList(EcatSystem EcatSystem, bool specifyGroup, int groupId)
+        public static List<FmDeviceInfo> GetCurrentDeviceList(EcatSystem EcatSystem, bool specifyGroup, int groupId = 0)
         {
             int subDeviceCount = EcatSystem.GetSubDeviceCount();
             List<FmDeviceInfo> tempDeviceList = new List<FmDeviceInfo>();

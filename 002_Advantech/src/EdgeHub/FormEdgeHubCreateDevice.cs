@@ -581,7 +581,7 @@ namespace Advantech.EdgeHub
                     return false;
                 }
 
-                if (!m_adamRestfulClient.Certificate.GetModuleCSR(ref csrString))
+                if (!m_adamRestfulClient.Certificate.GetModuleCSR(out csrString))
                 {
                     MessageBox.Show("Failed to get CSR from device.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
@@ -613,10 +613,10 @@ namespace Advantech.EdgeHub
             int task_status;
             int module_sub_status;
 
-            // If the status call itself fails, the wait dialog gets Error rather than Waiting.
+            // If the status call itself fails, the wait dialog gets Failed rather than InProgress.
             if (!m_adamRestfulClient.Certificate.GetPkiTaskStatus(out task_status, out module_sub_status))
             {
-                return AdamForm.FuncCheckStatus.Error;
+                return AdamForm.FuncCheckStatus.Failed;
             }
 
             try
@@ -625,14 +625,14 @@ namespace Advantech.EdgeHub
                 // (CSR generated). Any other pair keeps the wait dialog polling.
                 if (task_status == PkiTaskStatusReady && module_sub_status == PkiSubStatusCsrGenerationDone)
                 {
-                    return AdamForm.FuncCheckStatus.Success;
+                    return AdamForm.FuncCheckStatus.Finished;
                 }
 
-                return AdamForm.FuncCheckStatus.Waiting;
+                return AdamForm.FuncCheckStatus.InProgress;
             }
             catch (Exception)
             {
-                return AdamForm.FuncCheckStatus.Error;
+                return AdamForm.FuncCheckStatus.Failed;
             }
         }
 

@@ -71,10 +71,11 @@ namespace Advantech.AdamForm.AdamRestfulLib
     }
 
     /// <summary>
-    /// Levels start at 1, so 0 is not a valid account level.
+    /// Levels start at 1; 0 (Unknown) stands for no known account level.
     /// </summary>
     public enum AccountLevelType : int
     {
+        Unknown = 0,
         Admin = 1,
         User = 2,
     }

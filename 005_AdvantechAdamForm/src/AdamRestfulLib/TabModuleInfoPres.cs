@@ -73,7 +73,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
         private bool View_EnableLocateClicked(bool enable)
         {
             // 1 turns locate on, 0 turns it off.
-            var json = new g<int>(enable ? 1 : 0);
+            var json = new { EnLocate = enable ? 1 : 0 };
             string sendSerializedJsonText = Newtonsoft.Json.JsonConvert.SerializeObject(json);
 
             var result = this.ExecuteApiSafe(client => client.NetworkSetting.SetNetworkSettings(sendSerializedJsonText));
@@ -96,9 +96,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
 
         private bool View_ApplyModuleInfoClicked(string deviceName, string description)
         {
-            var json = new h<string, string>(
-                    deviceName,
-                    description);
+            var json = new { devName = deviceName, devDesc = description };
 
             string sendSerializedJsonText = Newtonsoft.Json.JsonConvert.SerializeObject(json);
 

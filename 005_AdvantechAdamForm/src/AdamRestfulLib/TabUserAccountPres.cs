@@ -164,7 +164,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
                 {
                     // The cast gives the lambda one return type. A failed read yields null as the
                     // data instead of a list.
-                    if (!client.UserAccount.GetAccountList(out var accountLevels))
+                    if (!client.UserAccount.GetAccountList(out List<AccountLevel> accountLevels))
                         return (List<AccountLevel>)null;
                     return accountLevels;
                 });

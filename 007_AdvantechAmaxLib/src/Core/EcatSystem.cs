@@ -105,7 +105,7 @@ namespace Advantech.AmaxLib.Core
 
         public string GetCouplerDeviceName()
         {
-            if (m_adamType == AdamType.AMAX_5070)
+            if (m_adamType == AdamType.Amax5070)
             {
                 return EcatSystem.ProductNameOfAmax5070;
             }
@@ -355,7 +355,7 @@ namespace Advantech.AmaxLib.Core
         public EcatSystem(AdamType adamType)
         {
             m_adamType = adamType;
-            if (m_adamType == AdamType.AMAX_5070)
+            if (m_adamType == AdamType.Amax5070)
             {
                 ReservedGroupId = 255;
             }
@@ -2220,7 +2220,7 @@ namespace Advantech.AmaxLib.Core
                 InvalidGroupId = 0;
             }
 
-            if (m_adamType == AdamType.AMAX_5070)
+            if (m_adamType == AdamType.Amax5070)
             {
                 if (this.CheckFwSupport(EcatSystem.FwVerSupportFsvWdt) == true)
                 {

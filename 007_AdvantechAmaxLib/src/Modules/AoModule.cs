@@ -51,7 +51,7 @@ namespace Advantech.AmaxLib.Modules
             // 0 instead of indexing past the end.
             uint totalAoChannel = _ecatModule.GetAoChannelCount();
             m_channelTransferInfo = new AoChannelTransferInfo[totalAoChannel];
-            if (_ecatModule.GetDeviceInfo().CurrentState == AmaxDeviceState.DeviceStateBoot)
+            if ((int)_ecatModule.GetDeviceInfo().CurrentState == (int)AmaxDeviceState.DeviceStateBoot)
             {
                 for (int iChannel = 0; iChannel < totalAoChannel; iChannel++)
                 {
@@ -461,7 +461,7 @@ namespace Advantech.AmaxLib.Modules
             {
                 // There is no break, so if a gain code appears more than once the last match wins.
                 // If none matches, the range stays default zeros.
-                if (EcatSubDevice.ValueRangeTable[i].iGainCode == gainCode)
+                if ((int)EcatSubDevice.ValueRangeTable[i].iGainCode == gainCode)
                 {
                     info = EcatSubDevice.ValueRangeTable[i];
                 }

@@ -141,9 +141,9 @@ namespace Advantech.AmaxLib.Protocol
                 // size.
                 if (rxPdoInfos.Count != 0)
                 {
-                    // isInput is false for both directions, so AO channel names always get the
-                    // _Raw suffix here.
-                    GenerateEipInfoHelper(ref rxPdoInfos, startAddress, ref eipInfos, false);
+                    // Input AO channels are read-backs and get the _ReadBack suffix; output ones
+                    // get _Raw.
+                    GenerateEipInfoHelper(ref rxPdoInfos, startAddress, ref eipInfos, true);
                     startAddress += (inSize * 8);
                 }
             }

@@ -1,7 +1,5 @@
 using Advantech.AmaxLib.Core;
-using Advantech.AmaxLib.Extension;
 using Advantech.AmaxLib.Modules;
-using Advantech.AmaxLib.Modules.User;
 using System.Linq;
 using System;
 using System.Collections.Generic;

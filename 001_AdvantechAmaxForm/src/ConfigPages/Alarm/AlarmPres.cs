@@ -154,9 +154,9 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                         };
                         this.m_inputDeviceList.Add(deviceInfo);
                     }
-                    else if ((mask & FunctionBitMap.Counter) == FunctionBitMap.Counter)
+                    else if ((mask & FunctionBitMap.CNT) == FunctionBitMap.CNT)
                     {
-                        var cntModule = (CounterModule)m_ecatSys.GetModule(slotId, FunctionBitMap.Counter);
+                        var cntModule = (CounterModule)m_ecatSys.GetModule(slotId, FunctionBitMap.CNT);
                         var chCount = cntModule.GetChannelCount();
 
                         AlarmDeviceInfo deviceInfo = new AlarmDeviceInfo()
@@ -165,7 +165,7 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                             slot = info.SlotId,
                             slotName = $"S{info.SlotId}: {info.ProductType}",
                             channelCount = (int)chCount,
-                            type = FunctionBitMap.Counter,
+                            type = FunctionBitMap.CNT,
                             valueFormat = "0"
                         };
                         this.m_inputDeviceList.Add(deviceInfo);
@@ -372,7 +372,7 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                                     case FunctionBitMap.DI:
                                         setting.inputValueFormat = "0";
                                         break;
-                                    case FunctionBitMap.Counter:
+                                    case FunctionBitMap.CNT:
                                         setting.inputValueFormat = "0";
                                         break;
                                     case FunctionBitMap.Power:
@@ -541,8 +541,8 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                         case FunctionBitMap.DI:
                             pdoName = string.Format(DiModule.InputPdoFieldDi, channelIndex);
                             break;
-                        case FunctionBitMap.Counter:
-                            var cntModule = (CounterModule)m_ecatSys.GetModule(subId, FunctionBitMap.Counter);
+                        case FunctionBitMap.CNT:
+                            var cntModule = (CounterModule)m_ecatSys.GetModule(subId, FunctionBitMap.CNT);
                             if (cntModule != null)
                             {
                                 pdoName = string.Format(cntModule.GetInputPdoEntryName(CounterModule.InputPdoFieldCounterValueColumnName, channelIndex));
@@ -940,7 +940,7 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                             isInvalid = true;
                         }
                         break;
-                    case FunctionBitMap.Counter:
+                    case FunctionBitMap.CNT:
                         // Counter channel 0 accepts the full 32-bit range. Channel 1 accepts up to
                         // 0xFFFF, which is 65535. Any other channel falls back to the channel 0
                         // limit.
@@ -1091,7 +1091,7 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                         case FunctionBitMap.DI:
                             valFormat = "0";
                             break;
-                        case FunctionBitMap.Counter:
+                        case FunctionBitMap.CNT:
                             valFormat = "0";
                             break;
                         case FunctionBitMap.Power:

@@ -144,7 +144,7 @@ namespace Advantech.AmaxForm.ConfigPages.CommDiagnostics
                         {
                             subDevice.RefreshModuleErrorState();
                             var deviceInfo = subDevice.GetDeviceInfo();
-                            m_view.UpdateIconByCommStatusErrorSum(allSubDeviceNodeList[i], commStatusSumErrorList[i], deviceInfo.IsCoupler, deviceInfo.CurrentState != ErrSubDeviceState.NORMAL);
+                            m_view.UpdateIconByCommStatusErrorSum(allSubDeviceNodeList[i], commStatusSumErrorList[i], deviceInfo.IsCoupler, deviceInfo.CurrentState != ErrSubDeviceState.ErrorFree);
                         }
                     }
                     ret = true;
@@ -248,7 +248,7 @@ namespace Advantech.AmaxForm.ConfigPages.CommDiagnostics
                 {
                     // A module that is not in the normal state is not read. It gets a zero-filled
                     // entry so the list positions stay in line with the devices.
-                    if (deviceInfoList[i].CurrentState != Advantech.AmaxLib.ErrSubDeviceState.NORMAL)
+                    if (deviceInfoList[i].CurrentState != Advantech.AmaxLib.ErrSubDeviceState.ErrorFree)
                     {
                         statusList.Add(new byte[regAddrLen]);
                         continue;
@@ -285,7 +285,7 @@ namespace Advantech.AmaxForm.ConfigPages.CommDiagnostics
             var allSubDeviceNodeList = GetAllSubDeviceTreeNode();
             for (int i = 0; i < commStatusSumErrorList.Count; i++)
             {
-                m_view.UpdateIconByCommStatusErrorSum(allSubDeviceNodeList[i], commStatusSumErrorList[i], deviceInfoList[i].IsCoupler, deviceInfoList[i].CurrentState != ErrSubDeviceState.NORMAL);
+                m_view.UpdateIconByCommStatusErrorSum(allSubDeviceNodeList[i], commStatusSumErrorList[i], deviceInfoList[i].IsCoupler, deviceInfoList[i].CurrentState != ErrSubDeviceState.ErrorFree);
             }
 
             return true;

@@ -123,7 +123,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping
                 if (Convert.ToBoolean(gridviewFlexibleModeState[COLUMNIDX_OD_SELECTED, i].Value) == true)
                 {
                     EcatOdEntry item = (EcatOdEntry)gridviewFlexibleModeState.Rows[i].Tag;
-                    m_manualAddConfigCatalog.AddSdoEntryToFmFunction(item, odName, deviceName, subDevice.GetDeviceInfo().SlotId);
+                    m_manualAddConfigCatalog.AddSdoEntryToFmFunction(item, odName, deviceName, subDeviceId);
                 }
                 else
                 {

@@ -294,11 +294,11 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
             if (ecatSubDevice != null)
             {
                 FunctionBitMap tempBitMap = ecatSubDevice.GetFunctionBitMap();
-                if ((tempBitMap & FunctionBitMap.AO_BIT_MAP) == FunctionBitMap.AO_BIT_MAP)
+                if ((tempBitMap & FunctionBitMap.AO) == FunctionBitMap.AO)
                 {
                     ShowAoFsvSettingDialog(id,rowindex);
                 }
-                else if ((tempBitMap & FunctionBitMap.DO_BIT_MAP) == FunctionBitMap.DO_BIT_MAP)
+                else if ((tempBitMap & FunctionBitMap.DO) == FunctionBitMap.DO)
                 {
                     ShowDoFsvSettingDialog(id, rowindex);
                 }
@@ -311,7 +311,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
         /// </summary>
         private void ShowDoFsvSettingDialog(int subDeviceId, int rowIndex)
         {
-            DoModule doModule = (DoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.DO_BIT_MAP);
+            DoModule doModule = (DoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.DO);
             int doCount = (int)doModule.GetChannelCount();
             bool[] bVal = new bool[doCount];
             bool[] bEnable = new bool[doCount];
@@ -324,7 +324,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
             bool retEnable = false;
             // retEnable reports whether reading channel 0's enable succeeded (the status code),
             // not the enable flag that was read.
-            retEnable = doModule.GetSafetyValueEnable(0, ref retEnable) == AmaxErr.AMAX_SUCCESS ? true : false;
+            retEnable = doModule.GetSafetyValueEnable(0, ref retEnable) == AmaxErr.AmaxSuccess ? true : false;
             FormAmaxDoSafetySetting formDoSafetySetting = new FormAmaxDoSafetySetting(subDeviceId, doCount, bVal, bEnable, retEnable);
             formDoSafetySetting.ApplySafetyValueClick += new FormAmaxDoSafetySetting.EventHandler_ApplySafetyValueClick(formDoSafetySetting_ApplySafetyValueClick);
             UtClass.ApplyAutoFontSizeToStandaloneDialog(formDoSafetySetting, m_view);  // Apply dynamic font size for standalone forms
@@ -378,7 +378,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
 
         private bool SetDOSafetyEnable(DoModule DoModule, int idxChannel, bool bVal)
         {
-            if (DoModule.SetSafetyValueEnable(idxChannel,bVal) != AmaxErr.AMAX_SUCCESS)
+            if (DoModule.SetSafetyValueEnable(idxChannel,bVal) != AmaxErr.AmaxSuccess)
             {
                 return false;
             }
@@ -403,14 +403,14 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
             string[] szScaleName = new string[ssInfo.channelCount];
             FormAmaxAoSafetySetting.Boundary[] scaleDataBoundary = new FormAmaxAoSafetySetting.Boundary[ssInfo.channelCount];
             string[] szScaleValueFormat = new string[ssInfo.channelCount];
-            AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO_BIT_MAP);
+            AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO);
             for (int i = 0; i < ssInfo.channelCount; i++)
             {
                 int range = 0;
                 szScaleName[i] = "";
                 // If the range cannot be read, the range name stays empty and the value format
                 // stays null for that channel.
-                if (aoModule.GetRange(i, ref range) == AmaxErr.AMAX_SUCCESS)
+                if (aoModule.GetRange(i, ref range) == AmaxErr.AmaxSuccess)
                 {
                     string rangeName = "";
                     if(aoModule.GetRangeName(range, ref rangeName))
@@ -449,7 +449,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
         /// </summary>
         private void ApplyDoSafetySettingToModule(int subDeviceId, bool[] bVal, bool[] bEnable)
         {
-            DoModule doModule = (DoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.DO_BIT_MAP);
+            DoModule doModule = (DoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.DO);
             if (doModule != null)
             {
                 bool actionResult = false;
@@ -485,7 +485,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
 
         private bool SetDOSafetyValue(DoModule DoModule, int idxChannel, bool bVal)
         {
-            if (DoModule.SetSafetyValue(idxChannel,bVal) != AmaxErr.AMAX_SUCCESS)
+            if (DoModule.SetSafetyValue(idxChannel,bVal) != AmaxErr.AmaxSuccess)
             {
                 return false;
             }
@@ -494,7 +494,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
 
         private bool SetAOSafetyValue(AoModule AoModule, int idxChannel, ushort uVal)
         {
-            if (AoModule.SetSafetyValue(idxChannel,uVal) != AmaxErr.AMAX_SUCCESS)
+            if (AoModule.SetSafetyValue(idxChannel,uVal) != AmaxErr.AmaxSuccess)
             {
                 return false;
             }
@@ -507,7 +507,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
         /// </summary>
         private void ApplyAoSafetySettingToModule(int subDeviceId, ushort[] uVal, bool[] bEnable)
         {
-            AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO_BIT_MAP);
+            AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO);
             if (aoModule != null)
             {
                 bool actionResult = false;
@@ -549,7 +549,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
         private void GetAOSafetyValueRawData(int subDeviceId, string[] szVal, out ushort[] uRawData)
         {
             uRawData = new ushort[szVal.Length];
-            AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO_BIT_MAP);
+            AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO);
             if (aoModule != null)
             {
                 for (int i = 0; i < szVal.Length; i++)
@@ -655,7 +655,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
 
         private bool SetAOSafetyEnable(AoModule AoModule, int idxChannel, bool bEnable)
         {
-            if (AoModule.SetSafetyValueEnable(idxChannel,bEnable) != AmaxErr.AMAX_SUCCESS)
+            if (AoModule.SetSafetyValueEnable(idxChannel,bEnable) != AmaxErr.AmaxSuccess)
             {
                 return false;
             }
@@ -736,9 +736,9 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
                     if (deviceInfo.GroupId == groupId)
                     {
                         FunctionBitMap tempBitMap = ecatDevice.GetFunctionBitMap();
-                        if ((tempBitMap & FunctionBitMap.AO_BIT_MAP) == FunctionBitMap.AO_BIT_MAP)
+                        if ((tempBitMap & FunctionBitMap.AO) == FunctionBitMap.AO)
                         {
-                            AoModule aoModule = (AoModule)m_ecatSys.GetModule(i, FunctionBitMap.AO_BIT_MAP);
+                            AoModule aoModule = (AoModule)m_ecatSys.GetModule(i, FunctionBitMap.AO);
                             int channelCount = (int)aoModule.GetChannelCount();
                             ushort[] uVal = new ushort[channelCount];
                             bool[] bEnable = new bool[channelCount];
@@ -747,16 +747,16 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
                             for(int channel=0; channel< channelCount; channel++)
                             {
                                 formResult = aoModule.GetSaftyValue(channel, ref uVal[channel]);
-                                // AMAX_NEED_DELAY is accepted like success here. Any other error
+                                // AmaxNeedDelay is accepted like success here. Any other error
                                 // stops reading that module's channels, but the entry is still
                                 // added, with defaults for the channels not read.
-                                if (formResult != AmaxErr.AMAX_SUCCESS && formResult != AmaxErr.AMAX_NEED_DELAY)
+                                if (formResult != AmaxErr.AmaxSuccess && formResult != AmaxErr.AmaxNeedDelay)
                                 {
                                     m_view.ShowMessage(true, string.Format("Get AO safety value failed for {0}.", deviceInfo.UniqueDeviceName));
                                     break;
                                 }
                                 formResult = aoModule.GetSafetyValueEnable(channel, ref bEnable[channel]);
-                                if (formResult != AmaxErr.AMAX_SUCCESS && formResult != AmaxErr.AMAX_NEED_DELAY)
+                                if (formResult != AmaxErr.AmaxSuccess && formResult != AmaxErr.AmaxNeedDelay)
                                 {
                                     m_view.ShowMessage(true, string.Format("Get AO safety enable state failed for {0}.", deviceInfo.UniqueDeviceName));
                                     break;
@@ -776,9 +776,9 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
                             // was fetched by the loop index i.
                             m_deviceSafetyInfo.Add(deviceInfo.SubDeviceId, deviceState);
                         }
-                        else if((tempBitMap & FunctionBitMap.DO_BIT_MAP) == FunctionBitMap.DO_BIT_MAP)
+                        else if((tempBitMap & FunctionBitMap.DO) == FunctionBitMap.DO)
                         {
-                            DoModule doModule = (DoModule)m_ecatSys.GetModule(i, FunctionBitMap.DO_BIT_MAP);
+                            DoModule doModule = (DoModule)m_ecatSys.GetModule(i, FunctionBitMap.DO);
                             int channelCount = (int)doModule.GetChannelCount();
                             bool[] bVal = new bool[channelCount];
                             bool[] bEnable = new bool[channelCount];
@@ -787,13 +787,13 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
                             for (int channel = 0; channel < channelCount; channel++)
                             {
                                 formResult = doModule.GetSafetyValue(channel, ref bVal[channel]);
-                                if (formResult != AmaxErr.AMAX_SUCCESS && formResult != AmaxErr.AMAX_NEED_DELAY)
+                                if (formResult != AmaxErr.AmaxSuccess && formResult != AmaxErr.AmaxNeedDelay)
                                 {
                                     m_view.ShowMessage(true, string.Format("Get DO safety value failed for {0}.", deviceInfo.UniqueDeviceName));
                                     break;
                                 }
                                 formResult = doModule.GetSafetyValueEnable(channel, ref bEnable[channel]);
-                                if (formResult != AmaxErr.AMAX_SUCCESS && formResult != AmaxErr.AMAX_NEED_DELAY)
+                                if (formResult != AmaxErr.AmaxSuccess && formResult != AmaxErr.AmaxNeedDelay)
                                 {
                                     m_view.ShowMessage(true, string.Format("Get DO safety enable state failed for {0}.", deviceInfo.UniqueDeviceName));
                                     break;
@@ -831,7 +831,7 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
                 if (deviceInfo.IsGroupIdComplict == false && deviceInfo.GroupId == groupId)
                 {
                     FunctionBitMap tempBitMap = ecatDevice.GetFunctionBitMap();
-                    if ((tempBitMap & FunctionBitMap.AO_BIT_MAP) == FunctionBitMap.AO_BIT_MAP || (tempBitMap & FunctionBitMap.DO_BIT_MAP) == FunctionBitMap.DO_BIT_MAP)
+                    if ((tempBitMap & FunctionBitMap.AO) == FunctionBitMap.AO || (tempBitMap & FunctionBitMap.DO) == FunctionBitMap.DO)
                     {
                         FsvSupportInfo tempInfo = new FsvSupportInfo();
                         tempInfo.moduleName = deviceInfo.UniqueDeviceName;
@@ -918,17 +918,17 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
                     int channelCount = 0;
                     // AO is tested first, as in the other paths. A device with neither bit gets
                     // zero-length arrays, so all of its points fail the channel check below.
-                    if ((tempBitMap & FunctionBitMap.AO_BIT_MAP) > 0)
+                    if ((tempBitMap & FunctionBitMap.AO) > 0)
                     {
-                        AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO_BIT_MAP);
+                        AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO);
                         channelCount = (int)aoModule.GetChannelCount();
                         info.channelCount = channelCount;
                         info.rawData = new ushort[channelCount];
                         info.doValue = null;
                     }
-                    else if((tempBitMap & FunctionBitMap.DO_BIT_MAP) > 0)
+                    else if((tempBitMap & FunctionBitMap.DO) > 0)
                     {
-                        DoModule aoModule = (DoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.DO_BIT_MAP);
+                        DoModule aoModule = (DoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.DO);
                         channelCount = (int)aoModule.GetChannelCount();
                         info.channelCount = channelCount;
                         info.rawData = null;

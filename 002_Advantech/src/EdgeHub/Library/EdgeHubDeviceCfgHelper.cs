@@ -35,7 +35,7 @@ namespace Advantech.EdgeHub.Library
                     if (MqttClientIdx != i)
                     {
                         bool enable = false;
-                        if (!m_adamMqttConfig.GetWisePaaSPmbEnable(i, ref enable) || enable)
+                        if (!m_adamMqttConfig.GetWisePaaSPmbEnable(i, out enable) || enable)
                             return true;
                     }
                 }
@@ -63,7 +63,7 @@ namespace Advantech.EdgeHub.Library
                 }
             }
             //Edge Side
-            if (m_adamMqttConfig.GetWisePaaSPmbEnable(MqttClientIdx, ref enable) && enable)
+            if (m_adamMqttConfig.GetWisePaaSPmbEnable(MqttClientIdx, out enable) && enable)
             {
                 status = m_adamMqttConfig.SetWisePaaSPmbEnable(MqttClientIdx, false);
                 if (!status)
@@ -73,7 +73,7 @@ namespace Advantech.EdgeHub.Library
                 }
             }
             //Azure
-            if (m_adamMqttConfig.GetAzureHubEnable(MqttClientIdx, ref enable) && enable)
+            if (m_adamMqttConfig.GetAzureHubEnable(MqttClientIdx, out enable) && enable)
             {
                 status = m_adamMqttConfig.SetAzureHubEnable(MqttClientIdx, false);
                 if (!status)
@@ -90,7 +90,7 @@ namespace Advantech.EdgeHub.Library
             bool status = true;
             uint interval = 0;
             uint minimumInterval = 1000 * 60; //1min
-            m_adamMqttConfig.GetPublishInterval(MqttClientIdx, ref interval);
+            m_adamMqttConfig.GetPublishInterval(MqttClientIdx, out interval);
             // Zero is kept as is, and any other value below one minute is raised to one minute.
             // For example, 5000 becomes 60000 and 120000 is unchanged. The result of
             // GetPublishInterval is not checked, so a failed read leaves interval at 0.
@@ -125,12 +125,12 @@ namespace Advantech.EdgeHub.Library
                 if (enable)
                     return true;
             }
-            if (m_adamMqttConfig.GetWisePaaSPmbEnable(MqttClientIdx, ref enable))
+            if (m_adamMqttConfig.GetWisePaaSPmbEnable(MqttClientIdx, out enable))
             {
                 if (enable)
                     return true;
             }
-            if (m_adamMqttConfig.GetAzureHubEnable(MqttClientIdx, ref enable))
+            if (m_adamMqttConfig.GetAzureHubEnable(MqttClientIdx, out enable))
             {
                 if (enable)
                     return true;

@@ -193,9 +193,9 @@ namespace Advantech.EdgeHub.Library
         /// <returns>True for success, And false for failed. </returns>
         public async Task<bool> HttpGetStationListAsync()
         {
-            // The station list comes from a fixed URL, not from m_apiUrlBase, so it can be fetched
-            // before login.
-            string strStationListApiUrl = "https://stations.example/api/stationList";
+            // The station list comes from its own URL, not from m_apiUrlBase, so it can be fetched
+            // before login. The appSettings key "EdgeHubStationListUrl" overrides the default.
+            string strStationListApiUrl = System.Configuration.ConfigurationManager.AppSettings["EdgeHubStationListUrl"] ?? "https://stations.example/api/stationList";
 
             var result = await m_advHttpClient.GetAsync(strStationListApiUrl);
             if (result.IsSuccess)
@@ -265,7 +265,7 @@ namespace Advantech.EdgeHub.Library
             m_hostUrl = hostUrl;
             string apiUrlLogin = m_apiUrlBase + "/connect/login";
             var userInfo = new { username = m_userName, password = m_password };
-            var result = await m_advHttpClient.PostAsync(apiUrlLogin, userInfo);
+            var result = await m_advHttpClient.PostAsync(apiUrlLogin, userInfo, null);
             if (result.IsSuccess)
             {
                 try
@@ -390,7 +390,7 @@ namespace Advantech.EdgeHub.Library
             m_selctedTenantIndex = tenantIdx;
             string apiUrlSetTenant = m_apiUrlBase + "/connect/set/tenant";
             var setTenantInfo = new { tenant = m_tenant[m_selctedTenantIndex].TenantId };
-            var result = await m_advHttpClient.PostAsync(apiUrlSetTenant, setTenantInfo);
+            var result = await m_advHttpClient.PostAsync(apiUrlSetTenant, setTenantInfo, null);
             if (result.IsSuccess)
             {
                 return true;
@@ -492,7 +492,7 @@ namespace Advantech.EdgeHub.Library
             string apiUrlGroupUserConfiguration = "/connect/device/groupconfig";
             string requestUrlGroupConfiguration = m_apiUrlBase + apiUrlGroupUserConfiguration;
             var userInfo = new {module=moduleName,fileName= cfgFileName, fileSize = cfgFileSize, file= base64FileContent, comments= fileComments };
-            var result = await m_advHttpClient.PostAsync(requestUrlGroupConfiguration, userInfo);
+            var result = await m_advHttpClient.PostAsync(requestUrlGroupConfiguration, userInfo, null);
             if (result.IsSuccess)
             {
                 return true;
@@ -524,7 +524,7 @@ namespace Advantech.EdgeHub.Library
             string apiUrlGroupConfigurationOta = "/connect/device/groupconfig/ota";
             string requestUrlGroupConfigurationOta = m_apiUrlBase + apiUrlGroupConfigurationOta;
             var cfgOtaInfo = new { id = deviceId, groupconfig = groupCfgId, cmd = otaCmd, type = type };
-            var result = await m_advHttpClient.PostAsync(requestUrlGroupConfigurationOta, cfgOtaInfo);
+            var result = await m_advHttpClient.PostAsync(requestUrlGroupConfigurationOta, cfgOtaInfo, null);
             if (result.IsSuccess)
             {
                 return true;
@@ -562,7 +562,7 @@ namespace Advantech.EdgeHub.Library
             string apiUrlFirmwareOta = "/connect/device/firmware/ota";
             string requestUrlFirmwareOta = m_apiUrlBase + apiUrlFirmwareOta;
             var fwOtaInfo = new { id = deviceId, firmware = fwId, cmd = otaCmd };
-            var result = await m_advHttpClient.PostAsync(requestUrlFirmwareOta, fwOtaInfo);
+            var result = await m_advHttpClient.PostAsync(requestUrlFirmwareOta, fwOtaInfo, null);
             if (result.IsSuccess)
             {
                 Newtonsoft.Json.Linq.JObject jsonObj = Newtonsoft.Json.Linq.JObject.Parse(result.Content);
@@ -835,7 +835,7 @@ namespace Advantech.EdgeHub.Library
             // exception leaves the last error status unchanged.
             try
             {
-                result = await m_advHttpClient.PostAsync(requestUrlCredentialList, idListInfo);
+                result = await m_advHttpClient.PostAsync(requestUrlCredentialList, idListInfo, null);
             }
             catch (System.Exception)
             {
@@ -873,7 +873,7 @@ namespace Advantech.EdgeHub.Library
             HttpResponse result;
             try
             {
-                result = await m_advHttpClient.PostAsync(requestUrlDeviceCredential, macInfo);
+                result = await m_advHttpClient.PostAsync(requestUrlDeviceCredential, macInfo, null);
             }
             catch (System.Exception)
             {
@@ -945,7 +945,7 @@ namespace Advantech.EdgeHub.Library
             HttpResponse result;
             try
             {
-                result = await m_advHttpClient.PostAsync(requestUrlRegister, registerInfo);
+                result = await m_advHttpClient.PostAsync(requestUrlRegister, registerInfo, null);
             }
             catch (System.Exception)
             {
@@ -1063,7 +1063,7 @@ namespace Advantech.EdgeHub.Library
             {
                 creatDevicetInfo.img = "data:image/png;base64," + imageString;
             }
-            var result = await m_advHttpClient.PostAsync(requestUrlCreateDevice, creatDevicetInfo);
+            var result = await m_advHttpClient.PostAsync(requestUrlCreateDevice, creatDevicetInfo, null);
             if (result.IsSuccess)
             {
                 return true;
@@ -1265,7 +1265,7 @@ namespace Advantech.EdgeHub.Library
                 code = code
             };
 
-            var result = await m_advHttpClient.PostAsync(apiUrl, registerInfo);
+            var result = await m_advHttpClient.PostAsync(apiUrl, registerInfo, null);
             if (result.IsSuccess)
             {
                 return true;

@@ -705,11 +705,11 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
 
             // Only the block that matches the channel's mode is refreshed. For OFF channels,
             // neither frequency suppression nor AO values are pushed.
-            if (m_opMode[node_idxSel] == (int)AioOperationMode.AI)
+            if (m_opMode[node_idxSel] == (int)AioOperationMode.AiMode)
             {
                 m_settingAio.RefreshAIInterferenceFreqSuppression(m_interference_frequency_suppression[node_idxSel]);
             }
-            else if (m_opMode[node_idxSel] == (int)AioOperationMode.AO)
+            else if (m_opMode[node_idxSel] == (int)AioOperationMode.AoMode)
             {
                 // Guards the AO index, so channels below AO_CHANNEL_OFFSET never index the
                 // AO-sized arrays.
@@ -748,15 +748,15 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
                         // Any value other than AI or AO is stored and shown as OFF.
                         switch (mode[ch])
                         {
-                            case (int)AioOperationMode.AI:
-                                m_opMode[ch] = (int)AioOperationMode.AI;
+                            case (int)AioOperationMode.AiMode:
+                                m_opMode[ch] = (int)AioOperationMode.AiMode;
                                 break;
-                            case (int)AioOperationMode.AO:
-                                m_opMode[ch] = (int)AioOperationMode.AO;
+                            case (int)AioOperationMode.AoMode:
+                                m_opMode[ch] = (int)AioOperationMode.AoMode;
                                 break;
-                            case (int)AioOperationMode.OFF:
+                            case (int)AioOperationMode.Deactivated:
                             default:
-                                m_opMode[ch] = (int)AioOperationMode.OFF;
+                                m_opMode[ch] = (int)AioOperationMode.Deactivated;
                                 break;
                         }
                         m_infoDataView.UpdateColumnTreeViewNode(ch, 1, m_fieldIndexMap[AIO_ATTRIBUTES.MODE], GetDescription((AioOperationMode)m_opMode[ch]));
@@ -822,12 +822,12 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
                 ((TreeListView)m_infoDataView.DataListTreeView).BeginUpdate();
                 for (int ch = 0; ch < m_channelTotal; ch++)
                 {
-                    if (m_opMode[ch] == (int)AioOperationMode.AI)
+                    if (m_opMode[ch] == (int)AioOperationMode.AiMode)
                     {
                         m_range_type[ch] = range[ch];
                         m_infoDataView.UpdateColumnTreeViewNode(ch, 1, m_fieldIndexMap[AIO_ATTRIBUTES.RANGE], GetDescription((AioRangeType)m_range_type[ch]));
                     }
-                    else if (m_opMode[ch] == (int)AioOperationMode.AO && ch >= AO_CHANNEL_OFFSET)
+                    else if (m_opMode[ch] == (int)AioOperationMode.AoMode && ch >= AO_CHANNEL_OFFSET)
                     {
                         // AO ranges come from the AO block by AO index. For example, channel 8
                         // reads ao_range[2], which is register 319.
@@ -852,11 +852,11 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
                 for (int ch = 0; ch < m_channelTotal; ch++)
                 {
                     m_interference_frequency_suppression[ch] = frequency_suppression[ch];
-                    if (m_opMode[ch] == (int)AioOperationMode.AI)
+                    if (m_opMode[ch] == (int)AioOperationMode.AiMode)
                     {
                         m_infoDataView.UpdateColumnTreeViewNode(ch, 1, m_fieldIndexMap[AIO_ATTRIBUTES.AI_FREQ_SUPPRESSION], GetDescription((Sample_Rate)m_interference_frequency_suppression[ch]));
                     }
-                    else if (m_opMode[ch] == (int)AioOperationMode.AO && ch >= AO_CHANNEL_OFFSET)
+                    else if (m_opMode[ch] == (int)AioOperationMode.AoMode && ch >= AO_CHANNEL_OFFSET)
                     {
                         m_infoDataView.UpdateColumnTreeViewNode(ch, 1, m_fieldIndexMap[AIO_ATTRIBUTES.AI_FREQ_SUPPRESSION], "N/A");
                     }
@@ -878,12 +878,12 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
                 ((TreeListView)m_infoDataView.DataListTreeView).BeginUpdate();
                 for (int ch = 0; ch < m_channelTotal; ch++)
                 {
-                    if (m_opMode[ch] == (int)AioOperationMode.AI)
+                    if (m_opMode[ch] == (int)AioOperationMode.AiMode)
                     {
                         m_infoDataView.UpdateColumnTreeViewNode(ch, 1, m_fieldIndexMap[AIO_ATTRIBUTES.AO_FAIL_SAFE_MODE], "N/A");
                         m_infoDataView.UpdateColumnTreeViewNode(ch, 1, m_fieldIndexMap[AIO_ATTRIBUTES.AO_FAIL_SAFE_VAL], "N/A");
                     }
-                    else if (m_opMode[ch] == (int)AioOperationMode.AO && ch >= AO_CHANNEL_OFFSET)
+                    else if (m_opMode[ch] == (int)AioOperationMode.AoMode && ch >= AO_CHANNEL_OFFSET)
                     {
                         m_fsm[ch - AO_CHANNEL_OFFSET] = fail_safe_mode[ch - AO_CHANNEL_OFFSET];
                         m_fsv[ch - AO_CHANNEL_OFFSET] = fail_safe_value[ch - AO_CHANNEL_OFFSET];
@@ -912,12 +912,12 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
                     ((TreeListView)m_infoDataView.DataListTreeView).BeginUpdate();
                     for (int ch = 0; ch < m_channelTotal; ch++)
                     {
-                        if (m_opMode[ch] == (int)AioOperationMode.AI)
+                        if (m_opMode[ch] == (int)AioOperationMode.AiMode)
                         {
                             m_ai_raw[ch] = ai_raw[ch];
                             m_infoDataView.UpdateColumnTreeViewNode(ch, 1, m_fieldIndexMap[AIO_ATTRIBUTES.AO_FLOAT_VAL], "N/A");
                         }
-                        else if (m_opMode[ch] == (int)AioOperationMode.AO && ch >= AO_CHANNEL_OFFSET)
+                        else if (m_opMode[ch] == (int)AioOperationMode.AoMode && ch >= AO_CHANNEL_OFFSET)
                         {
                             m_ao_raw[ch - AO_CHANNEL_OFFSET] = ao_raw[ch - AO_CHANNEL_OFFSET];
                             // AO rows show the scaled output value as their main data.
@@ -948,7 +948,7 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
             {
                 if (m_adamModbus.Modbus().ReadHoldingRegs(33 + 2 * ch, 1, false, out float[] ai_f))
                 {
-                    if (m_opMode[ch] == (int)AioOperationMode.AI)
+                    if (m_opMode[ch] == (int)AioOperationMode.AiMode)
                     {
                         // Rounded to 4 decimals, with midpoints rounded away from zero, to match
                         // the "0.0000" display format.

@@ -109,7 +109,7 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
                                 m_opMode[i] = (int)AioOperationMode.AoMode;
                                 break;
                             default:
-                                m_opMode[i] = (int)AioOperationMode.Disable;
+                                m_opMode[i] = (int)AioOperationMode.Deactivated;
                                 break;
                         }
                     }

@@ -9,6 +9,14 @@ namespace Advantech.AdamForm.SecureMode.IoSettingPage
         /// </summary>
         NotInited,
         WaitingForUpdate,
-        Updated
+        Updated,
+
+        // The cloud IO pages (Advantech.Cloud.CloudIoPage) step each channel through two arrivals
+        // (value or config) before drawing it, each page under its own names:
+        ToBeUpdate, ValueOrCngUpdated,
+        None, InitCfgImmediatelyUpdate, InitCfgAndValueImmediatelyUpdate,
+        UnInit, WaitChCfg, Inited,
+        InitValueNotUpdated, InitValueUpdatedCfgNotUpdated, InitValueUpdatedCfgUpdated,
+        NotInitialized, UpdatedFirstTime, Initialized
     }
 }

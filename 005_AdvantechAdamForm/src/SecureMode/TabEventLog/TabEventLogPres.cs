@@ -66,7 +66,7 @@ namespace Advantech.AdamForm.SecureMode.TabEventLog
         {
             var result = ExecuteApiSafe(client =>
             {
-                if (!client.UserAccount.GetAccountList(out var list))
+                if (!client.UserAccount.GetAccountList(out List<AccountLevel> list))
                     return null;
                 return list;
             });

@@ -1,11 +1,12 @@
 using Advantech.AmaxLib;
 using Advantech.AmaxLib.Core;
-using Advantech.AmaxLib.CodesysHelper;
+using static Advantech.AmaxLib.CodesysHelper;
 using Advantech.AmaxLib.Modules;
 using Advantech.AmaxLib.Service;
 using Advantech.AmaxLib.Protocol;
 using Advantech.IOUserCtl;
 using Aga.Controls.Tree;
+using Node = Aga.Controls.Tree.Node;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -65,21 +66,21 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
             UpdateFixModeTreeView(modbusTable, groupInfoList, m_treeViewModelCoil, StandardFeatureName, ModbusCommandType.Coil);
 
             m_ecatSys.GetModbusTable4x(out modbusTable);
-            UpdateFixModeTreeView(modbusTable, groupInfoList, m_treeViewModelReg, StandardFeatureName, ModbusCommandType.HoldingRegister);
+            UpdateFixModeTreeView(modbusTable, groupInfoList, m_treeViewModelReg, StandardFeatureName, ModbusCommandType.HoldRegister);
             // Passed by ref: the earlier register table may be reused or replaced, so the null and
             // count check below guards both cases.
-            m_ecatSys.GetModbusTableDoPulse4x(ref modbusTable);
+            m_ecatSys.GetModbusTableDoPulse4x(out modbusTable);
             // Empty feature tables are skipped so no empty feature node appears in the register
             // tree.
             if (modbusTable != null && modbusTable.Count > 0)
             {
-                UpdateFixModeTreeView(modbusTable, groupInfoList, m_treeViewModelReg, DoPulseOutFeatureName, ModbusCommandType.HoldingRegister);                
+                UpdateFixModeTreeView(modbusTable, groupInfoList, m_treeViewModelReg, DoPulseOutFeatureName, ModbusCommandType.HoldRegister);                
             }
 
-            m_ecatSys.GetModbusTableDiCounter4x(ref modbusTable);
+            m_ecatSys.GetModbusTableDiCounter4x(out modbusTable);
             if (modbusTable != null && modbusTable.Count > 0)
             {
-                UpdateFixModeTreeView(modbusTable, groupInfoList, m_treeViewModelReg, DiCounterFeatureName, ModbusCommandType.HoldingRegister);
+                UpdateFixModeTreeView(modbusTable, groupInfoList, m_treeViewModelReg, DiCounterFeatureName, ModbusCommandType.HoldRegister);
             }
         }
 
@@ -271,7 +272,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
                             var access = modbusInfoBackup.Access.ToString();
                             // An output with no matching collected name is exported as read-only;
                             // the rest keep their stored access mode.
-                            if (modbusInfoBackup.IoType == IoType.Output)
+                            if (modbusInfoBackup.IoType == IoType.OutputPDO)
                             {
                                 var descriptionName = GetDiscriptionNameByExtendNode(extAddrRow);
                                 if (descriptionNameListInCsv.Where(name => name == descriptionName).Count() == 0)
@@ -305,12 +306,12 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
             FunctionBitMap functionBitMap = m_ecatSys.GetFunctionBitMap(subDeviceId);
             // Checks run in order AI, AO, power, so a module with several flags is handled only by
             // the first match.
-            if ((functionBitMap & FunctionBitMap.IsAi) == FunctionBitMap.IsAi)
+            if ((functionBitMap & FunctionBitMap.AI) == FunctionBitMap.AI)
             {
                 if (modbusName.IndexOf("Scale") >= 0 || modbusName.IndexOf("Raw") >= 0)
                 {
                     GetDeviceInfoFromModbusFieldName(modbusName, ref channelNum);
-                    AiModule ai = (AiModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.IsAi);
+                    AiModule ai = (AiModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AI);
                     if (ai == null) return retVal;
                     if (ai.GetRangeHighLow(channelNum, ref high, ref low, ref unitName))
                     {
@@ -320,12 +321,12 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
                     }
                 }
             }
-            else if ((functionBitMap & FunctionBitMap.IsAo) == FunctionBitMap.IsAo)
+            else if ((functionBitMap & FunctionBitMap.AO) == FunctionBitMap.AO)
             {
                 if (modbusName.IndexOf("ReadBack") >= 0 || modbusName.IndexOf("Raw") >= 0)
                 {
                     GetDeviceInfoFromModbusFieldName(modbusName, ref channelNum);
-                    AoModule ao = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.IsAo);
+                    AoModule ao = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO);
                     if (ao == null) return retVal;
                     if (ao.GetRangeHighLow(channelNum, ref high, ref low, ref unitName))
                     {
@@ -334,7 +335,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
                     }
                 }
             }
-            else if ((functionBitMap & FunctionBitMap.IsPower) == FunctionBitMap.IsPower)
+            else if ((functionBitMap & FunctionBitMap.Power) == FunctionBitMap.Power)
             {
                 // LastIndexOf greater than 0 means the suffix is found but not at the start of the
                 // name.

@@ -77,13 +77,13 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
         }
 
         /// <summary>
-        /// Returns false for a module whose bitmap is exactly Port485 or that has the DiCounter
+        /// Returns false for a module whose bitmap is exactly COM or that has the CNT
         /// bit. Any other combination, including an empty bitmap, counts as supported.
         /// </summary>
         private static bool IsModuleSupportModbus(FunctionBitMap functionBitMap)
         {
-            var Is5000TypeModule = (functionBitMap == FunctionBitMap.Port485);
-            var Is5000CounterType = (functionBitMap & FunctionBitMap.DiCounter) == FunctionBitMap.DiCounter;
+            var Is5000TypeModule = (functionBitMap == FunctionBitMap.COM);
+            var Is5000CounterType = (functionBitMap & FunctionBitMap.CNT) == FunctionBitMap.CNT;
             if (Is5000TypeModule || Is5000CounterType)
                 return false;
 
@@ -120,26 +120,26 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
             List<GroupInfo> groupInfoList = m_ecatSystem.GetGroupInfoList();
 
             m_ecatSystem.GetModbusTable0x(out modbusTableList);
-            UpdateModbusTreeView(modbusTableList, groupInfoList, m_treeViewModelCoil, StandardFeatureName, ModbusCommandType.READ_COIL);
+            UpdateModbusTreeView(modbusTableList, groupInfoList, m_treeViewModelCoil, StandardFeatureName, ModbusCommandType.Coil);
 
             m_ecatSystem.GetModbusTable4x(out modbusTableList);
-            UpdateModbusTreeView(modbusTableList, groupInfoList, m_treeViewModelReg, StandardFeatureName, ModbusCommandType.READ_INPUT_REGISTER);
+            UpdateModbusTreeView(modbusTableList, groupInfoList, m_treeViewModelReg, StandardFeatureName, ModbusCommandType.HoldRegister);
 
             // The DO pulse and DI counter tables are passed by ref into the same list variable. If
             // a getter leaves it unchanged, the previous table is still in it, so the null and
             // count checks are the only guard.
-            m_ecatSystem.GetModbusTableDoPulse4x(ref modbusTableList);
+            m_ecatSystem.GetModbusTableDoPulse4x(out modbusTableList);
             // Feature tables are added only when they have entries, so their feature node never
             // shows up empty.
             if(modbusTableList != null && modbusTableList.Count > 0)
             {
-                UpdateModbusTreeView(modbusTableList, groupInfoList, m_treeViewModelReg, DoPulseOutFeatureName, ModbusCommandType.READ_INPUT_REGISTER);
+                UpdateModbusTreeView(modbusTableList, groupInfoList, m_treeViewModelReg, DoPulseOutFeatureName, ModbusCommandType.HoldRegister);
             }
 
-            m_ecatSystem.GetModbusTableDiCounter4x(ref modbusTableList);
+            m_ecatSystem.GetModbusTableDiCounter4x(out modbusTableList);
             if(modbusTableList != null && modbusTableList.Count > 0)
             {
-                UpdateModbusTreeView(modbusTableList, groupInfoList, m_treeViewModelReg, DiCounterFeatureName, ModbusCommandType.READ_INPUT_REGISTER);
+                UpdateModbusTreeView(modbusTableList, groupInfoList, m_treeViewModelReg, DiCounterFeatureName, ModbusCommandType.HoldRegister);
             }
         }
 
@@ -292,7 +292,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
         }
 
         /// <summary>
-        /// Returns true for every entry of a module with the CH_VI bit, even when the name matches
+        /// Returns true for every entry of a module with the Power bit, even when the name matches
         /// neither the voltage nor the current suffix. In that case the unit and range stay empty.
         /// </summary>
         private bool GetVirtualModbusExtendedInfo(string modbusName, int subDeviceId, out string unitName, out string highLow)
@@ -301,7 +301,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
             highLow = "";
 
             var functionBitMap = m_ecatSystem.GetFunctionBitMap(subDeviceId);
-            if ((functionBitMap & FunctionBitMap.CH_VI) == FunctionBitMap.CH_VI)
+            if ((functionBitMap & FunctionBitMap.Power) == FunctionBitMap.Power)
             {
                 // LastIndexOf greater than 0 means the suffix has to come after at least one
                 // character. A name that starts with the suffix does not match.

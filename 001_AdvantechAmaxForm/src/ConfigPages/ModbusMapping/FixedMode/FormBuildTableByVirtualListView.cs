@@ -617,7 +617,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
         /// </summary>
         public void TreeViewBeginUpdate(ModbusCommandType modbusType)
         {
-            if (modbusType == ModbusCommandType.Reg)
+            if (modbusType == ModbusCommandType.HoldRegister)
             {
                 m_treeViewAdvReg.BeginUpdate();
             }
@@ -629,7 +629,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FixedMode
 
         public void TreeViewEndUpdate(ModbusCommandType modbusType)
         {
-            if (modbusType == ModbusCommandType.Reg)
+            if (modbusType == ModbusCommandType.HoldRegister)
             {
                 m_treeViewAdvReg.EndUpdate();
             }

@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using Aga.Controls.Tree;
+using Node = Aga.Controls.Tree.Node;
 using Advantech.IOUserCtl;
 using Advantech.AmaxLib;
 using Advantech.AmaxLib.Core;
@@ -17,8 +18,8 @@ using Advantech.AmaxLib.Protocol;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Advantech.AdamForm;
-using Advantech.AmaxLib.CodesysHelper;
-using Advantech.AmaxLib.AmaxHelper;
+using static Advantech.AmaxLib.CodesysHelper;
+using static Advantech.AmaxLib.AmaxHelper;
 using Advantech.AmaxLib.Structure;
 using Advantech.AmaxLib.SoftLogic;
 using Advantech.AmaxLib.Modules;
@@ -110,7 +111,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         private bool FormSettingMultiCfgFile_UpdateTopology(int groupId)
         {
             FlexibleTableMode tableMode = m_view.GetSelectedMappingMode();
-            if (m_ecatSys.AdamDeviceType == AmaxHelper.EnumDeviceType.Adam5070 && m_isSupportAdvancedMappingMode)
+            if (m_ecatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5070 && m_isSupportAdvancedMappingMode)
             {
                 if (!m_ecatSys.Amax5070SetModbusFlexibleConfigMode(groupId, (int)tableMode))
                 {
@@ -248,7 +249,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         {
             int groupId = m_view.GetSelectedGroupId();
             List<FmCatalog> fmCatalogList;
-            m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.ReadHoldingRegisters, out fmCatalogList);
+            m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.HoldRegister, out fmCatalogList);
             //The fmCatalog list is from m_flexibleModeGroupInfo, not a backup, so we can got fmCatalog from it.
             FmCatalog fmCatalog = null;
             foreach (FmCatalog c in fmCatalogList)
@@ -324,7 +325,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             string tempPath = FtpHelper.GetTempPath();
             string outFileName = "";
             string errMsg = "";
-            if (m_view.GetSelectedMappingMode() == FlexibleTableMode.modeMultiFiles)
+            if (m_view.GetSelectedMappingMode() == FlexibleTableMode.AutoSelectInMultiFile)
             {
                 // In multi-file mode an unmatched index (255) means that no active file is known,
                 // so there is nothing to download and compare.
@@ -440,9 +441,9 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             {
                 m_view.ShowMessage("Apply Setting Successfully", false);
                 //get current mapping table mode and config file index
-                if (m_ecatSys.AdamDeviceType == AmaxHelper.EnumDeviceType.Adam5070 && m_isSupportAdvancedMappingMode)
+                if (m_ecatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5070 && m_isSupportAdvancedMappingMode)
                 {
-                    if (!m_ecatSys.GetModbusFlexibleCfgFileIndex(groupId, ref m_currentFileIndex))
+                    if (!m_ecatSys.GetModbusFlexibleCfgFileIndex(groupId, out m_currentFileIndex))
                     {
                         m_view.ShowMessage("Failed to get flexible config file number", true);
                         return false;
@@ -456,7 +457,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                     m_tableMode = (FlexibleTableMode)tableMode;
                     // Only a matched multi-file mapping shows its active file index next to the
                     // state.
-                    if (flexibleState == flexibleModeMatched && m_tableMode == FlexibleTableMode.modeMultiFiles)
+                    if (flexibleState == flexibleModeMatched && m_tableMode == FlexibleTableMode.AutoSelectInMultiFile)
                     {
                         flexibleState = flexibleState + string.Format(" (File Index:{0})", m_currentFileIndex);
                         m_view.UpdateTopologyStatus(flexibleState);
@@ -584,7 +585,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                             string ioNodeAccessMode = bkInfo.Access.ToString();
                             //In CSV, if a description name exists in the collected coil description list, it keeps its access mode,
                             //otherwise it is written as no access.
-                            if (bkInfo.IoType == IoType.InputOutput)
+                            if (bkInfo.IoType == IoType.OutputPDO)
                             {
                                 // For InputOutput rows only: when the register pass is run, a
                                 // device name missing from the checked coil devices is written as
@@ -658,7 +659,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             subDeviceId = m_ecatSys.GetSubDeviceId(groupId, localSlaveId);
             // When the sub-device has no advanced analog input, the analog output module is tried
             // next. If neither exists, no unit or range is returned.
-            AiModule aiModule = (AiModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AdvancedAnalogInput);
+            AiModule aiModule = (AiModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AI);
             if (aiModule != null)
             {
                 if (aiModule.GetRangeHighLow(channelNum, ref range_high, ref range_low, ref unitName))
@@ -669,7 +670,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             }
             else
             {
-                AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AnalogOutput);
+                AoModule aoModule = (AoModule)m_ecatSys.GetModule(subDeviceId, FunctionBitMap.AO);
                 if (aoModule != null)
                 {
                     if (aoModule.GetRangeHighLow(channelNum, ref range_high, ref range_low, ref unitName))
@@ -766,7 +767,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
 
             }
 
-            if (m_tableMode == FlexibleTableMode.modeMultiFiles)
+            if (m_tableMode == FlexibleTableMode.AutoSelectInMultiFile)
             {
                 activeFileIndex = m_currentFileIndex;
             }
@@ -820,11 +821,11 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
 
             // This is reset before the device is queried, so that non-5070 devices and devices
             // without the advanced mode always report modeAutoCycle.
-            m_tableMode = FlexibleTableMode.modeAutoCycle; //Initial as modeAutoCycle
-            if (m_ecatSys.AdamDeviceType == AmaxHelper.EnumDeviceType.Adam5070 && m_isSupportAdvancedMappingMode)
+            m_tableMode = FlexibleTableMode.AdaptiveWithSingleFile; //Initial as modeAutoCycle
+            if (m_ecatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5070 && m_isSupportAdvancedMappingMode)
             {
                 //get current mapping table mode and config file index
-                if (!m_ecatSys.GetModbusFlexibleCfgFileIndex(groupId, ref m_currentFileIndex))
+                if (!m_ecatSys.GetModbusFlexibleCfgFileIndex(groupId, out m_currentFileIndex))
                 {
                     m_view.ShowMessage("Failed to get flexible config file number", true);
                     return;
@@ -837,10 +838,10 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                 }
                 // An unknown mode from the device falls back to modeAutoCycle, so the table mode
                 // is always one of the two known values.
-                if (tableMode != (int)FlexibleTableMode.modeMultiFiles &&
-                    tableMode != (int)FlexibleTableMode.modeAutoCycle)
+                if (tableMode != (int)FlexibleTableMode.AutoSelectInMultiFile &&
+                    tableMode != (int)FlexibleTableMode.AdaptiveWithSingleFile)
                 {
-                    tableMode = (int)FlexibleTableMode.modeAutoCycle;
+                    tableMode = (int)FlexibleTableMode.AdaptiveWithSingleFile;
                 }
                 m_tableMode = (FlexibleTableMode)tableMode;
             }
@@ -864,7 +865,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                 // current modbus topology. Please use "Export Config File" instead to read it.
                 if (m_isSupportAdvancedMappingMode)
                 {
-                    if (m_tableMode == FlexibleTableMode.modeAutoCycle)
+                    if (m_tableMode == FlexibleTableMode.AdaptiveWithSingleFile)
                     {
                         int deviceCountFromRemoteFile;
                         List<FmDeviceInfo> deviceListFromRemoteFile;
@@ -890,7 +891,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                             }
                         }
                     }
-                    else if (m_tableMode == FlexibleTableMode.modeMultiFiles)
+                    else if (m_tableMode == FlexibleTableMode.AutoSelectInMultiFile)
                     {
                         flexibleState = flexibleState + string.Format(" (File Index:{0})", m_currentFileIndex);
                         m_view.UpdateTopologyStatus(flexibleState);
@@ -906,7 +907,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                     if (m_ecatSys.GetEcatSubDevice(i).GetDeviceInfo().GroupId == groupId)
                     {
                         m_ecatSys.GetEcatSubDevice(i).RefreshModuleErrorState();
-                        if (m_ecatSys.GetEcatSubDevice(i).GetDeviceInfo().CurrentState != ErrSubDeviceState.NormalState)
+                        if (m_ecatSys.GetEcatSubDevice(i).GetDeviceInfo().CurrentState != ErrSubDeviceState.ErrorFree)
                         {
                             m_view.ShowMessage("Please note that the device list does not equal to the actual situation", true);
                             break;
@@ -941,9 +942,9 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                 deviceRecordJObject = JObject.Parse(fileContents);
                 // Selections are cleared before the file is applied, so only the functions listed
                 // in the file end up selected.
-                m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.ReadCoils, out deviceViewCoilCatalogList);
+                m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.Coil, out deviceViewCoilCatalogList);
                 CatalogProcess.ClearSelectedNode(deviceViewCoilCatalogList);
-                m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.ReadHoldingRegisters, out deviceViewRegCatalogList);
+                m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.HoldRegister, out deviceViewRegCatalogList);
                 CatalogProcess.ClearSelectedNode(deviceViewRegCatalogList);
 
                 // A file without "TableVersion" is treated as the old format. In that case
@@ -1072,16 +1073,16 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         private void RefreshFlexiblePage(int groupId)
         {
             List<FmCatalog> deviceViewCatalogList;
-            m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.ReadCoils, out deviceViewCatalogList);
-            UpdateFlexibleModeAdvTree(deviceViewCatalogList, ModbusCommandType.ReadCoils);
-            m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.ReadHoldingRegisters, out deviceViewCatalogList);
-            UpdateFlexibleModeAdvTree(deviceViewCatalogList, ModbusCommandType.ReadHoldingRegisters);
+            m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.Coil, out deviceViewCatalogList);
+            UpdateFlexibleModeAdvTree(deviceViewCatalogList, ModbusCommandType.Coil);
+            m_flexibleMode.GetDeviceViewCatalogList(groupId, ModbusCommandType.HoldRegister, out deviceViewCatalogList);
+            UpdateFlexibleModeAdvTree(deviceViewCatalogList, ModbusCommandType.HoldRegister);
         }
 
         private void UpdateFlexibleModeAdvTree(List<FmCatalog> deviceViewCatalogList, ModbusCommandType modbusType)
         {
             TreeModel treeViewModel;
-            if (modbusType == ModbusCommandType.ReadHoldingRegisters)
+            if (modbusType == ModbusCommandType.HoldRegister)
             {
                 treeViewModel = m_treeViewModelRegister;
             }
@@ -1099,7 +1100,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             {
                 return;
             }
-            if (modbusType == ModbusCommandType.ReadHoldingRegisters)
+            if (modbusType == ModbusCommandType.HoldRegister)
             {
                 foreach (FmCatalog catalog in deviceViewCatalogList)
                 {
@@ -1192,7 +1193,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             UInt32 currentAddr = fmDevice.flexStartAddr;
             if (isSimpleNode)
             {
-                if (modbusType == ModbusCommandType.ReadCoils)
+                if (modbusType == ModbusCommandType.Coil)
                 {
                     CoilAddDeviceNodeAdv(fmDevice, fmFunction, ref funcNode, rowName, 0, ref currentAddr);
                 }
@@ -1208,7 +1209,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                     // GetDeviceInfoFromModbusFieldName later finds the channel through the last
                     // "_CH" in a name, so this suffix format must stay in step with that parser.
                     string rowSubName = string.Format("{0}_CH{1}", rowName, instantIdx);
-                    if (modbusType == ModbusCommandType.ReadCoils)
+                    if (modbusType == ModbusCommandType.Coil)
                     {
                         CoilAddDeviceNodeAdv(fmDevice, fmFunction, ref funcNode, rowSubName, instantIdx, ref currentAddr);
                     }
@@ -1220,7 +1221,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             }
 
 
-            if (modbusType == ModbusCommandType.ReadCoils)
+            if (modbusType == ModbusCommandType.Coil)
             {
                 // currentAddr is a local copy taken from fmDevice.flexStartAddr, so this final
                 // alignment does not reach the caller or the next entry. Placement of the
@@ -1270,7 +1271,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                         currentAddr += fmDevice.dataSizePerKey;
                         normalKeyIndexCount++;
                     }
-                    devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.ReadCoils);
+                    devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.Coil);
                     funcNode.Nodes.Add(devNode);
                 }
 
@@ -1287,7 +1288,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                     CoilAssignModbusInfoAdv(devNode, currentAddr, fmDevice.dataSizePerKey);
                     currentAddr += fmDevice.dataSizePerKey;
                 }
-                devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.ReadCoils);
+                devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.Coil);
                 funcNode.Nodes.Add(devNode);
             }
         }
@@ -1302,16 +1303,16 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         }
         private IoNodeAccessMode GetNodeAccessMode(FmEntry fmDevice, ModbusCommandType modbusType)
         {
-            if (fmDevice.dataSourceType == DataSourceType.Input)
+            if (fmDevice.dataSourceType == DataSourceType.ModbusFixedModeTable)
             {
-                if (fmDevice.modbusFixedModeType == ModbusFixedModeType.NoAccess)
+                if (fmDevice.modbusFixedModeType == ModbusFixedModeType.Input)
                 {
-                    // An input whose fixed-mode type is NoAccess is user-accessible in both
+                    // An input whose fixed-mode type is Input is user-accessible in both
                     // tables. Other inputs are NoAccess in the coil table and UserAccess in the
                     // register table, and SDO entries keep their own access mode.
                     return IoNodeAccessMode.UserAccess;
                 }
-                else if (modbusType == ModbusCommandType.ReadCoils)
+                else if (modbusType == ModbusCommandType.Coil)
                 {
                     return IoNodeAccessMode.NoAccess;
                 }
@@ -1328,23 +1329,23 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         private IoType GetIoType(FmEntry fmDevice)
         {
             //If it's not an Input data source then it's Sdo type
-            //Else if fixed mode type is NoAccess then it's Input
-            //Else it's InputOutput
+            //Else if fixed mode type is Input then it's InputPDO
+            //Else it's OutputPDO
 
-            if (fmDevice.dataSourceType == DataSourceType.Input)
+            if (fmDevice.dataSourceType == DataSourceType.ModbusFixedModeTable)
             {
-                if (fmDevice.modbusFixedModeType == ModbusFixedModeType.NoAccess)
+                if (fmDevice.modbusFixedModeType == ModbusFixedModeType.Input)
                 {
-                    return IoType.Input;
+                    return IoType.InputPDO;
                 }
                 else
                 {
-                    return IoType.InputOutput;
+                    return IoType.OutputPDO;
                 }
             }
             else
             {
-                return IoType.Sdo;
+                return IoType.SDO;
             }
         }
 
@@ -1387,7 +1388,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                         // 16 truncates to 0 and the next key gets the same address.
                         currentAddr += (fmDevice.dataSizePerKey / 16);
                     }
-                    devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.ReadHoldingRegisters);
+                    devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.HoldRegister);
                     funcNode.Nodes.Add(devNode);
                 }
             }
@@ -1406,7 +1407,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                     {
                         RegAssignModbusInfoAdv(devNode, currentAddr, fmDevice.dataSizePerKey, index++); //conut offset
                     }
-                    devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.ReadHoldingRegisters);
+                    devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.HoldRegister);
                     funcNode.Nodes.Add(devNode);
                 }
                 if (index != 0)
@@ -1428,7 +1429,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                     // the displayed length is rounded up.
                     currentAddr += (fmDevice.instantDataSize / 16);
                 }
-                devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.ReadHoldingRegisters);
+                devNode.Tag = CreateModbusInfoBackup(fmDevice, ModbusCommandType.HoldRegister);
                 funcNode.Nodes.Add(devNode);
             }
         }
@@ -1462,7 +1463,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         }
         private void GeneralNodeAssignModbusInfoAdv(ExtendNode node, UInt32 modAddr, UInt32 dataSize, ModbusCommandType modbusType)
         {
-            if (modbusType == ModbusCommandType.ReadCoils)
+            if (modbusType == ModbusCommandType.Coil)
             {
                 node.DataOffset = "0x" + modAddr.ToString("D4");
                 // Catalog and function sizes arrive in bytes here, so coils are shown as bytes
@@ -1478,10 +1479,10 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         }
         private void RefreshModbusMode(int groupId, out string status)
         {
-            FlexibleModeState flexibleMode = FlexibleModeState.UnMapped;
+            FlexibleModeState flexibleMode = FlexibleModeState.Unmatched;
             m_ecatSys.Amax5070GetFlexibleModeMapState(groupId, ref flexibleMode);
             status = flexibleModeUnmatched;
-            if (flexibleMode == FlexibleModeState.Mapped)
+            if (flexibleMode == FlexibleModeState.Matched)
             {
                 status = flexibleModeMatched;
             }
@@ -1490,7 +1491,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         void View_UpdateAllGroup()
         {
             List<GroupInfo> groupInfoList = m_ecatSys.GetGroupInfoList();
-            FlexibleModeState flexibleMode = FlexibleModeState.UnMapped;
+            FlexibleModeState flexibleMode = FlexibleModeState.Unmatched;
 
             //Query flexible mode state of each group
             List<Tuple<int, string>> tList = new List<Tuple<int, string>>();
@@ -1503,7 +1504,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                 // stops the loop and suppresses the dialog.
                 if (m_ecatSys.Amax5070GetFlexibleModeMapState(groupInfo.GroupId, ref flexibleMode))
                 {
-                    if (flexibleMode == FlexibleModeState.Mapped)
+                    if (flexibleMode == FlexibleModeState.Matched)
                     {
                         status = flexibleModeMatched;
                     }
@@ -1540,7 +1541,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             List<GroupInfo> groupInfoList = m_ecatSys.GetGroupInfoList();
             //Store flexible mode setting to device 
             FlexibleTableMode tableMode = m_view.GetSelectedMappingMode();
-            if (tableMode == FlexibleTableMode.modeAutoCycle)
+            if (tableMode == FlexibleTableMode.AdaptiveWithSingleFile)
             {
                 if (!m_ecatSys.SetFtpState(true))
                 {
@@ -1558,7 +1559,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                     // the order of GetGroupInfoList.
                     if (bUpdate[selectedGroupIndex])
                     {
-                        if (m_ecatSys.AdamDeviceType == AmaxHelper.EnumDeviceType.Adam5070 &&
+                        if (m_ecatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5070 &&
                             m_isSupportAdvancedMappingMode)
                         {
                             if (!m_ecatSys.Amax5070SetModbusFlexibleConfigMode(groupInfo.GroupId,
@@ -1633,7 +1634,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             // user choose an index.
             int selectedConfigFileIndex = 0;
             // Show dialog to ask user to specify the config file to be updated
-            if (tableMode == FlexibleTableMode.modeMultiFiles)
+            if (tableMode == FlexibleTableMode.AutoSelectInMultiFile)
             {
                 FormMultiCfgTargetFileIndex dlg = new FormMultiCfgTargetFileIndex(MaxConfigCount, m_currentFileIndex);
                 AdamForm.UtClass.ApplyAutoFontSizeToStandaloneDialog(dlg, (Control)m_view);
@@ -1648,7 +1649,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                 }
             }
 
-            if (m_ecatSys.AdamDeviceType == AmaxHelper.EnumDeviceType.Adam5070 && m_isSupportAdvancedMappingMode)
+            if (m_ecatSys.AdamDeviceType == Advantech.Adam.AdamType.Amax5070 && m_isSupportAdvancedMappingMode)
             {
                 if (!m_ecatSys.Amax5070SetModbusFlexibleConfigMode(groupId, (int)tableMode))
                 {
@@ -1813,13 +1814,13 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             // Input entries go under "FlexibleInfo" and SDO entries under "SDO", each with an
             // optional 0xInfo and 4xInfo part. ReadFlexibleFunctionsAndTableModeFromFile reads
             // back this same layout.
-            GenerateFlexibleModbusJsonObject(groupId, DataSourceType.Input, flexibleInfo, ModbusCommandType.ReadCoils);
-            GenerateFlexibleModbusJsonObject(groupId, DataSourceType.Input, flexibleInfo, ModbusCommandType.ReadHoldingRegisters);
+            GenerateFlexibleModbusJsonObject(groupId, DataSourceType.ModbusFixedModeTable, flexibleInfo, ModbusCommandType.Coil);
+            GenerateFlexibleModbusJsonObject(groupId, DataSourceType.ModbusFixedModeTable, flexibleInfo, ModbusCommandType.HoldRegister);
             rootObject.Add(jsonFlexibleInfo, flexibleInfo);
 
             JObject sdoObject = new JObject();
             // SDO entries are written only for the register table; coils never carry an SDO part.
-            GenerateFlexibleModbusJsonObject(groupId, DataSourceType.Sdo, sdoObject, ModbusCommandType.ReadHoldingRegisters);
+            GenerateFlexibleModbusJsonObject(groupId, DataSourceType.Sdo, sdoObject, ModbusCommandType.HoldRegister);
             rootObject.Add(jsonSdoNodeTitle, sdoObject);
 
             //generate file 
@@ -1905,7 +1906,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             if (flexibleInformation.Count > 0)
             {
                 string modbusNodeTitle = json0xNodeTitle;
-                if (modbusType == ModbusCommandType.ReadHoldingRegisters)
+                if (modbusType == ModbusCommandType.HoldRegister)
                 {
                     modbusNodeTitle = json4xNodeTitle;
                 }

@@ -87,11 +87,11 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
 
         public void UpdateTableMode(FlexibleTableMode tableMode)
         {
-            if (tableMode == FlexibleTableMode.Adapt)
+            if (tableMode == FlexibleTableMode.AdaptiveWithSingleFile)
             {
                 cboMappingMode.SelectedIndex = 0;
             }
-            else if (tableMode == FlexibleTableMode.AutoSelect)
+            else if (tableMode == FlexibleTableMode.AutoSelectInMultiFile)
             {
                 cboMappingMode.SelectedIndex = 1;
             }
@@ -288,7 +288,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
         /// </summary>
         public void TreeViewBeginUpdate(ModbusCommandType modbusType)
         {
-            if (modbusType == ModbusCommandType.ReadHoldingRegister)
+            if (modbusType == ModbusCommandType.HoldRegister)
                 m_treeViewAdvRegister.BeginUpdate();
             else
                 m_treeViewAdvCoil.BeginUpdate();
@@ -296,7 +296,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
 
         public void TreeViewEndUpdate(ModbusCommandType modbusType)
         {
-            if (modbusType == ModbusCommandType.ReadHoldingRegister)
+            if (modbusType == ModbusCommandType.HoldRegister)
                 m_treeViewAdvRegister.EndUpdate();
             else
                 m_treeViewAdvCoil.EndUpdate();
@@ -323,13 +323,13 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
             int mappingIndex = this.cboMappingMode.SelectedIndex;
             // Any index other than Adapt's, including -1 when nothing is selected, is reported as
             // AutoSelect.
-            if (mappingIndex + 1 == (int)FlexibleTableMode.Adapt)
+            if (mappingIndex + 1 == (int)FlexibleTableMode.AdaptiveWithSingleFile)
             {
-                tableMode = FlexibleTableMode.Adapt;
+                tableMode = FlexibleTableMode.AdaptiveWithSingleFile;
             }
             else
             {
-                tableMode = FlexibleTableMode.AutoSelect;
+                tableMode = FlexibleTableMode.AutoSelectInMultiFile;
             }
 
             return tableMode;
@@ -371,7 +371,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
 
         private void DisplayUIByMappingMode(FlexibleTableMode tableMode)
         {
-            if (tableMode == FlexibleTableMode.Adapt)
+            if (tableMode == FlexibleTableMode.AdaptiveWithSingleFile)
             {
                 // btnSetConfigFiles and btnExportCfgFile share one position in the layout, so each
                 // branch shows at most one of them.
@@ -386,7 +386,7 @@ namespace Advantech.AmaxForm.ConfigPages.ModbusMapping.FlexibleMode
                 
                 btnFlexibleModeAllGroup.Visible = true;
             }
-            else if (tableMode == FlexibleTableMode.AutoSelect)
+            else if (tableMode == FlexibleTableMode.AutoSelectInMultiFile)
             {
                 btnSetConfigFiles.Visible = true;
                 btnExportCfgFile.Visible = false;

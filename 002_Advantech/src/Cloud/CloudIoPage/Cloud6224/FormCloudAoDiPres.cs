@@ -221,7 +221,7 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6224
         private void UpdateAoStatusHelper(int channel)
         {
             JsonAoValue chValue = m_cloudIoCfg.AoValue[channel];
-            ushort rawValue = chValue.ChannelRawValue;
+            ushort rawValue = (ushort)chValue.ChannelRawValue;
             ushort range = (ushort)chValue.OutputRange;
             float engData = chValue.ChannelEngineeringData;
             int ChEventStatus = chValue.ChannelEventStatus;

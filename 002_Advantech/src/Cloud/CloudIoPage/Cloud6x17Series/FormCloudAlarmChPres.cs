@@ -235,9 +235,9 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
                 return;
             }
 
-            if (m_cloudIoCfg.AiValueOrCfgInited[doChCfg.ChannelNumber] != IoInitValueUpdateState.Initialized)
+            if (m_cloudIoCfg.AiValueOrCfgInited[m_iCh] != IoInitValueUpdateState.Initialized)
             {
-                UpdateAiIoInitValueState(doChCfg.ChannelNumber);
+                UpdateAiIoInitValueState(m_iCh);
             }
 
             // Refresh UI

@@ -1,0 +1,871 @@
+// Stand-in for an I/O module: one Ethernet module (ADAM-6000 family) and, when asked, one serial
+// module (ADAM-4000 family) on a pseudo-terminal, so that the program's device jobs run on a
+// machine without a module. It answers in the wire formats of the module library stand-in
+// (stubs/Advantech.Adam) and of the program's own code:
+//   UDP 5048  search and setup (AdamSocket.Search.cs, FormUDPSearch.GetAdamInformation): the
+//             56-byte "MADA" header; queries 16 network, 0 module, 32 serial, 48 frame timeout;
+//             setup commands 0xB0-0xBF for this module's MAC, applied and acknowledged.
+//   UDP 1025  ASCII commands, one datagram each way ("$01M\r" -> "!016050\r").
+//   TCP 502   Modbus/TCP (MBAP header + PDU); an ASCII line on the same connection is answered too.
+//   serial    ASCII lines ending in '\r' (with or without the 2-digit checksum), or Modbus RTU.
+// ASCII: $AAM name, $AAF firmware, $AA2 configuration, $AA6 DIO status "!(DO)(DI)00" (AO
+// modules: "$AA6[Cn]" the output value), #AA all AI values, #AAn one AI channel (counter modules:
+// its count), #AA1c(00|01) one DO, #AA00(data) the DO byte, #AA[Cn](value) an AO value,
+// %AANNTTCCFF new address/type/baud/format, $AAPD / $AAUMBINIT / $AAUMBUPLD the Modbus address
+// table, and the library stand-in's generic "$AA?Name,args" / "$AA=Name,values" (ModuleObject.cs).
+// Modbus map, 1-based as the program numbers it: DI coils 1.., DO coils 17.., AI input registers
+// 1.. (raw 0..65535 over the channel's range), AO holding registers 1..; FC 1 and 2 read one bit
+// table, FC 3 and 4 one register table; FC 5, 6, 15, 16 write them.
+// Usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050]
+//        [--fw 5.04] [--password 00000000] [--serial /dev/pts/N --address 01 --serial-type 4050]
+// One line per request goes to stdout; it stops on Ctrl+C or when its standard input closes.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace AdamDeviceSim
+{
+    /// <summary>Channels of a model and the range code its analog channels start with.</summary>
+    class Model
+    {
+        public int Number, Ai, Ao, Di, Do;
+        public byte Range;
+
+        // Model: analog inputs, their range code, analog outputs, digital inputs, digital outputs
+        // (the channel counts and codes of the library stand-in's IoTables.cs).
+        private static readonly Dictionary<int, int[]> s_models = new Dictionary<int, int[]>
+        {
+            { 6015, new[] { 7, 13, 0, 0, 0 } }, { 6017, new[] { 8, 1, 0, 0, 2 } }, { 6018, new[] { 8, 10, 0, 0, 8 } },
+            { 6024, new[] { 6, 1, 2, 2, 2 } }, { 6050, new[] { 0, 0, 0, 12, 6 } }, { 6051, new[] { 0, 0, 0, 14, 2 } },
+            { 6052, new[] { 0, 0, 0, 8, 8 } }, { 6060, new[] { 0, 0, 0, 6, 6 } }, { 6066, new[] { 0, 0, 0, 6, 6 } },
+            { 6217, new[] { 8, 6, 0, 0, 0 } }, { 6250, new[] { 0, 0, 0, 8, 7 } }, { 6251, new[] { 0, 0, 0, 16, 0 } },
+            { 6256, new[] { 0, 0, 0, 0, 16 } }, { 6260, new[] { 0, 0, 0, 0, 6 } }, { 6266, new[] { 0, 0, 0, 4, 4 } },
+            { 4015, new[] { 6, 13, 0, 0, 0 } }, { 4017, new[] { 8, 1, 0, 0, 0 } }, { 4018, new[] { 8, 10, 0, 0, 0 } },
+            { 4024, new[] { 0, 0, 4, 4, 0 } }, { 4050, new[] { 0, 0, 0, 7, 8 } }, { 4051, new[] { 0, 0, 0, 16, 0 } },
+            { 4052, new[] { 0, 0, 0, 8, 0 } }, { 4053, new[] { 0, 0, 0, 16, 0 } }, { 4055, new[] { 0, 0, 0, 8, 8 } },
+            { 4056, new[] { 0, 0, 0, 0, 12 } }, { 4060, new[] { 0, 0, 0, 0, 4 } }, { 4068, new[] { 0, 0, 0, 0, 8 } },
+            { 4069, new[] { 0, 0, 0, 0, 8 } },
+        };
+
+        // Low and high end of each range code (1-14 inputs, 20-23 outputs).
+        private static readonly Dictionary<int, float[]> s_ranges = new Dictionary<int, float[]>
+        {
+            { 1, new[] { -10f, 10f } }, { 2, new[] { -5f, 5f } }, { 3, new[] { -1f, 1f } }, { 4, new[] { -500f, 500f } },
+            { 5, new[] { -150f, 150f } }, { 6, new[] { 0f, 20f } }, { 7, new[] { 4f, 20f } }, { 8, new[] { -20f, 20f } },
+            { 9, new[] { 0f, 10f } }, { 10, new[] { 0f, 760f } }, { 11, new[] { 0f, 1370f } }, { 12, new[] { -100f, 400f } },
+            { 13, new[] { -50f, 150f } }, { 14, new[] { 0f, 100f } }, { 20, new[] { 0f, 20f } }, { 21, new[] { 4f, 20f } },
+            { 22, new[] { 0f, 10f } }, { 23, new[] { -10f, 10f } },
+        };
+
+        public static Model Of(string type)
+        {
+            int number = int.Parse(new string(type.Where(char.IsDigit).ToArray()), CultureInfo.InvariantCulture);
+            int[] m;
+            if (!s_models.TryGetValue(number, out m))
+                throw new ArgumentException("unknown module type " + type + " (known: " + string.Join(" ", s_models.Keys) + ")");
+            return new Model { Number = number, Ai = m[0], Range = (byte)m[1], Ao = m[2], Di = m[3], Do = m[4] };
+        }
+
+        public static float ToValue(int range, int raw)
+        {
+            float[] r;
+            if (!s_ranges.TryGetValue(range, out r))
+                r = new[] { 0f, 65535f };
+            return r[0] + (r[1] - r[0]) * raw / 65535f;
+        }
+
+        public static int ToRaw(int range, float value)
+        {
+            float[] r;
+            if (!s_ranges.TryGetValue(range, out r))
+                r = new[] { 0f, 65535f };
+            return (int)Math.Max(0, Math.Min(65535, Math.Round((value - r[0]) * 65535f / (r[1] - r[0]))));
+        }
+    }
+
+    /// <summary>The state of one module and its answers to ASCII commands and Modbus requests.</summary>
+    class Module
+    {
+        public const int DoStart = 16;   // coil 17
+        public readonly Model Model;
+        public readonly bool Serial;
+        public string Name, Description, Firmware, Password;
+        public int Address, BaudCode = 6, TypeCode;
+        public bool ChecksumOn;
+        public byte[] Mac, Ip, Subnet = { 255, 255, 255, 0 }, Gateway = { 0, 0, 0, 0 };
+        public byte EthernetMode;
+        public int HostIdle, HostIdleMs;
+        public readonly bool[] Bits = new bool[65536];
+        public readonly ushort[] Regs = new ushort[65536];
+        private readonly Dictionary<string, string> m_settings = new Dictionary<string, string>();
+        private int m_upload = -1;
+
+        // Queries whose last argument is a channel count, not part of what is asked for.
+        private static readonly string[] s_countArg = { "ChannelEnabled", "AverageChannelEnabled", "DIChannelConfigInfo", "KLVMask" };
+
+        public Module(Model model, bool serial, string firmware)
+        {
+            Model = model;
+            Serial = serial;
+            Name = model.Number.ToString(CultureInfo.InvariantCulture);
+            Description = "I/O module stand-in";
+            Firmware = firmware;
+            Password = "00000000";
+            TypeCode = model.Ai > 0 ? model.Range : 0x40;
+            for (int i = 0; i < model.Di; i++)
+                Bits[i] = i % 2 == 0;
+            for (int i = 0; i < model.Ai; i++)
+                Regs[i] = (ushort)(0x6000 + 0x0800 * i);
+            if (model.Ai > 0 && model.Ai <= 8)
+                Regs[8] = (ushort)Enumerable.Range(0, model.Ai).Average(i => Regs[i]);
+            byte[] fw = FirmwareBytes();
+            Regs[212] = (ushort)((fw[0] << 8) | fw[1]);
+        }
+
+        /// <summary>"5.04" -> 0x05 0x04, each part read as hex digits ("A1.10" -> 0x01 0x10).</summary>
+        public byte[] FirmwareBytes()
+        {
+            string[] parts = new string(Firmware.Where(c => char.IsDigit(c) || c == '.').ToArray()).Split('.');
+            byte major, minor;
+            byte.TryParse(parts[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out major);
+            byte.TryParse(parts.Length > 1 ? parts[1] : "0", NumberStyles.HexNumber, CultureInfo.InvariantCulture, out minor);
+            return new[] { major, minor };
+        }
+
+        private static string Checksum(string text)
+        {
+            return (text.Sum(c => (int)c) & 0xFF).ToString("X2");
+        }
+
+        /// <summary>The address table replies end in the checksum of what comes before (the
+        /// program takes a reply as whole only when it is longer than its fields).</summary>
+        private static string WithSum(string reply) { return reply + Checksum(reply); }
+
+        private static string Num(float v) { return v.ToString("+00.000;-00.000", CultureInfo.InvariantCulture); }
+
+        private static string Rep(string s, int n) { return string.Concat(Enumerable.Repeat(s, Math.Max(0, n))); }
+
+        private static string Items(string s, int n) { return string.Join(";", Enumerable.Repeat(s, Math.Max(0, n))); }
+
+        private static int Int(string s)
+        {
+            int v;
+            int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v);
+            return v;
+        }
+
+        private string BitString(int start, int count)
+        {
+            return new string(Enumerable.Range(start, Math.Max(0, count)).Select(i => Bits[i] ? '1' : '0').ToArray());
+        }
+
+        private int BitWord(int start, int count)
+        {
+            int v = 0;
+            for (int i = 0; i < count && i < 16; i++)
+                if (Bits[start + i])
+                    v |= 1 << i;
+            return v;
+        }
+
+        private int RangeOf(int channel)
+        {
+            string code;
+            return m_settings.TryGetValue("InputRange," + channel, out code) ? Int(code) : Model.Range;
+        }
+
+        private float AiValue(int channel) { return Model.ToValue(RangeOf(channel), Regs[channel]); }
+
+        private float AoValue(int channel) { return Model.ToValue(20, Regs[channel]); }
+
+        private string ModbusXml()
+        {
+            return "<Modbus><ref0x><Name>DI status</Name><Length>" + Model.Di + "</Length><Base>1</Base></ref0x>" +
+                "<ref0x><Name>DO status</Name><Length>" + Model.Do + "</Length><Base>" + (DoStart + 1) + "</Base></ref0x></Modbus>";
+        }
+
+        /// <summary>The reply to one ASCII command line (without '\r'), or null for none.</summary>
+        public string Ascii(string line)
+        {
+            bool withChecksum = false;
+            string body = line;
+            if (body.Length >= 5 && Checksum(body.Substring(0, body.Length - 2)) == body.Substring(body.Length - 2).ToUpperInvariant())
+            {
+                withChecksum = true;
+                body = body.Substring(0, body.Length - 2);
+            }
+            int address;
+            if (body.Length < 3 || !int.TryParse(body.Substring(1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out address))
+                return null;
+            if (Serial && address != Address)
+                return null;
+            string reply;
+            lock (this)
+                reply = Answer(body[0], body.Substring(1, 2), body.Substring(3));
+            return reply != null && withChecksum ? reply + Checksum(reply) : reply;
+        }
+
+        private string Answer(char lead, string aa, string rest)
+        {
+            if (lead == '$')
+            {
+                if (rest.StartsWith("?"))
+                    return Query(aa, rest.Substring(1).Split(','));
+                if (rest.StartsWith("="))
+                    return Command(aa, rest.Substring(1).Split(','));
+                switch (rest)
+                {
+                    case "M":
+                        return "!" + aa + Name;
+                    case "F":
+                        return "!" + aa + Firmware;
+                    case "2":
+                        return "!" + aa + TypeCode.ToString("X2") + BaudCode.ToString("X2") + (ChecksumOn ? "40" : "00");
+                    case "PD":
+                        string xml = ModbusXml();
+                        return "!" + aa + ((uint)(xml.Sum(c => (int)c) << 8 | xml.Length & 0xFF)).ToString("X8");
+                    case "UMBINIT":
+                        m_upload = 0;
+                        return WithSum(">" + aa + ModbusXml().Length.ToString("X4"));
+                    case "UMBUPLD":
+                        string all = ModbusXml();
+                        if (m_upload < 0)
+                            return "?" + aa;
+                        if (m_upload * 32 >= all.Length)
+                        {
+                            m_upload = -1;
+                            string sum = all.Sum(c => (int)c).ToString("X4");
+                            return WithSum(">" + aa + "FFFF" + sum.Substring(sum.Length - 4));
+                        }
+                        string chunk = all.Substring(m_upload * 32, Math.Min(32, all.Length - m_upload * 32));
+                        return WithSum(">" + aa + (m_upload++ & 0xFF).ToString("X2") + chunk.Length.ToString("X2") + chunk);
+                }
+                if (rest == "6" || (rest.StartsWith("6C") && rest.Length == 3))
+                {
+                    if (Model.Ao > 0 && Model.Di + Model.Do == 0 || rest.Length == 3)
+                        return "!" + aa + Num(AoValue(rest.Length == 3 ? Int(rest.Substring(2)) : 0));
+                    int di = BitWord(0, Model.Di), dout = BitWord(DoStart, Model.Do);
+                    string status = Model.Di > 8 || Model.Do > 8 ? (Model.Di > 0 ? di : dout).ToString("X4") : dout.ToString("X2") + di.ToString("X2");
+                    return "!" + status + "00";
+                }
+                return "?" + aa;
+            }
+            if (lead == '#')
+            {
+                int ch;
+                if (rest.Length == 0 && Model.Ai > 0)
+                    return ">" + string.Concat(Enumerable.Range(0, Model.Ai).Select(i => Num(AiValue(i))));
+                if (rest.Length == 1 && int.TryParse(rest, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ch))
+                {
+                    if (Model.Ai > 0)
+                        return ch < Model.Ai ? ">" + Num(AiValue(ch)) : "?" + aa;
+                    return ">" + ((uint)(Regs[2 * ch + 1] << 16 | Regs[2 * ch])).ToString("X8");
+                }
+                if (Model.Ao > 0 && rest.Length > 1 && (rest[0] == '+' || rest[0] == '-' || rest[0] == 'C'))
+                {
+                    int channel = rest[0] == 'C' ? rest[1] - '0' : 0;
+                    float v;
+                    if (!float.TryParse(rest.Substring(rest[0] == 'C' ? 2 : 0), NumberStyles.Float, CultureInfo.InvariantCulture, out v) || channel < 0 || channel >= Model.Ao)
+                        return "?" + aa;
+                    Regs[channel] = (ushort)Model.ToRaw(20, v);
+                    return ">";
+                }
+                int data;
+                if (Model.Do > 0 && rest.Length == 4 && int.TryParse(rest.Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out data))
+                {
+                    if (rest[0] == '1' && int.TryParse(rest.Substring(1, 1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ch) && ch < Model.Do)
+                        Bits[DoStart + ch] = data != 0;
+                    else if (rest.StartsWith("00") || rest.StartsWith("0A") || rest.StartsWith("0B"))
+                        for (int i = 0, first = rest[1] == 'B' ? 8 : 0; i < 8 && first + i < Model.Do; i++)
+                            Bits[DoStart + first + i] = (data & (1 << i)) != 0;
+                    else
+                        return "?" + aa;
+                    return ">";
+                }
+                return "?" + aa;
+            }
+            if (lead == '%' && rest.Length == 8 && rest.All(Uri.IsHexDigit))
+            {
+                Address = Convert.ToInt32(rest.Substring(0, 2), 16);
+                TypeCode = Convert.ToInt32(rest.Substring(2, 2), 16);
+                BaudCode = Convert.ToInt32(rest.Substring(4, 2), 16);
+                ChecksumOn = (Convert.ToInt32(rest.Substring(6, 2), 16) & 0x40) != 0;
+                return "!" + Address.ToString("X2");
+            }
+            // Commands of features this module does not have ("%01GETSECEN", ...) get no answer.
+            return lead == '%' ? null : "?" + aa;
+        }
+
+        /// <summary>"$AA?Name,args": the live values, then what was set, then the module's defaults.</summary>
+        private string Query(string aa, string[] f)
+        {
+            string name = f[0];
+            string[] args = f.Skip(1).ToArray();
+            int last = args.Length > 0 ? Int(args[args.Length - 1]) : 0;
+            string value = null;
+            switch (name)
+            {
+                case "ModuleName":
+                    value = Name;
+                    break;
+                case "FirmwareVer":
+                case "AIOFirmwareVer":
+                case "DSPFWVer":
+                    value = Firmware;
+                    break;
+                case "ModuleConfig":
+                    value = Address + "," + BaudCode + "," + (ChecksumOn ? 1 : 0) + ",0";
+                    break;
+                case "Values":
+                    if (args.Length == 2 && Model.Ai > 0)
+                        value = string.Join(";", Enumerable.Range(0, Math.Min(last, Model.Ai)).Select(i => AiValue(i).ToString("R", CultureInfo.InvariantCulture)).ToArray());
+                    else if (args.Length == 2)
+                        value = BitString(0, Int(args[0])) + "," + BitString(DoStart, last);
+                    break;
+                case "Values[]":
+                    value = string.Join(";", Enumerable.Range(0, Math.Min(last, Math.Max(Model.Ai, Model.Ao))).Select(i => Regs[i].ToString(CultureInfo.InvariantCulture)).ToArray());
+                    break;
+            }
+            if (value == null)
+            {
+                string key = string.Join(",", new[] { name }.Concat(s_countArg.Contains(name) ? args.Take(args.Length - 1) : args).ToArray());
+                if (!m_settings.TryGetValue(key, out value))
+                    value = Default(name, args, last);
+            }
+            return value == null ? "?" + aa : "!" + aa + value;
+        }
+
+        /// <summary>What a module reports for a setting nobody has set yet (null: not supported).</summary>
+        private string Default(string name, string[] args, int last)
+        {
+            switch (name)
+            {
+                case "ModbusTcpPort": return "502";
+                case "ModbusTcpEnable": case "WebServerEnable": return "1";
+                case "WebServerPort": return "80";
+                case "DatastreamPort": case "EventTriggerPort": return "5168";
+                case "P2pGclPort": return "1025";
+                case "PasswordMaxLength": return "8";
+                case "NetworkDiagEnable": case "ModbusAddressMode": case "BurnoutDetect6018": case "DoOperationMode":
+                case "P2PValueStatus": case "Integration": case "StartupValue": return "0";
+                case "InputRange": return Model.Range.ToString(CultureInfo.InvariantCulture);
+                case "ChannelEnabled": return Rep("1", last);
+                case "AverageChannelEnabled": return Rep("0", last);
+                case "DIChannelConfigInfo": return Rep("00", last);
+                case "IOConfig": return Rep("00", Math.Max(Model.Di, Model.Do));
+                case "InvertMask": case "CntTypeConfiguration": return Rep("0", Model.Di);
+                case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
+                case "WDT": return "0,0";
+                case "WDTMask": return "0,0," + Rep("0", Model.Do);
+                case "WDTInfo": return "0," + Rep("0", Model.Do);
+                case "DigitalFilterMiniSignalWidth": return args.Length > 0 ? "1,1" : Items("1", Model.Di) + "," + Items("1", Model.Di);
+                case "StartupValue[]": return Items("0", Model.Do);
+                case "PulseOutputCount": return "0,0";
+                case "PulseOutputWidthAndDelayTime": return "1,1,1,1";
+                case "ModuleCOMConfig": return "8,0,1";
+            }
+            return null;
+        }
+
+        /// <summary>"$AA=Name,values": outputs, passwords and the serial configuration act; the
+        /// rest is kept so that the matching query returns it (every leading part of the values
+        /// may be the query's arguments: "InputRange,3,7" answers "?InputRange,3" with 7).</summary>
+        private string Command(string aa, string[] f)
+        {
+            string name = f[0];
+            string[] v = f.Skip(1).ToArray();
+            switch (name)
+            {
+                case "Value":
+                case "SValue":
+                    if (v.Length < 2 || Int(v[0]) < 0 || Int(v[0]) >= Model.Do)
+                        return "?" + aa;
+                    Bits[DoStart + Int(v[0])] = v[1] == "1";
+                    return "!" + aa;
+                case "IsValidPasswordEx":
+                case "IsValidPasswordEx2":
+                    return v.Length > 0 && v[0] == Password ? "!" + aa : "?" + aa;
+                case "ChangePasswordEx":
+                case "ChangePasswordEx2":
+                    if (v.Length < 2 || v[0] != Password)
+                        return "?" + aa;
+                    Password = v[1];
+                    return "!" + aa;
+                case "ResetPassword":
+                    Password = "00000000";
+                    return "!" + aa;
+                case "ModuleConfig":
+                    if (v.Length < 3)
+                        return "?" + aa;
+                    Address = Int(v[0]);
+                    BaudCode = Int(v[1]);
+                    ChecksumOn = v[2] == "1";
+                    return "!" + aa;
+            }
+            for (int k = 0; k < v.Length || k == 0; k++)
+                m_settings[string.Join(",", new[] { name }.Concat(v.Take(k)).ToArray())] = string.Join(",", v.Skip(k).ToArray());
+            return "!" + aa;
+        }
+
+        /// <summary>The reply PDU to one Modbus request PDU.</summary>
+        public byte[] Modbus(byte[] pdu)
+        {
+            if (pdu.Length < 5)
+                return new byte[] { (byte)(pdu.Length > 0 ? pdu[0] | 0x80 : 0x80), 3 };
+            byte fc = pdu[0];
+            int start = (pdu[1] << 8) | pdu[2], count = (pdu[3] << 8) | pdu[4];
+            lock (this)
+            {
+                switch (fc)
+                {
+                    case 1:
+                    case 2:
+                        if (count < 1 || count > 2000 || start + count > 65536)
+                            return new byte[] { (byte)(fc | 0x80), 3 };
+                        byte[] bits = new byte[2 + (count + 7) / 8];
+                        bits[0] = fc;
+                        bits[1] = (byte)((count + 7) / 8);
+                        for (int i = 0; i < count; i++)
+                            if (Bits[start + i])
+                                bits[2 + i / 8] |= (byte)(1 << (i % 8));
+                        return bits;
+                    case 3:
+                    case 4:
+                        if (count < 1 || count > 125 || start + count > 65536)
+                            return new byte[] { (byte)(fc | 0x80), 3 };
+                        byte[] regs = new byte[2 + 2 * count];
+                        regs[0] = fc;
+                        regs[1] = (byte)(2 * count);
+                        for (int i = 0; i < count; i++)
+                        {
+                            regs[2 + 2 * i] = (byte)(Regs[start + i] >> 8);
+                            regs[3 + 2 * i] = (byte)Regs[start + i];
+                        }
+                        return regs;
+                    case 5:
+                        Bits[start] = count == 0xFF00;
+                        return pdu.Take(5).ToArray();
+                    case 6:
+                        Regs[start] = (ushort)count;
+                        return pdu.Take(5).ToArray();
+                    case 15:
+                    case 16:
+                        if (pdu.Length < 6 || pdu.Length < 6 + pdu[5] || start + count > 65536)
+                            return new byte[] { (byte)(fc | 0x80), 3 };
+                        for (int i = 0; i < count; i++)
+                        {
+                            if (fc == 15)
+                                Bits[start + i] = (pdu[6 + i / 8] & (1 << (i % 8))) != 0;
+                            else
+                                Regs[start + i] = (ushort)((pdu[6 + 2 * i] << 8) | pdu[7 + 2 * i]);
+                        }
+                        return pdu.Take(5).ToArray();
+                }
+            }
+            return new byte[] { (byte)(fc | 0x80), 1 };
+        }
+
+        public static string Describe(byte[] pdu)
+        {
+            if (pdu.Length < 5)
+                return "fc " + (pdu.Length > 0 ? pdu[0] : 0);
+            return "fc " + pdu[0] + " addr " + ((pdu[1] << 8) | pdu[2]) + " " + (pdu[0] == 5 || pdu[0] == 6 ? "value " : "count ") + ((pdu[3] << 8) | pdu[4]);
+        }
+    }
+
+    /// <summary>Search and setup on UDP 5048 for the Ethernet module.</summary>
+    class ConfigService
+    {
+        private readonly Module m_module;
+
+        public ConfigService(Module module)
+        {
+            m_module = module;
+        }
+
+        private byte[] Header(int size, byte command)
+        {
+            Module m = m_module;
+            byte[] p = new byte[size];
+            Array.Copy(Encoding.ASCII.GetBytes("MADA"), p, 4);
+            p[7] = 0x83;
+            p[8] = 0x01;
+            int n = m.Model.Number;
+            p[10] = (byte)((n / 1000 % 10) << 4 | n / 100 % 10);
+            p[11] = (byte)((n / 10 % 10) << 4 | n % 10);
+            p[13] = m.Mac[0];
+            p[14] = m.Mac[1];
+            p[15] = m.Mac[2];
+            p[17] = m.Mac[3];
+            p[18] = m.Mac[4];
+            p[19] = m.Mac[5];
+            byte[] pw = Encoding.ASCII.GetBytes(m.Password);
+            Array.Copy(pw, 0, p, 20, Math.Min(8, pw.Length));
+            p[52] = 0x80;
+            p[53] = command;
+            p[54] = (byte)((size - 54) >> 8);
+            p[55] = (byte)(size - 54);
+            return p;
+        }
+
+        private byte[] Info(byte command)
+        {
+            Module m = m_module;
+            byte[] p;
+            switch (command)
+            {
+                case 16:
+                    p = Header(96, command);
+                    p[66] = m.EthernetMode;
+                    p[74] = (byte)(m.HostIdle >> 8);
+                    p[75] = (byte)m.HostIdle;
+                    Array.Copy(m.Ip, 0, p, 80, 4);
+                    Array.Copy(m.Subnet, 0, p, 84, 4);
+                    Array.Copy(m.Gateway, 0, p, 88, 4);
+                    p[92] = (byte)(m.HostIdleMs >> 8);
+                    p[93] = (byte)m.HostIdleMs;
+                    return p;
+                case 0:
+                    byte[] name = Encoding.ASCII.GetBytes(m.Name), desc = Encoding.ASCII.GetBytes(m.Description);
+                    p = Header(88 + name.Length + desc.Length, command);
+                    Array.Copy(m.FirmwareBytes(), 0, p, 56, 2);
+                    p[75] = (byte)name.Length;
+                    p[83] = (byte)desc.Length;
+                    Array.Copy(name, 0, p, 88, name.Length);
+                    Array.Copy(desc, 0, p, 88 + name.Length, desc.Length);
+                    return p;
+                case 32:
+                    p = Header(104, command);
+                    p[73] = 8;      // data bits
+                    p[77] = 1;      // stop bits
+                    p[94] = 9600 >> 8;
+                    p[95] = 9600 & 0xFF;
+                    return p;
+                case 48:
+                    p = Header(96, command);
+                    p[62] = 1000 >> 8;
+                    p[63] = 1000 & 0xFF;
+                    return p;
+            }
+            return null;
+        }
+
+        private bool IsOurs(byte[] b)
+        {
+            Module m = m_module;
+            return b[13] == m.Mac[0] && b[14] == m.Mac[1] && b[15] == m.Mac[2] && b[17] == m.Mac[3] && b[18] == m.Mac[4] && b[19] == m.Mac[5];
+        }
+
+        /// <summary>Applies a setup packet; the result word is 0 for success.</summary>
+        private int Apply(byte[] b, int n)
+        {
+            Module m = m_module;
+            string pw = Encoding.ASCII.GetString(b, 20, 8).TrimEnd('\0');
+            if (pw != m.Password.Substring(0, Math.Min(8, m.Password.Length)))
+                return 1;
+            switch (b[53])
+            {
+                case 178: case 179: case 181: case 182: case 190:
+                    if (n < 92)
+                        return 2;
+                    if (b.Skip(56).Take(8).Any(x => x != 0))
+                        m.Mac = new[] { b[57], b[58], b[59], b[61], b[62], b[63] };
+                    m.EthernetMode = b[66];
+                    m.HostIdle = (b[74] << 8) | b[75];
+                    m.Ip = b.Skip(80).Take(4).ToArray();
+                    m.Subnet = b.Skip(84).Take(4).ToArray();
+                    m.Gateway = b.Skip(88).Take(4).ToArray();
+                    if (n >= 94)
+                        m.HostIdleMs = (b[92] << 8) | b[93];
+                    Program.Log("config: network now " + new IPAddress(m.Ip) + "/" + new IPAddress(m.Subnet) + " gw " + new IPAddress(m.Gateway) + " mode " + m.EthernetMode + " (kept in memory)");
+                    break;
+                case 180: case 183:
+                    if (n < 88 || 88 + b[75] + b[83] > n)
+                        return 2;
+                    m.Name = Encoding.ASCII.GetString(b, 88, b[75]);
+                    m.Description = Encoding.ASCII.GetString(b, 88 + b[75], b[83]);
+                    Program.Log("config: name now '" + m.Name + "', description '" + m.Description + "'");
+                    break;
+            }
+            return 0;
+        }
+
+        public void Run()
+        {
+            Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            s.EnableBroadcast = true;
+            s.Bind(new IPEndPoint(IPAddress.Any, Program.ConfigPort));
+            byte[] buf = new byte[2048];
+            while (true)
+            {
+                EndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                int n = s.ReceiveFrom(buf, ref from);
+                if (n < 56 || Encoding.ASCII.GetString(buf, 0, 4) != "MADA" || buf[52] != 0)
+                {
+                    Program.Log("udp 5048 from " + from + ": " + n + " bytes, not a plain request, ignored");
+                    continue;
+                }
+                byte command = buf[53];
+                bool all = buf.Skip(12).Take(8).All(x => x == 0);
+                byte[] reply;
+                lock (m_module)
+                {
+                    if (command >= 0xB0 && command <= 0xBF)
+                    {
+                        if (!IsOurs(buf))
+                            continue;
+                        int result = Apply(buf, n);
+                        reply = Header(60, command);
+                        reply[59] = (byte)result;
+                        Program.Log("udp 5048 from " + from + ": setup 0x" + command.ToString("X2") + " -> " + (result == 0 ? "done" : "refused (" + result + ")"));
+                    }
+                    else
+                    {
+                        reply = all || IsOurs(buf) ? Info(command) : null;
+                        Program.Log("udp 5048 from " + from + ": query " + command + " -> " + (reply == null ? "no answer" : reply.Length + " bytes"));
+                    }
+                }
+                if (reply != null)
+                    s.SendTo(reply, from);
+            }
+        }
+    }
+
+    static class Program
+    {
+        public const int ConfigPort = 5048, AsciiPort = 1025, ModbusPort = 502;
+        private static readonly object s_logLock = new object();
+
+        public static void Log(string line)
+        {
+            lock (s_logLock)
+                Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff", CultureInfo.InvariantCulture) + " " + line);
+        }
+
+        private static string Show(string s)
+        {
+            return s == null ? "(no answer)" : s.Replace("\r", "\\r");
+        }
+
+        private static void Start(string name, ThreadStart body)
+        {
+            Thread t = new Thread(() =>
+            {
+                try { body(); }
+                catch (ThreadAbortException) { }
+                catch (Exception ex) { Log(name + " stopped: " + ex.Message); }
+            });
+            t.IsBackground = true;
+            t.Start();
+        }
+
+        private static void AsciiUdp(Module module)
+        {
+            Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            s.Bind(new IPEndPoint(IPAddress.Any, AsciiPort));
+            byte[] buf = new byte[2048];
+            while (true)
+            {
+                EndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                int n = s.ReceiveFrom(buf, ref from);
+                string line = Encoding.ASCII.GetString(buf, 0, n).TrimEnd('\r', '\n');
+                string reply = module.Ascii(line);
+                Log("udp 1025 from " + from + ": " + line + " -> " + Show(reply));
+                if (reply != null)
+                    s.SendTo(Encoding.ASCII.GetBytes(reply + "\r"), from);
+            }
+        }
+
+        private static void ModbusTcp(Module module)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Any, ModbusPort);
+            listener.Start();
+            while (true)
+            {
+                Socket client = listener.AcceptSocket();
+                Start("tcp client", () => TcpClient(module, client));
+            }
+        }
+
+        /// <summary>One connection: Modbus/TCP frames (bytes 2-3, the protocol id, are zero) and ASCII lines.</summary>
+        private static void TcpClient(Module module, Socket client)
+        {
+            string peer = client.RemoteEndPoint.ToString();
+            Log("tcp 502: " + peer + " connected");
+            List<byte> buf = new List<byte>();
+            byte[] chunk = new byte[4096];
+            int n;
+            using (client)
+            {
+                while ((n = client.Receive(chunk)) > 0)
+                {
+                    buf.AddRange(chunk.Take(n));
+                    while (buf.Count >= 4)
+                    {
+                        if (buf[2] == 0 && buf[3] == 0)
+                        {
+                            if (buf.Count < 6 || buf.Count < 6 + ((buf[4] << 8) | buf[5]))
+                                break;
+                            byte[] frame = buf.Take(6 + ((buf[4] << 8) | buf[5])).ToArray();
+                            buf.RemoveRange(0, frame.Length);
+                            byte[] pdu = frame.Skip(7).ToArray();
+                            byte[] reply = module.Modbus(pdu);
+                            byte[] head = { frame[0], frame[1], 0, 0, (byte)((reply.Length + 1) >> 8), (byte)(reply.Length + 1), frame.Length > 6 ? frame[6] : (byte)0 };
+                            client.Send(head.Concat(reply).ToArray());
+                            Log("tcp 502 from " + peer + ": modbus " + Module.Describe(pdu) + " -> " + ((reply[0] & 0x80) != 0 ? "exception " + reply[1] : "ok"));
+                        }
+                        else
+                        {
+                            int cr = buf.IndexOf(13);
+                            if (cr < 0)
+                                break;
+                            string line = Encoding.ASCII.GetString(buf.Take(cr).ToArray());
+                            buf.RemoveRange(0, cr + 1);
+                            string reply = module.Ascii(line);
+                            Log("tcp 502 from " + peer + ": " + line + " -> " + Show(reply));
+                            if (reply != null)
+                                client.Send(Encoding.ASCII.GetBytes(reply + "\r"));
+                        }
+                    }
+                }
+            }
+            Log("tcp 502: " + peer + " closed");
+        }
+
+        private static ushort Crc16(byte[] data, int count)
+        {
+            ushort crc = 0xFFFF;
+            for (int i = 0; i < count; i++)
+            {
+                crc ^= data[i];
+                for (int j = 0; j < 8; j++)
+                    crc = (crc & 1) != 0 ? (ushort)((crc >> 1) ^ 0xA001) : (ushort)(crc >> 1);
+            }
+            return crc;
+        }
+
+        /// <summary>The serial line: ASCII lines up to '\r', else Modbus RTU frames for the module's address.</summary>
+        private static void SerialLine(Module module, string path)
+        {
+            // One stream each way: Mono's FileStream shares one buffer between reading and
+            // writing, which on a terminal sends bytes it has read back out with the next write.
+            using (FileStream port = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+            using (FileStream output = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+            {
+                Log("serial " + path + ": ADAM-" + module.Model.Number + " at address " + module.Address.ToString("X2"));
+                List<byte> buf = new List<byte>();
+                int b;
+                while ((b = port.ReadByte()) >= 0)
+                {
+                    buf.Add((byte)b);
+                    byte[] reply = null;
+                    if ("$#%@~".IndexOf((char)buf[0]) >= 0)
+                    {
+                        if (b != '\r')
+                            continue;
+                        string line = Encoding.ASCII.GetString(buf.Take(buf.Count - 1).ToArray());
+                        string answer = module.Ascii(line);
+                        Log("serial: " + line + " -> " + Show(answer));
+                        if (answer != null)
+                            reply = Encoding.ASCII.GetBytes(answer + "\r");
+                    }
+                    else
+                    {
+                        // Address, function, 4 bytes, CRC; writes of several items add a byte count and the data.
+                        int need = buf.Count >= 7 && (buf[1] == 15 || buf[1] == 16) ? 9 + buf[6] : 8;
+                        if (buf.Count < need)
+                            continue;
+                        byte[] frame = buf.ToArray();
+                        ushort crc = Crc16(frame, frame.Length - 2);
+                        if (frame[frame.Length - 2] != (byte)crc || frame[frame.Length - 1] != (byte)(crc >> 8))
+                            Log("serial: modbus frame with a bad CRC dropped");
+                        else if (frame[0] == module.Address)
+                        {
+                            byte[] pdu = frame.Skip(1).Take(frame.Length - 3).ToArray();
+                            byte[] answer = module.Modbus(pdu);
+                            reply = new byte[answer.Length + 3];
+                            reply[0] = frame[0];
+                            Array.Copy(answer, 0, reply, 1, answer.Length);
+                            crc = Crc16(reply, reply.Length - 2);
+                            reply[reply.Length - 2] = (byte)crc;
+                            reply[reply.Length - 1] = (byte)(crc >> 8);
+                            Log("serial: modbus unit " + frame[0] + " " + Module.Describe(pdu) + " -> " + ((answer[0] & 0x80) != 0 ? "exception " + answer[1] : "ok"));
+                        }
+                    }
+                    buf.Clear();
+                    if (reply != null)
+                    {
+                        output.Write(reply, 0, reply.Length);
+                        output.Flush();
+                    }
+                }
+            }
+        }
+
+        private static byte[] ParseMac(string s)
+        {
+            return s.Split(':', '-').Select(x => Convert.ToByte(x, 16)).ToArray();
+        }
+
+        public static int Main(string[] args)
+        {
+            Dictionary<string, string> opt = new Dictionary<string, string>();
+            for (int i = 0; i + 1 < args.Length; i += 2)
+                opt[args[i].TrimStart('-')] = args[i + 1];
+            Func<string, string, string> get = (key, def) => opt.ContainsKey(key) ? opt[key] : def;
+            if (args.Length % 2 != 0 || !opt.ContainsKey("type") && !opt.ContainsKey("serial"))
+            {
+                Console.Error.WriteLine("usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050] [--fw 5.04] [--password 00000000]");
+                Console.Error.WriteLine("       [--serial /dev/pts/N --address 01 --serial-type 4050 --serial-fw 1.05]");
+                return 2;
+            }
+            try
+            {
+                if (opt.ContainsKey("type"))
+                {
+                    Module eth = new Module(Model.Of(get("type", "6050")), false, get("fw", "5.04"));
+                    eth.Ip = IPAddress.Parse(get("ip", "10.77.0.2")).GetAddressBytes();
+                    eth.Mac = opt.ContainsKey("mac") ? ParseMac(opt["mac"]) : new byte[] { 0x02, 0x00, 0x00, eth.Ip[1], eth.Ip[2], eth.Ip[3] };
+                    eth.Name = get("name", eth.Name);
+                    eth.Password = get("password", eth.Password);
+                    Log("ethernet: ADAM-" + eth.Model.Number + " ip " + new IPAddress(eth.Ip) + " mac " + BitConverter.ToString(eth.Mac) + " firmware " + eth.Firmware
+                        + " (DI " + eth.Model.Di + ", DO " + eth.Model.Do + ", AI " + eth.Model.Ai + ", AO " + eth.Model.Ao + "); udp 5048, udp 1025, tcp 502");
+                    Start("udp 5048", new ConfigService(eth).Run);
+                    Start("udp 1025", () => AsciiUdp(eth));
+                    Start("tcp 502", () => ModbusTcp(eth));
+                }
+                if (opt.ContainsKey("serial"))
+                {
+                    Module com = new Module(Model.Of(get("serial-type", "4050")), true, get("serial-fw", "1.05"));
+                    com.Address = Convert.ToInt32(get("address", "01"), 16);
+                    string path = opt["serial"];
+                    Start("serial", () => SerialLine(com, path));
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine(ex.Message);
+                return 1;
+            }
+            ManualResetEvent stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            Start("stdin", () =>
+            {
+                while (Console.In.ReadLine() != null)
+                {
+                }
+                stop.Set();
+            });
+            stop.WaitOne();
+            Log("stopped");
+            return 0;
+        }
+    }
+}

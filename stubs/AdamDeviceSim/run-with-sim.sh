@@ -1,0 +1,82 @@
+#!/bin/bash
+# Stand-in for an I/O module: runs the program (or the command given) against the module
+# stand-in AdamDeviceSim, with no traffic leaving this machine. The program and the stand-in each
+# get a network namespace of their own, joined only by a veth pair (program 10.77.0.1/24, module
+# 10.77.0.2/24); the serial module sits on a socat pseudo-terminal pair whose program end is
+# handed to the program as COM n (ADAM_COM<n>). Everything is removed on exit. Needs root,
+# iproute2, socat, mono; build first (dotnet build AdamNET.sln).
+# Usage: stubs/AdamDeviceSim/run-with-sim.sh [command ...]
+#   default command: env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
+# Settings (environment): SIM_TYPE (6050), SIM_SERIAL_TYPE (4050), SIM_ADDRESS (01), SIM_COM (1),
+#   SIM_ARGS (more stand-in options, e.g. "--fw 5.10"), SIM_EXE (the stand-in's exe),
+#   SIM_LOG (its log, /tmp/adam-device-sim.log).
+set -eu
+cd "$(dirname "$0")/../.."
+ROOT=$(pwd)
+SIM_EXE=${SIM_EXE:-$ROOT/stubs/AdamDeviceSim/bin/Debug/net48/AdamDeviceSim.exe}
+SIM_LOG=${SIM_LOG:-/tmp/adam-device-sim.log}
+SIM_COM=${SIM_COM:-1}
+NS_PROG=adamsim-prog-$$
+NS_DEV=adamsim-dev-$$
+VETH_PROG=asp$$
+VETH_DEV=asd$$
+TMP=$(mktemp -d /tmp/adamsim.XXXXXX)
+SOCAT_PID=
+SIM_PID=
+
+cleanup() {
+    # what the command left running in its namespace (e.g. Xvfb), then the stand-in, which stops
+    # when its standard input closes
+    for pid in $(ip netns pids "$NS_PROG" 2>/dev/null); do kill "$pid" 2>/dev/null || true; done
+    exec 3>&- 2>/dev/null || true
+    if [ -n "$SIM_PID" ]; then
+        for _ in 1 2 3 4 5 6 7 8 9 10; do kill -0 "$SIM_PID" 2>/dev/null || break; sleep 0.2; done
+    fi
+    for pid in $(ip netns pids "$NS_DEV" 2>/dev/null); do kill "$pid" 2>/dev/null || true; done
+    [ -n "$SOCAT_PID" ] && kill "$SOCAT_PID" 2>/dev/null || true
+    ip netns del "$NS_PROG" 2>/dev/null || true
+    ip netns del "$NS_DEV" 2>/dev/null || true
+    rm -rf "$TMP"
+}
+trap cleanup EXIT
+trap 'exit 130' INT TERM
+
+[ -f "$SIM_EXE" ] || { echo "not built: $SIM_EXE (run: dotnet build AdamNET.sln)" >&2; exit 1; }
+
+ip netns add "$NS_PROG"
+ip netns add "$NS_DEV"
+ip link add "$VETH_PROG" type veth peer name "$VETH_DEV"
+ip link set "$VETH_PROG" netns "$NS_PROG"
+ip link set "$VETH_DEV" netns "$NS_DEV"
+up() {
+    ip -n "$1" link set lo up
+    ip -n "$1" addr add "$3/24" dev "$2"
+    ip -n "$1" link set "$2" up
+    ip -n "$1" route add default dev "$2"   # so 255.255.255.255 leaves by the veth, and only there
+}
+up "$NS_PROG" "$VETH_PROG" 10.77.0.1
+up "$NS_DEV" "$VETH_DEV" 10.77.0.2
+
+socat pty,raw,echo=0,link="$TMP/com-sim" pty,raw,echo=0,link="$TMP/com-prog" &
+SOCAT_PID=$!
+for _ in $(seq 50); do [ -e "$TMP/com-sim" ] && [ -e "$TMP/com-prog" ] && break; sleep 0.1; done
+
+mkfifo "$TMP/sim-stdin"
+ip netns exec "$NS_DEV" mono "$SIM_EXE" --type "${SIM_TYPE:-6050}" --ip 10.77.0.2 \
+    --serial "$TMP/com-sim" --address "${SIM_ADDRESS:-01}" --serial-type "${SIM_SERIAL_TYPE:-4050}" \
+    ${SIM_ARGS:-} < "$TMP/sim-stdin" > "$SIM_LOG" 2>&1 &
+SIM_PID=$!
+exec 3> "$TMP/sim-stdin"
+for _ in $(seq 100); do
+    ip netns exec "$NS_DEV" ss -Hltn 'sport = :502' | grep -q . && break
+    kill -0 "$SIM_PID" 2>/dev/null || { cat "$SIM_LOG" >&2; exit 1; }
+    sleep 0.1
+done
+echo "module stand-in: 10.77.0.2, serial COM$SIM_COM = $TMP/com-prog, log $SIM_LOG" >&2
+
+[ $# -gt 0 ] || set -- env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
+# in the background (with this shell's input) so that a signal to this script cleans up at once
+ip netns exec "$NS_PROG" env "ADAM_COM$SIM_COM=$TMP/com-prog" "$@" <&0 &
+status=0
+wait $! || status=$?
+exit $status

@@ -1,0 +1,22 @@
+// Stand-in for the module communication library: the wireless coordinator on a serial port.
+// Get/Set methods are ASCII exchanges of the generic form described in ModuleObject.cs.
+using System;
+
+namespace Advantech.Adam
+{
+    public class Adam2000 : ModuleObject
+    {
+        internal Adam2000(AdamBase owner, int address) : base(owner, address)
+        {
+        }
+
+        public bool GetCoordinator(ref Adam2000Config value)
+        {
+            string[] f;
+            bool ok = Query("Coordinator", out f);
+            if (ok)
+                value = ParseAdam2000Config(f, 0);
+            return ok;
+        }
+    }
+}

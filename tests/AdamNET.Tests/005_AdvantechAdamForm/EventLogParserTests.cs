@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using Advantech.AdamForm.AdamRestfulLib;
+using Xunit;
+
+namespace AdamNET.Tests.AdvantechAdamForm
+{
+    public class EventLogParserTests
+    {
+        // A record as the device sends it: big-endian timestamp, event id, source byte (user in
+        // the high nibble, result in bit 3), remark, then the CRC the parser checks.
+        private static byte[] BuildRecord(ulong timestamp, byte eventId, byte source, byte[] remark)
+        {
+            var record = new byte[16];
+            for (int i = 0; i < 8; i++)
+                record[i] = (byte)(timestamp >> (56 - 8 * i));
+            record[8] = eventId;
+            record[9] = source;
+            Array.Copy(remark, 0, record, 10, 4);
+            var crcInput = new byte[16];
+            Array.Copy(BitConverter.GetBytes(timestamp), 0, crcInput, 0, 8);
+            Array.Copy(record, 8, crcInput, 8, 6);
+            ushort crc = EventLogParser.CalculateCrc(crcInput, 14);
+            record[14] = (byte)(crc >> 8);
+            record[15] = (byte)crc;
+            return record;
+        }
+
+        private static readonly ulong Timestamp = (ulong)new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc).ToFileTimeUtc();
+
+        [Fact]
+        public void ParsesLoginRecordWithUserAndResult()
+        {
+            var accounts = new List<AccountLevel>
+            {
+                new AccountLevel { Level = "admin", Accounts = new List<AccountInfo> { new AccountInfo { UserId = 3, UserName = "alice" } } },
+            };
+            byte[] record = BuildRecord(Timestamp, (byte)EventLogParser.EventLogId.UserLogin, 0x38, new byte[4]);
+
+            Assert.True(EventLogParser.TryParseRecord(record, accounts, out EventLogRecord parsed));
+            Assert.Equal("USER_LOGIN", parsed.EventName);
+            Assert.Equal(3, parsed.UserId);
+            Assert.True(parsed.EventResult);
+            Assert.Equal(Timestamp, parsed.TimestampRaw);
+            Assert.Equal(new DateTimeOffset(2024, 5, 1, 12, 0, 0, TimeSpan.Zero), parsed.TimestampLocalTime.Value.ToUniversalTime());
+        }
+
+        [Fact]
+        public void RejectsDamagedOrShortRecords()
+        {
+            byte[] record = BuildRecord(Timestamp, (byte)EventLogParser.EventLogId.LinkUp, 0x08, new byte[4]);
+            record[12] ^= 0x01;
+
+            Assert.False(EventLogParser.TryParseRecord(record, null, out EventLogRecord damaged));
+            Assert.Null(damaged);
+            Assert.False(EventLogParser.TryParseRecord(new byte[15], null, out _));
+            Assert.False(EventLogParser.TryParseRecord(null, null, out _));
+        }
+
+        [Fact]
+        public void CrcIsTheModbusCrc()
+        {
+            // 01 03 00 00 00 01 is a Modbus read request; its CRC goes on the wire as 84 0A.
+            Assert.Equal(0x0A84, EventLogParser.CalculateCrc(new byte[] { 0x01, 0x03, 0x00, 0x00, 0x00, 0x01 }, 6));
+            Assert.Equal(0xFFFF, EventLogParser.CalculateCrc(new byte[2], 0));
+            Assert.Throws<ArgumentOutOfRangeException>(() => EventLogParser.CalculateCrc(new byte[2], 3));
+        }
+
+        [Fact]
+        public void UserNamesComeFromTheAccountList()
+        {
+            var accounts = new List<AccountLevel>
+            {
+                new AccountLevel { Level = "user", Accounts = new List<AccountInfo> { new AccountInfo { UserId = 2, UserName = "bob" } } },
+            };
+
+            Assert.Equal("System", EventLogParser.GetUserNameById(accounts, 0));
+            Assert.Equal("bob", EventLogParser.GetUserNameById(accounts, 2));
+            Assert.Equal("0x05(Deleted)", EventLogParser.GetUserNameById(accounts, 5));
+            Assert.Equal("0x05(Deleted)", EventLogParser.GetUserNameById(null, 5));
+        }
+    }
+}
