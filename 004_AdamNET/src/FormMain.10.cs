@@ -237,13 +237,13 @@ namespace AdamNET
                             // The Modbus RTU port is read only from sub-devices with no error
                             // state. A port suffix is added only when the read succeeds; for
                             // example, port 2 gives "...(S3)_P2".
-                            if (deviceInfo.CurrentState == ErrSubDeviceState.None)
+                            if (deviceInfo.CurrentState == ErrSubDeviceState.ErrorFree)
                             {
-                                CommunicationModule eepromAccessInterface = (CommunicationModule)(object)EcatSystem.GetModule(i, FunctionBitMap.IsSupportModbusRtuCmm);
+                                CommunicationModule eepromAccessInterface = (CommunicationModule)(object)EcatSystem.GetModule(i, FunctionBitMap.COM);
                                 if (eepromAccessInterface != null)
                                 {
                                     ushort modbusRtuPort = Convert.ToUInt16(0);
-                                    if (eepromAccessInterface.GetModbusRtuPort(ref modbusRtuPort) == AmaxErr.Success)
+                                    if (eepromAccessInterface.GetModbusRtuPort(ref modbusRtuPort) == AmaxErr.AmaxSuccess)
                                     {
                                         deviceInfo.ProductType = deviceInfo.ProductType + String.Format("_P{0}", modbusRtuPort);
                                     }
@@ -294,7 +294,7 @@ namespace AdamNET
                 }
 
                 // An error state on a coupler overrides any icon chosen above.
-                if (slotList[0].CurrentState != ErrSubDeviceState.None)
+                if (slotList[0].CurrentState != ErrSubDeviceState.ErrorFree)
                 {
                     groupNode.ImageIndex = 71;
                 }
@@ -307,7 +307,7 @@ namespace AdamNET
                 {
                     TreeNode subNode = new TreeNode(slotList[j].ProductType);
                     subNode.Tag = slotList[j].SubDeviceId;
-                    if (slotList[j].CurrentState != ErrSubDeviceState.None)
+                    if (slotList[j].CurrentState != ErrSubDeviceState.ErrorFree)
                     {
                         subNode.ImageIndex = 70;
                     }
@@ -422,7 +422,7 @@ namespace AdamNET
                             // If reading the ENI back from the device fails, the local file is
                             // skipped and RefreshSystem runs without it. A parse error is shown
                             // only as a warning and does not stop the refresh.
-                            bool isSucceeded = FtpHelper.ReadBackConfigFromDevice(ecatSystem, tempPath, eniFileName, "/ENI", ref eniWiseName);
+                            bool isSucceeded = FtpHelper.ReadBackConfigFromDevice(ecatSystem, tempPath, eniFileName, "/ENI", out eniWiseName);
                             if (isSucceeded)
                             {
                                 try

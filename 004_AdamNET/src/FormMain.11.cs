@@ -7,6 +7,8 @@ using System.Reflection;
 
 using Advantech.Adam;
 using Advantech.AdamForm;
+using AdamNetInfo = Advantech.Library.AdamNetInfo;
+using AdamNetUserType = Advantech.Library.AdamNetUserType;
 using Advantech.AdamMqttClientHelper;
 using Advantech.AdvOpcUa;
 using Advantech.Common;
@@ -788,7 +790,7 @@ namespace AdamNET
 
                                 // Ask password.
                                 TlsSecurityMode mode = TlsSecurityMode.TlsSecurityModeNone;
-                                if (false == UtPasswordUtility.GetTlsSecurityModeEnable(ref m_adamUDP, ref mode))
+                                if (false == UtPasswordUtility.GetTlsSecurityModeEnable(ref m_adamUDP, out mode))
                                 {
                                     mode = TlsSecurityMode.TlsSecurityModeNone;
                                 }
@@ -1632,7 +1634,7 @@ namespace AdamNET
                                     // Ask if device is protected.
                                     string szTemp = row["Password"].ToString();
                                     TlsSecurityMode mode = TlsSecurityMode.TlsSecurityModeNone;
-                                    if (false == UtPasswordUtility.GetTlsSecurityModeEnable(ref m_adamUDP, ref mode))
+                                    if (false == UtPasswordUtility.GetTlsSecurityModeEnable(ref m_adamUDP, out mode))
                                     {
                                         mode = TlsSecurityMode.TlsSecurityModeNone;
                                     }
@@ -1724,7 +1726,7 @@ namespace AdamNET
                                     // Ask if device is protected.
                                     string szTemp = row["Password"].ToString();
                                     TlsSecurityMode mode = TlsSecurityMode.TlsSecurityModeNone;
-                                    if (false == UtPasswordUtility.GetTlsSecurityModeEnable(ref m_adamUDP, ref mode))
+                                    if (false == UtPasswordUtility.GetTlsSecurityModeEnable(ref m_adamUDP, out mode))
                                     {
                                         mode = TlsSecurityMode.TlsSecurityModeNone;
                                     }

@@ -30,7 +30,7 @@ namespace AdamNET
             if (this.treeView1.SelectedNode == null)
                 return;
 
-            if (this.treeView1.SelectedNode.FullPath.IndexOf(this.EthernetTreeNodeName) == 0)
+            if (this.treeView1.SelectedNode.FullPath.IndexOf(EthernetTreeNodeName) == 0)
             {
                 AdamInformation adamInformation = (AdamInformation)this.m_adamList[(int)this.treeView1.SelectedNode.Tag];
                 byte[] deviceId = adamInformation.DeviceID;
@@ -499,7 +499,7 @@ namespace AdamNET
         /// Runs the online update check when the registry value is "TRUE" in any letter case. A
         /// missing or blank value is written as "FALSE". Returns false only if that write fails.
         /// </summary>
-        private bool CheckAutomaticUpdateRegistrySetting(string strRegistryKeyValueItem)
+        private bool CheckAutomaticUpdateRegistrySetting(string strRegistryKeyValueItem = "AutomaticUpdate")
         {
             bool flag = true;
             string strKey = "SOFTWARE\\Advantech\\Adam.NET Utility";

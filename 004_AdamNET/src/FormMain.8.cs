@@ -537,7 +537,7 @@ namespace AdamNET
 			Advantech.AdamForm.TlsSecurityMode tlsSettingMode = TlsSecurityMode.TlsSecurityModeDisable;
 			// If the TLS mode cannot be read, it defaults to disabled so that password validation
 			// still runs.
-			if (!UtPasswordUtility.GetTlsSecurityModeEnable(ref m_adamUDP, ref tlsSettingMode))
+			if (!UtPasswordUtility.GetTlsSecurityModeEnable(ref m_adamUDP, out tlsSettingMode))
 			{
 				tlsSettingMode = TlsSecurityMode.TlsSecurityModeDisable; // set defalut value as TlsSecuirtyModeDisable
 			}

@@ -329,7 +329,7 @@ namespace AdamNET
             return type5000;
         }
 
-        private float m_Scaling;
+        private float m_Scaling = 1f;
 
         private DisplayMode m_DisplayMode;
         private ScalingDPI m_ScalingDPI;
@@ -341,7 +341,7 @@ namespace AdamNET
 
         private bool m_bDataSetChanged;
         private bool m_bIsSwitchAccessCtlTab;
-        private string[] m_szSuperPwd;
+        private string[] m_szSuperPwd = new string[1];
         private AdamControl adamCtl;
         private int[] m_ScanTime_LocalSys;
         private DataSet m_dsInfoLocalSys;
@@ -376,7 +376,7 @@ namespace AdamNET
         private string m_szLastModbusIP;
         private string m_szLastModbusXml;
         private ulong m_ReceiveUlongId;
-        private UserAssignedLocalPort m_userAssignedPort;
+        private UserAssignedLocalPort m_userAssignedPort = new UserAssignedLocalPort();
         private DeviceSessionManager m_sessionManager;
         private List<EcatSystem> m_ecatSysList;
 
@@ -569,7 +569,7 @@ namespace AdamNET
         private FormAmax5070 frmAmax5070 = null;        
         private FormAmax5070IOModule frmAmax5070IOModule = null;
 
-        private WaitFormFunc waitFormFunc = null;
+        private WaitFormFunc waitFormFunc = new WaitFormFunc();
         private Form4k5k frm4k5k = null;
         private FormAdam41XX_DL frmAdam41XX_DL = null;
         private FormInformation frmInformation = null;

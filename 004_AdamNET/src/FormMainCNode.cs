@@ -649,7 +649,7 @@ namespace AdamNET
                     break;
                 }
 
-                m_edgeHubLib.GetDeviceCredentialList(ref credential);
+                m_edgeHubLib.GetDeviceCredentialList(out credential);
                 // A batch counts only if the service returns exactly one credential per requested
                 // ID. Any shortfall or failed request leaves remainingCount above zero and stops
                 // the loop, so the whole refresh fails instead of keeping a partial list.
@@ -789,7 +789,7 @@ namespace AdamNET
                     comSet[i] = new ComSetting();
                     if (i > 0)
                     {
-                        ePort = new Advantech.Common.ComPort(i);
+                        ePort = new ComPort(i);
                         // Win32 error 5 (access denied) means the port exists but another process
                         // holds it, so it is still listed.
                         if (ePort.OpenComPort() || (Marshal.GetLastWin32Error() == 5))    // Check for port present

@@ -436,6 +436,17 @@ namespace Advantech.AdamForm
         Html6000W = 0x05,
         Java6000W = 0x06,
         ADAM5000485 = 0x07,
+        // Names the Ethernet module windows pass to FormDownload.
+        AdamFwType_6000 = ARM6000,
+        Firmware = ARM6000,
+        ADAM6000EVA = EVA6000,
+        WIRE_OS = Firm6000W,
+        WIRE_HTML = Html6000W,
+        WIRE_JAVA = Java6000W,
+        AUTO_DETECT = 0x08,
+        ADAM6060 = 0x09,
+        BASE = 0x0A,
+        STARTUP = 0x0B,
         Unknown = 0xFF
     }
 

@@ -973,7 +973,7 @@ namespace Advantech.AdamForm
         {
             bool bRet = false;
 
-            if (this.IsValidIP(this.txtIPToP2P_Basic.Text) == false)
+            if (UtClass.IsValidIP(this.txtIPToP2P_Basic.Text) == false)
             {
                 MessageBox.Show("The IP address is invalid!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 return;
@@ -1022,7 +1022,7 @@ namespace Advantech.AdamForm
 
         private void btnP2PApplyAdv_Click(object sender, EventArgs e)
         {
-            if (this.IsValidIP(this.txtIPToP2P_Adv.Text) == false)
+            if (UtClass.IsValidIP(this.txtIPToP2P_Adv.Text) == false)
             {
                 MessageBox.Show("The IP address is invalid!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 return;

@@ -185,7 +185,7 @@ namespace Advantech.AdamForm
                 MessageBox.Show("Please select a file to download!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 return;
             }
-            if (!this.IsValidBinFile(this.m_Adam6000TCPSize_NewStyle) || !this.IsValidHtmlFile(this.m_Adam6000TCPHtmlLimit) || !this.IsValidJarFile(this.m_Adam6000TCPJarLimit))
+            if (!this.IsValidBinFile(m_Adam6000TCPSize_NewStyle) || !this.IsValidHtmlFile(m_Adam6000TCPHtmlLimit) || !this.IsValidJarFile(m_Adam6000TCPJarLimit))
             {
                 return;
             }
@@ -199,7 +199,7 @@ namespace Advantech.AdamForm
                 BinaryReader reader = new BinaryReader(input);
                 // ReadBytes returns fewer bytes when the file is shorter. The module-name copy
                 // below needs at least 240636 bytes, or Array.Copy throws.
-                byte[] image = reader.ReadBytes(this.m_Adam6000TCPSize_NewStyle);
+                byte[] image = reader.ReadBytes(m_Adam6000TCPSize_NewStyle);
                 byte[] moduleId = new byte[4];
                 input.Close();
                 reader.Close();
@@ -315,7 +315,7 @@ namespace Advantech.AdamForm
                 MessageBox.Show("Please select a file to download!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 return;
             }
-            if (!this.IsValidBinFile(this.m_Adam6000TCPSize))
+            if (!this.IsValidBinFile(m_Adam6000TCPSize))
             {
                 return;
             }
@@ -328,7 +328,7 @@ namespace Advantech.AdamForm
                 FileStream input = new FileStream(this.txtFirmware.Text, FileMode.Open, FileAccess.Read);
                 BinaryReader reader = new BinaryReader(input);
                 // The image must hold at least 258044 bytes for the module-name copy below.
-                byte[] image = reader.ReadBytes(this.m_Adam6000TCPSize);
+                byte[] image = reader.ReadBytes(m_Adam6000TCPSize);
                 byte[] moduleId = new byte[4];
                 input.Close();
                 reader.Close();

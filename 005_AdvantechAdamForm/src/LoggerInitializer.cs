@@ -7,7 +7,7 @@ namespace Advantech.AdamForm
     {
         public static void NLogInit()
         {
-            LogManager.Configuration = new XmlLoggingConfiguration("NLog.config");
+            LogManager.Configuration = new XmlLoggingConfiguration(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "NLog.config"));
         }
     }
 }

@@ -4,8 +4,15 @@ using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Authentication;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
 using System.Text;
 
 namespace Advantech.AdamForm
@@ -199,15 +206,33 @@ namespace Advantech.AdamForm
             return buffer;
         }
 
+        /// <summary>
+        /// A self-signed RSA certificate made with BouncyCastle, which also works where the
+        /// framework has no CertificateRequest (Mono).
+        /// </summary>
         private static X509Certificate2 CreateCertificate()
         {
-            using (RSA rsa = RSA.Create(2048))
+            var random = new SecureRandom();
+            var keyGenerator = new RsaKeyPairGenerator();
+            keyGenerator.Init(new KeyGenerationParameters(random, 2048));
+            AsymmetricCipherKeyPair keyPair = keyGenerator.GenerateKeyPair();
+
+            var name = new X509Name("CN=AdamNET TLS Server");
+            var generator = new X509V3CertificateGenerator();
+            generator.SetSerialNumber(BigInteger.ProbablePrime(120, random));
+            generator.SetIssuerDN(name);
+            generator.SetSubjectDN(name);
+            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            generator.SetNotAfter(DateTime.UtcNow.AddYears(10));
+            generator.SetPublicKey(keyPair.Public);
+            Org.BouncyCastle.X509.X509Certificate certificate = generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", keyPair.Private, random));
+
+            var store = new Pkcs12StoreBuilder().Build();
+            store.SetKeyEntry("server", new AsymmetricKeyEntry(keyPair.Private), new[] { new X509CertificateEntry(certificate) });
+            using (var pfx = new MemoryStream())
             {
-                CertificateRequest request = new CertificateRequest("CN=AdamNET TLS Server", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                using (X509Certificate2 cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(10)))
-                {
-                    return new X509Certificate2(cert.Export(X509ContentType.Pfx), (string)null, X509KeyStorageFlags.Exportable);
-                }
+                store.Save(pfx, new char[0], random);
+                return new X509Certificate2(pfx.ToArray(), "", X509KeyStorageFlags.Exportable);
             }
         }
     }

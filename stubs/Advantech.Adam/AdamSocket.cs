@@ -150,11 +150,24 @@ namespace Advantech.Adam
             }
         }
 
+        /// <summary>Drops what arrived after an earlier request had given up waiting.</summary>
+        private void DropLateReplies()
+        {
+            try
+            {
+                byte[] buf = new byte[1024];
+                while (m_socket != null && m_socket.Available > 0)
+                    m_socket.Receive(buf);
+            }
+            catch (Exception) { }
+        }
+
         public override bool AdamTransaction(string cmd, out string reply)
         {
             reply = null;
             byte[] buf = new byte[1024];
             byte[] line = Ascii(FrameCommand(cmd));
+            DropLateReplies();
             if (!Send(line, line.Length))
                 return false;
             StringBuilder sb = new StringBuilder();
@@ -182,6 +195,7 @@ namespace Advantech.Adam
             frame[5] = (byte)(pdu.Length + 1);
             frame[6] = (byte)unit;
             Array.Copy(pdu, 0, frame, 7, pdu.Length);
+            DropLateReplies();
             if (!Send(frame, frame.Length))
                 return false;
             byte[] header = new byte[7];

@@ -112,9 +112,9 @@ namespace Advantech.Adam
             return Command("SpanCalibration", Fmt(channel));
         }
 
-        public bool SetStartupValue(int value, int index1)
+        public bool SetStartupValue(int channel, int value)
         {
-            return Command("StartupValue", Fmt(value), Fmt(index1));
+            return Command("StartupValue", Fmt(channel), Fmt(value));
         }
 
         public bool SetStartupValue16Bit(int channel, int rawValue)

@@ -103,6 +103,22 @@ namespace Advantech.Adam
             return ok;
         }
 
+        public bool GetEventTriggerMask(Adam_EventType type, out string mask)
+        {
+            string[] f;
+            bool ok = Query("EventTriggerMask", out f, Fmt((int)type));
+            mask = ok ? ParseRest(f, 0) : default(string);
+            return ok;
+        }
+
+        public bool GetRs485RtuChecksumEnable(out bool enable)
+        {
+            string[] f;
+            bool ok = Query("Rs485RtuChecksumEnable", out f);
+            enable = ok ? ParseBool(f, 0) : default(bool);
+            return ok;
+        }
+
         public bool GetEventTriggerPort(out int port)
         {
             string[] f;
@@ -204,17 +220,17 @@ namespace Advantech.Adam
             return ok;
         }
 
-        public bool GetP2P_Config(int selectedIndex, out bool state, out int periodTime, out byte[] byIP, out int modbusAddr, out byte moduleID, out bool[] mask, out int devationRate)
+        public bool GetP2P_Config(int index, out bool state, out int periodTime, out byte[] ip, out int modbusAddr, out byte moduleID, out bool[] mask, out int deviationRate)
         {
             string[] f;
-            bool ok = Query("P2P_Config", out f, Fmt(selectedIndex));
+            bool ok = Query("P2P_Config", out f, Fmt(index));
             state = ok ? ParseBool(f, 0) : default(bool);
             periodTime = ok ? ParseInt(f, 1) : default(int);
-            byIP = ok ? ParseHex(f, 2) : default(byte[]);
+            ip = ok ? ParseHex(f, 2) : default(byte[]);
             modbusAddr = ok ? ParseInt(f, 3) : default(int);
             moduleID = ok ? ParseByte(f, 4) : default(byte);
             mask = ok ? ParseBools(f, 5) : default(bool[]);
-            devationRate = ok ? ParseInt(f, 6) : default(int);
+            deviationRate = ok ? ParseInt(f, 6) : default(int);
             return ok;
         }
 
@@ -369,6 +385,11 @@ namespace Advantech.Adam
             return Command("DnsSecondaryIP", Fmt(ip));
         }
 
+        public bool SetEventTriggerMask(Adam_EventType type, string mask)
+        {
+            return Command("EventTriggerMask", Fmt((int)type), Fmt(mask));
+        }
+
         public bool SetEventTriggerPort(int port)
         {
             return Command("EventTriggerPort", Fmt(port));
@@ -419,9 +440,9 @@ namespace Advantech.Adam
             return Command("P2P_Config", Fmt(index), Fmt(state), Fmt(periodTime), Fmt(ip), Fmt(modbusAddr), Fmt(moduleID), Fmt(mask));
         }
 
-        public bool SetP2P_Config(int index, bool state, int periodTime, byte[] byIP, int modbusAddr, byte moduleID, bool[] mask, int deviationRate)
+        public bool SetP2P_Config(int index, bool state, int periodTime, byte[] ip, int modbusAddr, byte moduleID, bool[] mask, int deviationRate)
         {
-            return Command("P2P_Config", Fmt(index), Fmt(state), Fmt(periodTime), Fmt(byIP), Fmt(modbusAddr), Fmt(moduleID), Fmt(mask), Fmt(deviationRate));
+            return Command("P2P_Config", Fmt(index), Fmt(state), Fmt(periodTime), Fmt(ip), Fmt(modbusAddr), Fmt(moduleID), Fmt(mask), Fmt(deviationRate));
         }
 
         public bool SetP2pGclPort(int port)

@@ -127,7 +127,7 @@ namespace Advantech.Adam
     }
 
     /// <summary>Address, baud rate code, checksum and protocol of a serial module.</summary>
-    public struct Adam4000Config
+    public class Adam4000Config
     {
         public byte Address;
         public int Baudrate;

@@ -88,7 +88,7 @@ namespace Advantech.AdamForm.Adam200.Adam250PN
                     for (int i = 0; i < m_channelTotal; i++)
                     {
                         bool bitStatus = ((value[0] & (1 << i)) != 0);
-                        if (m_opMode[i] == (int)OperationMode.DI)
+                        if (m_opMode[i] == (int)DioOperationMode.DiMode)
                         {
                             m_overallView.RefreshDiValue(i, bitStatus, (m_isChlErrorAlarm[i] && m_errorToggle), (m_isChlMaintainAlarm[i] && m_errorToggle));
                         }
@@ -114,7 +114,7 @@ namespace Advantech.AdamForm.Adam200.Adam250PN
                         // Stored for every channel, not only DO ones, because the toggle handler
                         // rebuilds the whole output word from this array.
                         m_doValue[i] = ((value[0] & (1 << i)) != 0);
-                        if (m_opMode[i] == (int)OperationMode.DO)
+                        if (m_opMode[i] == (int)DioOperationMode.DoMode)
                         {
                             m_overallView.RefreshDiValue(i, m_doValue[i], (m_isChlErrorAlarm[i] && m_errorToggle), (m_isChlMaintainAlarm[i] && m_errorToggle));
                         }

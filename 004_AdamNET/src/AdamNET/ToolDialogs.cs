@@ -1,0 +1,324 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AdamForm;
+using Advantech.AdamForm.AdamRestfulLib;
+
+namespace AdamNET
+{
+    /// <summary>Small dialog frame: a grid of labelled fields and OK / Cancel at the bottom.</summary>
+    public class SimpleDialog : Form
+    {
+        protected int m_iNextTop = 12;
+        protected Button btnOK;
+        protected Button btnCancel;
+
+        public SimpleDialog()
+        {
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new Size(380, 120);
+            btnOK = new Button();
+            btnOK.Text = "OK";
+            btnOK.Click += delegate { if (Accept()) { DialogResult = DialogResult.OK; Close(); } };
+            btnCancel = new Button();
+            btnCancel.Text = "Cancel";
+            btnCancel.DialogResult = DialogResult.Cancel;
+            Controls.AddRange(new Control[] { btnOK, btnCancel });
+            AcceptButton = btnOK;
+            CancelButton = btnCancel;
+        }
+
+        protected T AddField<T>(string label, T control) where T : Control
+        {
+            Label lbl = new Label();
+            lbl.SetBounds(12, m_iNextTop + 3, 120, 20);
+            lbl.Text = label;
+            control.SetBounds(136, m_iNextTop, 230, 24);
+            Controls.Add(lbl);
+            Controls.Add(control);
+            m_iNextTop += 30;
+            ClientSize = new Size(380, m_iNextTop + 48);
+            btnOK.SetBounds(196, m_iNextTop + 10, 80, 28);
+            btnCancel.SetBounds(286, m_iNextTop + 10, 80, 28);
+            return control;
+        }
+
+        protected static ComboBox EnumCombo(Type enumType, object selected)
+        {
+            ComboBox combo = new ComboBox();
+            combo.DropDownStyle = ComboBoxStyle.DropDownList;
+            foreach (object value in Enum.GetValues(enumType))
+                combo.Items.Add(value);
+            combo.SelectedItem = selected;
+            if (combo.SelectedIndex < 0 && combo.Items.Count > 0)
+                combo.SelectedIndex = 0;
+            return combo;
+        }
+
+        /// <summary>Checks and takes over the entries; false keeps the dialog open.</summary>
+        protected virtual bool Accept()
+        {
+            return true;
+        }
+    }
+
+    /// <summary>Name of a new favourite group, or the new name of one (szTitle, bAddGroup).</summary>
+    public class FormNewGroup : SimpleDialog
+    {
+        private TextBox txtName;
+        public string szTitle;
+        public bool bAddGroup = false;
+
+        public FormNewGroup(string i_szTitle) : this(i_szTitle, false)
+        {
+        }
+
+        public FormNewGroup(string i_szTitle, bool i_bModify)
+        {
+            Text = i_bModify ? "Modify Group" : "New Group";
+            szTitle = i_szTitle;
+            txtName = AddField("Group name", new TextBox());
+            txtName.Text = i_szTitle;
+        }
+
+        protected override bool Accept()
+        {
+            szTitle = txtName.Text.Trim();
+            bAddGroup = szTitle.Length > 0;
+            return true;
+        }
+    }
+
+    /// <summary>Adds a COM port node (Tag = port number) under the serial, ADAM-4500/5510 and wireless roots.</summary>
+    public class FormNewComNode : SimpleDialog
+    {
+        private readonly TreeView m_tree;
+        private NumericUpDown numPort;
+
+        public FormNewComNode(ref TreeView tree)
+        {
+            m_tree = tree;
+            Text = "Add COM Port";
+            numPort = AddField("COM port", new NumericUpDown());
+            numPort.Minimum = 1;
+            numPort.Maximum = 255;
+        }
+
+        protected override bool Accept()
+        {
+            int port = (int)numPort.Value;
+            foreach (int root in new int[] { TreeIndex.Local, TreeIndex.Wireless, TreeIndex.Wsn })
+            {
+                foreach (TreeNode existing in m_tree.Nodes[root].Nodes)
+                {
+                    if (existing.Tag is int && (int)existing.Tag == port)
+                    {
+                        MessageBox.Show("COM" + port.ToString() + " is already in the list.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        return false;
+                    }
+                }
+            }
+            foreach (int root in new int[] { TreeIndex.Local, TreeIndex.Wireless, TreeIndex.Wsn })
+            {
+                TreeNode node = new TreeNode("COM" + port.ToString(), Advantech.AdamForm.Image.Serial, Advantech.AdamForm.Image.Serial_selected);
+                node.Tag = port;
+                m_tree.Nodes[root].Nodes.Add(node);
+            }
+            return true;
+        }
+    }
+
+    /// <summary>A device entered by hand into a favourite group, or the settings of one (ref row).</summary>
+    public class FormNewDeviceAdam : SimpleDialog
+    {
+        public bool bAddDevice = false;
+        public AdamType m_AdamType;
+        public string m_Title = "";
+        public string m_ModuleType = "";
+        public string m_IP = "";
+        public string m_Password = "";
+        public string m_Protocol = "ADVANTECH";
+        public int m_Timeout0 = 2000, m_Timeout1 = 2000, m_Timeout2 = 2000, m_Timeout3 = 1000;
+        public int m_ComPort = 1, m_Address = 1, m_AccountType = 0;
+        public Baudrate m_Baudrate = Baudrate.Baud_9600;
+        public Parity m_Parity = Parity.Parity_None;
+        public Databits m_Databits = Databits.Bits_8;
+        public Stopbits m_Stopbits = Stopbits.OneBit;
+
+        private ComboBox cbxType, cbxProtocol, cbxBaud, cbxParity, cbxData, cbxStop;
+        private TextBox txtTitle, txtModule, txtIP, txtPassword;
+        private NumericUpDown numCom, numAddr, numTimeout, numScan;
+
+        public FormNewDeviceAdam()
+        {
+            Text = "New Device";
+            Build();
+        }
+
+        public FormNewDeviceAdam(ref DataRow row)
+        {
+            Text = "Modify Device";
+            Enum.TryParse(row["AdamType"].ToString(), out m_AdamType);
+            m_Title = row["Title"].ToString();
+            m_ModuleType = row["ModuleType"].ToString();
+            m_IP = row["IP"].ToString();
+            m_Password = row["Password"].ToString();
+            m_Protocol = row["Protocol"].ToString();
+            int.TryParse(row["Timeout0"].ToString(), out m_Timeout0);
+            int.TryParse(row["Timeout1"].ToString(), out m_Timeout1);
+            int.TryParse(row["Timeout2"].ToString(), out m_Timeout2);
+            int.TryParse(row["Timeout3"].ToString(), out m_Timeout3);
+            int.TryParse(row["ComPort"].ToString(), out m_ComPort);
+            int.TryParse(row["Address"].ToString(), out m_Address);
+            Enum.TryParse(row["Baudrate"].ToString(), out m_Baudrate);
+            Enum.TryParse(row["Parity"].ToString(), out m_Parity);
+            Enum.TryParse(row["Databits"].ToString(), out m_Databits);
+            Enum.TryParse(row["Stopbits"].ToString(), out m_Stopbits);
+            Build();
+        }
+
+        private void Build()
+        {
+            cbxType = AddField("Device type", EnumCombo(typeof(AdamType), m_AdamType));
+            txtTitle = AddField("Title", new TextBox());
+            txtTitle.Text = m_Title;
+            txtModule = AddField("Module", new TextBox());
+            txtModule.Text = m_ModuleType;
+            txtIP = AddField("IP address", new TextBox());
+            txtIP.Text = m_IP;
+            txtPassword = AddField("Password", new TextBox());
+            txtPassword.UseSystemPasswordChar = true;
+            txtPassword.Text = m_Password;
+            cbxProtocol = AddField("Protocol", new ComboBox());
+            cbxProtocol.DropDownStyle = ComboBoxStyle.DropDownList;
+            cbxProtocol.Items.AddRange(new object[] { "ADVANTECH", "ADVANTECH-CS", "MODBUS" });
+            cbxProtocol.SelectedItem = m_Protocol;
+            if (cbxProtocol.SelectedIndex < 0)
+                cbxProtocol.SelectedIndex = 0;
+            numCom = AddField("COM port", new NumericUpDown());
+            numCom.Maximum = 255;
+            numCom.Value = Math.Max(0, Math.Min(255, m_ComPort));
+            numAddr = AddField("Address", new NumericUpDown());
+            numAddr.Maximum = 255;
+            numAddr.Value = Math.Max(0, Math.Min(255, m_Address));
+            cbxBaud = AddField("Baud rate", EnumCombo(typeof(Baudrate), m_Baudrate));
+            cbxParity = AddField("Parity", EnumCombo(typeof(Parity), m_Parity));
+            cbxData = AddField("Data bits", EnumCombo(typeof(Databits), m_Databits));
+            cbxStop = AddField("Stop bits", EnumCombo(typeof(Stopbits), m_Stopbits));
+            numTimeout = AddField("Timeout (ms)", new NumericUpDown());
+            numTimeout.Maximum = 60000;
+            numTimeout.Value = Math.Max(0, Math.Min(60000, m_Timeout0));
+            numScan = AddField("Scan interval (ms)", new NumericUpDown());
+            numScan.Maximum = 60000;
+            numScan.Value = Math.Max(0, Math.Min(60000, m_Timeout3));
+        }
+
+        protected override bool Accept()
+        {
+            if (txtTitle.Text.Trim().Length == 0)
+            {
+                MessageBox.Show("Please enter a title.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
+            m_AdamType = (AdamType)cbxType.SelectedItem;
+            m_Title = txtTitle.Text.Trim();
+            m_ModuleType = txtModule.Text.Trim();
+            m_IP = txtIP.Text.Trim();
+            m_Password = txtPassword.Text;
+            m_Protocol = cbxProtocol.Text;
+            m_ComPort = (int)numCom.Value;
+            m_Address = (int)numAddr.Value;
+            m_Baudrate = (Baudrate)cbxBaud.SelectedItem;
+            m_Parity = (Parity)cbxParity.SelectedItem;
+            m_Databits = (Databits)cbxData.SelectedItem;
+            m_Stopbits = (Stopbits)cbxStop.SelectedItem;
+            m_Timeout0 = m_Timeout1 = m_Timeout2 = (int)numTimeout.Value;
+            m_Timeout3 = (int)numScan.Value;
+            bAddDevice = true;
+            return true;
+        }
+    }
+
+    /// <summary>Searches the selected COM port for modules at each address.</summary>
+    public class FormCOMSearch : SerialSearchForm
+    {
+        public FormCOMSearch(ref TreeView tree, ref AdamCom adamCom)
+            : base(tree, adamCom, "Search Device", 0, 255)
+        {
+        }
+    }
+
+    /// <summary>Address of the time server a module is set to use (shows it; OK keeps it).</summary>
+    public class FormNtpServer : SimpleDialog
+    {
+        private TextBox txtServer;
+        public string NtpServer;
+
+        public FormNtpServer(string i_szServer)
+        {
+            Text = "NTP Server";
+            NtpServer = i_szServer;
+            txtServer = AddField("Server", new TextBox());
+            txtServer.Text = i_szServer;
+        }
+
+        protected override bool Accept()
+        {
+            NtpServer = txtServer.Text.Trim();
+            return true;
+        }
+    }
+
+    /// <summary>About the utility: name, version and the system it runs on.</summary>
+    public class FormHelpAdvantech : SimpleDialog
+    {
+        public FormHelpAdvantech()
+        {
+            Text = "About";
+            Label lbl = AddField("Utility", new Label());
+            lbl.Text = Application.ProductName;
+            Label ver = AddField("Version", new Label());
+            ver.Text = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            Label os = AddField("System", new Label());
+            os.Text = Environment.OSVersion.ToString();
+            btnCancel.Visible = false;
+        }
+    }
+
+    /// <summary>Logs in to a device in secure mode with a user name and password.</summary>
+    public class FormLoginInSecureMode : SimpleDialog
+    {
+        private readonly AdamRestfulClient m_client;
+        private TextBox txtUser, txtPassword;
+        public bool NeedToReLoginAgain = false;
+
+        public FormLoginInSecureMode(AdamRestfulClient client, int[] i_iTimeout)
+        {
+            m_client = client;
+            Text = "Login";
+            txtUser = AddField("User name", new TextBox());
+            txtPassword = AddField("Password", new TextBox());
+            txtPassword.UseSystemPasswordChar = true;
+        }
+
+        protected override bool Accept()
+        {
+            string seed;
+            int status = 0;
+            if (m_client.UserAccount.GetLoginSeedData(out seed) && m_client.UserAccount.Login(seed, txtUser.Text.Trim(), txtPassword.Text, out status))
+                return true;
+            NeedToReLoginAgain = MessageBox.Show("Login failed (" + status.ToString() + "). Try another user name or password?", "Error", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes;
+            if (!NeedToReLoginAgain)
+                DialogResult = DialogResult.Cancel;
+            return NeedToReLoginAgain;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AdamForm;
+using Advantech.ApaxForm;
+
+namespace Advantech.Adam5550
+{
+    /// <summary>
+    /// ADAM-5550 controller running the utility itself: its local slots through the controller's
+    /// backplane driver (AdamControl), the system and one window per slot module.
+    /// </summary>
+    public class FormAdam5550 : ApaxFormBase
+    {
+        public FormAdam5550(ref StatusStrip statusBarMain, ref int[] i_iScanTime, ref AdamControl adamControl)
+            : base(statusBarMain, "ADAM-5550", i_iScanTime != null && i_iScanTime.Length > 0 ? i_iScanTime[0] : 1000)
+        {
+            adamCtl = adamControl;
+            RefreshConfiguration(true);
+        }
+    }
+
+    public class A5550SlotForm : ApaxFormBase
+    {
+        protected int m_iSlot;
+
+        public A5550SlotForm()
+        {
+        }
+
+        protected A5550SlotForm(StatusStrip statusBar, AdamControl adamControl, int slot, Adam5000Type type, int interval)
+            : base(statusBar, SerialModuleForm.ModelName(type) + " slot " + slot.ToString(), interval)
+        {
+            adamCtl = adamControl;
+            m_iSlot = slot;
+        }
+
+        protected override string[] ReadValues()
+        {
+            if (m_szSlots == null && !RefreshConfiguration(true))
+                return new string[0];
+            return m_szSlots != null && m_iSlot < m_szSlots.Length ? new string[] { m_szSlots[m_iSlot] } : new string[0];
+        }
+    }
+
+    public class FormAdam5013_17_18_A5550 : A5550SlotForm { public FormAdam5013_17_18_A5550(ref StatusStrip statusBarMain, ref AdamControl adamControl, int i_iSlot, Adam5000Type i_AdamType, int i_iInterval) : base(statusBarMain, adamControl, i_iSlot, i_AdamType, i_iInterval) { } }
+    public class FormAdam5017H_17UH_18P_A5550 : A5550SlotForm { public FormAdam5017H_17UH_18P_A5550(ref StatusStrip statusBarMain, ref AdamControl adamControl, int i_iSlot, Adam5000Type i_AdamType, int i_iInterval) : base(statusBarMain, adamControl, i_iSlot, i_AdamType, i_iInterval) { } }
+    public class FormAdam5024_A5550 : A5550SlotForm { public FormAdam5024_A5550(ref StatusStrip statusBarMain, ref AdamControl adamControl, int i_iSlot, Adam5000Type i_AdamType, int i_iInterval) : base(statusBarMain, adamControl, i_iSlot, i_AdamType, i_iInterval) { } }
+    public class FormAdam50XXDIO_A5550 : A5550SlotForm { public FormAdam50XXDIO_A5550(ref StatusStrip statusBarMain, ref AdamControl adamControl, int i_iSlot, Adam5000Type i_AdamType, int i_iInterval) : base(statusBarMain, adamControl, i_iSlot, i_AdamType, i_iInterval) { } }
+    public class FormAdam5081_A5550 : A5550SlotForm { public FormAdam5081_A5550(ref StatusStrip statusBarMain, ref AdamControl adamControl, int i_iSlot, Adam5000Type i_AdamType, int i_iInterval) : base(statusBarMain, adamControl, i_iSlot, i_AdamType, i_iInterval) { } }
+}

@@ -1,0 +1,81 @@
+using System.Collections;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.ApaxForm;
+
+namespace Advantech.AdamForm
+{
+    // ADAM-5000 I/O slots, on a serial port (AdamCom) or on Ethernet (ADAM-5000/TCP sockets).
+    public class FormAdam5024 : SlotModuleForm
+    {
+        public FormAdam5024(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, Adam5000Type i_Adam5000Type, int i_iInterval, bool i_bModbus) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogOutput, 4, i_bModbus, i_iInterval) { }
+        public FormAdam5024(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, Adam5000Type i_Adam5000Type, int[] i_iTimeout) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogOutput, 4, ScanOf(i_iTimeout)) { }
+        internal static int ScanOf(int[] timeouts) { return SocketModuleForm.ScanInterval(timeouts); }
+    }
+
+    public class FormAdam50XXDIO : SlotModuleForm
+    {
+        public FormAdam50XXDIO(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, Adam5000Type i_Adam5000Type, int i_iInterval, bool i_bModbus) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 16, i_bModbus, i_iInterval) { }
+        public FormAdam50XXDIO(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, Adam5000Type i_Adam5000Type, int[] i_iTimeout) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 16, FormAdam5024.ScanOf(i_iTimeout)) { }
+    }
+
+    public class FormAdam5080 : SlotModuleForm
+    {
+        public FormAdam5080(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, Adam5000Type i_Adam5000Type, int i_iInterval, bool i_bModbus) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.Counter, 4, i_bModbus, i_iInterval) { }
+        public FormAdam5080(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, Adam5000Type i_Adam5000Type, int[] i_iTimeout) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.Counter, 4, FormAdam5024.ScanOf(i_iTimeout)) { }
+    }
+
+    public class FormAdam5081 : SlotModuleForm
+    {
+        public FormAdam5081(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, Adam5000Type i_Adam5000Type, int i_iInterval, bool i_bModbus) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.Counter, 4, i_bModbus, i_iInterval) { }
+        public FormAdam5081(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, Adam5000Type i_Adam5000Type, int[] i_iTimeout) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.Counter, 4, FormAdam5024.ScanOf(i_iTimeout)) { }
+    }
+
+    public class Form5069 : SlotModuleForm
+    {
+        public Form5069(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, Adam5000Type i_Adam5000Type, int i_iInterval, bool i_bModbus = false) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 8, i_bModbus, i_iInterval) { }
+    }
+
+    /// <summary>One analog channel of a slot (ADAM-5000) or of an Ethernet module, with its value.</summary>
+    public class FormAlarmSetting : SlotModuleForm
+    {
+        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, false, i_iInterval) { SelectChannel(i_iCh); }
+        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { SelectChannel(i_iCh); }
+        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, 0, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { SelectChannel(i_iCh); }
+    }
+
+    /// <summary>One digital output channel of a slot (tags 100.. are passed as channel - 100).</summary>
+    public class FormDOAlarmSetting : SlotModuleForm
+    {
+        private AdamControl adamCtl;
+
+        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 1, false, i_iInterval) { SelectChannel(i_iCh); }
+        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 1, i_iInterval) { SelectChannel(i_iCh); }
+        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamControl adamControl, int i_iSlot, int i_iCh, Adam5000Type i_AdamType, int i_iInterval) : base(statusBarMain, null, null, i_iSlot, i_AdamType, ModuleIoKind.Info, 0, i_iInterval) { adamCtl = adamControl; lblTitle.Text += " DO " + i_iCh.ToString(); }
+    }
+
+    /// <summary>One analog channel of an ADAM-4100 module (ASCII "#AAn").</summary>
+    public class FormAdam41XXAlarmSetting : SerialModuleForm
+    {
+        public FormAdam41XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iCh, Adam4000Type i_Adam4000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, null, adamCom, i_iAddr, i_Adam4000Type, ModuleIoKind.AnalogInput, 1, false, i_iInterval) { SelectChannel(i_iCh); }
+    }
+
+    /// <summary>The ADAM-5000 system (main unit) on a serial port: its slots and the modules in them.</summary>
+    public class FormAdam5000 : SerialModuleForm
+    {
+        private string[] m_szSlots;
+
+        public FormAdam5000(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, Adam5000Type i_Adam5000Type, bool i_bModbus) : base(statusBarMain, null, adamCom, i_iAddr, i_Adam5000Type, ModuleIoKind.Info, 0, i_bModbus, 5000)
+        {
+            listViewChannel.Columns[0].Text = "Slot";
+            listViewChannel.Columns[1].Text = "Module";
+        }
+
+        protected override string[] ReadValues()
+        {
+            if (m_szSlots == null && adamCom.Configuration(m_iAddr).GetSlotInfo(out m_szSlots) && m_szSlots != null)
+                SetChannels(ChannelNames("Slot ", m_szSlots.Length), false);
+            return m_szSlots;
+        }
+    }
+}

@@ -1,0 +1,210 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Windows.Forms;
+using Advantech.Adam;
+
+namespace Advantech.AdamForm
+{
+    /// <summary>
+    /// Window of a module on Ethernet, read and set with Modbus/TCP through the main window's
+    /// Modbus socket (the UDP socket serves the module information): analog inputs from input
+    /// registers, analog outputs from holding registers, digital I/O from coils (inputs from the
+    /// first coil, outputs set at the output coils), counters as two input registers a channel.
+    /// </summary>
+    public class SocketModuleForm : ModuleFormBase
+    {
+        protected AdamSocket adamUDP;
+        protected AdamSocket adamModbus;
+        protected TreeView m_tree;
+        protected ArrayList m_adamList;
+        protected int m_iIndex;
+        protected ModuleIoKind m_kind;
+        protected int m_iRegBase = 1;
+        protected int m_iCoilBase = 1;
+        protected int m_iCoilOutBase = 17;
+
+        public SocketModuleForm()
+        {
+        }
+
+        protected SocketModuleForm(StatusStrip statusBar, AdamSocket udp, AdamSocket modbus, object moduleType, ModuleIoKind kind, int chTotal, int interval)
+            : base(statusBar, SerialModuleForm.ModelName(moduleType), interval)
+        {
+            adamUDP = udp;
+            adamModbus = modbus;
+            m_kind = kind;
+            if (kind == ModuleIoKind.Info)
+                chTotal = 0;
+            SetChannels(ChannelNames(kind == ModuleIoKind.DigitalIO ? "Bit" : "Ch", chTotal), kind == ModuleIoKind.AnalogOutput || kind == ModuleIoKind.DigitalIO);
+        }
+
+        /// <summary>Narrows the window to one channel; output channels come as 100 + channel.</summary>
+        protected void SelectChannel(int channel)
+        {
+            channel = channel % 100;
+            m_iRegBase += channel;
+            m_iCoilBase += channel;
+            m_iCoilOutBase += channel;
+            SetChannels(new string[] { "Ch" + channel.ToString() }, m_bOutput);
+        }
+
+        /// <summary>The scan interval kept in the last of the timeouts (connect, send, receive, scan).</summary>
+        public static int ScanInterval(int[] timeouts)
+        {
+            return (timeouts != null && timeouts.Length > 3 && timeouts[3] > 0) ? timeouts[3] : 1000;
+        }
+
+        protected override string ReadInfo()
+        {
+            string fw, info = string.Empty;
+            AdamSocket socket = adamUDP ?? adamModbus;
+            if (socket != null)
+            {
+                info = "IP: " + socket.GetIP();
+                if (socket.Configuration().GetFirmwareVer(out fw))
+                    info += ", Firmware: " + fw;
+            }
+            return info;
+        }
+
+        protected override string[] ReadValues()
+        {
+            if (adamModbus == null || m_iChTotal == 0)
+                return new string[0];
+            int[] regs;
+            bool[] coils;
+            switch (m_kind)
+            {
+                case ModuleIoKind.AnalogInput:
+                    if (!adamModbus.Modbus().ReadInputRegs(m_iRegBase, m_iChTotal, out regs) || regs == null)
+                        return null;
+                    return Array.ConvertAll(regs, r => r.ToString());
+                case ModuleIoKind.AnalogOutput:
+                    if (!adamModbus.Modbus().ReadHoldingRegs(m_iRegBase, m_iChTotal, out regs) || regs == null)
+                        return null;
+                    return Array.ConvertAll(regs, r => r.ToString());
+                case ModuleIoKind.DigitalIO:
+                    if (!adamModbus.Modbus().ReadCoilStatus(m_iCoilBase, m_iChTotal, out coils) || coils == null)
+                        return null;
+                    return Array.ConvertAll(coils, c => c ? "1" : "0");
+                case ModuleIoKind.Counter:
+                    if (!adamModbus.Modbus().ReadInputRegs(m_iRegBase, m_iChTotal * 2, out regs) || regs == null)
+                        return null;
+                    string[] values = new string[m_iChTotal];
+                    for (int i = 0; i < m_iChTotal && 2 * i + 1 < regs.Length; i++)
+                        values[i] = (((uint)regs[2 * i + 1] << 16) | (uint)(regs[2 * i] & 0xFFFF)).ToString();
+                    return values;
+            }
+            return new string[0];
+        }
+
+        protected override bool WriteValue(int channel, string value)
+        {
+            if (adamModbus == null)
+                return false;
+            if (m_kind == ModuleIoKind.DigitalIO)
+            {
+                bool on = value == "1" || string.Compare(value, "on", true) == 0 || string.Compare(value, "true", true) == 0;
+                return adamModbus.Modbus().ForceSingleCoil(m_iCoilOutBase + channel, on ? 1 : 0);
+            }
+            int raw;
+            if (m_kind == ModuleIoKind.AnalogOutput && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out raw))
+                return adamModbus.Modbus().PresetSingleReg(m_iRegBase + channel, raw);
+            return false;
+        }
+    }
+
+    /// <summary>
+    /// Window of one I/O slot of an ADAM-5000 system, on a serial port (ASCII "#AASi" commands or
+    /// Modbus RTU) or on Ethernet (Modbus/TCP). A slot has 8 registers and 16 coils from
+    /// slot x 8 + 1 and slot x 16 + 1.
+    /// </summary>
+    public class SlotModuleForm : SerialModuleForm
+    {
+        protected AdamSocket adamUDP;
+        protected AdamSocket adamModbus;
+        protected int m_iSlot;
+
+        public SlotModuleForm()
+        {
+        }
+
+        protected SlotModuleForm(StatusStrip statusBar, AdamCom com, int addr, int slot, object moduleType, ModuleIoKind kind, int chTotal, bool modbus, int interval)
+            : base(statusBar, null, com, addr, moduleType, kind, chTotal, modbus, interval)
+        {
+            SetSlot(slot);
+        }
+
+        protected SlotModuleForm(StatusStrip statusBar, AdamSocket udp, AdamSocket modbus, int slot, object moduleType, ModuleIoKind kind, int chTotal, int interval)
+            : base(statusBar, null, null, 1, moduleType, kind, chTotal, true, interval)
+        {
+            adamUDP = udp;
+            adamModbus = modbus;
+            SetSlot(slot);
+        }
+
+        private void SetSlot(int slot)
+        {
+            m_iSlot = slot;
+            m_szSlotCmd = "S" + slot.ToString();
+            m_iRegBase = slot * 8 + 1;
+            m_iCoilBase = slot * 16 + 1;
+            m_iCoilOutBase = slot * 16 + 1;
+            lblTitle.Text = m_szModel + " (Slot " + slot.ToString() + ")";
+        }
+
+        protected override string ReadInfo()
+        {
+            if (adamModbus == null)
+                return base.ReadInfo();
+            string fw, info = "IP: " + adamModbus.GetIP() + ", Slot: " + m_iSlot.ToString();
+            if (adamUDP != null && adamUDP.Configuration().GetFirmwareVer(out fw))
+                info += ", Firmware: " + fw;
+            return info;
+        }
+
+        protected override string[] ReadValues()
+        {
+            if (adamModbus == null)
+                return base.ReadValues();
+            int[] regs;
+            bool[] coils;
+            switch (m_kind)
+            {
+                case ModuleIoKind.DigitalIO:
+                    if (!adamModbus.Modbus().ReadCoilStatus(m_iCoilBase, m_iChTotal, out coils) || coils == null)
+                        return null;
+                    return Array.ConvertAll(coils, c => c ? "1" : "0");
+                case ModuleIoKind.Counter:
+                    if (!adamModbus.Modbus().ReadHoldingRegs(m_iRegBase, m_iChTotal * 2, out regs) || regs == null)
+                        return null;
+                    string[] values = new string[m_iChTotal];
+                    for (int i = 0; i < m_iChTotal && 2 * i + 1 < regs.Length; i++)
+                        values[i] = (((uint)regs[2 * i + 1] << 16) | (uint)(regs[2 * i] & 0xFFFF)).ToString();
+                    return values;
+                case ModuleIoKind.AnalogInput:
+                case ModuleIoKind.AnalogOutput:
+                    if (!adamModbus.Modbus().ReadHoldingRegs(m_iRegBase, m_iChTotal, out regs) || regs == null)
+                        return null;
+                    return Array.ConvertAll(regs, r => r.ToString());
+            }
+            return new string[0];
+        }
+
+        protected override bool WriteValue(int channel, string value)
+        {
+            if (adamModbus == null)
+                return base.WriteValue(channel, value);
+            if (m_kind == ModuleIoKind.DigitalIO)
+            {
+                bool on = value == "1" || string.Compare(value, "on", true) == 0 || string.Compare(value, "true", true) == 0;
+                return adamModbus.Modbus().ForceSingleCoil(m_iCoilOutBase + channel, on ? 1 : 0);
+            }
+            int raw;
+            if (m_kind == ModuleIoKind.AnalogOutput && int.TryParse(value, out raw))
+                return adamModbus.Modbus().PresetSingleReg(m_iRegBase + channel, raw);
+            return false;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// The main window imports this namespace but uses no type from it; this declaration lets the
+// import resolve.
+namespace Advantech.OpcUaForm
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Data;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AdamForm;
+using Advantech.IOUserCtl;
+using AdamNET;
+using Xunit;
+
+namespace AdamNET.Tests.Part004
+{
+    public class MainWindowTests
+    {
+        private const string UtilityKey = "SOFTWARE\\Advantech\\Adam.NET Utility";
+
+        // FormMain's helpers that need no window: called on an object whose constructor did not run.
+        private static object Call(string method, params object[] args)
+        {
+            object form = FormatterServices.GetUninitializedObject(typeof(FormMain));
+            MethodInfo m = typeof(FormMain).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic);
+            return m.Invoke(form, args);
+        }
+
+        [Fact]
+        public void TreeNodeNameGivesTheSerialModuleType()
+        {
+            Assert.Equal(Adam4000Type.Adam4017P, Call("GetAdam4000Type", "4017+(01)", null));
+            Assert.Equal(Adam4000Type.Adam4115D, Call("GetAdam4000Type", "4115(02)", "D1.00"));
+            Assert.Equal(Adam4000Type.Adam4115, Call("GetAdam4000Type", "4115(02)", "d1.00"));
+            Assert.Equal(0, Convert.ToInt32(Call("GetAdam4000Type", "4017", null)));
+        }
+
+        [Fact]
+        public void StartReadsTheDisplayModeAndWritesTheDefaultWhenMissing()
+        {
+            MethodInfo get = typeof(FormMain).Assembly.GetType("AdamNET.Program").GetMethod("GetDisplayModeRegistrySetting", BindingFlags.Static | BindingFlags.NonPublic);
+            object[] args = { 0 };
+            ClassBasicFcn.SetRegistryKeyContext(UtilityKey, "DisplayMode", "");
+            Assert.True((bool)get.Invoke(null, args));
+            Assert.Equal(2, args[0]);
+            string stored = null;
+            Assert.True(ClassBasicFcn.GetRegistryKeyContext(UtilityKey, "DisplayMode", ref stored));
+            Assert.Equal("2", stored);
+
+            ClassBasicFcn.SetRegistryKeyContext(UtilityKey, "DisplayMode", "1");
+            Assert.True((bool)get.Invoke(null, args));
+            Assert.Equal(1, args[0]);
+            ClassBasicFcn.SetRegistryKeyContext(UtilityKey, "DisplayMode", "2");
+        }
+
+        [Fact]
+        public void SearchLocalPortIsKeptInTheRegistry()
+        {
+            Assert.True(UserAssignedLocalPort.SetUserSpecifiedLocalPortValueRegistrySetting(5048));
+            Assert.True(UserAssignedLocalPort.SetEnableUserSpecifiedLocalPortRegistrySetting(true));
+            int port = 0;
+            bool enabled = false;
+            Assert.True(UserAssignedLocalPort.GetUserSpecifiedLocalPortValueRegistrySetting(ref port));
+            Assert.True(UserAssignedLocalPort.GetEnableUserSpecifiedLocalPortRegistrySetting(ref enabled));
+            Assert.Equal(5048, port);
+            Assert.True(enabled);
+
+            ClassBasicFcn.SetRegistryKeyContext(UtilityKey, UserAssignedLocalPort.PortItem, "70000");
+            Assert.False(UserAssignedLocalPort.GetUserSpecifiedLocalPortValueRegistrySetting(ref port));
+            Assert.Equal(5048, port);
+            UserAssignedLocalPort.SetEnableUserSpecifiedLocalPortRegistrySetting(false);
+        }
+
+        [Fact]
+        public void SavedSerialDeviceRowGivesThePortSettings()
+        {
+            DataTable table = new DataTable();
+            foreach (string column in new[] { "Timeout0", "Timeout3", "Baudrate", "Databits", "Parity", "Stopbits" })
+                table.Columns.Add(column);
+            DataRow row = table.Rows.Add("500", "250", "nonsense", "", "", "");
+            object[] args = { 0, 0, null, null, null, null, row };
+            Call("GetCOMsetting", args);
+            Assert.Equal(500, args[0]);
+            Assert.Equal(250, args[1]);
+            Assert.Equal(Baudrate.Baud_9600, args[2]);
+            Assert.Equal(Stopbits.OneBit, args[5]);
+        }
+
+        [Fact]
+        public void SerialWindowParsesAsciiReplies()
+        {
+            Assert.Equal(new[] { "+01.234", "-00.500", "+99.999" }, SerialModuleForm.ParseSignedValues("+01.234-00.500+99.999"));
+            Assert.Equal(new[] { "1", "0", "1", "0" }, SerialModuleForm.HexToBits("05", 4));
+            Assert.Null(SerialModuleForm.HexToBits("ZZ", 4));
+            Assert.Equal("ADAM-4024", SerialModuleForm.ModelName("Adam_4024"));
+        }
+
+        [Fact]
+        public void UpdateCheckWithoutAddressReportsNoUpdate()
+        {
+            ClassAutomaticUpdateChecker.CommonRevisionInfo info = new ClassAutomaticUpdateChecker("").Check();
+            Assert.False(info.bUpdatesAvailable);
+
+            info = new ClassAutomaticUpdateChecker.CommonRevisionInfo { sCurrentVersion = "1.2.0.0" };
+            Assert.True(ClassAutomaticUpdateChecker.Parse("1.3;http://host/setup.exe", info).bUpdatesAvailable);
+            info.bUpdatesAvailable = false;
+            Assert.False(ClassAutomaticUpdateChecker.Parse("1.1;http://host/setup.exe", info).bUpdatesAvailable);
+            Assert.False(ClassAutomaticUpdateChecker.Parse("garbage", info).bUpdatesAvailable);
+        }
+
+        [Fact]
+        public void WirelessTreeReadsIdsAndFindsConflicts()
+        {
+            Assert.Equal(0xF7, Advantech.WsnForm.WsnTree.IdOf("Coordinator(*F7h)"));
+            Assert.Equal(0x1A, Advantech.WsnForm.WsnTree.IdOf("Node(1Ah)"));
+            Assert.Equal(-1, Advantech.WsnForm.WsnTree.IdOf("Topology"));
+            TreeNode endDevices = new TreeNode("End Device"), routers = new TreeNode("Router");
+            endDevices.Nodes.Add("A(01h)");
+            endDevices.Nodes.Add("B(02h)");
+            routers.Nodes.Add("C(02h)");
+            Assert.Equal(new[] { 2 }, Advantech.WsnForm.WsnTree.DuplicateIds(new[] { endDevices, routers }).ToArray());
+        }
+
+        [Fact]
+        public void CloudSearchTakesDevicesFromStatusTopics()
+        {
+            var info = Advantech.Cloud.FormCloudSearch.ParseStatus("Advantech/00D0C9AABBCC/Device_Status", "{\"status\":\"disconnect\",\"name\":\"ADAM6017\"}", null);
+            Assert.Equal("00D0C9AABBCC", info.MacId);
+            Assert.Equal("ADAM6017", info.DeviceName);
+            Assert.False(info.Connected);
+            Assert.Null(Advantech.Cloud.FormCloudSearch.ParseStatus("Advantech/00D0C9AABBCC/data", "{}", null));
+        }
+    }
+}
