@@ -91,7 +91,8 @@ namespace Advantech.Adam
         {
             if (m_pendingRead == null)
                 m_pendingRead = m_stream.BeginRead(m_readByte, 0, 1, null, null);
-            if (!m_pendingRead.AsyncWaitHandle.WaitOne(Math.Max(1, m_readConstant)))
+            // per byte read: the multiplier plus the constant (the callers pass a constant of 0)
+            if (!m_pendingRead.AsyncWaitHandle.WaitOne(Math.Max(1, m_readMultiplier + m_readConstant)))
                 throw new TimeoutException();
             IAsyncResult done = m_pendingRead;
             m_pendingRead = null;
