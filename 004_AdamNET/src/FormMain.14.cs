@@ -466,15 +466,16 @@ namespace AdamNET
 			#endregion
 
 			#region NodeIndex/NodeName Mapping
-			// Names equal to the enum member names let these root nodes be found by key. This
-			// relies on the designer adding the top-level nodes in enum order.
-			treeView1.Nodes[(int)MainNodeID._NET_RT_HIERARCHY].Name = MainNodeID._NET_RT_HIERARCHY.ToString();
-			treeView1.Nodes[(int)MainNodeID._NET_RT_IP_LOOKUP_TYPE4].Name = MainNodeID._NET_RT_IP_LOOKUP_TYPE4.ToString();
-			treeView1.Nodes[(int)MainNodeID._NET_RT_IP_LOOKUP_TYPE6].Name = MainNodeID._NET_RT_IP_LOOKUP_TYPE6.ToString();
-			treeView1.Nodes[(int)MainNodeID._NET_RT_LINK].Name = MainNodeID._NET_RT_LINK.ToString();
-			treeView1.Nodes[(int)MainNodeID._NET_RT_IN_ADDR_NETMASK].Name = MainNodeID._NET_RT_IN_ADDR_NETMASK.ToString();
-			treeView1.Nodes[(int)MainNodeID._NET_RT_IN6_ADDR_LINK].Name = MainNodeID._NET_RT_IN6_ADDR_LINK.ToString();
-			treeView1.Nodes[(int)MainNodeID._NET_RT_IN6_ADDR_PREFIX].Name = MainNodeID._NET_RT_IN6_ADDR_PREFIX.ToString();
+			// Names equal to the member names of Advantech.AdamForm.MainNodeID let these root nodes be
+			// found by key (FormUDPSearch looks up EthernetNode). This relies on the designer adding the
+			// top-level nodes in enum order.
+			treeView1.Nodes[(int)MainNodeID._NET_RT_HIERARCHY].Name = ((Advantech.AdamForm.MainNodeID)MainNodeID._NET_RT_HIERARCHY).ToString();
+			treeView1.Nodes[(int)MainNodeID._NET_RT_IP_LOOKUP_TYPE4].Name = ((Advantech.AdamForm.MainNodeID)MainNodeID._NET_RT_IP_LOOKUP_TYPE4).ToString();
+			treeView1.Nodes[(int)MainNodeID._NET_RT_IP_LOOKUP_TYPE6].Name = ((Advantech.AdamForm.MainNodeID)MainNodeID._NET_RT_IP_LOOKUP_TYPE6).ToString();
+			treeView1.Nodes[(int)MainNodeID._NET_RT_LINK].Name = ((Advantech.AdamForm.MainNodeID)MainNodeID._NET_RT_LINK).ToString();
+			treeView1.Nodes[(int)MainNodeID._NET_RT_IN_ADDR_NETMASK].Name = ((Advantech.AdamForm.MainNodeID)MainNodeID._NET_RT_IN_ADDR_NETMASK).ToString();
+			treeView1.Nodes[(int)MainNodeID._NET_RT_IN6_ADDR_LINK].Name = ((Advantech.AdamForm.MainNodeID)MainNodeID._NET_RT_IN6_ADDR_LINK).ToString();
+			treeView1.Nodes[(int)MainNodeID._NET_RT_IN6_ADDR_PREFIX].Name = ((Advantech.AdamForm.MainNodeID)MainNodeID._NET_RT_IN6_ADDR_PREFIX).ToString();
 			#endregion
         }
 

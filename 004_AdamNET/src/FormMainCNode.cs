@@ -807,9 +807,9 @@ namespace AdamNET
             }
             else if (treeView1.SelectedNode.ImageIndex == 1)     // Ethernet nodes
             {
-                if (treeView1.Nodes.ContainsKey(MainNodeID.Ethernet.ToString()))
+                if (treeView1.Nodes.ContainsKey(Advantech.AdamForm.MainNodeID.EthernetNode.ToString()))
                 {
-                    tNode = treeView1.Nodes[MainNodeID.Ethernet.ToString()];
+                    tNode = treeView1.Nodes[Advantech.AdamForm.MainNodeID.EthernetNode.ToString()];
                 }
                 if (tNode == null)
                 {

@@ -36,7 +36,6 @@ namespace AdamNET
         _NET_RT_IN6_ADDR_LINK = 5,
         _NET_RT_IN6_ADDR_PREFIX = 6,
         Serial = 0,
-        Ethernet = 1,
         Moxa = 3,
         Virtual = 4,
         MainNodeID_TCPLocal = 7,
