@@ -21,8 +21,8 @@ namespace Advantech.AdamForm
             this.tabControlChannel = new TabControl { Dock = DockStyle.Fill };
             this.tabPageDataArea = new TabPage("Data Area") { AutoScroll = true };
             this.tabPageModule = new TabPage("Module") { AutoScroll = true };
-            this.tabControlChannel.TabPages.Add(this.tabPageDataArea);
-            this.tabControlChannel.TabPages.Add(this.tabPageModule);
+            this.tabControlChannel.TabPages.Add(this.tabPageModule);     // index 0: configuration
+            this.tabControlChannel.TabPages.Add(this.tabPageDataArea);   // index 1: values, polled
             this.tabControlChannel.SelectedIndexChanged += new System.EventHandler(this.tabControlChannel_SelectedIndexChanged);
 
             this.panelCh0 = new Panel { Location = new Point(8, 8), Size = new Size(300, 28), Visible = false };
@@ -160,7 +160,7 @@ namespace Advantech.AdamForm
             this.txtWDT.KeyPress += new KeyPressEventHandler(this.txt_KeyPress);
             this.btnApplyWDT = new Button { Text = "Apply WDT", Location = new Point(228, 2), Width = 90 };
             this.btnApplyWDT.Click += new System.EventHandler(this.btnApplyWDT_Click);
-            this.btnApplyInvert = new Button { Text = "Apply invert", Location = new Point(324, 2), Width = 90 };
+            this.btnApplyInvert = new Button { Text = "Apply invert", Location = new Point(324, 2), Width = 90, Visible = false };
             this.btnApplyInvert.Click += new System.EventHandler(this.btnApplyInvert_Click);
             this.btnApplyKLV = new Button { Text = "Apply KLV", Location = new Point(420, 2), Width = 90 };
             this.btnApplyKLV.Click += new System.EventHandler(this.btnApplyKLV_Click);
@@ -214,7 +214,7 @@ namespace Advantech.AdamForm
             this.btnGroup7.Click += new System.EventHandler(this.btnGroup_Click);
             this.panelGp7.Controls.AddRange(new Control[] { this.cbxGroup7, this.btnGroup7 });
             this.tabPageDataArea.Controls.Add(this.panelGp7);
-            this.btnApplyGroup = new Button { Text = "Apply grouping", Location = new Point(8, 412), Width = 120 };
+            this.btnApplyGroup = new Button { Text = "Apply grouping", Location = new Point(8, 412), Width = 120, Visible = false };
             this.btnApplyGroup.Click += new System.EventHandler(this.btnApplyGroup_Click);
             this.tabPageDataArea.Controls.Add(this.btnApplyGroup);
 
@@ -237,8 +237,8 @@ namespace Advantech.AdamForm
             this.cbxBaud.Width = 160;
             this.gbxConfig.Controls.Add(this.label3);
             this.gbxConfig.Controls.Add(this.cbxBaud);
-            this.labelProtocol = new Label { Text = "Protocol", Location = new Point(10, 109), AutoSize = true };
-            this.cbxProtocol = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+            this.labelProtocol = new Label { Text = "Protocol", Location = new Point(10, 109), AutoSize = true, Visible = false };
+            this.cbxProtocol = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Visible = false };
             this.cbxProtocol.Location = new Point(150, 106);
             this.cbxProtocol.Width = 160;
             this.gbxConfig.Controls.Add(this.labelProtocol);
@@ -253,10 +253,11 @@ namespace Advantech.AdamForm
             this.cbxCOMSetting = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
             this.cbxCOMSetting.Location = new Point(150, 162);
             this.cbxCOMSetting.Width = 160;
+            this.cbxCOMSetting.Items.AddRange(new object[] { "None parity, 1 stop bit", "Even parity, 1 stop bit", "Odd parity, 1 stop bit", "None parity, 2 stop bits" });
             this.gbxConfig.Controls.Add(this.labelCOMSetting);
             this.gbxConfig.Controls.Add(this.cbxCOMSetting);
-            this.labelDoOperationMode = new Label { Text = "DO operation mode", Location = new Point(10, 193), AutoSize = true };
-            this.cbxDoOperationMode = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+            this.labelDoOperationMode = new Label { Text = "DO operation mode", Location = new Point(10, 193), AutoSize = true, Visible = false };
+            this.cbxDoOperationMode = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Visible = false };
             this.cbxDoOperationMode.Location = new Point(150, 190);
             this.cbxDoOperationMode.Width = 160;
             this.gbxConfig.Controls.Add(this.labelDoOperationMode);
@@ -266,7 +267,7 @@ namespace Advantech.AdamForm
             this.pbxDiagnosticInfo = new PictureBox { Location = new Point(150, 246), Size = new Size(20, 20) };
             this.btnApplyModule = new Button { Text = "Apply", Location = new Point(150, 274), Width = 80 };
             this.btnApplyModule.Click += new System.EventHandler(this.btnApplyModule_Click);
-            this.btnLocatModule = new Button { Text = "Locate", Location = new Point(236, 274), Width = 80 };
+            this.btnLocatModule = new Button { Text = "Locate", Location = new Point(236, 274), Width = 80, Visible = false };
             this.btnLocatModule.Click += new System.EventHandler(this.btnLocatModule_Click);
             this.gbxConfig.Controls.AddRange(new Control[] { this.chkboxChecksum, this.labelDiagnostic, this.pbxDiagnosticInfo, this.btnApplyModule, this.btnLocatModule });
             this.tabPageModule.Controls.Add(this.gbxConfig);

@@ -97,10 +97,12 @@ namespace AdamDeviceSim
         public readonly bool Serial;
         public string Name, Description, Firmware, Password;
         public int Address, BaudCode = 6, TypeCode;
+        // Baud rate by the code "$AA2" and "%AANNTTCCFF" carry; the library's ModuleConfig carries the rate.
+        private static readonly int[] s_baudRates = { 0, 300, 600, 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200 };
         public bool ChecksumOn;
         public byte[] Mac, Ip, Subnet = { 255, 255, 255, 0 }, Gateway = { 0, 0, 0, 0 };
         public byte EthernetMode;
-        public int HostIdle, HostIdleMs;
+        public int HostIdle = 10, HostIdleMs;   // host idle (connection watchdog) time: s, ms part
         public readonly bool[] Bits = new bool[65536];
         public readonly ushort[] Regs = new ushort[65536];
         private readonly Dictionary<string, string> m_settings = new Dictionary<string, string>();
@@ -320,7 +322,7 @@ namespace AdamDeviceSim
                     value = Firmware;
                     break;
                 case "ModuleConfig":
-                    value = Address + "," + BaudCode + "," + (ChecksumOn ? 1 : 0) + ",0";
+                    value = Address + "," + s_baudRates[BaudCode] + "," + (ChecksumOn ? 1 : 0) + ",0";
                     break;
                 case "Values":
                     if (args.Length == 2 && Model.Ai > 0)
@@ -352,17 +354,17 @@ namespace AdamDeviceSim
                 case "DatastreamPort": case "EventTriggerPort": return "5168";
                 case "P2pGclPort": return "1025";
                 case "PasswordMaxLength": return "8";
-                case "NetworkDiagEnable": case "ModbusAddressMode": case "BurnoutDetect6018": case "DoOperationMode":
+                case "NetworkDiagEnable": case "Rs485RtuChecksumEnable": case "ModbusAddressMode": case "BurnoutDetect6018": case "DoOperationMode":
                 case "P2PValueStatus": case "Integration": case "StartupValue": return "0";
                 case "InputRange": return Model.Range.ToString(CultureInfo.InvariantCulture);
                 case "ChannelEnabled": return Rep("1", last);
                 case "AverageChannelEnabled": return Rep("0", last);
                 case "DIChannelConfigInfo": return Rep("00", last);
-                case "IOConfig": return Rep("00", Math.Max(Model.Di, Model.Do));
+                case "IOConfig": return Rep("00", Model.Di + Model.Do);
                 case "InvertMask": case "CntTypeConfiguration": return Rep("0", Model.Di);
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
                 case "WDT": return "0,0";
-                case "WDTMask": return "0,0," + Rep("0", Model.Do);
+                case "WDTMask": return "0,0," + Rep("0", Model.Ai + Model.Ao > 0 ? 8 : 16);
                 case "WDTInfo": return "0," + Rep("0", Model.Do);
                 case "DigitalFilterMiniSignalWidth": return args.Length > 0 ? "1,1" : Items("1", Model.Di) + "," + Items("1", Model.Di);
                 case "StartupValue[]": return Items("0", Model.Do);
@@ -404,7 +406,7 @@ namespace AdamDeviceSim
                     if (v.Length < 3)
                         return "?" + aa;
                     Address = Int(v[0]);
-                    BaudCode = Int(v[1]);
+                    BaudCode = Array.IndexOf(s_baudRates, Int(v[1]));
                     ChecksumOn = v[2] == "1";
                     return "!" + aa;
             }
