@@ -42,5 +42,14 @@ namespace AdamNET.Tests.AdvantechAdamForm
             Assert.Throws<ArgumentException>(() => Aes128CcmHelper.Encrypt(Key, new byte[8], new byte[1], Aad, out _, out _));
             Assert.Throws<ArgumentException>(() => Aes128CcmHelper.Decrypt(Key, Nonce, new byte[1], new byte[8], Aad));
         }
+
+        [Fact]
+        public void SearchSessionKeyAgreesWithTheModuleKey()
+        {
+            // FormUDPSearch starts every Ethernet search with this agreement.
+            Assert.True(SecureModeApi.RefreshAes(out byte[] ourPublicKeyDer, out byte[] aesKey));
+            Assert.Equal(44, ourPublicKeyDer.Length);
+            Assert.Equal(16, aesKey.Length);
+        }
     }
 }

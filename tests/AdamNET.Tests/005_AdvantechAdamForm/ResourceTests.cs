@@ -12,7 +12,9 @@ namespace AdamNET.Tests.AdvantechAdamForm
         {
             var resources = new ComponentResourceManager(typeof(FormUDPSearch));
             Assert.IsType<Icon>(resources.GetObject("$this.Icon"));
-            Assert.Null(resources.GetObject("imageList1.ImageStream"));
+            var images = new System.Windows.Forms.ImageList();
+            images.ImageStream = (System.Windows.Forms.ImageListStreamer)resources.GetObject("imageList1.ImageStream");
+            Assert.Equal(9, images.Images.Count); // InitializeComponent names images 0 to 8
 
             var cloud = new ComponentResourceManager(typeof(AdamTCPLocal2Cloud));
             Assert.IsAssignableFrom<Image>(cloud.GetObject("pbxTlsCipherSuites.BackgroundImage"));
