@@ -12,7 +12,7 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6024
     /// the selected AO channel and a check box per DO channel. The presenter is made here and
     /// disposed when the page closes.
     /// </summary>
-    public class FormCloudAiAoView : Form, IFormCloudAiAoView
+    public class FormCloudAiAoView : CloudIoViewForm, IFormCloudAiAoView
     {
         private StatusStrip m_statusBarMain;
         private FormCloudAiAoPres m_presenter;
@@ -111,26 +111,6 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6024
             if (!m_presenter.SetDoValue((int)chkDo.Tag, chkDo.Checked))
             {
                 ShowMessage(true, "Set digital output failed!");
-            }
-        }
-
-        public void ShowMessage(bool isError, string message)
-        {
-            MessageBox.Show(message, isError ? "Error" : "Information", MessageBoxButtons.OK, isError ? MessageBoxIcon.Error : MessageBoxIcon.Information);
-        }
-
-        /// <summary>
-        /// The presenter reports from the MQTT receive thread.
-        /// </summary>
-        private void OnUi(Action action)
-        {
-            if (InvokeRequired)
-            {
-                BeginInvoke(action);
-            }
-            else
-            {
-                action();
             }
         }
 

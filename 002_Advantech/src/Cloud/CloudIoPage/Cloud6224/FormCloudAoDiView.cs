@@ -11,7 +11,7 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6224
     /// the selected AO and DI channel. The presenter is made here and disposed when the page
     /// closes.
     /// </summary>
-    public class FormCloudAoDiView : Form, IFormCloudAoDiView
+    public class FormCloudAoDiView : CloudIoViewForm, IFormCloudAoDiView
     {
         private static readonly string[] DiModeNames = { "DI", "Counter", "Low to high latch", "High to low latch", "Frequency" };
 
@@ -251,26 +251,6 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6224
             if (!result)
             {
                 ShowMessage(true, failMessage);
-            }
-        }
-
-        public void ShowMessage(bool isError, string message)
-        {
-            MessageBox.Show(message, isError ? "Error" : "Information", MessageBoxButtons.OK, isError ? MessageBoxIcon.Error : MessageBoxIcon.Information);
-        }
-
-        /// <summary>
-        /// The presenter reports from the MQTT receive thread.
-        /// </summary>
-        private void OnUi(Action action)
-        {
-            if (InvokeRequired)
-            {
-                BeginInvoke(action);
-            }
-            else
-            {
-                action();
             }
         }
 

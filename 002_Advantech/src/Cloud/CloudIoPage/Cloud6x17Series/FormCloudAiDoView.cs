@@ -12,7 +12,7 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
     /// the AI general settings and one check box per DO channel. The presenter is made here and
     /// disposed when the page closes.
     /// </summary>
-    public class FormCloudAiDoView : Form, IFormCloudAiDoView
+    public class FormCloudAiDoView : CloudIoViewForm, IFormCloudAiDoView
     {
         private StatusStrip m_statusBarMain;
         private FormCloudAiDoPres m_presenter;
@@ -165,26 +165,6 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
             if (!result)
             {
                 ShowMessage(true, failMessage);
-            }
-        }
-
-        public void ShowMessage(bool isError, string message)
-        {
-            MessageBox.Show(message, isError ? "Error" : "Information", MessageBoxButtons.OK, isError ? MessageBoxIcon.Error : MessageBoxIcon.Information);
-        }
-
-        /// <summary>
-        /// The presenter reports from the MQTT receive thread.
-        /// </summary>
-        private void OnUi(Action action)
-        {
-            if (InvokeRequired)
-            {
-                BeginInvoke(action);
-            }
-            else
-            {
-                action();
             }
         }
 

@@ -12,7 +12,7 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
     /// alarm its state, enable, mode, limit, latch clear and the DO channel it drives. The
     /// presenter is made here and disposed when the page closes.
     /// </summary>
-    public class FormCloudAlarmChView : Form, IFormCloudAlarmChView
+    public class FormCloudAlarmChView : CloudIoViewForm, IFormCloudAlarmChView
     {
         private const string NoDoMapping = "None";
 
@@ -125,26 +125,6 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
             if (!result)
             {
                 ShowMessage(true, failMessage);
-            }
-        }
-
-        public void ShowMessage(bool isError, string message)
-        {
-            MessageBox.Show(message, isError ? "Error" : "Information", MessageBoxButtons.OK, isError ? MessageBoxIcon.Error : MessageBoxIcon.Information);
-        }
-
-        /// <summary>
-        /// The presenter reports from the MQTT receive thread.
-        /// </summary>
-        private void OnUi(Action action)
-        {
-            if (InvokeRequired)
-            {
-                BeginInvoke(action);
-            }
-            else
-            {
-                action();
             }
         }
 
