@@ -102,6 +102,7 @@ namespace AdamDeviceSim
         public bool ChecksumOn;
         public byte[] Mac, Ip, Subnet = { 255, 255, 255, 0 }, Gateway = { 0, 0, 0, 0 };
         public byte EthernetMode;
+        public byte[] HardwareType = { 0x4D, 0x42 };   // search reply bytes 60-61: "MB" for 6000/6200 models
         public int HostIdle = 10, HostIdleMs;   // host idle (connection watchdog) time: s, ms part
         public readonly bool[] Bits = new bool[65536];
         public readonly ushort[] Regs = new ushort[65536];
@@ -536,7 +537,10 @@ namespace AdamDeviceSim
                 case 0:
                     byte[] name = Encoding.ASCII.GetBytes(m.Name), desc = Encoding.ASCII.GetBytes(m.Description);
                     p = Header(88 + name.Length + desc.Length, command);
-                    Array.Copy(m.FirmwareBytes(), 0, p, 56, 2);
+                    byte[] fw = m.FirmwareBytes();
+                    p[56] = fw[1];   // the program reads byte [1] as the major version
+                    p[57] = fw[0];
+                    Array.Copy(m.HardwareType, 0, p, 60, 2);
                     p[75] = (byte)name.Length;
                     p[83] = (byte)desc.Length;
                     Array.Copy(name, 0, p, 88, name.Length);
