@@ -32,7 +32,7 @@ using System.Threading;
 namespace AdamDeviceSim
 {
     /// <summary>Channels of a model and the range code its analog channels start with.</summary>
-    class Model
+    partial class Model
     {
         public int Number, Ai, Ao, Di, Do;
         public byte Range;
@@ -90,7 +90,7 @@ namespace AdamDeviceSim
     }
 
     /// <summary>The state of one module and its answers to ASCII commands and Modbus requests.</summary>
-    class Module
+    partial class Module
     {
         public const int DoStart = 16;   // coil 17
         public readonly Model Model;
@@ -483,7 +483,7 @@ namespace AdamDeviceSim
     }
 
     /// <summary>Search and setup on UDP 5048 for the Ethernet module.</summary>
-    class ConfigService
+    partial class ConfigService
     {
         private readonly Module m_module;
 
@@ -644,7 +644,7 @@ namespace AdamDeviceSim
         }
     }
 
-    static class Program
+    static partial class Program
     {
         public const int ConfigPort = 5048, AsciiPort = 1025, ModbusPort = 502;
         private static readonly object s_logLock = new object();
