@@ -995,9 +995,7 @@ namespace AdamNET
 			}
 			else
 			{
-				// The fixed root index 4 is used here; this code does not look the cloud root up
-				// by key.
-				treeView1.SelectedNode = treeView1.Nodes[4]; // cloud nodeID=4.
+				treeView1.SelectedNode = treeView1.Nodes[TreeIndex.UserCloud]; // the User Cloud root
 			}
 
 			frmSearch.Dispose();

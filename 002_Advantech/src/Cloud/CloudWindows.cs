@@ -30,7 +30,7 @@ namespace Advantech.Cloud
             config.ClientId = "AdamNET-" + Environment.MachineName;
             config.ClientName = config.ClientId;
             config.KeepAlive = 60;
-            config.ConnTimeout = 10;
+            config.ConnTimeout = 10000;   // ms, as the EdgeHub configuration (EdgeHubHelpFunc) gives it
             config.CleanSession = true;
             return config;
         }

@@ -61,6 +61,13 @@ namespace Advantech.EdgeHub
             string api = txtApi.Text.Trim().Length > 0 ? txtApi.Text.Trim() : txtHost.Text.Trim();
             Cursor = Cursors.WaitCursor;
             bool ok = m_edgeHubLib.HttpLogin(txtUser.Text.Trim(), txtPassword.Text, txtHost.Text.Trim(), api);
+            // The organisations, devices and credentials belong to the selected tenant (the
+            // account's first); the product list tells which modules can be bound.
+            if (ok && !(m_edgeHubLib.HttpSetTenant(0) && m_edgeHubLib.HttpGetAdamSupportList()))
+            {
+                m_edgeHubLib.Logout();
+                ok = false;
+            }
             Cursor = Cursors.Default;
             if (!ok)
             {
