@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Windows.Forms;
 using Advantech.Adam;
@@ -36,6 +37,13 @@ namespace Advantech.AdamForm
         public FormAdam60XXDIO(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList adamList, ref AdamSocket adamUDP, Adam6000Type i_Adam6000Type, int[] i_iTimeout, Form i_UpdateForm, TlsServer tlsServer)
             : base(ref statusBarMain, ref tree, i_iIndex, ref adamList, ref adamUDP, ref adamUDP, i_Adam6000Type, i_iTimeout, DefaultModbusXml, tlsServer)
         {
+        }
+
+        /// <summary>Lays the channels out before the window's own Load handler reads them.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            InitAdam60XX();
+            base.OnLoad(e);
         }
     }
 }

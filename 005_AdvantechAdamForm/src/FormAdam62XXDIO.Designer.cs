@@ -570,6 +570,21 @@ namespace Advantech.AdamForm
             panelLocateFunction.Visible = true;
         }
 
+		// ADAM-6050/6051/6052/6060/6066: the inputs, then the outputs, the rest hidden
+		protected void InitAdam60XX()
+		{
+			int iDI=0;
+			int iDO=0;
+			Panel[] panelCh = { panelCh0, panelCh1, panelCh2, panelCh3, panelCh4, panelCh5, panelCh6, panelCh7, panelCh8,
+				panelCh9, panelCh10, panelCh11, panelCh12, panelCh13, panelCh14, panelCh15, panelCh16, panelCh17 };
+			Button[] btnCh = { btnCh0, btnCh1, btnCh2, btnCh3, btnCh4, btnCh5, btnCh6, btnCh7, btnCh8,
+				btnCh9, btnCh10, btnCh11, btnCh12, btnCh13, btnCh14, btnCh15, btnCh16, btnCh17 };
+			CheckBox[] cbxWDT = { cbxWDT0, cbxWDT1, cbxWDT2, cbxWDT3, cbxWDT4, cbxWDT5, cbxWDT6, cbxWDT7, cbxWDT8,
+				cbxWDT9, cbxWDT10, cbxWDT11, cbxWDT12, cbxWDT13, cbxWDT14, cbxWDT15, cbxWDT16, cbxWDT17 };
+			for (int i=0; i<panelCh.Length; i++)
+				InitChannelItems(i < m_iDiTotal + m_iDoTotal, i < m_iDiTotal, ref iDI, ref iDO, ref panelCh[i], ref btnCh[i], ref cbxWDT[i]);
+		}
+
 		#region Windows Form Designer generated code
 		/// <summary>
 		/// Required method for Designer support - do not modify
