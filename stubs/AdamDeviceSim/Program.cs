@@ -50,10 +50,11 @@ namespace AdamDeviceSim
             { 4024, new[] { 0, 0, 4, 4, 0 } }, { 4050, new[] { 0, 0, 0, 7, 8 } }, { 4051, new[] { 0, 0, 0, 16, 0 } },
             { 4052, new[] { 0, 0, 0, 8, 0 } }, { 4053, new[] { 0, 0, 0, 16, 0 } }, { 4055, new[] { 0, 0, 0, 8, 8 } },
             { 4056, new[] { 0, 0, 0, 0, 12 } }, { 4060, new[] { 0, 0, 0, 0, 4 } }, { 4068, new[] { 0, 0, 0, 0, 8 } },
-            { 4069, new[] { 0, 0, 0, 0, 8 } },
+            { 4069, new[] { 0, 0, 0, 0, 8 } }, { 6350, new[] { 0, 0, 0, 18, 18 } }, { 217, new[] { 8, 0, 0, 0, 0 } },
+            { 250, new[] { 0, 0, 0, 8, 8 } },
         };
 
-        // Low and high end of each range code (1-14 inputs, 20-23 outputs).
+        // Low and high end of each range code (1-14 inputs, 20-23 outputs, 323-386 the 217PN's).
         private static readonly Dictionary<int, float[]> s_ranges = new Dictionary<int, float[]>
         {
             { 1, new[] { -10f, 10f } }, { 2, new[] { -5f, 5f } }, { 3, new[] { -1f, 1f } }, { 4, new[] { -500f, 500f } },
@@ -61,6 +62,9 @@ namespace AdamDeviceSim
             { 9, new[] { 0f, 10f } }, { 10, new[] { 0f, 760f } }, { 11, new[] { 0f, 1370f } }, { 12, new[] { -100f, 400f } },
             { 13, new[] { -50f, 150f } }, { 14, new[] { 0f, 100f } }, { 20, new[] { 0f, 20f } }, { 21, new[] { 4f, 20f } },
             { 22, new[] { 0f, 10f } }, { 23, new[] { -10f, 10f } },
+            // the 217PN's codes, inputs and outputs alike
+            { 323, new[] { -10f, 10f } }, { 328, new[] { 0f, 10f } }, { 336, new[] { 1f, 5f } }, { 384, new[] { 4f, 20f } },
+            { 385, new[] { -20f, 20f } }, { 386, new[] { 0f, 20f } },
         };
 
         public static Model Of(string type)
@@ -131,10 +135,10 @@ namespace AdamDeviceSim
             Regs[212] = (ushort)((fw[0] << 8) | fw[1]);
         }
 
-        /// <summary>"5.04" -> 0x05 0x04, each part read as hex digits ("A1.10" -> 0x01 0x10).</summary>
+        /// <summary>"5.04" -> 0x05 0x04, each part read as hex digits ("A1.10" -> 0x01 0x10, "1.21 B12" -> 0x01 0x21).</summary>
         public byte[] FirmwareBytes()
         {
-            string[] parts = new string(Firmware.Where(c => char.IsDigit(c) || c == '.').ToArray()).Split('.');
+            string[] parts = new string(Firmware.Split(' ')[0].Where(c => char.IsDigit(c) || c == '.').ToArray()).Split('.');
             byte major, minor;
             byte.TryParse(parts[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out major);
             byte.TryParse(parts.Length > 1 ? parts[1] : "0", NumberStyles.HexNumber, CultureInfo.InvariantCulture, out minor);
@@ -372,9 +376,18 @@ namespace AdamDeviceSim
                 case "PulseOutputCount": return "0,0";
                 case "PulseOutputWidthAndDelayTime": return "1,1,1,1";
                 case "ModuleCOMConfig": return "8,0,1";
+                case "SntpTime": return DateTime.UtcNow.ToString("s", CultureInfo.InvariantCulture) + "Z";
             }
-            return null;
+            string value = null;
+            FamilyDefault(name, args, ref value);
+            return value;
         }
+
+        /// <summary>A module family's own settings (in the family's file).</summary>
+        partial void FamilyDefault(string name, string[] args, ref string value);
+
+        /// <summary>Keeps a family's registers that follow others in step, before each Modbus request.</summary>
+        partial void FamilyRegisters();
 
         /// <summary>"$AA=Name,values": outputs, passwords and the serial configuration act; the
         /// rest is kept so that the matching query returns it (every leading part of the values
@@ -425,6 +438,7 @@ namespace AdamDeviceSim
             int start = (pdu[1] << 8) | pdu[2], count = (pdu[3] << 8) | pdu[4];
             lock (this)
             {
+                FamilyRegisters();
                 switch (fc)
                 {
                     case 1:
@@ -836,10 +850,11 @@ namespace AdamDeviceSim
             {
                 if (opt.ContainsKey("type"))
                 {
-                    Module eth = new Module(Model.Of(get("type", "6050")), false, get("fw", "5.04"));
+                    Model model = Model.Of(get("type", "6050"));
+                    Module eth = new Module(model, false, get("fw", model.Number / 100 == 63 ? "1.21 B12" : "5.04"));
                     eth.Ip = IPAddress.Parse(get("ip", "10.77.0.2")).GetAddressBytes();
                     eth.Mac = opt.ContainsKey("mac") ? ParseMac(opt["mac"]) : new byte[] { 0x02, 0x00, 0x00, eth.Ip[1], eth.Ip[2], eth.Ip[3] };
-                    eth.Name = get("name", eth.Name);
+                    eth.Name = get("name", get("type", eth.Name).ToUpperInvariant());
                     eth.Password = get("password", eth.Password);
                     Log("ethernet: ADAM-" + eth.Model.Number + " ip " + new IPAddress(eth.Ip) + " mac " + BitConverter.ToString(eth.Mac) + " firmware " + eth.Firmware
                         + " (DI " + eth.Model.Di + ", DO " + eth.Model.Do + ", AI " + eth.Model.Ai + ", AO " + eth.Model.Ao + "); udp 5048, udp 1025, tcp 502");

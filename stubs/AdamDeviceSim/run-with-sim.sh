@@ -9,7 +9,9 @@
 #   default command: env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
 # Settings (environment): SIM_TYPE (6050), SIM_SERIAL_TYPE (4050), SIM_ADDRESS (01), SIM_COM (1),
 #   SIM_ARGS (more stand-in options, e.g. "--fw 5.10"), SIM_EXE (the stand-in's exe),
-#   SIM_LOG (its log, /tmp/adam-device-sim.log).
+#   SIM_LOG (its log, /tmp/adam-device-sim.log). A 63xx (SIM_TYPE=6350) gets the OPC UA server
+#   stand-in (stubs/OpcUaServerSim) beside it at 10.77.0.2:4840, logging to SIM_LOG less .log
+#   plus -opcua.log.
 set -eu
 cd "$(dirname "$0")/../.."
 ROOT=$(pwd)
@@ -73,6 +75,11 @@ for _ in $(seq 100); do
     sleep 0.1
 done
 echo "module stand-in: 10.77.0.2, serial COM$SIM_COM = $TMP/com-prog, log $SIM_LOG" >&2
+case "${SIM_TYPE:-6050}" in 63*)
+    ip netns exec "$NS_DEV" mono "$ROOT/stubs/OpcUaServerSim/bin/Debug/net48/OpcUaServerSim.exe" --address 10.77.0.2 \
+        > "${SIM_LOG%.log}-opcua.log" 2>&1 &
+    echo "OPC UA server stand-in: opc.tcp://10.77.0.2:4840, log ${SIM_LOG%.log}-opcua.log" >&2 ;;
+esac
 
 [ $# -gt 0 ] || set -- env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
 # in the background (with this shell's input) so that a signal to this script cleans up at once

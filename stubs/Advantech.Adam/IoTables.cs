@@ -79,6 +79,13 @@ namespace Advantech.Adam
             new IoRange(21, "4~20 mA", "mA", 4f, 20f, "0.000"),
             new IoRange(22, "0~10 V", "V", 0f, 10f, "0.000"),
             new IoRange(23, "+/- 10 V", "V", -10f, 10f, "0.000"),
+            // The 217PN's codes, inputs and outputs alike (its AioRangeType).
+            new IoRange(323, "+/- 10 V", "V", -10f, 10f, "0.000"),
+            new IoRange(328, "0~10 V", "V", 0f, 10f, "0.000"),
+            new IoRange(336, "1~5 V", "V", 1f, 5f, "0.000"),
+            new IoRange(384, "4~20 mA", "mA", 4f, 20f, "0.000"),
+            new IoRange(385, "+/- 20 mA", "mA", -20f, 20f, "0.000"),
+            new IoRange(386, "0~20 mA", "mA", 0f, 20f, "0.000"),
         };
 
         private static readonly ushort[] s_voltCurrent = { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
@@ -186,10 +193,10 @@ namespace Advantech.Adam
             { 4168, M(0, null, 0, 0, 8, 8) },
         };
 
-        // The 200 series: the 217 (AI), the 250 (DIO).
+        // The 200 series: the 217 (8 AI, the last two also AO), the 250 (DIO).
         private static readonly Dictionary<int, IoModel> s_200 = new Dictionary<int, IoModel>
         {
-            { 217, M(8, s_voltCurrent, 0, 0, 0) },
+            { 217, M(8, s_voltCurrent, 2, 0, 0) },
             { 250, M(0, null, 0, 8, 8) },
         };
 
