@@ -22,7 +22,7 @@ namespace Advantech.Adam
         /// <summary>Sends one ASCII command and reads one reply line, with its closing '\r' (">01\r").</summary>
         public virtual bool AdamTransaction(string cmd, out string reply)
         {
-            reply = null;
+            reply = "";
             LastError = ErrorCode.SOCKET_NOT_READY;
             return false;
         }

@@ -152,7 +152,7 @@ namespace Advantech.Adam
 
         public override bool AdamTransaction(string cmd, out string reply)
         {
-            reply = null;
+            reply = "";
             if (m_stream == null)
             {
                 LastError = ErrorCode.SOCKET_NOT_READY;

@@ -49,7 +49,7 @@ namespace Advantech.Adam
         {
             get
             {
-                if (DeviceID[0] == 0x50) return AdamType.ADAM5000TCP;
+                if (DeviceID[0] == 0x50) return AdamType.Adam5000Tcp;
                 if (DeviceID[0] >= 0x60 && DeviceID[0] <= 0x63) return AdamType.ADAM6000;
                 if (DeviceID[0] == 0x05) return AdamType.ADAM500;
                 return AdamType.None;

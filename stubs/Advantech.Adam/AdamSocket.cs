@@ -164,7 +164,7 @@ namespace Advantech.Adam
 
         public override bool AdamTransaction(string cmd, out string reply)
         {
-            reply = null;
+            reply = "";
             byte[] buf = new byte[1024];
             byte[] line = Ascii(FrameCommand(cmd));
             DropLateReplies();

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.AdamForm;
@@ -56,7 +55,8 @@ namespace AdamNET
             ComboBox combo = new ComboBox();
             combo.DropDownStyle = ComboBoxStyle.DropDownList;
             foreach (object value in Enum.GetValues(enumType))
-                combo.Items.Add(value);
+                if (!combo.Items.Contains(value))
+                    combo.Items.Add(value);
             combo.SelectedItem = selected;
             if (combo.SelectedIndex < 0 && combo.Items.Count > 0)
                 combo.SelectedIndex = 0;
@@ -283,10 +283,11 @@ namespace AdamNET
         public FormHelpAdvantech()
         {
             Text = "About";
+            UtClass utility = new UtClass();
             Label lbl = AddField("Utility", new Label());
-            lbl.Text = Application.ProductName;
+            lbl.Text = utility.GetHelpTitle();
             Label ver = AddField("Version", new Label());
-            ver.Text = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            ver.Text = utility.Version;
             Label os = AddField("System", new Label());
             os.Text = Environment.OSVersion.ToString();
             btnCancel.Visible = false;

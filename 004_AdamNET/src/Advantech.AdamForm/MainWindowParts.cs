@@ -66,7 +66,8 @@ namespace Advantech.AdamForm
             ComboBox combo = new ComboBox();
             combo.DropDownStyle = ComboBoxStyle.DropDownList;
             foreach (object item in Enum.GetValues(enumType))
-                combo.Items.Add(item);
+                if (!combo.Items.Contains(item))
+                    combo.Items.Add(item);
             combo.SelectedItem = value;
             AddRow(label, combo, ref top);
             return combo;
