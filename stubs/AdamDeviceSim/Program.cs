@@ -51,7 +51,7 @@ namespace AdamDeviceSim
             { 4052, new[] { 0, 0, 0, 8, 0 } }, { 4053, new[] { 0, 0, 0, 16, 0 } }, { 4055, new[] { 0, 0, 0, 8, 8 } },
             { 4056, new[] { 0, 0, 0, 0, 12 } }, { 4060, new[] { 0, 0, 0, 0, 4 } }, { 4068, new[] { 0, 0, 0, 0, 8 } },
             { 4069, new[] { 0, 0, 0, 0, 8 } }, { 6350, new[] { 0, 0, 0, 18, 18 } }, { 217, new[] { 8, 0, 0, 0, 0 } },
-            { 250, new[] { 0, 0, 0, 8, 8 } },
+            { 250, new[] { 0, 0, 0, 8, 8 } }, { 5070, new[] { 0, 0, 0, 0, 0 } },
         };
 
         // Low and high end of each range code (1-14 inputs, 20-23 outputs, 323-386 the 217PN's).
@@ -339,6 +339,7 @@ namespace AdamDeviceSim
                     value = string.Join(";", Enumerable.Range(0, Math.Min(last, Math.Max(Model.Ai, Model.Ao))).Select(i => Regs[i].ToString(CultureInfo.InvariantCulture)).ToArray());
                     break;
             }
+            value = SlotQuery(name, args) ?? value;
             if (value == null)
             {
                 string key = string.Join(",", new[] { name }.Concat(s_countArg.Contains(name) ? args.Take(args.Length - 1) : args).ToArray());
@@ -514,8 +515,8 @@ namespace AdamDeviceSim
             p[7] = 0x83;
             p[8] = 0x01;
             int n = m.Model.Number;
-            p[10] = (byte)((n / 1000 % 10) << 4 | n / 100 % 10);
-            p[11] = (byte)((n / 10 % 10) << 4 | n % 10);
+            p[10] = m.DeviceId != null ? m.DeviceId[0] : (byte)((n / 1000 % 10) << 4 | n / 100 % 10);
+            p[11] = m.DeviceId != null ? m.DeviceId[1] : (byte)((n / 10 % 10) << 4 | n % 10);
             p[13] = m.Mac[0];
             p[14] = m.Mac[1];
             p[15] = m.Mac[2];
@@ -850,12 +851,17 @@ namespace AdamDeviceSim
             {
                 if (opt.ContainsKey("type"))
                 {
-                    Model model = Model.Of(get("type", "6050"));
+                    bool wise = get("type", "").StartsWith("wise", StringComparison.OrdinalIgnoreCase);
+                    Model model = wise ? WiseModel() : Model.Of(get("type", "6050"));
                     Module eth = new Module(model, false, get("fw", model.Number / 100 == 63 ? "1.21 B12" : "5.04"));
                     eth.Ip = IPAddress.Parse(get("ip", "10.77.0.2")).GetAddressBytes();
                     eth.Mac = opt.ContainsKey("mac") ? ParseMac(opt["mac"]) : new byte[] { 0x02, 0x00, 0x00, eth.Ip[1], eth.Ip[2], eth.Ip[3] };
                     eth.Name = get("name", get("type", eth.Name).ToUpperInvariant());
+                    if (wise)
+                        PlayWise(eth);
                     eth.Password = get("password", eth.Password);
+                    if (eth.Model.Number == 5070)
+                        eth.PlugSlots("5017", "5028", "5040", "5046");
                     Log("ethernet: ADAM-" + eth.Model.Number + " ip " + new IPAddress(eth.Ip) + " mac " + BitConverter.ToString(eth.Mac) + " firmware " + eth.Firmware
                         + " (DI " + eth.Model.Di + ", DO " + eth.Model.Do + ", AI " + eth.Model.Ai + ", AO " + eth.Model.Ao + "); udp 5048, udp 1025, tcp 502");
                     Start("udp 5048", new ConfigService(eth).Run);

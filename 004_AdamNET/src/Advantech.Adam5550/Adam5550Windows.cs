@@ -21,8 +21,6 @@ namespace Advantech.Adam5550
 
     public class A5550SlotForm : ApaxFormBase
     {
-        protected int m_iSlot;
-
         public A5550SlotForm()
         {
         }
@@ -32,13 +30,7 @@ namespace Advantech.Adam5550
         {
             adamCtl = adamControl;
             m_iSlot = slot;
-        }
-
-        protected override string[] ReadValues()
-        {
-            if (m_szSlots == null && !RefreshConfiguration(true))
-                return new string[0];
-            return m_szSlots != null && m_iSlot < m_szSlots.Length ? new string[] { m_szSlots[m_iSlot] } : new string[0];
+            RefreshConfiguration(true);
         }
     }
 

@@ -10,13 +10,23 @@ using Advantech.AdamForm;
 
 namespace Advantech.ApaxForm
 {
-    /// <summary>Base of the APAX/ADAM-5550 windows: the slots of a coupler or local controller and their modules.</summary>
+    /// <summary>
+    /// Base of the APAX/ADAM-5550 windows: the slots of a coupler or local controller and their
+    /// modules; a slot window (m_iSlot set) shows the channels of its slot's module instead. A
+    /// coupler's slot is read with its "Values" query and its channels are set as the holding
+    /// registers from slot x 32 + 1 (raw counts); a local slot is read and set through the
+    /// controller's driver (AdamControl).
+    /// </summary>
     public class ApaxFormBase : ModuleFormBase
     {
+        public const int SlotRegisters = 32;
+        // Modules with outputs (analog or digital), by model number.
+        private static readonly string[] s_outputModules = { "5024", "5028", "5045", "5046", "5050", "5055", "5056", "5060", "5068", "5069" };
         protected AdamSocket adamModbus;
         protected AdamControl adamCtl;
         protected string[] m_szSlots;
         protected string m_szIP = string.Empty;
+        protected int m_iSlot = -1;
 
         public ApaxFormBase()
         {
@@ -37,8 +47,39 @@ namespace Advantech.ApaxForm
         protected void ShowSlots(string[] slots)
         {
             m_szSlots = slots;
-            if (slots != null)
+            if (slots != null && m_iSlot < 0)
                 SetChannels(ChannelNames("Slot ", slots.Length), false);
+        }
+
+        private bool SlotHasOutputs()
+        {
+            string module = m_szSlots != null && m_iSlot < m_szSlots.Length ? m_szSlots[m_iSlot] : string.Empty;
+            return Array.IndexOf(s_outputModules, module.Length > 4 ? module.Substring(0, 4) : module) >= 0;
+        }
+
+        private string[] ReadSlot()
+        {
+            float[] values;
+            bool ok = adamModbus != null ? adamModbus.AnalogInput().GetValues(m_iSlot, SlotRegisters, out values) : adamCtl.GetValues(m_iSlot, out values);
+            if (!ok || values == null)
+                return null;
+            if (values.Length != m_iChTotal)
+            {
+                listViewChannel.Columns[0].Text = "Channel";
+                listViewChannel.Columns[1].Text = "Value";
+                SetChannels(ChannelNames("Ch", values.Length), SlotHasOutputs());
+            }
+            return Array.ConvertAll(values, v => v.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        protected override bool WriteValue(int channel, string value)
+        {
+            float v;
+            if (m_iSlot < 0 || !float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v))
+                return false;
+            if (adamModbus != null)
+                return adamModbus.Modbus().PresetSingleReg(m_iSlot * SlotRegisters + channel + 1, (int)v);
+            return adamCtl != null && adamCtl.SetValue(m_iSlot, channel, v);
         }
 
         /// <summary>Reads the slot list again from the coupler or the local controller.</summary>
@@ -59,6 +100,8 @@ namespace Advantech.ApaxForm
 
         protected override string[] ReadValues()
         {
+            if (m_iSlot >= 0)
+                return ReadSlot();
             return m_szSlots ?? new string[0];
         }
     }
@@ -112,13 +155,11 @@ namespace Advantech.ApaxForm
     /// <summary>One I/O module behind a coupler (slot) read through the coupler's socket.</summary>
     public class FormApax5070IOModule : ApaxFormBase
     {
-        private byte m_bySlot;
-
         public FormApax5070IOModule(ref StatusStrip statusBarMain, ref AdamInformation adamInfo, ref AdamSocket adamSocket, byte i_bySlot, ref DataSet dsInfo, AdamType i_AdamType, int[] i_iTimeout)
             : base(statusBarMain, SerialModuleForm.ModelName(i_AdamType) + " slot " + i_bySlot.ToString(), SocketModuleForm.ScanInterval(i_iTimeout))
         {
             adamModbus = adamSocket;
-            m_bySlot = i_bySlot;
+            m_iSlot = i_bySlot;
             m_szIP = IpOf(adamInfo);
         }
     }
@@ -140,6 +181,7 @@ namespace Advantech.ApaxForm
             : base(statusBarMain, "APAX I/O slot " + i_bySlot.ToString(), i_iInterval)
         {
             adamCtl = adamControl;
+            m_iSlot = i_bySlot;
         }
     }
 

@@ -6,13 +6,13 @@ namespace Advantech.ApaxForm
     /// Access to the I/O backplane of the controller the utility runs on (ADAM-5550, APAX-5000
     /// local system) through the controller's own device driver. A PC that is not such a
     /// controller has no driver: OpenDevice then fails, and the callers report that the driver
-    /// could not be opened.
+    /// could not be opened. Here the driver is the library's Backplane (set by ADAM_BACKPLANE).
     /// </summary>
     public class AdamControl
     {
         private readonly AdamType m_type;
         private readonly AdamControlConfiguration m_config;
-        private bool m_bOpened;
+        private Backplane m_backplane;
 
         public AdamControl(AdamType type)
         {
@@ -27,19 +27,36 @@ namespace Advantech.ApaxForm
 
         public bool Opened
         {
-            get { return m_bOpened; }
+            get { return m_backplane != null; }
         }
 
         /// <summary>Opens the local backplane driver; false where the machine has none.</summary>
         public bool OpenDevice()
         {
-            m_bOpened = false;
-            return m_bOpened;
+            m_backplane = Backplane.Open(m_type);
+            return Opened;
         }
 
         public void CloseDevice()
         {
-            m_bOpened = false;
+            m_backplane = null;
+        }
+
+        /// <summary>The channel values of the module in a slot (analog in engineering units, digital 0/1).</summary>
+        public bool GetValues(int slot, out float[] values)
+        {
+            values = Opened ? m_backplane.GetValues(slot) : null;
+            return values != null;
+        }
+
+        public bool SetValue(int slot, int channel, float value)
+        {
+            return Opened && m_backplane.SetValue(slot, channel, value);
+        }
+
+        internal Backplane Backplane
+        {
+            get { return m_backplane; }
         }
 
         public AdamControlConfiguration Configuration()
@@ -48,7 +65,7 @@ namespace Advantech.ApaxForm
         }
     }
 
-    /// <summary>System settings of the local controller; every call fails while the device is not open.</summary>
+    /// <summary>System settings of the local controller; every call but the driver's version fails while the device is not open.</summary>
     public class AdamControlConfiguration
     {
         private readonly AdamControl m_owner;
@@ -60,8 +77,9 @@ namespace Advantech.ApaxForm
 
         public bool SYS_GetVersion(out uint version)
         {
-            version = 0;
-            return m_owner.Opened;
+            bool installed = Backplane.Open(m_owner.Type) != null;
+            version = installed ? Backplane.Version : 0;
+            return installed;
         }
 
         public bool SYS_SetDspChannelFlag(bool showChannelName)
@@ -71,8 +89,8 @@ namespace Advantech.ApaxForm
 
         public bool GetSlotInfo(out string[] slots)
         {
-            slots = null;
-            return m_owner.Opened;
+            slots = m_owner.Opened ? (string[])m_owner.Backplane.Slots.Clone() : null;
+            return slots != null;
         }
     }
 }

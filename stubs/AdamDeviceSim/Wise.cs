@@ -1,0 +1,76 @@
+// Stand-in for a WISE-4050 module (--type WISE-4050: 4 digital inputs, 4 digital outputs), for the
+// program's WISE page (FormMain.11.cs: images 57-59 -> AfterSelect_LoadDeviceWebPage):
+//   search     device id 0x6A 0x50: the program's image 57; the page links to the module's web page.
+//   HTTP 80    "/" the module's web page: its inputs and outputs; "/?do<n>=0|1" sets output n first.
+//   Modbus/TCP the module's I/O as the other modules (DI coils 1.., DO coils 17..), and holding
+//              register 0xFFFD the model number (0x4050), as a favourite's connection check reads it.
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace AdamDeviceSim
+{
+    partial class Module
+    {
+        /// <summary>Device id the search reports (bytes 10-11); null: the model number in BCD.</summary>
+        public byte[] DeviceId;
+    }
+
+    static partial class Program
+    {
+        public const int WebPort = 80;
+
+        private static Model WiseModel()
+        {
+            return new Model { Number = 4050, Di = 4, Do = 4 };
+        }
+
+        private static void PlayWise(Module m)
+        {
+            m.DeviceId = new byte[] { 0x6A, 0x50 };
+            m.Regs[0xFFFC] = (ushort)int.Parse(m.Model.Number.ToString(), System.Globalization.NumberStyles.HexNumber);
+            Start("http 80", () => WebPage(m));
+        }
+
+        private static string Page(Module m)
+        {
+            StringBuilder sb = new StringBuilder("<html><head><title>" + m.Name + "</title></head><body><h1>" + m.Name + "</h1><table border=\"1\">");
+            for (int i = 0; i < m.Model.Di; i++)
+                sb.Append("<tr><td>DI " + i + "</td><td>" + (m.Bits[i] ? 1 : 0) + "</td></tr>");
+            for (int i = 0; i < m.Model.Do; i++)
+                sb.Append("<tr><td>DO " + i + "</td><td>" + (m.Bits[Module.DoStart + i] ? 1 : 0) + "</td><td><a href=\"/?do" + i + "=1\">on</a> <a href=\"/?do" + i + "=0\">off</a></td></tr>");
+            return sb.Append("</table></body></html>").ToString();
+        }
+
+        private static void WebPage(Module m)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Any, WebPort);
+            listener.Start();
+            while (true)
+            {
+                using (Socket client = listener.AcceptSocket())
+                {
+                    byte[] buf = new byte[4096];
+                    int n = client.Receive(buf);
+                    string request = Encoding.ASCII.GetString(buf, 0, n).Split('\r')[0];
+                    string page;
+                    lock (m)
+                    {
+                        foreach (Match set in Regex.Matches(request, @"[?&]do(\d+)=([01])"))
+                        {
+                            int ch = int.Parse(set.Groups[1].Value);
+                            if (ch < m.Model.Do)
+                                m.Bits[Module.DoStart + ch] = set.Groups[2].Value == "1";
+                        }
+                        page = Page(m);
+                    }
+                    byte[] body = Encoding.ASCII.GetBytes(page);
+                    client.Send(Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Type: text/html\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n").Concat(body).ToArray());
+                    Log("http 80: " + request);
+                }
+            }
+        }
+    }
+}

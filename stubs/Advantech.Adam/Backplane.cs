@@ -1,0 +1,70 @@
+// Stand-in for the I/O backplane driver of a controller that runs the utility itself (ADAM-5550,
+// APAX-5000 local system), which no PC here has. As ADAM_COM<n> names the device of a COM port,
+// the environment variable ADAM_BACKPLANE names the controller this machine plays: "5550" (an
+// ADAM-5550 with an ADAM-5017, 5024, 5050 and 5056 in slots 0-3) or "APAX" (an APAX-5000 system
+// with an APAX-5017, 5028, 5040 and 5046); unset, the machine has no backplane and opening it
+// fails. Each slot holds its module's channel values (analog in engineering units, digital 0/1);
+// a value written to a channel is kept for the rest of the run.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Advantech.Adam
+{
+    public class Backplane
+    {
+        /// <summary>Version of the driver library: 1.47.</summary>
+        public const uint Version = 0x147;
+
+        private static readonly Dictionary<string, Backplane> s_systems = new Dictionary<string, Backplane>();
+
+        public readonly string[] Slots;
+        private readonly float[][] m_values;
+
+        private Backplane(string[] slots, int[] channels)
+        {
+            Slots = slots;
+            m_values = new float[slots.Length][];
+            for (int s = 0; s < slots.Length; s++)
+            {
+                bool analogIn = slots[s] == "5017", digitalIn = slots[s] == "5040" || slots[s] == "5050";
+                m_values[s] = Enumerable.Range(0, channels[s]).Select(c => analogIn ? 1.25f * (c + 1) : digitalIn ? (c + 1) % 2 : 0f).ToArray();
+            }
+        }
+
+        /// <summary>The backplane of the controller of the given type that ADAM_BACKPLANE names, or null.</summary>
+        public static Backplane Open(AdamType type)
+        {
+            string setting = (Environment.GetEnvironmentVariable("ADAM_BACKPLANE") ?? string.Empty).ToUpperInvariant();
+            bool apax = type == AdamType.Apax5000;
+            if (setting != (apax ? "APAX" : "5550") || (!apax && type != AdamType.Adam5550 && type != AdamType.AdamPCI5550))
+                return null;
+            lock (s_systems)
+            {
+                Backplane system;
+                if (!s_systems.TryGetValue(setting, out system))
+                    s_systems[setting] = system = apax
+                        ? new Backplane(new[] { "5017", "5028", "5040", "5046" }, new[] { 12, 8, 24, 24 })
+                        : new Backplane(new[] { "5017", "5024", "5050", "5056" }, new[] { 8, 4, 16, 16 });
+                return system;
+            }
+        }
+
+        public float[] GetValues(int slot)
+        {
+            lock (this)
+                return slot >= 0 && slot < Slots.Length ? (float[])m_values[slot].Clone() : null;
+        }
+
+        public bool SetValue(int slot, int channel, float value)
+        {
+            lock (this)
+            {
+                if (slot < 0 || slot >= Slots.Length || channel < 0 || channel >= m_values[slot].Length)
+                    return false;
+                m_values[slot][channel] = value;
+                return true;
+            }
+        }
+    }
+}
