@@ -100,6 +100,7 @@ namespace AdamDeviceSim
         public readonly Model Model;
         public readonly bool Serial;
         public string Name, Description, Firmware, Password;
+        public string ModelName;   // what "$AAM" gives: the model, apart from the name setup 0xB4 changes
         public int Address, BaudCode = 6, TypeCode;
         // Baud rate by the code "$AA2" and "%AANNTTCCFF" carry; the library's ModuleConfig carries the rate.
         private static readonly int[] s_baudRates = { 0, 300, 600, 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200 };
@@ -120,9 +121,9 @@ namespace AdamDeviceSim
         {
             Model = model;
             Serial = serial;
-            Name = model.Number.ToString(CultureInfo.InvariantCulture);
+            Name = ModelName = model.Number.ToString(CultureInfo.InvariantCulture);
             Description = "I/O module stand-in";
-            Firmware = firmware;
+            Firmware = FirmwareText(firmware);
             Password = "00000000";
             TypeCode = model.Ai > 0 ? model.Range : 0x40;
             for (int i = 0; i < model.Di; i++)
@@ -194,7 +195,14 @@ namespace AdamDeviceSim
         private string ModbusXml()
         {
             return "<Modbus><ref0x><Name>DI status</Name><Length>" + Model.Di + "</Length><Base>1</Base></ref0x>" +
-                "<ref0x><Name>DO status</Name><Length>" + Model.Do + "</Length><Base>" + (DoStart + 1) + "</Base></ref0x></Modbus>";
+                "<ref0x><Name>DO status</Name><Length>" + Model.Do + "</Length><Base>" + (DoStart + 1) + "</Base></ref0x>" +
+                (Model.Ai > 0 ? Ref4x("AI value", Model.Ai, 1) : Ref4x("Counter value", 2 * Model.Di, 1)) +
+                (Model.Ao > 0 ? Ref4x("AO value", Model.Ao, Model.Ai > 0 ? 11 : 1) : "") + "</Modbus>";
+        }
+
+        private static string Ref4x(string name, int length, int first)
+        {
+            return "<ref4x><Name>" + name + "</Name><Length>" + length + "</Length><Base>" + first + "</Base></ref4x>";
         }
 
         /// <summary>The reply to one ASCII command line (without '\r'), or null for none.</summary>
@@ -220,6 +228,9 @@ namespace AdamDeviceSim
 
         private string Answer(char lead, string aa, string rest)
         {
+            string own = Answer6000(lead, aa, rest);
+            if (own != null)
+                return own;
             if (lead == '$')
             {
                 if (rest.StartsWith("?"))
@@ -229,7 +240,7 @@ namespace AdamDeviceSim
                 switch (rest)
                 {
                     case "M":
-                        return "!" + aa + Name;
+                        return "!" + aa + ModelName;
                     case "F":
                         return "!" + aa + Firmware;
                     case "2":
@@ -305,7 +316,7 @@ namespace AdamDeviceSim
                 ChecksumOn = (Convert.ToInt32(rest.Substring(6, 2), 16) & 0x40) != 0;
                 return "!" + Address.ToString("X2");
             }
-            // Commands of features this module does not have ("%01GETSECEN", ...) get no answer.
+            // Commands of features this module does not have ("%01GETSNMPEN", ...) get no answer.
             return lead == '%' ? null : "?" + aa;
         }
 
@@ -319,7 +330,7 @@ namespace AdamDeviceSim
             switch (name)
             {
                 case "ModuleName":
-                    value = Name;
+                    value = ModelName;
                     break;
                 case "FirmwareVer":
                 case "AIOFirmwareVer":
@@ -378,6 +389,13 @@ namespace AdamDeviceSim
                 case "PulseOutputWidthAndDelayTime": return "1,1,1,1";
                 case "ModuleCOMConfig": return "8,0,1";
                 case "SntpTime": return DateTime.UtcNow.ToString("s", CultureInfo.InvariantCulture) + "Z";
+                case "VerifyAccessControl": return "1";
+                case "EventTriggerMask": return Rep("0", 32);
+                case "DataStreamingInterval": return "1000";
+                case "DataStreamingMask": case "ChannelKeepLastValueEnabled": return "0";
+                case "DataStreamingIP": case "SnmpTrapIP": return "0.0.0.0";
+                case "SnmpTrapMask": return "0";
+                case "Configuration": return Model.Ao > 0 ? "22" : null;   // analog output range: 0-10 V
             }
             string value = null;
             FamilyDefault(name, args, ref value);
@@ -457,6 +475,7 @@ namespace AdamDeviceSim
                     case 4:
                         if (count < 1 || count > 125 || start + count > 65536)
                             return new byte[] { (byte)(fc | 0x80), 3 };
+                        UpdateAiRegisters();
                         byte[] regs = new byte[2 + 2 * count];
                         regs[0] = fc;
                         regs[1] = (byte)(2 * count);
@@ -856,7 +875,7 @@ namespace AdamDeviceSim
                     Module eth = new Module(model, false, get("fw", model.Number / 100 == 63 ? "1.21 B12" : "5.04"));
                     eth.Ip = IPAddress.Parse(get("ip", "10.77.0.2")).GetAddressBytes();
                     eth.Mac = opt.ContainsKey("mac") ? ParseMac(opt["mac"]) : new byte[] { 0x02, 0x00, 0x00, eth.Ip[1], eth.Ip[2], eth.Ip[3] };
-                    eth.Name = get("name", get("type", eth.Name).ToUpperInvariant());
+                    eth.Name = eth.ModelName = get("name", get("type", eth.Name).ToUpperInvariant());
                     if (wise)
                         PlayWise(eth);
                     eth.Password = get("password", eth.Password);

@@ -1,0 +1,156 @@
+// Stand-in for an I/O module: the part of an Ethernet ADAM-6000/6200 module's answers that the
+// 6000/6200 windows ask beyond the shared core in Program.cs:
+//   #AAFQ1 / #AAFQ0        locate on / off, ">AA"
+//   $AAVRnn                GCL rule nn: ">AA" + the rule's bytes as hex (zeros until written)
+//   #AAVRnn(hex)           writes rule nn, ">AA"
+//   $AAVD / #AAVDss        logic status: ">AA" + two hex digits / sets it
+//   $AAVP / $AAVe          logic monitor: 16 rules' status and change counts; 16 flags, 16
+//                          timers and 8 counters (all zero: the stand-in runs no rules)
+//   %01GETxxx / %01SETxxx  cloud (MQTT) and security settings: a SET is kept and answers the GET
+//                          of the same name ("!" + value), else the module's default is given
+// and the 6015/6017/6018 registers that follow the channels: the average (register 9) of the
+// channels chosen, the maximum (11-18) and minimum (21-28) of each channel, reset by coils
+// 101-108 and 111-118.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace AdamDeviceSim
+{
+    partial class Module
+    {
+        private const int GclRuleBytes = 93;   // the rule block of a 6000 module
+        private readonly Dictionary<int, string> m_gclRules = new Dictionary<int, string>();
+        private readonly List<string> m_cloudSets = new List<string>();
+        private byte m_logicStatus;
+        private bool m_maxMinKept;
+
+        private bool Is6000
+        {
+            get { return !Serial && (Model.Number / 100 == 60 || Model.Number / 100 == 62); }
+        }
+
+        private static bool IsHex(string s) { return s.Length > 0 && s.All(Uri.IsHexDigit); }
+
+        /// <summary>The 6000/6200 answers the core does not give; null leaves the line to the core.</summary>
+        private string Answer6000(char lead, string aa, string rest)
+        {
+            if (!Is6000)
+                return null;
+            if (lead == '#' && (rest == "FQ1" || rest == "FQ0"))
+            {
+                Program.Log("locate " + (rest == "FQ1" ? "on" : "off"));
+                return ">" + aa;
+            }
+            if (rest.StartsWith("VR") && rest.Length >= 4 && IsHex(rest.Substring(2, 2)))
+            {
+                int index = Convert.ToInt32(rest.Substring(2, 2), 16);
+                string rule;
+                if (lead == '$' && rest.Length == 4)
+                    return ">" + aa + (m_gclRules.TryGetValue(index, out rule) ? rule : Rep("00", GclRuleBytes));
+                if (lead == '#' && rest.Length % 2 == 0 && IsHex(rest.Substring(4)))
+                {
+                    m_gclRules[index] = rest.Substring(4).ToUpperInvariant().PadRight(GclRuleBytes * 2, '0');
+                    return ">" + aa;
+                }
+            }
+            if (lead == '$' && rest == "VD")
+                return ">" + aa + m_logicStatus.ToString("X2");
+            if (lead == '#' && rest.Length == 4 && rest.StartsWith("VD") && IsHex(rest.Substring(2)))
+            {
+                m_logicStatus = Convert.ToByte(rest.Substring(2), 16);
+                return ">" + aa;
+            }
+            if (lead == '$' && rest == "VP")
+                return ">" + aa + (char)16 + new string('\0', 32);
+            if (lead == '$' && rest == "Ve")
+            {
+                char[] monitor = new char[108];
+                monitor[0] = '>';
+                monitor[1] = aa[0];
+                monitor[2] = aa[1];
+                monitor[6] = (char)16;
+                monitor[10] = (char)16;
+                monitor[75] = (char)8;
+                return new string(monitor);
+            }
+            if (lead == '%' && (rest.StartsWith("GET") || rest.StartsWith("SET")))
+                return Cloud(aa, rest.Substring(0, 3) == "SET", rest.Substring(3));
+            return null;
+        }
+
+        /// <summary>A cloud or security setting: "%01SETname(value)" is kept, "%01GETname" answers
+        /// the last value set under that name. Names of features this module lacks get no answer.</summary>
+        private string Cloud(string aa, bool set, string name)
+        {
+            if (!name.StartsWith("MQTT") && !name.StartsWith("SECEN"))
+                return null;
+            if (set)
+            {
+                m_cloudSets.Add(name);
+                return ">" + aa;
+            }
+            string kept = m_cloudSets.LastOrDefault(s => s.StartsWith(name));
+            string value = kept != null ? kept.Substring(name.Length) : CloudDefault(name);
+            return value == null ? null : "!" + value;
+        }
+
+        /// <summary>What a module reports for a cloud setting nobody has set (per broker as for one).</summary>
+        private string CloudDefault(string name)
+        {
+            if (name.Length > 5 && name.StartsWith("MQTTB") && char.IsDigit(name[5]))
+                name = "MQTT" + name.Substring(6);
+            switch (name)
+            {
+                case "SECEN": case "MQTTEN": case "MQTTPR": case "MQTTWR": case "MQTTTLS": case "MQTTCER": case "MQTTVD":
+                case "MQTTIOTS": case "MQTTMSGTS": case "MQTTCHDATA": case "MQTTTH": case "MQTTPQ": case "MQTTSQ":
+                case "MQTTWDT": case "MQTTPV": case "MQTTMD": case "MQTTCS": case "MQTTCT":
+                    return "00";
+                case "MQTTAD": case "MQTTUN": case "MQTTPW": return "";
+                case "MQTTPIDIS": return "0";
+                case "MQTTPI": case "MQTTST": return (1000).ToString("X8");
+                case "MQTTHB": return (60).ToString("X4");
+                case "MQTTDB": case "MQTTUSERDB": return "00000000";
+                case "MQTTPD": return "0000";
+                case "MQTTHC": return "00000000";
+                case "MQTTDE": return "0" + (Cloud("01", false, "MQTTEN") == "!01" ? "Broker not connected" : "MQTT disabled");
+                case "MQTTAICH": return ((1 << Model.Ai) - 1).ToString("X4");
+                case "MQTTAOCH": return ((1 << Model.Ao) - 1).ToString("X4");
+                case "MQTTDICH": return ((1 << Model.Di) - 1).ToString("X4");
+                case "MQTTDOCH": return ((1 << Model.Do) - 1).ToString("X4");
+            }
+            return null;
+        }
+
+        /// <summary>Before a register read: the average of the channels chosen and each channel's
+        /// maximum and minimum since its reset coil was last written.</summary>
+        private void UpdateAiRegisters()
+        {
+            if (!Is6000 || Model.Ai == 0 || Model.Ai > 8 || Model.Ao > 0)
+                return;
+            string chosen;
+            if (!m_settings.TryGetValue("AverageChannelEnabled", out chosen))
+                chosen = "";
+            int[] channels = Enumerable.Range(0, Model.Ai).Where(i => i < chosen.Length && chosen[i] == '1').ToArray();
+            Regs[8] = channels.Length == 0 ? (ushort)0 : (ushort)channels.Average(i => Regs[i]);
+            for (int i = 0; i < Model.Ai; i++)
+            {
+                if (!m_maxMinKept || Bits[100 + i])
+                    Regs[10 + i] = Regs[i];
+                if (!m_maxMinKept || Bits[110 + i])
+                    Regs[20 + i] = Regs[i];
+                Bits[100 + i] = Bits[110 + i] = false;
+                Regs[10 + i] = Math.Max(Regs[10 + i], Regs[i]);
+                Regs[20 + i] = Math.Min(Regs[20 + i], Regs[i]);
+            }
+            m_maxMinKept = true;
+        }
+
+        /// <summary>The firmware text as the 6000/6200 windows read it: a letter, then the version.</summary>
+        private string FirmwareText(string firmware)
+        {
+            return Is6000 && firmware.Length > 0 && char.IsDigit(firmware[0]) ? "A" + firmware : firmware;
+        }
+    }
+}
