@@ -119,8 +119,14 @@ namespace Advantech.ApaxForm
         {
             ModuleSlotInfo = slotInfo;
             ShowSlots(slotInfo);
-            if (!string.IsNullOrEmpty(i_szDspFw))
-                lblInfo.Text += ", DSP firmware: " + i_szDspFw;
+            m_szDspFw = i_szDspFw;
+        }
+
+        private string m_szDspFw;
+
+        protected override string ReadInfo()
+        {
+            return base.ReadInfo() + (string.IsNullOrEmpty(m_szDspFw) ? "" : ", DSP firmware: " + m_szDspFw);
         }
 
         public FormApax5070(ref StatusStrip statusBarMain, ref AdamInformation adamInfo, ref TreeNode node, ref TreeView tree)
