@@ -1,9 +1,11 @@
-// Stand-in for a WISE-4050 module (--type WISE-4050: 4 digital inputs, 4 digital outputs), for the
-// program's WISE page (FormMain.11.cs: images 57-59 -> AfterSelect_LoadDeviceWebPage):
-//   search     device id 0x6A 0x50: the program's image 57; the page links to the module's web page.
+// Stand-in for a WISE-4050/LAN module (--type WISE-4050: 4 digital inputs, 4 digital outputs), for
+// the program's WISE page (FormMain.11.cs: images 57-59 -> AfterSelect_LoadDeviceWebPage):
+//   search     device id 0x6A 0x50 (WISE-4000/LAN, model 50): the program's image 57; the page links
+//              to the module's web page.
 //   HTTP 80    "/" the module's web page: its inputs and outputs; "/?do<n>=0|1" sets output n first.
 //   Modbus/TCP the module's I/O as the other modules (DI coils 1.., DO coils 17..), and holding
-//              register 0xFFFD the model number (0x4050), as a favourite's connection check reads it.
+//              registers 0xFFFD-0xFFFF the model, 0x4050 "/L" "AN", as a favourite's connection
+//              check reads them (FormMain.2.cs: "WISE-4050/LAN").
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -31,6 +33,8 @@ namespace AdamDeviceSim
         {
             m.DeviceId = new byte[] { 0x6A, 0x50 };
             m.Regs[0xFFFC] = (ushort)int.Parse(m.Model.Number.ToString(), System.Globalization.NumberStyles.HexNumber);
+            m.Regs[0xFFFD] = ('/' << 8) | 'L';
+            m.Regs[0xFFFE] = ('A' << 8) | 'N';
             Start("http 80", () => WebPage(m));
         }
 
