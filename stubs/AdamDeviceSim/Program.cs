@@ -111,6 +111,7 @@ namespace AdamDeviceSim
         public int HostIdle = 10, HostIdleMs;   // host idle (connection watchdog) time: s, ms part
         public readonly bool[] Bits = new bool[65536];
         public readonly ushort[] Regs = new ushort[65536];
+        public ushort[] InputRegs;   // FC 4's own table, for a family whose input registers differ; else Regs
         private readonly Dictionary<string, string> m_settings = new Dictionary<string, string>();
         private int m_upload = -1;
 
@@ -477,12 +478,13 @@ namespace AdamDeviceSim
                             return new byte[] { (byte)(fc | 0x80), 3 };
                         UpdateAiRegisters();
                         byte[] regs = new byte[2 + 2 * count];
+                        ushort[] table = fc == 4 && InputRegs != null ? InputRegs : Regs;
                         regs[0] = fc;
                         regs[1] = (byte)(2 * count);
                         for (int i = 0; i < count; i++)
                         {
-                            regs[2 + 2 * i] = (byte)(Regs[start + i] >> 8);
-                            regs[3 + 2 * i] = (byte)Regs[start + i];
+                            regs[2 + 2 * i] = (byte)(table[start + i] >> 8);
+                            regs[3 + 2 * i] = (byte)table[start + i];
                         }
                         return regs;
                     case 5:
