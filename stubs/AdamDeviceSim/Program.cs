@@ -44,7 +44,7 @@ namespace AdamDeviceSim
             { 6015, new[] { 7, 13, 0, 0, 0 } }, { 6017, new[] { 8, 1, 0, 0, 2 } }, { 6018, new[] { 8, 10, 0, 0, 8 } },
             { 6024, new[] { 6, 1, 2, 2, 2 } }, { 6050, new[] { 0, 0, 0, 12, 6 } }, { 6051, new[] { 0, 0, 0, 14, 2 } },
             { 6052, new[] { 0, 0, 0, 8, 8 } }, { 6060, new[] { 0, 0, 0, 6, 6 } }, { 6066, new[] { 0, 0, 0, 6, 6 } },
-            { 6217, new[] { 8, 6, 0, 0, 0 } }, { 6250, new[] { 0, 0, 0, 8, 7 } }, { 6251, new[] { 0, 0, 0, 16, 0 } },
+            { 6217, new[] { 8, 6, 0, 0, 0 } }, { 6224, new[] { 0, 0, 4, 4, 0 } }, { 6250, new[] { 0, 0, 0, 8, 7 } }, { 6251, new[] { 0, 0, 0, 16, 0 } },
             { 6256, new[] { 0, 0, 0, 0, 16 } }, { 6260, new[] { 0, 0, 0, 0, 6 } }, { 6266, new[] { 0, 0, 0, 4, 4 } },
             { 4015, new[] { 6, 13, 0, 0, 0 } }, { 4017, new[] { 8, 1, 0, 0, 0 } }, { 4018, new[] { 8, 10, 0, 0, 0 } },
             { 4024, new[] { 0, 0, 4, 4, 0 } }, { 4050, new[] { 0, 0, 0, 7, 8 } }, { 4051, new[] { 0, 0, 0, 16, 0 } },
@@ -317,8 +317,9 @@ namespace AdamDeviceSim
                 ChecksumOn = (Convert.ToInt32(rest.Substring(6, 2), 16) & 0x40) != 0;
                 return "!" + Address.ToString("X2");
             }
-            // Commands of features this module does not have ("%01GETSNMPEN", ...) get no answer.
-            return lead == '%' ? null : "?" + aa;
+            // EdgeHub's switch (CloudMqtt.cs); commands of features this module does not have
+            // ("%01GETSNMPEN", ...) get no answer.
+            return lead == '%' ? Percent(aa, rest) : "?" + aa;
         }
 
         /// <summary>"$AA?Name,args": the live values, then what was set, then the module's defaults.</summary>

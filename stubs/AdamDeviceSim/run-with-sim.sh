@@ -12,6 +12,9 @@
 #   SIM_LOG (its log, /tmp/adam-device-sim.log). A 63xx (SIM_TYPE=6350) gets the OPC UA server
 #   stand-in (stubs/OpcUaServerSim) beside it at 10.77.0.2:4840, logging to SIM_LOG less .log
 #   plus -opcua.log.
+#   SIM_CLOUD (1: also the broker, Debian's mosquitto with stubs/AdamDeviceSim/mosquitto.conf, on
+#   10.77.0.2:1883 and WebSocket 9001, and the EdgeHub stand-in stubs/EdgeHubSim on
+#   http://10.77.0.2:8080; their log SIM_CLOUD_LOG, /tmp/adam-cloud-sim.log).
 set -eu
 cd "$(dirname "$0")/../.."
 ROOT=$(pwd)
@@ -80,6 +83,13 @@ case "${SIM_TYPE:-6050}" in 63*)
         > "${SIM_LOG%.log}-opcua.log" 2>&1 &
     echo "OPC UA server stand-in: opc.tcp://10.77.0.2:4840, log ${SIM_LOG%.log}-opcua.log" >&2 ;;
 esac
+if [ "${SIM_CLOUD:-0}" = 1 ]; then
+    SIM_CLOUD_LOG=${SIM_CLOUD_LOG:-/tmp/adam-cloud-sim.log}
+    ip netns exec "$NS_DEV" mosquitto -c "$ROOT/stubs/AdamDeviceSim/mosquitto.conf" > "$SIM_CLOUD_LOG" 2>&1 &
+    ip netns exec "$NS_DEV" mono "$ROOT/stubs/EdgeHubSim/bin/Debug/net48/EdgeHubSim.exe" --broker 10.77.0.2:1883 \
+        --address 10.77.0.2 < "$TMP/sim-stdin" >> "$SIM_CLOUD_LOG" 2>&1 &
+    echo "broker: 10.77.0.2:1883 (WebSocket 9001), EdgeHub stand-in: http://10.77.0.2:8080, log $SIM_CLOUD_LOG" >&2
+fi
 
 [ $# -gt 0 ] || set -- env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
 # in the background (with this shell's input) so that a signal to this script cleans up at once

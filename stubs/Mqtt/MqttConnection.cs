@@ -12,7 +12,7 @@ using Advantech.AdamMqttClientHelper;
 
 namespace Mqtt_managedClient
 {
-    internal class MqttConnection
+    public class MqttConnection
     {
         private readonly MqttClientConfig m_config;
         private TcpClient m_tcp;

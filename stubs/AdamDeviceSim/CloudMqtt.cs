@@ -1,0 +1,212 @@
+// Stand-in for the module's cloud side (EdgeHub and the cloud I/O pages), a part of the module
+// stand-in: the EdgeHub, Azure and publish-channel switches that the program writes with
+// "%01SET<name><value>" (single-broker names of AdamMqttConfig; the MQTT settings are kept by
+// Module6000.cs) are kept and read back with "%01GET<name>". Once EdgeHub is switched on
+// ("%01SETWPMPEN01") the module connects to the broker set (MQTTAD host:port, MQTTUN, MQTTPW),
+// publishes "Advantech/<MAC>/Device_Status" (retained; its will says "disconnect")
+// with its profile, answers each "Advantech/<MAC>/set/sensor/<kind>/slot_0[/ch_n]" on
+// ".../ack/set/..." with the same cfg_id, keeps what was set (digital outputs in the module's own
+// state), and publishes the state on ".../update/sensor/..." (retained; values every second).
+// A configuration file offered on "Advantech/<MAC>/ota" ({"url": ...}) is fetched and kept, and
+// the answer goes out on ".../ack/ota".
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Advantech.AdamMqttClientHelper;
+using Mqtt_managedClient;
+using Newtonsoft.Json.Linq;
+
+namespace AdamDeviceSim
+{
+    partial class Module
+    {
+        private static readonly string[] s_mqttNames = { "WPMPEN", "AHEN", "MQTPCEN", "MQTPCSEN", "MQTPCSV" };
+        private readonly Dictionary<string, string> m_mqtt = new Dictionary<string, string> { { "WPMPEN", "00" }, { "AHEN", "00" } };
+        private readonly Dictionary<string, JObject> m_cloud = new Dictionary<string, JObject>();
+        private MqttConnection m_broker;
+        private Timer m_cloudTimer;
+
+        private string MacId { get { return BitConverter.ToString(Mac).Replace("-", ""); } }
+
+        /// <summary>"%AA(SET|GET)(name)[value]": ">AA" or "!value"; null for what is not known.</summary>
+        private string Percent(string aa, string rest)
+        {
+            string value;
+            if (rest.StartsWith("GET"))
+                return m_mqtt.TryGetValue(rest.Substring(3), out value) ? "!" + value : null;
+            string name = rest.StartsWith("SET") ? s_mqttNames.Where(n => rest.Substring(3).StartsWith(n)).OrderByDescending(n => n.Length).FirstOrDefault() : null;
+            if (name == null)
+                return null;
+            m_mqtt[name] = rest.Substring(3 + name.Length);
+            if (name == "WPMPEN")
+                new Thread(() => CloudSwitch(m_mqtt["WPMPEN"] == "01")) { IsBackground = true }.Start();
+            return ">" + aa;
+        }
+
+        private byte[] StatusJson(string status)
+        {
+            JObject profile = new JObject { { "Id", "ADAM-" + Model.Number }, { "FwVer", Firmware }, { "DIn", Model.Di }, { "DOn", Model.Do },
+                { "AIn", Model.Ai }, { "AOn", Model.Ao }, { "Cntn", 0 } };
+            return Encoding.UTF8.GetBytes(new JObject { { "status", status }, { "name", "ADAM-" + Model.Number }, { "macid", MacId },
+                { "ipaddr", string.Join(".", Ip) }, { "profile", profile } }.ToString(Newtonsoft.Json.Formatting.None));
+        }
+
+        /// <summary>An MQTT setting as Module6000.cs keeps it.</summary>
+        private string Kept(string name)
+        {
+            string reply;
+            lock (this)
+                reply = Cloud("01", false, name);
+            return reply != null ? reply.Substring(1) : "";
+        }
+
+        private void CloudSwitch(bool on)
+        {
+            lock (m_cloud)
+            {
+                if (m_broker != null)
+                {
+                    m_cloudTimer.Dispose();
+                    m_broker.Close();
+                    m_broker = null;
+                }
+                if (!on)
+                    return;
+                string status = "Advantech/" + MacId + "/Device_Status";
+                MqttConnection broker = new MqttConnection(new MqttClientConfig
+                {
+                    Host = Kept("MQTTAD"), UserName = Kept("MQTTUN"), Password = Kept("MQTTPW"), ClientId = "ADAM-" + MacId,
+                    KeepAlive = 60, ConnTimeout = 5000, CleanSession = true,
+                    WillTopic = status, WillPayload = Encoding.UTF8.GetString(StatusJson("disconnect")), WillRetain = true, WillQos = 1,
+                });
+                broker.MessageReceived += (topic, payload, retain) => CloudSet(topic, Encoding.UTF8.GetString(payload.Array, payload.Offset, payload.Count));
+                bool open;
+                try { open = broker.Open(); }
+                catch (Exception ex) { Program.Log("mqtt: " + ex.Message); open = false; }
+                Program.Log("mqtt: broker " + Kept("MQTTAD") + " as '" + Kept("MQTTUN") + "' -> " + (open ? "connected" : "refused"));
+                if (!open)
+                    return;
+                m_broker = broker;
+                broker.Subscribe(new[] { "Advantech/" + MacId + "/set/#", "Advantech/" + MacId + "/ota" }, 5000);
+                broker.Publish(status, StatusJson("connect"), 0, true, 0);
+                m_cloudTimer = new Timer(o => CloudUpdate(null), null, 0, 1000);
+            }
+        }
+
+        /// <summary>The kept state of one topic's object ("do_value/ch_3"), its values refreshed from the module.</summary>
+        private JObject CloudState(string key)
+        {
+            string kind = key.Split('/')[0];
+            int ch = key.Contains("/ch_") ? Int(key.Substring(key.IndexOf("/ch_") + 4)) : 0;
+            JObject o;
+            if (!m_cloud.TryGetValue(key, out o))
+            {
+                o = new JObject { { "Ch", ch }, { "En", 1 }, { "Md", 0 }, { "Stat", 0 } };
+                if (kind.StartsWith("ai"))
+                    o.Merge(new JObject { { "Rng", RangeOf(ch) }, { "EnLA", 0 }, { "EnHA", 0 }, { "LoA", 0 }, { "HiA", 65535 }, { "Evt", 0 }, { "HVal", 65535 }, { "LVal", 0 } });
+                if (kind.StartsWith("ao"))
+                    o.Merge(new JObject { { "Rng", 20 }, { "AoIV", 0 }, { "SV", 0 }, { "SR", 0 }, { "Val", 0 }, { "Eg", 0 }, { "Res", 0 }, { "EnSV", 0 } });
+                if (kind == "do_genconfig")
+                    o.Merge(new JObject { { "WDT", 0 }, { "HI", 0 } });
+                m_cloud[key] = o;
+            }
+            if (kind == "di_value")
+                o["Val"] = Bits[ch] ? 1 : 0;
+            else if (kind == "do_value")
+                o["Val"] = Bits[DoStart + ch] ? 1 : 0;
+            else if (kind == "ai_value")
+            {
+                o["Val"] = Regs[ch];
+                o["Rng"] = m_cloud.ContainsKey("ai_config/ch_" + ch) ? m_cloud["ai_config/ch_" + ch]["Rng"] : RangeOf(ch);
+            }
+            return o;
+        }
+
+        private IEnumerable<string> CloudKeys()
+        {
+            Func<string, int, IEnumerable<string>> chs = (kind, n) => Enumerable.Range(0, n).Select(i => kind + "/ch_" + i);
+            IEnumerable<string> keys = chs("di_config", Model.Di).Concat(chs("di_value", Model.Di)).Concat(chs("do_config", Model.Do))
+                .Concat(chs("do_value", Model.Do)).Concat(chs("ai_config", Model.Ai)).Concat(chs("ai_value", Model.Ai))
+                .Concat(chs("ao_config", Model.Ao)).Concat(chs("ao_value", Model.Ao));
+            if (Model.Do > 0)
+                keys = keys.Concat(new[] { "do_genconfig" });
+            if (Model.Ai > 0)
+                keys = keys.Concat(new[] { "ai_genconfig" });
+            if (Model.Ao > 0)
+                keys = keys.Concat(new[] { "ao_genconfig" });
+            return keys;
+        }
+
+        /// <summary>Publishes one object's state on its update topic, or, with null, every object's.</summary>
+        private void CloudUpdate(string only)
+        {
+            MqttConnection broker = m_broker;
+            if (broker == null)
+                return;
+            foreach (string key in only != null ? new[] { only } : CloudKeys())
+            {
+                string payload;
+                lock (this)
+                    payload = CloudState(key).ToString(Newtonsoft.Json.Formatting.None);
+                broker.Publish("Advantech/" + MacId + "/update/sensor/" + key.Replace("/", "/slot_0/").Replace("genconfig", "genconfig/slot_0"),
+                    Encoding.UTF8.GetBytes(payload), 0, true, 0);
+            }
+        }
+
+        /// <summary>"Advantech/(MAC)/set/sensor/(kind)/slot_0[/ch_n]": keep the fields sent, answer on the ack topic.</summary>
+        private void CloudSet(string topic, string payload)
+        {
+            string[] parts = topic.Split('/');
+            JObject set;
+            try { set = JObject.Parse(payload); }
+            catch (Exception) { return; }
+            if (topic.EndsWith("/ota"))
+            {
+                new Thread(() => CloudFetch(topic, (string)set["url"])) { IsBackground = true }.Start();
+                return;
+            }
+            if (parts.Length < 6 || parts[3] != "sensor" || !parts[5].StartsWith("slot_"))
+                return;
+            string key = parts[4] + (parts.Length > 6 ? "/" + parts[6] : "");
+            if (!CloudKeys().Contains(key))
+                return;
+            JObject ack;
+            lock (this)
+            {
+                JObject state = CloudState(key);
+                foreach (JProperty p in set.Properties().Where(p => p.Name != "cfg_id" && p.Name != "Ch"))
+                    state[p.Name] = p.Value;
+                if (parts[4] == "do_value" && set["Val"] != null)
+                    Bits[DoStart + (int)state["Ch"]] = (int)set["Val"] != 0;
+                ack = (JObject)CloudState(key).DeepClone();
+                ack["cfg_id"] = set["cfg_id"];
+            }
+            Program.Log("mqtt: " + topic + " " + payload);
+            m_broker.Publish(topic.Replace("/set/", "/ack/set/"), Encoding.UTF8.GetBytes(ack.ToString(Newtonsoft.Json.Formatting.None)), 0, false, 0);
+            CloudUpdate(key);
+        }
+
+        private void CloudFetch(string topic, string url)
+        {
+            JObject answer;
+            try
+            {
+                using (System.Net.WebClient web = new System.Net.WebClient())
+                {
+                    JObject file = JObject.Parse(web.DownloadString(url));
+                    lock (this)
+                        m_settings["ConfigFile"] = (string)file["fileName"];
+                    answer = new JObject { { "result", "ok" }, { "fileName", file["fileName"] }, { "fileSize", Convert.FromBase64String((string)file["file"]).Length } };
+                }
+            }
+            catch (Exception ex)
+            {
+                answer = new JObject { { "result", "failed" }, { "message", ex.Message } };
+            }
+            Program.Log("mqtt: " + topic + " " + url + " -> " + answer.ToString(Newtonsoft.Json.Formatting.None));
+            m_broker.Publish(topic.Replace("/ota", "/ack/ota"), Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None)), 0, false, 0);
+        }
+    }
+}
