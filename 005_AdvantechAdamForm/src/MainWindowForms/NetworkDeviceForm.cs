@@ -88,7 +88,7 @@ namespace Advantech.AdamForm
         {
             byte[] bytes = version as byte[];
             if (bytes != null)
-                return bytes.Length >= 2 ? bytes[0].ToString() + "." + bytes[1].ToString("D2") : BitConverter.ToString(bytes);
+                return bytes.Length >= 2 ? bytes[1].ToString("X") + "." + bytes[0].ToString("X2") : BitConverter.ToString(bytes);   // [minor, major], as the program reads FwVer[1]
             return Convert.ToString(version);
         }
 
