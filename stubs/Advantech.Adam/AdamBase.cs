@@ -47,14 +47,15 @@ namespace Advantech.Adam
         /// <summary>The command as sent: with the checksum when it is on, and the '\r'.</summary>
         internal string FrameCommand(string cmd)
         {
-            string body = cmd.TrimEnd('\r');
+            // Only the one closing '\r': a binary payload may itself end in 13.
+            string body = cmd.EndsWith("\r") ? cmd.Substring(0, cmd.Length - 1) : cmd;
             return (Checksum ? body + AsciiChecksum(body) : body) + "\r";
         }
 
-        /// <summary>The reply as the callers get it: the line and its '\r', the checksum checked and removed when it is on.</summary>
+        /// <summary>The reply as the callers get it: the line (cut before its '\r') and its '\r', the checksum checked and removed when it is on.</summary>
         internal bool UnframeReply(string line, out string reply)
         {
-            string text = line.TrimEnd('\r', '\n');
+            string text = line;
             reply = text + "\r";
             if (!Checksum)
                 return true;
@@ -67,9 +68,12 @@ namespace Advantech.Adam
             return true;
         }
 
+        /// <summary>ISO-8859-1: one byte a char, so the coupler's binary payloads pass whole.</summary>
+        internal static readonly Encoding Latin1 = Encoding.GetEncoding("ISO-8859-1");
+
         internal static byte[] Ascii(string text)
         {
-            return Encoding.ASCII.GetBytes(text);
+            return Latin1.GetBytes(text);
         }
     }
 }

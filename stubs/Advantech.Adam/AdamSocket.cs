@@ -176,11 +176,12 @@ namespace Advantech.Adam
                 int n;
                 if (!Receive(buf, out n))
                     return false;
-                sb.Append(Encoding.ASCII.GetString(buf, 0, n));
+                sb.Append(Latin1.GetString(buf, 0, n));
             }
             while (m_protocol == ProtocolType.Tcp && sb.ToString().IndexOf('\r') < 0);
             string text = sb.ToString();
-            int cr = text.IndexOf('\r');
+            // A datagram is one whole reply, binary payload and all: only its last '\r' ends it.
+            int cr = m_protocol == ProtocolType.Tcp ? text.IndexOf('\r') : text.LastIndexOf('\r');
             return UnframeReply(cr >= 0 ? text.Substring(0, cr) : text, out reply);
         }
 

@@ -417,10 +417,7 @@ namespace Advantech.Adam
         AdamPCI5550 = 21,
         Amat6200 = 23,
         OPCUATCP = 23,
-        AMAX_5070 = 24,
         MCMTCP = 24,
-        Amax5070 = 24,
-        Amax5072 = 25,
         AMAXTCP = 25,
         AmaxNS2510 = 26,
         AmaxRFID = 27,
@@ -441,6 +438,10 @@ namespace Advantech.Adam
         WISE4000_E = 45,
         Wise4000L = 46,
         LDSTCP = 46,
+        // The coupler types carry DeviceType's values: the coupler window casts one to the other.
+        AMAX_5070 = 5070,
+        Amax5070 = 5070,
+        Amax5072 = 5072,
     }
 
     public enum AdamInfoType
