@@ -17,10 +17,10 @@ namespace Advantech.AdamForm
     /// </summary>
     public partial class FormGCL
     {
-        private const int RuleTotal = 16;
+        protected const int RuleTotal = 16;
 
         private StatusStrip m_statusBarMain;
-        private AdamSocket adamUDP;
+        protected AdamSocket adamUDP;
         private AdamSocket adamModbus;
         private ArrayList adamList;
         private int m_iIndex;
@@ -29,9 +29,9 @@ namespace Advantech.AdamForm
         private int m_iScanInterval = 1000;
         private string m_szXmlContent;
 
-        private RuleClass[] m_Rules;
-        private int m_IdxRule;
-        private string[] m_strRuleNoteAll;
+        protected RuleClass[] m_Rules;
+        protected int m_IdxRule;
+        protected string[] m_strRuleNoteAll;
 
         private int m_iDiStart = 1, m_iDiTotal;
         private int m_iDoStart = 17, m_iDoTotal;
@@ -51,10 +51,10 @@ namespace Advantech.AdamForm
 
         private ImageList imgList_Rule;
         private ImageList imgList_IO;
-        private Panel panelTop;
+        protected Panel panelTop;
         private Button btnUpload, btnDownload, btnRun, btnStop;
         private CheckBox chbxMonitor;
-        private Label labLogicStatus;
+        protected Label labLogicStatus;
         private Panel panelRules;
         private PictureBox[] pBoxRuleAll;
         private Label[] labRule_All;
@@ -111,6 +111,15 @@ namespace Advantech.AdamForm
             // ADAM-518 is shown as ADAM-6018 (RefreshPicBoxInput), so it has the same analog inputs.
             InitModule(i_iIndex, ref i_adamList, i_iTimeout, null, 0, 0,
                        (int)i_Adam500Type == 518 ? AnalogInput.GetChannelTotal(Adam6000Type.Adam6018) : 0, 0, 0);
+        }
+
+        /// <summary>A module whose window sets its rules itself (the ADAM-5000/TCP, whose inputs and
+        /// outputs are in the I/O modules of its slots).</summary>
+        protected FormGCL(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iIndex, ref ArrayList i_adamList, int[] i_iTimeout)
+            : this(ref statusBarMain, ref adamUDP)
+        {
+            this.adamModbus = adamModbus;
+            InitModule(i_iIndex, ref i_adamList, i_iTimeout, null, 0, 0, 0, 0, 0);
         }
 
         private void InitModule(int i_iIndex, ref ArrayList i_adamList, int[] i_iTimeout, string i_szXmlContent,
@@ -305,7 +314,7 @@ namespace Advantech.AdamForm
             this.ResumeLayout(false);
         }
 
-        private Button NewButton(string i_strText, int i_iX)
+        protected Button NewButton(string i_strText, int i_iX)
         {
             Button btn = new Button();
             btn.Text = i_strText;

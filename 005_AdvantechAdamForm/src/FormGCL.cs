@@ -1090,7 +1090,7 @@ namespace Advantech.AdamForm //Advantech.AdamForm.FormGCL
         /// Makes the given rule current and redraws every part of the panel from the stored rule,
         /// so call it after any change to m_Rules.
         /// </summary>
-        private void RefreshPanelSingle(int i_RuleIdx)
+        protected void RefreshPanelSingle(int i_RuleIdx)
         {
             m_IdxRule = i_RuleIdx;
 

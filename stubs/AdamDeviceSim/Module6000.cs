@@ -20,7 +20,10 @@ namespace AdamDeviceSim
 {
     partial class Module
     {
-        private const int GclRuleBytes = 93;   // the rule block of a 6000 module
+        private int GclRuleBytes   // the rule block of a 6000 module; a 5000/TCP's adds the 3 + 3 slots of inputs and outputs
+        {
+            get { return Model.Number == 5000 ? 99 : 93; }
+        }
         private readonly Dictionary<int, string> m_gclRules = new Dictionary<int, string>();
         private readonly List<string> m_cloudSets = new List<string>();
         private byte m_logicStatus;
@@ -36,7 +39,7 @@ namespace AdamDeviceSim
         /// <summary>The 6000/6200 answers the core does not give; null leaves the line to the core.</summary>
         private string Answer6000(char lead, string aa, string rest)
         {
-            if (!Is6000)
+            if (!Is6000 && !(Model.Number == 5000 && !Serial && rest.StartsWith("V")))   // a 5000/TCP has the logic rules
                 return null;
             if (lead == '#' && (rest == "FQ1" || rest == "FQ0"))
             {

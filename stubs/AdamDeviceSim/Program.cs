@@ -52,6 +52,8 @@ namespace AdamDeviceSim
             { 4056, new[] { 0, 0, 0, 0, 12 } }, { 4060, new[] { 0, 0, 0, 0, 4 } }, { 4068, new[] { 0, 0, 0, 0, 8 } },
             { 4069, new[] { 0, 0, 0, 0, 8 } }, { 6350, new[] { 0, 0, 0, 18, 18 } }, { 217, new[] { 8, 0, 0, 0, 0 } },
             { 250, new[] { 0, 0, 0, 8, 8 } }, { 5070, new[] { 0, 0, 0, 0, 0 } },
+            { 5000, new[] { 0, 0, 0, 0, 0 } }, { 5017, new[] { 8, 1, 0, 0, 0 } }, { 5051, new[] { 0, 0, 0, 16, 0 } },
+            { 5056, new[] { 0, 0, 0, 0, 16 } },
         };
 
         // Low and high end of each range code (1-14 inputs, 20-23 outputs, 323-386 the 217PN's).
@@ -229,6 +231,9 @@ namespace AdamDeviceSim
 
         private string Answer(char lead, string aa, string rest)
         {
+            string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) : null;
+            if (slotReply != null)
+                return slotReply;
             string own = Answer6000(lead, aa, rest);
             if (own != null)
                 return own;
@@ -884,6 +889,7 @@ namespace AdamDeviceSim
                     eth.Password = get("password", eth.Password);
                     if (eth.Model.Number == 5070)
                         eth.PlugSlots("5017", "5028", "5040", "5046");
+                    eth.InitSlots(get("slots", Module.DefaultSlots), opt.ContainsKey("fw"));
                     Log("ethernet: ADAM-" + eth.Model.Number + " ip " + new IPAddress(eth.Ip) + " mac " + BitConverter.ToString(eth.Mac) + " firmware " + eth.Firmware
                         + " (DI " + eth.Model.Di + ", DO " + eth.Model.Do + ", AI " + eth.Model.Ai + ", AO " + eth.Model.Ao + "); udp 5048, udp 1025, tcp 502");
                     Start("udp 5048", new ConfigService(eth).Run);
@@ -894,6 +900,7 @@ namespace AdamDeviceSim
                 {
                     Module com = new Module(Model.Of(get("serial-type", "4050")), true, get("serial-fw", "1.05"));
                     com.Address = Convert.ToInt32(get("address", "01"), 16);
+                    com.InitSlots(get("slots", Module.DefaultSlots), true);
                     string path = opt["serial"];
                     Start("serial", () => SerialLine(com, path));
                 }

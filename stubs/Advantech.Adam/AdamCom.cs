@@ -6,6 +6,7 @@
 // ASCII commands go out as one line ending in '\r' and the reply is read up to its '\r';
 // Modbus requests go out as RTU frames (address, PDU, CRC-16 low byte first).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
 using System.Text;
@@ -18,8 +19,7 @@ namespace Advantech.Adam
         private readonly int m_portNum;
         private readonly SerialPort m_port;
         private Stream m_stream, m_output;
-        private IAsyncResult m_pendingRead;
-        private readonly byte[] m_readByte = new byte[1];
+        private Input m_input;
         // The five time-outs of SetComPortTimeout, in milliseconds.
         private int m_readInterval = 50, m_readMultiplier = 0, m_readConstant = 1000, m_writeMultiplier = 0, m_writeConstant = 1000;
 
@@ -50,6 +50,7 @@ namespace Advantech.Adam
             {
                 m_port.Open();
                 m_stream = m_output = m_port.BaseStream;
+                m_input = new Input();
                 return true;
             }
             catch (IOException)
@@ -58,7 +59,12 @@ namespace Advantech.Adam
                 {
                     // One stream each way: Mono's FileStream shares one buffer between reading and
                     // writing and would send bytes it has read out again with the next write.
-                    m_stream = new FileStream(m_port.PortName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1, false);
+                    lock (s_inputs)
+                    {
+                        if (!s_inputs.TryGetValue(m_port.PortName, out m_input))
+                            s_inputs[m_port.PortName] = m_input = new Input { Stream = new FileStream(m_port.PortName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1, false) };
+                    }
+                    m_stream = m_input.Stream;
                     m_output = new FileStream(m_port.PortName, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1, false);
                     return true;
                 }
@@ -76,29 +82,41 @@ namespace Advantech.Adam
                 if (m_port.IsOpen)
                     m_port.Close();
                 else if (m_stream != null)
-                {
-                    m_stream.Close();
                     m_output.Close();
-                }
             }
             catch (Exception) { }
             m_stream = null;
-            m_pendingRead = null;
         }
+
+        /// <summary>
+        /// What is read from a device, and a read still open after a time-out. The device stream is
+        /// kept for all connections to it: the program opens a new connection for each node it
+        /// selects without closing the last one, and a read left open there would take the start
+        /// of the next reply.
+        /// </summary>
+        private class Input
+        {
+            public Stream Stream;
+            public IAsyncResult Pending;
+            public readonly byte[] Byte = new byte[1];
+        }
+
+        private static readonly Dictionary<string, Input> s_inputs = new Dictionary<string, Input>();
 
         /// <summary>Reads one byte, waiting at most the read time-out; a read still open after a time-out is taken up by the next call.</summary>
         private int ReadByte()
         {
-            if (m_pendingRead == null)
-                m_pendingRead = m_stream.BeginRead(m_readByte, 0, 1, null, null);
+            Input input = m_input;
+            if (input.Pending == null)
+                input.Pending = m_stream.BeginRead(input.Byte, 0, 1, null, null);
             // per byte read: the multiplier plus the constant (the callers pass a constant of 0)
-            if (!m_pendingRead.AsyncWaitHandle.WaitOne(Math.Max(1, m_readMultiplier + m_readConstant)))
+            if (!input.Pending.AsyncWaitHandle.WaitOne(Math.Max(1, m_readMultiplier + m_readConstant)))
                 throw new TimeoutException();
-            IAsyncResult done = m_pendingRead;
-            m_pendingRead = null;
+            IAsyncResult done = input.Pending;
+            input.Pending = null;
             if (m_stream.EndRead(done) <= 0)
                 throw new IOException();
-            return m_readByte[0];
+            return input.Byte[0];
         }
 
         private void Write(byte[] data)

@@ -58,9 +58,11 @@ namespace Advantech.Adam
         Adam_500_TCP = 0x05,
     }
 
+    /// <summary>First device ID byte of a 5000 main unit that is not a 5000/TCP (whose ID is 0x50
+    /// 0x00, 'P'): the 5000/L, 'L' (the search reads ID bytes as letters too).</summary>
     public enum Adam5000PnPDeviceID : byte
     {
-        ADAM_5000_L = 0x50,
+        ADAM_5000_L = 0x4C,
     }
 
     public enum ADAM_5000E

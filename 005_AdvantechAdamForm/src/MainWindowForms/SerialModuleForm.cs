@@ -124,8 +124,10 @@ namespace Advantech.AdamForm
         {
             if (m_kind == ModuleIoKind.DigitalIO)
             {
-                bool on = value == "1" || string.Compare(value, "on", true) == 0 || string.Compare(value, "true", true) == 0;
+                bool on;
                 string data;
+                if (!TryParseOnOff(value, out on))
+                    return false;
                 if (m_bModbus)
                     return adamCom.Modbus(m_iAddr).ForceSingleCoil(m_iCoilOutBase + channel, on ? 1 : 0);
                 return Transaction("#" + Addr + "1" + channel.ToString("X1") + (on ? "01" : "00"), '>', out data);
@@ -142,6 +144,13 @@ namespace Advantech.AdamForm
                 return Transaction("#" + Addr + channelPart + f.ToString("+00.000;-00.000", CultureInfo.InvariantCulture), '>', out data);
             }
             return false;
+        }
+
+        /// <summary>A digital output value: "1", "on" or "true", "0", "off" or "false" (any case); false for anything else.</summary>
+        public static bool TryParseOnOff(string value, out bool on)
+        {
+            on = value == "1" || string.Compare(value, "on", true) == 0 || string.Compare(value, "true", true) == 0;
+            return on || value == "0" || string.Compare(value, "off", true) == 0 || string.Compare(value, "false", true) == 0;
         }
 
         /// <summary>Splits "+01.234-00.500..." into its signed numbers.</summary>

@@ -105,8 +105,8 @@ namespace Advantech.AdamForm
                 return false;
             if (m_kind == ModuleIoKind.DigitalIO)
             {
-                bool on = value == "1" || string.Compare(value, "on", true) == 0 || string.Compare(value, "true", true) == 0;
-                return adamModbus.Modbus().ForceSingleCoil(m_iCoilOutBase + channel, on ? 1 : 0);
+                bool on;
+                return SerialModuleForm.TryParseOnOff(value, out on) && adamModbus.Modbus().ForceSingleCoil(m_iCoilOutBase + channel, on ? 1 : 0);
             }
             int raw;
             if (m_kind == ModuleIoKind.AnalogOutput && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out raw))
@@ -198,8 +198,8 @@ namespace Advantech.AdamForm
                 return base.WriteValue(channel, value);
             if (m_kind == ModuleIoKind.DigitalIO)
             {
-                bool on = value == "1" || string.Compare(value, "on", true) == 0 || string.Compare(value, "true", true) == 0;
-                return adamModbus.Modbus().ForceSingleCoil(m_iCoilOutBase + channel, on ? 1 : 0);
+                bool on;
+                return SerialModuleForm.TryParseOnOff(value, out on) && adamModbus.Modbus().ForceSingleCoil(m_iCoilOutBase + channel, on ? 1 : 0);
             }
             int raw;
             if (m_kind == ModuleIoKind.AnalogOutput && int.TryParse(value, out raw))
