@@ -261,7 +261,7 @@ namespace Advantech.AdamForm
 
             if (totalChannels > 0 && adamMqttTopics.GetSubscribeTopics().DoGenConfig)
             {
-                dgvSubscribeTopic.Rows.Add("Advantech/" + szMac + "/ctl/sensor/do_genconfig", "ALL");
+                dgvSubscribeTopic.Rows.Add("Advantech/" + szMac + "/ctl/sensor/do_genconfig");
             }
 
             for (int i = 1; i <= totalChannels; i++)

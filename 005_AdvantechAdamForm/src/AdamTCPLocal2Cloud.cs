@@ -467,7 +467,7 @@ namespace Advantech.AdamForm
                 var dataGridRows = (System.Windows.Forms.DataGridViewRowCollection)dataGrid.Rows;
                 //Prevent not saved in member list
                 bool currentState = Convert.ToBoolean(dataGrid[e.ColumnIndex, e.RowIndex].Value);
-                var str = dataGrid[dataGrid.Columns["PublishTopic"].Index, e.RowIndex].Value.ToString();
+                var str = Convert.ToString(dataGrid[dataGrid.Columns["PublishTopic"].Index, e.RowIndex].Value);
                 // The channel type is the text after the last '/'. For example, "x/y/DI" gives
                 // "DI". With no '/', LastIndexOf returns -1, so the whole topic is used.
                 var chnType = str.Substring(str.LastIndexOf('/') + 1);
@@ -475,7 +475,7 @@ namespace Advantech.AdamForm
                 // state, so all channels of one type are enabled or disabled together.
                 foreach (System.Windows.Forms.DataGridViewRow row in dataGridRows)
                 {
-                    string tempStr = row.Cells["PublishTopic"].Value.ToString();
+                    string tempStr = Convert.ToString(row.Cells["PublishTopic"].Value);
                     var tempChnType = tempStr.Substring(tempStr.LastIndexOf('/') + 1);
                     if (tempChnType == chnType)
                         row.Cells["Enable"].Value = currentState;

@@ -114,8 +114,8 @@ namespace AdamDeviceSim
                 case "MQTTPIDIS": return "0";
                 case "MQTTPI": case "MQTTST": return (1000).ToString("X8");
                 case "MQTTHB": return (60).ToString("X4");
-                case "MQTTDB": case "MQTTUSERDB": return "00000000";
-                case "MQTTPD": return "0000";
+                case "MQTTDB": case "MQTTUSERDB": return (1000).ToString("X8");
+                case "MQTTPD": return (1000).ToString("X4");
                 case "MQTTHC": return "00000000";
                 case "MQTTDE": return "0" + (Cloud("01", false, "MQTTEN") == "!01" ? "Broker not connected" : "MQTT disabled");
                 case "MQTTAICH": return ((1 << Model.Ai) - 1).ToString("X4");
@@ -148,6 +148,13 @@ namespace AdamDeviceSim
                 Regs[20 + i] = Math.Min(Regs[20 + i], Regs[i]);
             }
             m_maxMinKept = true;
+        }
+
+        /// <summary>An access control entry nobody has set: off, in the mode last set for all (index 255).</summary>
+        private string AccessControlDefault()
+        {
+            string all;
+            return "0," + (m_settings.TryGetValue("AccessControl_Config,255", out all) ? all.Split(',')[1] : "0") + ",000000000000";
         }
 
         /// <summary>The firmware text as the 6000/6200 windows read it: a letter, then the version.</summary>

@@ -402,6 +402,7 @@ namespace AdamDeviceSim
                 case "DataStreamingMask": case "ChannelKeepLastValueEnabled": return "0";
                 case "DataStreamingIP": case "SnmpTrapIP": return "0.0.0.0";
                 case "SnmpTrapMask": return "0";
+                case "AccessControl_Config": return AccessControlDefault();
                 case "Configuration": return Model.Ao > 0 ? "22" : null;   // analog output range: 0-10 V
             }
             string value = null;
