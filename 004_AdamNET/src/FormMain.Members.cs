@@ -43,14 +43,15 @@ namespace AdamNET
         private string m_strCoordinatorCurrName = "";
 
         /// <summary>
-        /// Reads a saved serial device row: the timeout from "Timeout0", the scan interval from
-        /// "Timeout3" (the same slot the Ethernet rows keep it in) and the port settings from the
-        /// enum names stored by ToString. A column that is missing or does not parse gives 9600,
-        /// 8 data bits, no parity, one stop bit and the default times.
+        /// Reads a saved serial device row: the timeout from "Timeout2" (the slot the serial rows
+        /// keep it in), the scan interval from "Timeout3" (the same slot the Ethernet rows keep it
+        /// in) and the port settings from the enum names stored by ToString. A column that is
+        /// missing or does not parse gives 9600, 8 data bits, no parity, one stop bit and the
+        /// default times.
         /// </summary>
         private void GetCOMsetting(out int timeout, out int scanInterval, out Baudrate baudrate, out Databits databits, out Parity parity, out Stopbits stopbits, DataRow row)
         {
-            timeout = ReadRowInt(row, "Timeout0", 300);
+            timeout = ReadRowInt(row, "Timeout2", 300);
             scanInterval = ReadRowInt(row, "Timeout3", 1000);
             baudrate = ReadRowEnum(row, "Baudrate", Baudrate.Baud_9600);
             databits = ReadRowEnum(row, "Databits", Databits.Bits_8);

@@ -69,7 +69,7 @@ namespace AdamNET
             Controls.AddRange(new Control[] { title, listViewDevice });
             foreach (DataRow row in table.Rows)
             {
-                string address = Cell(row, "IP").Length > 0 ? Cell(row, "IP") : "COM" + Cell(row, "ComPort") + " / " + Cell(row, "Address");
+                string address = IpOf(row).Length > 0 ? IpOf(row) : "COM" + Cell(row, "ComPort") + " / " + Cell(row, "Address");
                 listViewDevice.Items.Add(new ListViewItem(new string[] { Cell(row, "Title"), Cell(row, "AdamType"), Cell(row, "ModuleType"), address, "" }));
             }
         }
@@ -79,6 +79,13 @@ namespace AdamNET
             return row.Table.Columns.Contains(column) ? row[column].ToString().Trim() : string.Empty;
         }
 
+        /// <summary>The device's IP address; empty for a serial device, whose row keeps "0" there.</summary>
+        private static string IpOf(DataRow row)
+        {
+            string ip = Cell(row, "IP");
+            return ip == "0" ? string.Empty : ip;
+        }
+
         /// <summary>Pings every Ethernet device of the group and shows the answer (or "-" for serial devices).</summary>
         public void DiagnoseConnection()
         {
@@ -86,7 +93,7 @@ namespace AdamNET
             {
                 for (int i = 0; i < m_table.Rows.Count && i < listViewDevice.Items.Count; i++)
                 {
-                    string ip = Cell(m_table.Rows[i], "IP");
+                    string ip = IpOf(m_table.Rows[i]);
                     string result = "-";
                     if (ip.Length > 0)
                     {

@@ -72,7 +72,7 @@ namespace AdamNET.Tests.Part004
         public void SavedSerialDeviceRowGivesThePortSettings()
         {
             DataTable table = new DataTable();
-            foreach (string column in new[] { "Timeout0", "Timeout3", "Baudrate", "Databits", "Parity", "Stopbits" })
+            foreach (string column in new[] { "Timeout2", "Timeout3", "Baudrate", "Databits", "Parity", "Stopbits" })
                 table.Columns.Add(column);
             DataRow row = table.Rows.Add("500", "250", "nonsense", "", "", "");
             object[] args = { 0, 0, null, null, null, null, row };

@@ -1,0 +1,85 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AdamForm;
+using AdamNET;
+using Xunit;
+
+namespace AdamNET.Tests.Part004
+{
+    public class SerialFavouriteAndDialogTests
+    {
+        private static object Invoke(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        private static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        [Fact]
+        public void SerialDeviceAddedFromTheTreeOpensAtItsAddressWithThePortTimeout()
+        {
+            TreeView tree = new TreeView();
+            tree.Nodes.AddRange(new[] { new TreeNode("Serial"), new TreeNode("Ethernet"), new TreeNode("Favorite Group") });
+            TreeNode port = new TreeNode("COM1", 5, 6);
+            port.Tag = 1;
+            tree.Nodes[0].Nodes.Add(port);
+            port.Nodes.Add(new TreeNode("4050(1Ah)", 11, 12));     // as the serial search names it
+            tree.SelectedNode = port;
+            DataSet groups = new DataSet();
+            ComSetting setting = new ComSetting();
+            setting.Timeout = 250;
+            using (FormAddDevicesToGroup form = new FormAddDevicesToGroup(ref tree, ref groups, ref setting))
+            {
+                Invoke(form, "FormAddDevicesToGroup_Load", form, EventArgs.Empty);
+                Invoke(form, "btnAddDeviceAll_Click", form, EventArgs.Empty);
+                Invoke(form, "AddDevicesOK");
+            }
+            DataRow row = groups.Tables["NewGroup"].Rows[0];
+            Assert.Equal("Adam4000", row["AdamType"]);
+            Assert.Equal("26", row["Address"]);
+
+            // what the favourite opener reads back from the row
+            object[] args = new object[7];
+            args[6] = row;
+            typeof(FormMain).GetMethod("GetCOMsetting", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(FormatterServices.GetUninitializedObject(typeof(FormMain)), args);
+            Assert.Equal(250, args[0]);
+            Assert.Equal(Baudrate.Baudrate9600, args[2]);
+        }
+
+        [Fact]
+        public void AboutShowsTheUtilityTitleAndVersion()
+        {
+            UtClass utility = new UtClass();
+            using (FormHelpAdvantech about = new FormHelpAdvantech())
+            {
+                string[] shown = about.Controls.OfType<Label>().Select(l => l.Text).ToArray();
+                Assert.Contains(utility.GetHelpTitle(), shown);
+                Assert.Contains(utility.Version, shown);
+            }
+        }
+
+        [Fact]
+        public void ComPageListsEachSettingOnce()
+        {
+            ComSetting setting = new ComSetting();
+            using (FormComPort page = new FormComPort(1, ref setting))
+            {
+                foreach (string name in new[] { "cbxBaud", "cbxData", "cbxParity", "cbxStop" })
+                {
+                    ComboBox combo = Field<ComboBox>(page, name);
+                    Assert.Equal(combo.Items.Count, combo.Items.Cast<object>().Distinct().Count());
+                }
+                Assert.Equal(Baudrate.Baudrate9600, Field<ComboBox>(page, "cbxBaud").SelectedItem);
+            }
+        }
+    }
+}
