@@ -380,8 +380,8 @@ namespace Advantech.Adam
     }
 
     // In ascending order. Where names share a value, Mono's ToString takes the name its binary
-    // search lands on: the one the favourite rows store (Adam4000, Adam5000Tcp, Wise4000L, ...)
-    // stands there.
+    // search lands on: the one the favourite rows store (Adam4000, Adam5000Tcp, Wise4000L,
+    // Amax5070, ...) stands there. Adding a member moves where the search lands: check the names.
     public enum AdamType
     {
         None = 0,
@@ -417,31 +417,31 @@ namespace Advantech.Adam
         AdamPCI5550 = 21,
         Amat6200 = 23,
         OPCUATCP = 23,
-        MCMTCP = 24,
-        AMAXTCP = 25,
         AmaxNS2510 = 26,
         AmaxRFID = 27,
         Apax = 29,
         Apax5000 = 30,
-        Apax5070 = 31,
         APAXTCP = 31,
+        Apax5070 = 31,
         Apax5071 = 32,
         Apax5072 = 33,
         Apax5500 = 34,
         ApaxDPCI5070 = 35,
         GVAdam6000 = 37,
         Modbus = 40,
-        RFIDTCP = 44,
         Wise4000 = 44,
+        RFIDTCP = 44,
         WISE4000 = 44,
-        Wise4000E = 45,
         WISE4000_E = 45,
-        Wise4000L = 46,
+        Wise4000E = 45,
         LDSTCP = 46,
+        Wise4000L = 46,
         // The coupler types carry DeviceType's values: the coupler window casts one to the other.
-        AMAX_5070 = 5070,
+        MCMTCP = 5070,
         Amax5070 = 5070,
+        AMAX_5070 = 5070,
         Amax5072 = 5072,
+        AMAXTCP = 5072,
     }
 
     public enum AdamInfoType
