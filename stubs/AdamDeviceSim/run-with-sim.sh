@@ -94,6 +94,18 @@ if [ "${SIM_CLOUD:-0}" = 1 ]; then
 fi
 
 [ $# -gt 0 ] || set -- env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
+# The program runs as root here: chromium, the desktop's browser (Tools > MQTT), starts as root
+# only with --no-sandbox, and xdg-open (with no desktop environment) waits for the browser it
+# starts. So its choice for text/html is a launcher that starts chromium so and returns.
+if [ "$(id -u)" = 0 ]; then
+    mkdir -p "$TMP/xdg/applications"
+    printf '#!/bin/sh\nchromium --no-sandbox "$@" >/dev/null 2>&1 &\n' > "$TMP/xdg/browser"
+    chmod +x "$TMP/xdg/browser"
+    printf '[Desktop Entry]\nType=Application\nName=Browser\nExec=%s %%U\nMimeType=text/html;\n' "$TMP/xdg/browser" \
+        > "$TMP/xdg/applications/browser.desktop"
+    printf '[Default Applications]\ntext/html=browser.desktop\n' > "$TMP/xdg/applications/mimeapps.list"
+    export XDG_DATA_HOME="$TMP/xdg"
+fi
 # in the background (with this shell's input) so that a signal to this script cleans up at once
 ip netns exec "$NS_PROG" env "ADAM_COM$SIM_COM=$TMP/com-prog" "$@" <&0 &
 status=0

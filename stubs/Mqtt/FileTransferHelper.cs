@@ -1,7 +1,8 @@
 // Stand-in for the cloud MQTT helper library: FileTransferHelper, which opens or closes the
 // inbound port of the local file server that cloud I/O modules fetch files from. Here that is an
 // inbound rule of the Windows firewall (netsh); the port comes from the appSettings key
-// "CloudIoFileServerPort" (8080 when unset). Where netsh is missing (Mono on Linux) both fail.
+// "CloudIoFileServerPort" (8080 when unset). Where netsh is missing (Mono on Linux) the same rule
+// goes into the INPUT chain of iptables, found again by its comment (needs root).
 using System;
 using System.Configuration;
 using System.Diagnostics;
@@ -20,19 +21,26 @@ namespace Advantech.AdamMqttClientHelper
         public static bool EnableFileServerPortSetting()
         {
             DisableFileServerPortSetting();
-            return RunNetsh("advfirewall firewall add rule name=\"" + RuleName + "\" dir=in action=allow protocol=TCP localport=" + Port);
+            return Run("netsh", "advfirewall firewall add rule name=\"" + RuleName + "\" dir=in action=allow protocol=TCP localport=" + Port)
+                ?? Run("iptables", IptablesRule("-A")) == true;
         }
 
         public static bool DisableFileServerPortSetting()
         {
-            return RunNetsh("advfirewall firewall delete rule name=\"" + RuleName + "\"");
+            return Run("netsh", "advfirewall firewall delete rule name=\"" + RuleName + "\"") ?? Run("iptables", IptablesRule("-D")) == true;
         }
 
-        private static bool RunNetsh(string arguments)
+        private static string IptablesRule(string action)
+        {
+            return action + " INPUT -p tcp --dport " + Port + " -m comment --comment \"" + RuleName + "\" -j ACCEPT";
+        }
+
+        /// <summary>Whether the command succeeded; null when there is no such program.</summary>
+        private static bool? Run(string program, string arguments)
         {
             try
             {
-                ProcessStartInfo info = new ProcessStartInfo("netsh", arguments);
+                ProcessStartInfo info = new ProcessStartInfo(program, arguments);
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 using (Process process = Process.Start(info))
@@ -40,6 +48,10 @@ namespace Advantech.AdamMqttClientHelper
                     process.WaitForExit();
                     return process.ExitCode == 0;
                 }
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                return null;
             }
             catch (Exception)
             {
