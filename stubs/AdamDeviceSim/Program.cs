@@ -888,13 +888,17 @@ namespace AdamDeviceSim
                     if (wise)
                         PlayWise(eth);
                     eth.Password = get("password", eth.Password);
-                    if (eth.Model.Number == 5070)
+                    bool amax = get("type", "").StartsWith("amax", StringComparison.OrdinalIgnoreCase);
+                    if (eth.Model.Number == 5070 && !amax)
                         eth.PlugSlots("5017", "5028", "5040", "5046");
                     eth.InitSlots(get("slots", Module.DefaultSlots), opt.ContainsKey("fw"));
                     Log("ethernet: ADAM-" + eth.Model.Number + " ip " + new IPAddress(eth.Ip) + " mac " + BitConverter.ToString(eth.Mac) + " firmware " + eth.Firmware
                         + " (DI " + eth.Model.Di + ", DO " + eth.Model.Do + ", AI " + eth.Model.Ai + ", AO " + eth.Model.Ao + "); udp 5048, udp 1025, tcp 502");
                     Start("udp 5048", new ConfigService(eth).Run);
-                    Start("udp 1025", () => AsciiUdp(eth));
+                    if (amax)
+                        StartCoupler(eth, get("slots", null));
+                    else
+                        Start("udp 1025", () => AsciiUdp(eth));
                     Start("tcp 502", () => ModbusTcp(eth));
                 }
                 if (opt.ContainsKey("serial"))

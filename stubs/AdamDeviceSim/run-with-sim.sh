@@ -14,6 +14,9 @@
 #   SIM_LOG (its log, /tmp/adam-device-sim.log). A 63xx (SIM_TYPE=6350) gets the OPC UA server
 #   stand-in (stubs/OpcUaServerSim) beside it at 10.77.0.2:4840, logging to SIM_LOG less .log
 #   plus -opcua.log.
+#   SIM_TYPE=AMAX-5070 is the EtherCAT coupler, with Debian's pure-ftpd as its FTP side at
+#   10.77.0.2:21 (its files in the run's temporary folder); SIM_ARGS="--slots AMAX-5051,AMAX-5056"
+#   picks its modules (default: every module of the shipped descriptions).
 #   SIM_CLOUD (1: also the broker, Debian's mosquitto with stubs/AdamDeviceSim/mosquitto.conf, on
 #   10.77.0.2:1883 and WebSocket 9001, and the EdgeHub stand-in stubs/EdgeHubSim on
 #   http://10.77.0.2:8080; their log SIM_CLOUD_LOG, /tmp/adam-cloud-sim.log).
@@ -84,6 +87,13 @@ case "${SIM_TYPE:-6050}" in 63*)
     ip netns exec "$NS_DEV" mono "$ROOT/stubs/OpcUaServerSim/bin/Debug/net48/OpcUaServerSim.exe" --address 10.77.0.2 \
         > "${SIM_LOG%.log}-opcua.log" 2>&1 &
     echo "OPC UA server stand-in: opc.tcp://10.77.0.2:4840, log ${SIM_LOG%.log}-opcua.log" >&2 ;;
+esac
+case "${SIM_TYPE:-6050}" in [Aa][Mm][Aa][Xx]*)
+    # the coupler's FTP side: Debian's pure-ftpd, user root with an empty password (FtpHelper.cs)
+    mkdir -m 777 "$TMP/ftp"
+    printf '\n\n' | pure-pw useradd root -u nobody -g nogroup -d "$TMP/ftp" -f "$TMP/ftp.passwd" -F "$TMP/ftp.pdb" -m > /dev/null
+    ip netns exec "$NS_DEV" pure-ftpd -S 10.77.0.2,21 -l "puredb:$TMP/ftp.pdb" -E -H -4 >> "$SIM_LOG" 2>&1 &
+    echo "coupler FTP: ftp://10.77.0.2:21 (root, no password), files in $TMP/ftp" >&2 ;;
 esac
 if [ "${SIM_CLOUD:-0}" = 1 ]; then
     SIM_CLOUD_LOG=${SIM_CLOUD_LOG:-/tmp/adam-cloud-sim.log}
