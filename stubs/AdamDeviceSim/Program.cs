@@ -403,6 +403,7 @@ namespace AdamDeviceSim
                 case "DataStreamingIP": case "SnmpTrapIP": return "0.0.0.0";
                 case "SnmpTrapMask": return "0";
                 case "AccessControl_Config": return AccessControlDefault();
+                case "P2P_Config": return "0,0,00000000,0,0," + Rep("0", Model.Di + Model.Do + Model.Ai + Model.Ao) + ",5";   // disabled
                 case "Configuration": return Model.Ao > 0 ? "22" : null;   // analog output range: 0-10 V
             }
             string value = null;
