@@ -8,6 +8,7 @@
 //   UDP 1025  ASCII commands, one datagram each way ("$01M\r" -> "!016050\r").
 //   TCP 502   Modbus/TCP (MBAP header + PDU); an ASCII line on the same connection is answered too.
 //   serial    ASCII lines ending in '\r' (with or without the 2-digit checksum), or Modbus RTU.
+// --secure 1: a module in secure mode (SecureModule.cs: the secure UDP search, HTTPS on TCP 443).
 // ASCII: $AAM name, $AAF firmware, $AA2 configuration, $AA6 DIO status "!(DO)(DI)00" (AO
 // modules: "$AA6[Cn]" the output value), #AA all AI values, #AAn one AI channel (counter modules:
 // its count), #AA1c(00|01) one DO, #AA00(data) the DO byte, #AA[Cn](value) an AO value,
@@ -17,7 +18,7 @@
 // 1.. (raw 0..65535 over the channel's range), AO holding registers 1..; FC 1 and 2 read one bit
 // table, FC 3 and 4 one register table; FC 5, 6, 15, 16 write them.
 // Usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050]
-//        [--fw 5.04] [--password 00000000] [--serial /dev/pts/N --address 01 --serial-type 4050]
+//        [--fw 5.04] [--password 00000000] [--secure 1] [--serial /dev/pts/N --address 01 --serial-type 4050]
 // One line per request goes to stdout; it stops on Ctrl+C or when its standard input closes.
 using System;
 using System.Collections.Generic;
@@ -110,6 +111,7 @@ namespace AdamDeviceSim
         public byte[] Mac, Ip, Subnet = { 255, 255, 255, 0 }, Gateway = { 0, 0, 0, 0 };
         public byte EthernetMode;
         public byte[] HardwareType = { 0x4D, 0x42 };   // search reply bytes 60-61: "MB" for 6000/6200 models
+        public byte[] ModuleStatus = { 0, 0 };   // search reply bytes 70-71 (71 bit 0x02: secure mode, SecureModule.cs)
         public int HostIdle = 10, HostIdleMs;   // host idle (connection watchdog) time: s, ms part
         public readonly bool[] Bits = new bool[65536];
         public readonly ushort[] Regs = new ushort[65536];
@@ -585,6 +587,7 @@ namespace AdamDeviceSim
                     p[56] = fw[1];   // the program reads byte [1] as the major version
                     p[57] = fw[0];
                     Array.Copy(m.HardwareType, 0, p, 60, 2);
+                    Array.Copy(m.ModuleStatus, 0, p, 70, 2);
                     p[75] = (byte)name.Length;
                     p[83] = (byte)desc.Length;
                     Array.Copy(name, 0, p, 88, name.Length);
@@ -657,6 +660,15 @@ namespace AdamDeviceSim
             {
                 EndPoint from = new IPEndPoint(IPAddress.Any, 0);
                 int n = s.ReceiveFrom(buf, ref from);
+                if (n >= 60 && Encoding.ASCII.GetString(buf, 0, 4) == "UCES")
+                {
+                    byte[] answer;
+                    lock (m_module)
+                        answer = SecureRequest(buf, n, from);
+                    if (answer != null)
+                        s.SendTo(answer, from);
+                    continue;
+                }
                 if (n < 56 || Encoding.ASCII.GetString(buf, 0, 4) != "MADA" || buf[52] != 0)
                 {
                     Program.Log("udp 5048 from " + from + ": " + n + " bytes, not a plain request, ignored");
@@ -789,7 +801,7 @@ namespace AdamDeviceSim
             Log("tcp 502: " + peer + " closed");
         }
 
-        private static ushort Crc16(byte[] data, int count)
+        public static ushort Crc16(byte[] data, int count)
         {
             ushort crc = 0xFFFF;
             for (int i = 0; i < count; i++)
@@ -872,7 +884,7 @@ namespace AdamDeviceSim
             Func<string, string, string> get = (key, def) => opt.ContainsKey(key) ? opt[key] : def;
             if (args.Length % 2 != 0 || !opt.ContainsKey("type") && !opt.ContainsKey("serial"))
             {
-                Console.Error.WriteLine("usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050] [--fw 5.04] [--password 00000000]");
+                Console.Error.WriteLine("usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050] [--fw 5.04] [--password 00000000] [--secure 1]");
                 Console.Error.WriteLine("       [--serial /dev/pts/N --address 01 --serial-type 4050 --serial-fw 1.05]");
                 return 2;
             }
@@ -901,6 +913,8 @@ namespace AdamDeviceSim
                     else
                         Start("udp 1025", () => AsciiUdp(eth));
                     Start("tcp 502", () => ModbusTcp(eth));
+                    if (get("secure", "0") == "1")
+                        StartSecure(eth);
                 }
                 if (opt.ContainsKey("serial"))
                 {

@@ -20,6 +20,8 @@
 #   SIM_CLOUD (1: also the broker, Debian's mosquitto with stubs/AdamDeviceSim/mosquitto.conf, on
 #   10.77.0.2:1883 and WebSocket 9001, and the EdgeHub stand-in stubs/EdgeHubSim on
 #   http://10.77.0.2:8080; their log SIM_CLOUD_LOG, /tmp/adam-cloud-sim.log).
+#   SIM_SECURE (1: the module is in secure mode, with HTTPS on 443; e.g. SIM_TYPE=6350
+#   SIM_SECURE=1, log in as admin with password 00000000).
 set -eu
 cd "$(dirname "$0")/../.."
 ROOT=$(pwd)
@@ -74,7 +76,7 @@ for _ in $(seq 50); do [ -e "$TMP/com-sim" ] && [ -e "$TMP/com-prog" ] && break;
 mkfifo "$TMP/sim-stdin"
 ip netns exec "$NS_DEV" mono "$SIM_EXE" --type "${SIM_TYPE:-6050}" --ip 10.77.0.2 \
     --serial "$TMP/com-sim" --address "${SIM_ADDRESS:-01}" --serial-type "${SIM_SERIAL_TYPE:-4050}" \
-    ${SIM_ARGS:-} < "$TMP/sim-stdin" > "$SIM_LOG" 2>&1 &
+    ${SIM_SECURE:+--secure "$SIM_SECURE"} ${SIM_ARGS:-} < "$TMP/sim-stdin" > "$SIM_LOG" 2>&1 &
 SIM_PID=$!
 exec 3> "$TMP/sim-stdin"
 for _ in $(seq 100); do

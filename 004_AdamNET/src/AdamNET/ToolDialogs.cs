@@ -313,8 +313,11 @@ namespace AdamNET
         protected override bool Accept()
         {
             string seed;
-            int status = 0;
-            if (m_client.UserAccount.GetLoginSeedData(out seed) && m_client.UserAccount.Login(seed, txtUser.Text.Trim(), txtPassword.Text, out status))
+            // 0 is the code of a good first login; a failed seed request leaves "unknown code".
+            int status = (int)AuthStatus.AUTH_UNKNOWN_CODE;
+            // Login is true when the device answered; only IsLogin says the account was accepted.
+            if (m_client.UserAccount.GetLoginSeedData(out seed) && m_client.UserAccount.Login(seed, txtUser.Text.Trim(), txtPassword.Text, out status)
+                && m_client.IsLogin)
                 return true;
             NeedToReLoginAgain = MessageBox.Show("Login failed (" + status.ToString() + "). Try another user name or password?", "Error", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes;
             if (!NeedToReLoginAgain)
