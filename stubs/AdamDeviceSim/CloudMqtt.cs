@@ -7,8 +7,8 @@
 // with its profile, answers each "Advantech/<MAC>/set/sensor/<kind>/slot_0[/ch_n]" on
 // ".../ack/set/..." with the same cfg_id, keeps what was set (digital outputs in the module's own
 // state), and publishes the state on ".../update/sensor/..." (retained; values every second).
-// A configuration file offered on "Advantech/<MAC>/ota" ({"url": ...}) is fetched and kept, and
-// the answer goes out on ".../ack/ota".
+// A configuration file offered on "Advantech/<MAC>/set/ota" ({"url": ...}) is fetched and kept,
+// and the answer (with the same cfg_id) goes out on ".../ack/set/ota".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +43,16 @@ namespace AdamDeviceSim
             if (name == "WPMPEN")
                 new Thread(() => CloudSwitch(m_mqtt["WPMPEN"] == "01")) { IsBackground = true }.Start();
             return ">" + aa;
+        }
+
+        /// <summary>"--broker host:port": a module bound to EdgeHub before, on its broker from the start
+        /// ("--lan off" leaves it there alone, beside another module stand-in).</summary>
+        public void CloudStart(string broker)
+        {
+            lock (this)
+                Cloud("01", true, "MQTTAD" + broker);
+            m_mqtt["WPMPEN"] = "01";
+            new Thread(() => CloudSwitch(true)) { IsBackground = true }.Start();
         }
 
         private byte[] StatusJson(string status)
@@ -89,7 +99,7 @@ namespace AdamDeviceSim
                 if (!open)
                     return;
                 m_broker = broker;
-                broker.Subscribe(new[] { "Advantech/" + MacId + "/set/#", "Advantech/" + MacId + "/ota" }, 5000);
+                broker.Subscribe(new[] { "Advantech/" + MacId + "/set/#" }, 5000);
                 broker.Publish(status, StatusJson("connect"), 0, true, 0);
                 m_cloudTimer = new Timer(o => CloudUpdate(null), null, 0, 1000);
             }
@@ -164,7 +174,7 @@ namespace AdamDeviceSim
             catch (Exception) { return; }
             if (topic.EndsWith("/ota"))
             {
-                new Thread(() => CloudFetch(topic, (string)set["url"])) { IsBackground = true }.Start();
+                new Thread(() => CloudFetch(topic, set)) { IsBackground = true }.Start();
                 return;
             }
             if (parts.Length < 6 || parts[3] != "sensor" || !parts[5].StartsWith("slot_"))
@@ -188,8 +198,9 @@ namespace AdamDeviceSim
             CloudUpdate(key);
         }
 
-        private void CloudFetch(string topic, string url)
+        private void CloudFetch(string topic, JObject set)
         {
+            string url = (string)set["url"];
             JObject answer;
             try
             {
@@ -205,8 +216,9 @@ namespace AdamDeviceSim
             {
                 answer = new JObject { { "result", "failed" }, { "message", ex.Message } };
             }
+            answer["cfg_id"] = set["cfg_id"];
             Program.Log("mqtt: " + topic + " " + url + " -> " + answer.ToString(Newtonsoft.Json.Formatting.None));
-            m_broker.Publish(topic.Replace("/ota", "/ack/ota"), Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None)), 0, false, 0);
+            m_broker.Publish(topic.Replace("/set/", "/ack/set/"), Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None)), 0, false, 0);
         }
     }
 }

@@ -885,7 +885,7 @@ namespace AdamDeviceSim
             if (args.Length % 2 != 0 || !opt.ContainsKey("type") && !opt.ContainsKey("serial"))
             {
                 Console.Error.WriteLine("usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050] [--fw 5.04] [--password 00000000] [--secure 1]");
-                Console.Error.WriteLine("       [--serial /dev/pts/N --address 01 --serial-type 4050 --serial-fw 1.05]");
+                Console.Error.WriteLine("       [--serial /dev/pts/N --address 01 --serial-type 4050 --serial-fw 1.05] [--broker host:port] [--lan off]");
                 return 2;
             }
             try
@@ -907,14 +907,19 @@ namespace AdamDeviceSim
                     eth.InitSlots(get("slots", Module.DefaultSlots), opt.ContainsKey("fw"));
                     Log("ethernet: ADAM-" + eth.Model.Number + " ip " + new IPAddress(eth.Ip) + " mac " + BitConverter.ToString(eth.Mac) + " firmware " + eth.Firmware
                         + " (DI " + eth.Model.Di + ", DO " + eth.Model.Do + ", AI " + eth.Model.Ai + ", AO " + eth.Model.Ao + "); udp 5048, udp 1025, tcp 502");
-                    Start("udp 5048", new ConfigService(eth).Run);
-                    if (amax)
-                        StartCoupler(eth, get("slots", null));
-                    else
-                        Start("udp 1025", () => AsciiUdp(eth));
-                    Start("tcp 502", () => ModbusTcp(eth));
-                    if (get("secure", "0") == "1")
-                        StartSecure(eth);
+                    if (get("lan", "on") != "off")
+                    {
+                        Start("udp 5048", new ConfigService(eth).Run);
+                        if (amax)
+                            StartCoupler(eth, get("slots", null));
+                        else
+                            Start("udp 1025", () => AsciiUdp(eth));
+                        Start("tcp 502", () => ModbusTcp(eth));
+                        if (get("secure", "0") == "1")
+                            StartSecure(eth);
+                    }
+                    if (opt.ContainsKey("broker"))
+                        eth.CloudStart(opt["broker"]);
                 }
                 if (opt.ContainsKey("serial"))
                 {

@@ -19,7 +19,9 @@
 #   picks its modules (default: every module of the shipped descriptions).
 #   SIM_CLOUD (1: also the broker, Debian's mosquitto with stubs/AdamDeviceSim/mosquitto.conf, on
 #   10.77.0.2:1883 and WebSocket 9001, and the EdgeHub stand-in stubs/EdgeHubSim on
-#   http://10.77.0.2:8080; their log SIM_CLOUD_LOG, /tmp/adam-cloud-sim.log).
+#   http://10.77.0.2:8080; their log SIM_CLOUD_LOG, /tmp/adam-cloud-sim.log). SIM_CLOUD_PEER (a model,
+#   e.g. 6050: a second module, MAC 02:00:00:4D:00:03, only on the broker, already bound to EdgeHub
+#   as "<model> peer"; its firmware SIM_CLOUD_PEER_FW, D6.15B07).
 #   SIM_SECURE (1: the module is in secure mode, with HTTPS on 443; e.g. SIM_TYPE=6350
 #   SIM_SECURE=1, log in as admin with password 00000000).
 set -eu
@@ -100,8 +102,14 @@ esac
 if [ "${SIM_CLOUD:-0}" = 1 ]; then
     SIM_CLOUD_LOG=${SIM_CLOUD_LOG:-/tmp/adam-cloud-sim.log}
     ip netns exec "$NS_DEV" mosquitto -c "$ROOT/stubs/AdamDeviceSim/mosquitto.conf" > "$SIM_CLOUD_LOG" 2>&1 &
+    PEER=()
+    if [ -n "${SIM_CLOUD_PEER:-}" ]; then
+        PEER=(--device "$SIM_CLOUD_PEER peer,ADAM-$SIM_CLOUD_PEER,0200004D0003")
+        ip netns exec "$NS_DEV" mono "$SIM_EXE" --type "$SIM_CLOUD_PEER" --ip 10.77.0.3 --fw "${SIM_CLOUD_PEER_FW:-D6.15B07}" \
+            --lan off --broker 10.77.0.2:1883 < "$TMP/sim-stdin" >> "$SIM_CLOUD_LOG" 2>&1 &
+    fi
     ip netns exec "$NS_DEV" mono "$ROOT/stubs/EdgeHubSim/bin/Debug/net48/EdgeHubSim.exe" --broker 10.77.0.2:1883 \
-        --address 10.77.0.2 < "$TMP/sim-stdin" >> "$SIM_CLOUD_LOG" 2>&1 &
+        --address 10.77.0.2 "${PEER[@]}" < "$TMP/sim-stdin" >> "$SIM_CLOUD_LOG" 2>&1 &
     echo "broker: 10.77.0.2:1883 (WebSocket 9001), EdgeHub stand-in: http://10.77.0.2:8080, log $SIM_CLOUD_LOG" >&2
 fi
 

@@ -5,10 +5,11 @@
 // credentials that point at the broker (--broker host:port, --broker-user, --broker-password). A
 // device's status, address and profile are what the module itself publishes on the broker
 // ("Advantech/<MAC>/Device_Status"). Configuration files uploaded to the group configuration are
-// kept; notifying devices publishes "Advantech/<MAC>/ota" with the file's download address
-// (GET /connect/device/groupconfig/file/<id>), and each module's answer on ".../ack/ota" is logged.
+// kept; notifying devices publishes "Advantech/<MAC>/set/ota" with the file's download address
+// (GET /connect/device/groupconfig/file/<id>), and each module's answer on ".../ack/set/ota" is logged.
 // Usage: mono EdgeHubSim.exe [--port 8080] [--user user@example.com] [--password edgehub]
 //        [--tenant Plant] [--org "Line A"] [--broker 10.77.0.2:1883] [--address 10.77.0.2]
+//        [--device name,ADAM-6017,MAC (a device created before)]
 // One line per request goes to stdout; it stops on Ctrl+C or when its standard input closes.
 using System;
 using System.Collections.Generic;
@@ -181,8 +182,8 @@ namespace EdgeHubSim
                     {
                         JObject target = DeviceById((string)id);
                         if (target != null)
-                            s_broker.Publish("Advantech/" + target["mac"] + "/ota",
-                                Encoding.UTF8.GetBytes(new JObject { { "cmd", body["cmd"] }, { "url", url } }.ToString()), 0, false, 0);
+                            s_broker.Publish("Advantech/" + target["mac"] + "/set/ota",
+                                Encoding.UTF8.GetBytes(new JObject { { "cmd", body["cmd"] }, { "url", url }, { "cfg_id", "ota-" + id } }.ToString()), 0, false, 0);
                     }
                     return Tuple.Create(200, (JToken)new JObject());
             }
@@ -213,6 +214,12 @@ namespace EdgeHubSim
         {
             for (int i = 0; i + 1 < args.Length; i += 2)
                 s_opt[args[i].TrimStart('-')] = args[i + 1];
+            if (s_opt.ContainsKey("device"))
+            {
+                string[] told = s_opt["device"].Split(',');   // a device created before: name,product,MAC
+                s_devices.Add(new JObject { { "devid", s_nextId++ }, { "name", told[0] }, { "type", told[1] }, { "mac", told[2] },
+                    { "deviceserial", told[2] }, { "model", told[1] }, { "orgId", OrgId } });
+            }
             s_broker = new MqttConnection(new MqttClientConfig { Host = s_opt["broker"], UserName = s_opt["broker-user"], Password = s_opt["broker-password"],
                 ClientId = "edgehub-sim", KeepAlive = 60, ConnTimeout = 5000, CleanSession = true });
             s_broker.MessageReceived += (topic, payload, retain) =>
@@ -238,7 +245,7 @@ namespace EdgeHubSim
                     throw new Exception("no broker at " + s_opt["broker"]);
                 Thread.Sleep(200);
             }
-            s_broker.Subscribe(new List<string> { "Advantech/+/Device_Status", "Advantech/+/ack/ota" }, 5000);
+            s_broker.Subscribe(new List<string> { "Advantech/+/Device_Status", "Advantech/+/ack/set/ota" }, 5000);
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://*:" + s_opt["port"] + "/");
             listener.Start();

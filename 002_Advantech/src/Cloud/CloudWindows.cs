@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Advantech.AdamForm;
 using Advantech.AdamMqttClientHelper;
+using Advantech.Cloud.CommonConfigForm.TabFirmware;
 using Advantech.EdgeHub.Library;
 using Advantech.IOUserCtl;
 using Mqtt_managedClient;
@@ -255,7 +256,10 @@ namespace Advantech.Cloud
 
 namespace Advantech.Cloud.CloudGroupConfig
 {
-    /// <summary>Group configuration view of the cloud (or EdgeHub) devices: the devices to configure and a search again.</summary>
+    /// <summary>
+    /// Group configuration of the cloud (or EdgeHub) devices: a configuration file (.cfg, chosen
+    /// with FormAddFile) is sent to the checked devices, which fetch it; search again; close.
+    /// </summary>
     public class FormCloudGroupConfig : Form
     {
         public delegate void EventHandler_ReSearch();
@@ -266,6 +270,8 @@ namespace Advantech.Cloud.CloudGroupConfig
         public readonly ArrayList DeviceList;
         public readonly bool IsEdgeHub;
         public readonly CheckedListBox listDevices;
+        public readonly Label lblFile;
+        public readonly Button btnAddFile, btnSend;
 
         public FormCloudGroupConfig(ref ArrayList deviceList, bool i_bEdgeHub)
         {
@@ -273,22 +279,54 @@ namespace Advantech.Cloud.CloudGroupConfig
             IsEdgeHub = i_bEdgeHub;
             Text = i_bEdgeHub ? "EdgeHub Group Configuration" : "Cloud Group Configuration";
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(420, 340);
+            ClientSize = new Size(420, 370);
             listDevices = new CheckedListBox();
-            listDevices.SetBounds(12, 12, 396, 280);
+            listDevices.CheckOnClick = true;
+            listDevices.SetBounds(12, 12, 396, 250);
+            lblFile = new Label();
+            lblFile.SetBounds(12, 270, 396, 20);
+            lblFile.Text = "Configuration file: (none)";
+            btnAddFile = new Button();
+            btnAddFile.SetBounds(12, 295, 120, 28);
+            btnAddFile.Text = "Add File...";
+            btnSend = new Button();
+            btnSend.SetBounds(144, 295, 264, 28);
+            btnSend.Text = "Send to the checked devices";
             Button btnSearch = new Button();
-            btnSearch.SetBounds(12, 300, 120, 28);
+            btnSearch.SetBounds(12, 332, 120, 28);
             btnSearch.Text = "Search again";
             btnSearch.Click += delegate { if (ReSearch != null) ReSearch(); Close(); };
-            Controls.AddRange(new Control[] { listDevices, btnSearch });
+            Button btnClose = new Button();
+            btnClose.SetBounds(288, 332, 120, 28);
+            btnClose.Text = "Close";
+            btnClose.Click += delegate { Close(); };
+            CancelButton = btnClose;
+            Controls.AddRange(new Control[] { listDevices, lblFile, btnAddFile, btnSend, btnSearch, btnClose });
+        }
+
+        /// <summary>The EdgeHub session has ended: the view closes and the main window returns to its login page.</summary>
+        public void OnSwithToLogoutState()
+        {
+            Close();
+            if (SwithToLogoutState != null)
+                SwithToLogoutState();
         }
     }
 
-    /// <summary>Presenter of the cloud group configuration: fills the view with the devices and shows it.</summary>
+    /// <summary>
+    /// Presenter of the cloud group configuration: fills the view with the devices and sends the
+    /// chosen configuration file to the checked ones. Through EdgeHub the file goes to its cloud
+    /// storage and the devices are told to download it; a user cloud's devices fetch it from this
+    /// computer's Cloud I/O file server port (Setup > Cloud I/O File Server Port Setting), as told
+    /// on their ".../set/ota" topic.
+    /// </summary>
     public class CloudGroupConfigPst : IDisposable
     {
         private readonly FormCloudGroupConfig m_view;
         private readonly IEdgeHubLib m_edgeHubLib;
+        private FormAddFile m_file;
+        private System.Net.HttpListener m_fileServer;
+        private byte[] m_served;
 
         public CloudGroupConfigPst(FormCloudGroupConfig view, bool i_bEdgeHub, IEdgeHubLib edgeHubLib)
         {
@@ -300,6 +338,8 @@ namespace Advantech.Cloud.CloudGroupConfig
                 if (info != null)
                     view.listDevices.Items.Add(info.UserDefinedName + " (" + info.DeviceName + ", " + info.MacId + ")");
             }
+            view.btnAddFile.Click += delegate { AddFile(); };
+            view.btnSend.Click += delegate { Send(); };
         }
 
         public DialogResult ShowDialog()
@@ -307,8 +347,110 @@ namespace Advantech.Cloud.CloudGroupConfig
             return m_view.ShowDialog();
         }
 
+        private void AddFile()
+        {
+            FormAddFile form = new FormAddFile();
+            form.ShowDialog(m_view);
+            if (!string.IsNullOrEmpty(form.FilePath))
+            {
+                m_file = form;
+                m_view.lblFile.Text = "Configuration file: " + form.FileName + " (" + form.Description + ")";
+            }
+        }
+
+        private void Send()
+        {
+            List<MqttDeviceInfo> devices = new List<MqttDeviceInfo>();
+            foreach (int index in m_view.listDevices.CheckedIndices)
+                devices.Add((MqttDeviceInfo)m_view.DeviceList[index]);
+            if (m_file == null || devices.Count == 0)
+            {
+                MessageBox.Show("Please add a configuration file and check the devices to send it to.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            byte[] content = System.IO.File.ReadAllBytes(m_file.FilePath);
+            m_view.Cursor = Cursors.WaitCursor;
+            bool sent = m_view.IsEdgeHub ? SendThroughEdgeHub(devices, content) : SendFromFileServer(devices, content);
+            m_view.Cursor = Cursors.Default;
+            if (m_view.IsEdgeHub && !sent && m_edgeHubLib.IsTokenExpired())
+            {
+                m_edgeHubLib.Logout();
+                MessageBox.Show("Token expired, please login again!", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                m_view.OnSwithToLogoutState();
+                return;
+            }
+            MessageBox.Show(sent ? "The configuration file was sent to " + devices.Count + " device(s)." : "Sending the configuration file failed.",
+                "Group Configuration", MessageBoxButtons.OK, sent ? MessageBoxIcon.Information : MessageBoxIcon.Error);
+        }
+
+        private bool SendThroughEdgeHub(List<MqttDeviceInfo> devices, byte[] content)
+        {
+            List<EdgeHubConfigurationFileInfo> files;
+            if (!m_edgeHubLib.HttpUloadConfigureFileByUser(devices[0].DeviceName, m_file.FileName, content.Length, Convert.ToBase64String(content), m_file.Description)
+                || !m_edgeHubLib.HttpGetDeviceConfigurationList(devices[0].EdgeHubDeviceId, out files) || files.Count == 0)
+                return false;
+            return m_edgeHubLib.HttpNotifyDeviceToDownloadConfigurationFile(devices.ConvertAll(d => d.EdgeHubDeviceId).ToArray(), files[files.Count - 1].Id, 1, 0);
+        }
+
+        private bool SendFromFileServer(List<MqttDeviceInfo> devices, byte[] content)
+        {
+            string port = System.Configuration.ConfigurationManager.AppSettings["CloudIoFileServerPort"] ?? "8080";
+            m_served = Encoding.UTF8.GetBytes(new JObject { { "fileName", m_file.FileName }, { "comments", m_file.Description }, { "file", Convert.ToBase64String(content) } }.ToString());
+            if (m_fileServer == null)
+            {
+                m_fileServer = new System.Net.HttpListener();
+                m_fileServer.Prefixes.Add("http://*:" + port + "/");
+                m_fileServer.Start();
+                System.Net.HttpListener server = m_fileServer;
+                new Thread(() => ServeFile(server)) { IsBackground = true }.Start();
+            }
+            bool all = true;
+            foreach (MqttDeviceInfo device in devices)
+            {
+                AdamMqttClient client = new AdamMqttClient(device.MqttClientConf);
+                string url = "http://" + LocalAddressTowards(device.MqttClientConf.Host) + ":" + port + "/" + m_file.FileName;
+                byte[] ack;
+                all &= client.Connect() && client.PublishWithAck("Advantech/" + device.MacId + "/set/ota",
+                    new JObject { { "cmd", 1 }, { "url", url }, { "cfg_id", "ota" } }.ToString(), "ota", out ack);
+                client.Disconnect();
+            }
+            return all;
+        }
+
+        /// <summary>Answers every request on the file server port with the configuration file.</summary>
+        private void ServeFile(System.Net.HttpListener server)
+        {
+            try
+            {
+                while (true)
+                {
+                    System.Net.HttpListenerContext ctx = server.GetContext();
+                    byte[] served = m_served;
+                    ctx.Response.ContentType = "application/json";
+                    ctx.Response.OutputStream.Write(served, 0, served.Length);
+                    ctx.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>This computer's address on the way to the broker ("host:port").</summary>
+        private static string LocalAddressTowards(string broker)
+        {
+            string[] hostPort = broker.Split(':');
+            using (System.Net.Sockets.Socket socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp))
+            {
+                socket.Connect(hostPort[0], hostPort.Length > 1 ? int.Parse(hostPort[1]) : 1883);
+                return ((System.Net.IPEndPoint)socket.LocalEndPoint).Address.ToString();
+            }
+        }
+
         public void Dispose()
         {
+            if (m_fileServer != null)
+                m_fileServer.Close();
         }
     }
 }
