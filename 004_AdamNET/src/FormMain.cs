@@ -281,11 +281,16 @@ namespace AdamNET
         }
 
         /// <summary>
-        /// These are built when the field initializers run, before the constructor body. Code in
-        /// the constructor can use them without a null check.
+        /// This is built when the field initializers run, before the constructor body. Code in
+        /// the constructor can use it without a null check.
         /// </summary>
         Amax5070CustomizedSetting m_customizedSettings = new Amax5070CustomizedSetting();
-        AmaxFormTheme m_formTheme = new AmaxFormTheme();
+        /// <summary>
+        /// Null until a customized setting file gives a theme: the coupler and slot windows then
+        /// keep their designer colours (a theme with no colours drew their tab and group captions
+        /// in transparent ink).
+        /// </summary>
+        AmaxFormTheme m_formTheme;
         /// <summary>
         /// This is a relative path, so it resolves against the process's current working directory,
         /// not the folder of the executable. If the utility is started from another directory, the
