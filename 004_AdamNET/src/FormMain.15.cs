@@ -29,6 +29,7 @@ namespace AdamNET
             System.Windows.Forms.TreeNode treeNode5 = new System.Windows.Forms.TreeNode("Wireless Sensor Networks", 4, 4);
             System.Windows.Forms.TreeNode treeNode6 = new System.Windows.Forms.TreeNode(UserCloudTreeNodeName, 78, 78);
             System.Windows.Forms.TreeNode treeNode7 = new System.Windows.Forms.TreeNode(EdgeHubTreeNodeName, 79, 79);
+            System.Windows.Forms.TreeNode treeNode8 = new System.Windows.Forms.TreeNode("RFID", 60, 60);
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.imageList2 = new System.Windows.Forms.ImageList(this.components);
             this.treeView1 = new System.Windows.Forms.TreeView();
@@ -320,7 +321,8 @@ namespace AdamNET
             treeNode4,
             treeNode5,
             treeNode6,
-            treeNode7});
+            treeNode7,
+            treeNode8});
             this.treeView1.SelectedImageIndex = 0;
             this.treeView1.ShowNodeToolTips = true;
             this.treeView1.Size = new System.Drawing.Size(247, 578);

@@ -19,6 +19,7 @@
 // table, FC 3 and 4 one register table; FC 5, 6, 15, 16 write them.
 // Usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050]
 //        [--fw 5.04] [--password 00000000] [--secure 1] [--serial /dev/pts/N --address 01 --serial-type 4050]
+//        (--serial-type WSN: a wireless coordinator with its nodes, Wsn.cs; RFID: an RFID reader, Rfid.cs)
 // One line per request goes to stdout; it stops on Ctrl+C or when its standard input closes.
 using System;
 using System.Collections.Generic;
@@ -224,7 +225,7 @@ namespace AdamDeviceSim
             if (body.Length < 3 || !int.TryParse(body.Substring(1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out address))
                 return null;
             if (Serial && address != Address)
-                return null;
+                return Joined == null ? null : Joined.Select(m => m.Ascii(line)).FirstOrDefault(r => r != null);
             string reply;
             lock (this)
                 reply = Answer(body[0], body.Substring(1, 2), body.Substring(3));
@@ -923,11 +924,19 @@ namespace AdamDeviceSim
                 }
                 if (opt.ContainsKey("serial"))
                 {
-                    Module com = new Module(Model.Of(get("serial-type", "4050")), true, get("serial-fw", "1.05"));
-                    com.Address = Convert.ToInt32(get("address", "01"), 16);
-                    com.InitSlots(get("slots", Module.DefaultSlots), true);
-                    string path = opt["serial"];
-                    Start("serial", () => SerialLine(com, path));
+                    string serialType = get("serial-type", "4050").ToUpperInvariant(), path = opt["serial"];
+                    int address = Convert.ToInt32(get("address", "01"), 16);
+                    if (serialType == "RFID")
+                        Start("serial", () => RfidReader(path));   // Rfid.cs
+                    else if (serialType == "WSN")
+                        Start("serial", () => SerialLine(Coordinator(address, get("serial-fw", "1.05")), path));   // Wsn.cs
+                    else
+                    {
+                        Module com = new Module(Model.Of(serialType), true, get("serial-fw", "1.05"));
+                        com.Address = address;
+                        com.InitSlots(get("slots", Module.DefaultSlots), true);
+                        Start("serial", () => SerialLine(com, path));
+                    }
                 }
             }
             catch (Exception ex)

@@ -18,5 +18,14 @@ namespace Advantech.Adam
                 value = ParseAdam2000Config(f, 0);
             return ok;
         }
+
+        /// <summary>Slave ids of the modules joined to the coordinator: type 0 end devices, 1 routers.</summary>
+        public bool GetNodeIds(int type, out int[] ids)
+        {
+            string[] f;
+            bool ok = Query("NodeIds", out f, Fmt(type));
+            ids = ok ? ParseInts(f, 0) : default(int[]);
+            return ok;
+        }
     }
 }

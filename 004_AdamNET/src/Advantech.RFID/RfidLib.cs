@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO.Ports;
 using System.Text;
 using Advantech.Adam;
 
@@ -24,75 +23,61 @@ namespace Advantech.RFID
     }
 
     /// <summary>
-    /// The serial link to the RFID reader. Commands for a tagged module are written to the
-    /// reader as ASCII lines prefixed by the tag's EPC ("EPC:command\r") and the reader answers
-    /// with the module's reply line. Return codes: 0 done, 1 port cannot be opened, 2 port not
+    /// The serial link to the RFID reader, through the module library's COM port. Commands for a
+    /// tagged module are written to the reader as ASCII lines prefixed by the tag's EPC
+    /// ("EPC:command\r") and the reader answers with the module's reply line. Return codes: 0 done, 1 port cannot be opened, 2 port not
     /// open, 3 no answer, 4 wrong answer.
     /// </summary>
     public static class RFIDReaderLib
     {
         public const int RET_OK = 0, RET_OPEN_FAILED = 1, RET_NOT_OPEN = 2, RET_TIMEOUT = 3, RET_BAD_ANSWER = 4;
 
-        private static readonly Dictionary<int, SerialPort> s_ports = new Dictionary<int, SerialPort>();
+        private static readonly Dictionary<int, ComPort> s_ports = new Dictionary<int, ComPort>();
         private static int s_nextHandle = 1;
 
         public static int OpenRfidComPort(ref RFIDReaderObj reader)
         {
-            try
-            {
-                SerialPort port = new SerialPort("COM" + reader.comPort.ToString(), reader.baudrate, System.IO.Ports.Parity.None, 8, System.IO.Ports.StopBits.One);
-                port.ReadTimeout = 1000;
-                port.WriteTimeout = 1000;
-                port.NewLine = "\r";
-                port.Open();
-                lock (s_ports)
-                {
-                    reader.portHandler = s_nextHandle++;
-                    s_ports[reader.portHandler] = port;
-                }
-                return RET_OK;
-            }
-            catch (Exception)
-            {
+            ComPort port = new ComPort(reader.comPort);
+            if (!port.OpenComPort())
                 return RET_OPEN_FAILED;
+            port.SetComPortState((Baudrate)reader.baudrate, Databits.Eight, Parity.None, Stopbits.One);
+            lock (s_ports)
+            {
+                reader.portHandler = s_nextHandle++;
+                s_ports[reader.portHandler] = port;
             }
+            return RET_OK;
         }
 
         public static void CloseRfidComPort(ref RFIDReaderObj reader)
         {
-            SerialPort port;
+            ComPort port;
             lock (s_ports)
             {
                 if (s_ports.TryGetValue(reader.portHandler, out port))
                     s_ports.Remove(reader.portHandler);
             }
             if (port != null)
-                port.Close();
+                port.CloseComPort();
             reader.portHandler = 0;
         }
 
         public static int rfid_writeAsciiCommand(int portHandler, int comAddress, ref RFIDTagObj tag, string command, ref string response)
         {
-            SerialPort port;
+            ComPort port;
             lock (s_ports)
             {
                 if (!s_ports.TryGetValue(portHandler, out port))
                     return RET_NOT_OPEN;
             }
-            try
-            {
-                port.DiscardInBuffer();
-                port.Write(tag.epc + ":" + command + "\r");
-                string line = port.ReadLine();
-                if (line.Length == 0 || (line[0] != '!' && line[0] != '>'))
-                    return RET_BAD_ANSWER;
-                response = line;
-                return RET_OK;
-            }
-            catch (TimeoutException)
-            {
+            string line;
+            if (!port.AdamTransaction(tag.epc + ":" + command, out line))
                 return RET_TIMEOUT;
-            }
+            line = line.TrimEnd('\r');
+            if (line.Length == 0 || (line[0] != '!' && line[0] != '>'))
+                return RET_BAD_ANSWER;
+            response = line;
+            return RET_OK;
         }
 
         /// <summary>The ADAM-4100 type of a module id such as "4117"; 0 for an unknown id.</summary>

@@ -14,7 +14,7 @@ namespace Advantech.RFID
             BackColor = SystemColors.Control;
             Label label = new Label();
             label.SetBounds(12, 12, 600, 80);
-            label.Text = "RFID: search the COM ports for the reader (Tools - Search RFID Reader), then search the tags it sees (Search Tags). " +
+            label.Text = "RFID: open the reader's COM port (right-click RFID - Search Reader), then search the tags it sees (right-click the port - Search Tags). " +
                 "Each tag stands for the ADAM-4100 module it is attached to.";
             Controls.Add(label);
         }

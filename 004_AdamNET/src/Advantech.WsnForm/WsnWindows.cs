@@ -159,22 +159,38 @@ namespace Advantech.WsnForm
             }
         }
 
-        /// <summary>Lists the end devices known under the coordinator and records the coordinator for group configuration.</summary>
+        /// <summary>Reads the end devices from the coordinator into its folder, lists them and records the coordinator for group configuration.</summary>
         public bool RefreshEndDeviceNode(string i_szCoordinatorId, ref ArrayList coorList)
         {
-            TreeNode node = CoordinatorNode;
-            if (node == null || node.Nodes.Count < 1)
+            if (!RefreshFolder(0, (int)ImageIdxMain.AdamEndDeviceModule))
                 return false;
             if (!coorList.Contains(i_szCoordinatorId))
                 coorList.Add(i_szCoordinatorId);
-            ListModules(node.Nodes[0]);
+            ListModules(CoordinatorNode.Nodes[0]);
             return true;
         }
 
         public bool RefreshRouterNode(string i_szCoordinatorId)
         {
+            return RefreshFolder(1, (int)ImageIdxMain.AdamRouter);
+        }
+
+        /// <summary>Puts the modules the coordinator reports for a folder (0 end devices, 1 routers) into it, each named as it answers.</summary>
+        private bool RefreshFolder(int index, int image)
+        {
             TreeNode node = CoordinatorNode;
-            return node != null && node.Nodes.Count >= 2;
+            int[] ids;
+            if (node == null || node.Nodes.Count <= index || !adamCom.Adam2000(m_iSlaveId).GetNodeIds(index, out ids))
+                return false;
+            node.Nodes[index].Nodes.Clear();
+            foreach (int id in ids)
+            {
+                string name;
+                if (!adamCom.Configuration(id).GetModuleName(out name))
+                    name = "Module";
+                node.Nodes[index].Nodes.Add(new TreeNode(WsnTree.NodeText(name.Trim(), id, m_bInitialMode), image, image));
+            }
+            return true;
         }
 
         /// <summary>Reports module ids used twice under this coordinator.</summary>
@@ -202,7 +218,7 @@ namespace Advantech.WsnForm
         }
     }
 
-    /// <summary>One end device or router: its id and firmware.</summary>
+    /// <summary>One end device or router: its id, firmware and input values.</summary>
     public class FormAdamEndDevice : WsnFormBase
     {
         private int m_iId;
@@ -216,13 +232,17 @@ namespace Advantech.WsnForm
             lblTitle.Text = (tree.SelectedNode != null ? tree.SelectedNode.Text : "Module") + (i_bInitialMode ? " (initial mode)" : "");
         }
 
-        /// <summary>Reads the module's firmware; false when it does not answer.</summary>
+        /// <summary>Reads the module's firmware and its input values (up to 8); false when it does not answer.</summary>
         public bool InitialBeforeFormShow()
         {
             string fw;
+            float[] values;
             if (adamCom == null || !adamCom.Configuration(m_iId).GetFirmwareVer(out fw))
                 return false;
             listViewModule.Items.Add(new ListViewItem(new string[] { lblTitle.Text, m_iId.ToString("X2") + "h", "Firmware " + fw }));
+            if (adamCom.AnalogInput(m_iId).GetValues(0, 8, out values))
+                for (int i = 0; i < values.Length; i++)
+                    listViewModule.Items.Add(new ListViewItem(new string[] { "AI " + i, m_iId.ToString("X2") + "h", values[i].ToString("0.000") }));
             return true;
         }
     }

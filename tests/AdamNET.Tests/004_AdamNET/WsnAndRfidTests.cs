@@ -1,0 +1,109 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.RFID;
+using Advantech.WsnForm;
+using Xunit;
+
+namespace AdamNET.Tests.Part004
+{
+    public class WsnAndRfidTests
+    {
+        // A serial port whose modules answer from a table of ASCII commands.
+        private class AnsweringCom : AdamCom
+        {
+            public readonly Dictionary<string, string> Answers = new Dictionary<string, string>();
+
+            public AnsweringCom() : base(9)
+            {
+            }
+
+            public override bool AdamTransaction(string cmd, out string reply)
+            {
+                return Answers.TryGetValue(cmd.TrimEnd('\r'), out reply);
+            }
+        }
+
+        [Fact]
+        public void CoordinatorListsTheModulesItReportsAndAnEndDeviceShowsItsValues()
+        {
+            AnsweringCom com = new AnsweringCom();
+            com.Answers["$01?NodeIds,0"] = "!012;3\r";
+            com.Answers["$01?NodeIds,1"] = "!01\r";
+            com.Answers["$02?ModuleName"] = "!024015\r";
+            com.Answers["$03?ModuleName"] = "!034017\r";
+            com.Answers["$02?FirmwareVer"] = "!021.05\r";
+            com.Answers["$02?Values,0,8"] = "!0225.5;30\r";
+            AdamCom adamCom = com;
+            TreeView tree = new TreeView();
+            tree.SelectedNode = tree.Nodes.Add("Coordinator(01h)");
+            StatusStrip bar = new StatusStrip();
+            ArrayList coordinators = new ArrayList();
+            FormAdamCoordinator coordinator = new FormAdamCoordinator(ref bar, 1000, ref tree, 1, 1, false, ref adamCom);
+            coordinator.InsertAdam2kFolderAndNode();
+            Assert.True(coordinator.RefreshEndDeviceNode("1", ref coordinators));
+            Assert.True(coordinator.RefreshRouterNode("1"));
+            Assert.Equal(new[] { "4015(02h)", "4017(03h)" }, new[] { tree.SelectedNode.Nodes[0].Nodes[0].Text, tree.SelectedNode.Nodes[0].Nodes[1].Text });
+            Assert.Empty(tree.SelectedNode.Nodes[1].Nodes);
+            com.Answers.Remove("$01?NodeIds,1");
+            Assert.False(coordinator.RefreshRouterNode("1"));
+
+            tree.SelectedNode = tree.SelectedNode.Nodes[0].Nodes[0];
+            FormAdamEndDevice endDevice = new FormAdamEndDevice(ref bar, 1000, ref tree, 1, "02", ref adamCom, false);
+            Assert.True(endDevice.InitialBeforeFormShow());
+            ListView list = (ListView)endDevice.Controls[1];
+            Assert.Equal(new[] { "Firmware 1.05", "25.500", "30.000" }, new[] { list.Items[0].SubItems[2].Text, list.Items[1].SubItems[2].Text, list.Items[2].SubItems[2].Text });
+        }
+
+        [Fact]
+        public void TagSearchReadsTheTagsThroughTheReaderOnTheComPort()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "rfid-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Process socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + dir + "/prog pty,raw,echo=0,link=" + dir + "/reader") { UseShellExecute = false });
+            try
+            {
+                for (int i = 0; i < 50 && !(File.Exists(dir + "/prog") && File.Exists(dir + "/reader")); i++)
+                    System.Threading.Thread.Sleep(100);
+                Task<string> reader = Task.Run(() =>
+                {
+                    using (FileStream input = new FileStream(dir + "/reader", FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+                    using (FileStream output = new FileStream(dir + "/reader", FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+                    {
+                        StringBuilder line = new StringBuilder();
+                        int b;
+                        while ((b = input.ReadByte()) != '\r')
+                            line.Append((char)b);
+                        byte[] reply = Encoding.ASCII.GetBytes("!E2001,4117;E2002,4150\r");
+                        output.Write(reply, 0, reply.Length);
+                        output.Flush();
+                        return line.ToString();
+                    }
+                });
+                Environment.SetEnvironmentVariable("ADAM_COM9", dir + "/prog");
+                RFIDReaderObj rfid = new RFIDReaderObj { comPort = 9 };
+                Assert.Equal(RFIDReaderLib.RET_OK, RFIDReaderLib.OpenRfidComPort(ref rfid));
+                TreeView tree = new TreeView();
+                tree.SelectedNode = tree.Nodes.Add("RFID").Nodes.Add("COM9");
+                FormRfidInventory inventory = new FormRfidInventory(ref tree, ref rfid);
+                Assert.True(inventory.StartTagInventory());
+                Assert.Equal(":INV", reader.Result);
+                Assert.Equal("4150", inventory.GetTagList()[1].moduleId);
+                Assert.Equal(new[] { "Batch", "E2001", "E2002" }, new[] { tree.SelectedNode.Nodes[0].Text, tree.SelectedNode.Nodes[1].Text, tree.SelectedNode.Nodes[2].Text });
+                RFIDReaderLib.CloseRfidComPort(ref rfid);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ADAM_COM9", null);
+                socat.Kill();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
