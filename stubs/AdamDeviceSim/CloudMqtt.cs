@@ -117,20 +117,22 @@ namespace AdamDeviceSim
                 if (kind.StartsWith("ai"))
                     o.Merge(new JObject { { "Rng", RangeOf(ch) }, { "EnLA", 0 }, { "EnHA", 0 }, { "LoA", 0 }, { "HiA", 65535 }, { "Evt", 0 }, { "HVal", 65535 }, { "LVal", 0 } });
                 if (kind.StartsWith("ao"))
-                    o.Merge(new JObject { { "Rng", 20 }, { "AoIV", 0 }, { "SV", 0 }, { "SR", 0 }, { "Val", 0 }, { "Eg", 0 }, { "Res", 0 }, { "EnSV", 0 } });
+                    o.Merge(new JObject { { "Rng", 22 }, { "AoIV", 0 }, { "SV", 0 }, { "SR", 0 }, { "Val", 0 }, { "Eg", 0 }, { "Uni", "V" }, { "Res", 0 }, { "EnSV", 0 } });
                 if (kind == "do_genconfig")
                     o.Merge(new JObject { { "WDT", 0 }, { "HI", 0 } });
                 m_cloud[key] = o;
             }
             if (kind == "di_value")
-                o["Val"] = Bits[ch] ? 1 : 0;
+                o["Val"] = o["Stat"] = Bits[ch] ? 1 : 0;
             else if (kind == "do_value")
-                o["Val"] = Bits[DoStart + ch] ? 1 : 0;
+                o["Val"] = o["Stat"] = Bits[DoStart + ch] ? 1 : 0;
             else if (kind == "ai_value")
             {
                 o["Val"] = Regs[ch];
                 o["Rng"] = m_cloud.ContainsKey("ai_config/ch_" + ch) ? m_cloud["ai_config/ch_" + ch]["Rng"] : RangeOf(ch);
             }
+            else if (kind == "ao_value" && m_cloud.ContainsKey("ao_config/ch_" + ch))
+                o["Rng"] = m_cloud["ao_config/ch_" + ch]["Rng"];
             return o;
         }
 
@@ -190,6 +192,8 @@ namespace AdamDeviceSim
                     state[p.Name] = p.Value;
                 if (parts[4] == "do_value" && set["Val"] != null)
                     Bits[DoStart + (int)state["Ch"]] = (int)set["Val"] != 0;
+                if (parts[4] == "ao_value" && set["Eg"] != null)   // in mV for a range in V
+                    state["Val"] = Model.ToRaw((int)state["Rng"], (float)set["Eg"] / 1000f);
                 ack = (JObject)CloudState(key).DeepClone();
                 ack["cfg_id"] = set["cfg_id"];
             }
