@@ -38,7 +38,7 @@ namespace Advantech.AdamForm
 
             while (ctx.cursor1 < ctx.length1)
             {
-                Array.Copy(ctx.data, ctx.cursor1 + 0x83f, arr, 0, ctx.length1 - ctx.cursor1);
+                Array.Copy(ctx.data, ctx.cursor1 + 0x837, arr, 0, ctx.length1 - ctx.cursor1);
                 if (m_adamEVA.Send(arr, ctx.length1 - ctx.cursor1) == true)
                 {
                     ctx.cursor1 += ctx.length1 - ctx.cursor1;

@@ -8,6 +8,12 @@
 //                          timers and 8 counters (all zero: the stand-in runs no rules)
 //   %01GETxxx / %01SETxxx  cloud (MQTT) and security settings: a SET is kept and answers the GET
 //                          of the same name ("!" + value), else the module's default is given
+//   $AADMB                 readies the Modbus address table download, which comes on
+//   TCP 5050               the ROM monitor ("EVA MON" packets: 7-byte header, control, command,
+//                          length, payload; little-endian): HELLO_A gets HELLO_B; DOWNLOAD_INIT
+//                          (total length), DOWNLOAD_UPDATE (a chunk) and DOWNLOAD_FINAL (the byte
+//                          sum) get ACK, or NACK when the sum or length is wrong; the table
+//                          received is the one "$AAUMBUPLD" gives from then on
 // and the 6015/6017/6018 registers that follow the channels: the average (register 9) of the
 // channels chosen, the maximum (11-18) and minimum (21-28) of each channel, reset by coils
 // 101-108 and 111-118.
@@ -15,6 +21,10 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
 
 namespace AdamDeviceSim
 {
@@ -27,6 +37,7 @@ namespace AdamDeviceSim
         private readonly Dictionary<int, string> m_gclRules = new Dictionary<int, string>();
         private readonly List<string> m_cloudSets = new List<string>();
         private byte m_logicStatus;
+        public string ModbusTable;   // the address table downloaded, null for the module's own
         private bool m_maxMinKept;
 
         private bool Is6000
@@ -58,6 +69,8 @@ namespace AdamDeviceSim
                     return ">" + aa;
                 }
             }
+            if (lead == '$' && rest == "DMB")
+                return "!" + aa;
             if (lead == '$' && rest == "VD")
                 return ">" + aa + m_logicStatus.ToString("X2");
             if (lead == '#' && rest.Length == 4 && rest.StartsWith("VD") && IsHex(rest.Substring(2)))
@@ -161,6 +174,76 @@ namespace AdamDeviceSim
         private string FirmwareText(string firmware)
         {
             return Is6000 && firmware.Length > 0 && char.IsDigit(firmware[0]) ? "A" + firmware : firmware;
+        }
+    }
+
+    static partial class Program
+    {
+        public const int RomMonitorPort = 5050;
+
+        /// <summary>The ROM monitor: one transfer a connection, the Modbus address table into the module.</summary>
+        private static void RomMonitor(Module module)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Any, RomMonitorPort);
+            listener.Start();
+            while (true)
+            {
+                Socket client = listener.AcceptSocket();
+                Start("tcp 5050 client", () =>
+                {
+                    using (client)
+                        RomMonitorTransfer(module, client);
+                });
+            }
+        }
+
+        private static bool ReadFully(Socket s, byte[] buf, int count)
+        {
+            for (int got = 0, n; got < count; got += n)
+                if ((n = s.Receive(buf, got, count - got, SocketFlags.None)) <= 0)
+                    return false;
+            return true;
+        }
+
+        private static void RomMonitorTransfer(Module module, Socket client)
+        {
+            byte[] head = new byte[13];
+            List<byte> table = new List<byte>();
+            uint total = 0;
+            while (ReadFully(client, head, 13) && Encoding.ASCII.GetString(head, 0, 7) == "EVA MON")
+            {
+                int command = BitConverter.ToUInt16(head, 9), length = BitConverter.ToUInt16(head, 11);
+                byte[] msg = new byte[length];
+                if (!ReadFully(client, msg, length))
+                    break;
+                int answer = 4;   // NACK
+                if (command == 1)
+                    answer = 2;   // HELLO_A -> HELLO_B
+                else if (command == 8 && length == 4)
+                {
+                    total = BitConverter.ToUInt32(msg, 0);
+                    table.Clear();
+                    answer = 3;
+                }
+                else if (command == 9)
+                {
+                    table.AddRange(msg);
+                    answer = 3;
+                }
+                else if (command == 10 && length == 4 && table.Count == total && BitConverter.ToUInt32(msg, 0) == (uint)table.Sum(b => b))
+                {
+                    string xml = Regex.Replace(Encoding.ASCII.GetString(table.ToArray()), @">\s+<", "><").Trim();
+                    lock (module)
+                        module.ModbusTable = xml;
+                    answer = 3;
+                }
+                Log("tcp 5050: rom monitor command " + command + " (" + length + " bytes) -> " + (answer == 2 ? "HELLO_B" : answer == 3 ? "ACK" : "NACK") + (command == 10 && answer == 3 ? ", Modbus address table kept" : ""));
+                byte[] reply = new byte[13];
+                Encoding.ASCII.GetBytes("EVA MON").CopyTo(reply, 0);
+                reply[7] = 1;   // response
+                reply[9] = (byte)answer;
+                client.Send(reply);
+            }
         }
     }
 }

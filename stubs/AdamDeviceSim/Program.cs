@@ -200,6 +200,8 @@ namespace AdamDeviceSim
 
         private string ModbusXml()
         {
+            if (ModbusTable != null)
+                return ModbusTable;
             return "<Modbus><ref0x><Name>DI status</Name><Length>" + Model.Di + "</Length><Base>1</Base></ref0x>" +
                 "<ref0x><Name>DO status</Name><Length>" + Model.Do + "</Length><Base>" + (DoStart + 1) + "</Base></ref0x>" +
                 (Model.Ai > 0 ? Ref4x("AI value", Model.Ai, 1) : Ref4x("Counter value", 2 * Model.Di, 1)) +
@@ -916,6 +918,7 @@ namespace AdamDeviceSim
                         else
                             Start("udp 1025", () => AsciiUdp(eth));
                         Start("tcp 502", () => ModbusTcp(eth));
+                        Start("tcp 5050", () => RomMonitor(eth));
                         if (get("secure", "0") == "1")
                             StartSecure(eth);
                     }
