@@ -31,6 +31,7 @@ namespace AdamDeviceSim
         {
             Module coordinator = new Module(new Model(), true, firmware);
             coordinator.Address = address;
+            coordinator.ModelName = "Coordinator";
             coordinator.Coordinate(new[] { Joined("4015", 2, firmware), Joined("4017", 3, firmware) }, new[] { Joined("4015", 4, firmware) });
             Log("serial: coordinator at " + address.ToString("X2") + ", end devices 02 (4015), 03 (4017), router 04 (4015)");
             return coordinator;
