@@ -7,9 +7,10 @@
 // ("Advantech/<MAC>/Device_Status"). Configuration files uploaded to the group configuration are
 // kept; notifying devices publishes "Advantech/<MAC>/set/ota" with the file's download address
 // (GET /connect/device/groupconfig/file/<id>), and each module's answer on ".../ack/set/ota" is logged.
+// A firmware upgrade (of the firmware it was told it holds) is recorded per device as an OTA task.
 // Usage: mono EdgeHubSim.exe [--port 8080] [--user user@example.com] [--password edgehub]
 //        [--tenant Plant] [--org "Line A"] [--broker 10.77.0.2:1883] [--address 10.77.0.2]
-//        [--device name,ADAM-6017,MAC (a device created before)]
+//        [--device name,ADAM-6017,MAC (a device created before)] [--firmware id,id (firmware it holds)]
 // One line per request goes to stdout; it stops on Ctrl+C or when its standard input closes.
 using System;
 using System.Collections.Generic;
@@ -37,6 +38,7 @@ namespace EdgeHubSim
         private static readonly List<JObject> s_devices = new List<JObject>();
         private static readonly Dictionary<string, JObject> s_status = new Dictionary<string, JObject>();
         private static readonly List<JObject> s_configs = new List<JObject>();
+        private static readonly List<JObject> s_ota = new List<JObject>();
         private static readonly HashSet<string> s_sessions = new HashSet<string>();
         private static int s_nextId = 1;
         private static MqttConnection s_broker;
@@ -186,6 +188,21 @@ namespace EdgeHubSim
                                 Encoding.UTF8.GetBytes(new JObject { { "cmd", body["cmd"] }, { "url", url }, { "cfg_id", "ota-" + id } }.ToString()), 0, false, 0);
                     }
                     return Tuple.Create(200, (JToken)new JObject());
+                case "GET device/firmware/dev":
+                    return Tuple.Create(200, (JToken)new JArray((s_opt.ContainsKey("firmware") ? s_opt["firmware"].Split(',') : new string[0])
+                        .Select(f => new JObject { { "_id", f } })));
+                case "POST device/firmware/ota":
+                    JArray otaIds = new JArray();
+                    lock (s_ota)
+                        foreach (JToken id in body["id"])
+                        {
+                            s_ota.Add(new JObject { { "_id", "fw-ota-" + (s_ota.Count + 1) }, { "devId", id }, { "firmware", body["firmware"] }, { "cmd", body["cmd"] } });
+                            otaIds.Add(s_ota[s_ota.Count - 1]["_id"]);
+                        }
+                    return Tuple.Create(200, (JToken)new JObject { { "_id", otaIds } });
+                case "GET device/firmware/ota/dev":
+                    lock (s_ota)
+                        return Tuple.Create(200, (JToken)new JObject { { "data", new JArray(s_ota.Where(o => (string)o["devId"] == last)) } });
             }
             return Tuple.Create(404, error("no route " + req.HttpMethod + " " + path));
         }
