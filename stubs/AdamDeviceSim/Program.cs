@@ -9,9 +9,10 @@
 //   TCP 502   Modbus/TCP (MBAP header + PDU); an ASCII line on the same connection is answered too.
 //   serial    ASCII lines ending in '\r' (with or without the 2-digit checksum), or Modbus RTU.
 // --secure 1: a module in secure mode (SecureModule.cs: the secure UDP search, HTTPS on TCP 443).
-// ASCII: $AAM name, $AAF firmware, $AA2 configuration, $AA6 DIO status "!(DO)(DI)00" (AO
-// modules: "$AA6[Cn]" the output value), #AA all AI values, #AAn one AI channel (counter modules:
-// its count), #AA1c(00|01) one DO, #AA00(data) the DO byte, #AA[Cn](value) an AO value,
+// ASCII: $AAM the model (setup 0xB4 renames the module, not its model), $AAF firmware (6000/6200:
+// with a leading letter, "A5.04"), $AA2 configuration, $AA6 DIO status "!(DO)(DI)00" (AO modules:
+// "$AA6[Cn]" the output value), #AA all AI values, #AAn one AI channel (counter modules: its count),
+// #AA1c(00|01) one DO, #AA00(data) the DO byte, #AA[Cn](value) an AO value,
 // %AANNTTCCFF new address/type/baud/format, $AAPD / $AAUMBINIT / $AAUMBUPLD the Modbus address
 // table, and the library stand-in's generic "$AA?Name,args" / "$AA=Name,values" (ModuleObject.cs).
 // Modbus map, 1-based as the program numbers it: DI coils 1.., DO coils 17.., AI input registers
