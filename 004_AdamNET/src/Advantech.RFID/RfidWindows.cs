@@ -209,7 +209,13 @@ namespace Advantech.RFID
             ClientSize = new Size(360, 240);
             ListBox list = new ListBox();
             list.Dock = DockStyle.Fill;
+            Button btnClose = new Button();
+            btnClose.Text = "Close";
+            btnClose.Dock = DockStyle.Bottom;
+            btnClose.DialogResult = DialogResult.Cancel;
+            CancelButton = btnClose;
             Controls.Add(list);
+            Controls.Add(btnClose);
             Shown += delegate { foreach (RFIDTagObj tag in m_tags) list.Items.Add(tag.epc + "  " + tag.moduleId); };
         }
 
