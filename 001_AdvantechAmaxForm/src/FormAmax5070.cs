@@ -793,8 +793,8 @@ namespace Advantech.AmaxForm
         /// <summary>
         /// On an AMAX-5070 the EtherNet/IP tab is dropped, and the mapping and port-conflict checks
         /// run, each able to show a warning at load. Other devices lose the Modbus and EtherCAT
-        /// mapping tabs. The Alarm tab needs firmware v1.3.3_70.1.024 or later. Access Control is
-        /// always removed.
+        /// mapping tabs. The Alarm tab needs firmware v1.3.3_70.1.024 or later, the Access Control
+        /// tab v1.4.1_70.1.034 or later.
         /// </summary>
         private void FormAmax5070_Load(object sender, EventArgs e)
         {
@@ -814,7 +814,10 @@ namespace Advantech.AmaxForm
             {
                 tabControlMain.TabPages.Remove(tabAlarm);
             }
-            tabControlMain.TabPages.Remove(this.tabAccessControl);
+            if (m_ecatSys.CheckFwSupport(EcatSystem.FwVerSupportAccessControl) == false)
+            {
+                tabControlMain.TabPages.Remove(this.tabAccessControl);
+            }
 
             // If dialog was opened with a theme from the Catalog, apply it to this form and all child tabs
             if (m_formTheme != null)

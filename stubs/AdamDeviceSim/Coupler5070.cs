@@ -283,7 +283,7 @@ namespace AdamDeviceSim
                 case "FIMG":
                     return ok + Firmware;
                 case "MINFO":   // over/under voltage and current flags, 24 V twice, 0.5 A, switch id 1
-                    return data + "0000000000000000000000005DC05DC001F40001" + count.ToString("X8") + Kept("RDCY", "0").PadLeft(4, '0') + "0000";
+                    return data + "000000000000000000005DC05DC001F40001" + count.ToString("X8") + Kept("RDCY", "0").PadLeft(4, '0') + "0000";
                 case "RDCYS":
                     return data + Kept("RDCY", "0");
                 case "RDCYL":
@@ -291,7 +291,7 @@ namespace AdamDeviceSim
                 case "ACG":
                     return ok + m_kept["ACG"];
                 case "ALAGS":
-                    return ok + Kept("ALAGS", new string('0', 16));
+                    return ok + Kept("ALAGS", new string('0', 128));
                 case "CFCHK":
                     return data + "00";
                 case "WDT":
@@ -318,6 +318,8 @@ namespace AdamDeviceSim
             }
             if (rest.StartsWith("GETMBCFG"))
                 return ok + Kept("MBCFG" + rest.Substring(8), "00");
+            if (rest.StartsWith("ATRG"))
+                return data + "0";   // the slot's output process data is on
             if (rest.StartsWith("MTG"))
                 return data + "01";
             if (rest.StartsWith("MSEICM"))
@@ -341,7 +343,7 @@ namespace AdamDeviceSim
             }
             if (rest.StartsWith("ALACLR") && rest.Length == 9)
             {
-                char[] flags = Kept("ALAGS", new string('0', 16)).ToCharArray();
+                char[] flags = Kept("ALAGS", new string('0', 128)).ToCharArray();
                 int index = int.Parse(rest.Substring(6), CultureInfo.InvariantCulture);
                 if (index < flags.Length)
                     flags[index] = '0';

@@ -86,6 +86,9 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
             dgvFsvSupportInfo.AllowUserToOrderColumns = false; //禁止改變dataoprdview的列順序
             dgvFsvSupportInfo.RowHeadersVisible = false; //隱藏最左邊的空白列
             dgvFsvSupportInfo.ReadOnly = true;
+            // Before the columns: Mono sizes each added column over the blank new row, which has
+            // no cell for it yet, and throws.
+            dgvFsvSupportInfo.AllowUserToAddRows = false;  //隱藏最後一個空白列
             // Clearing first means every call rebuilds the four columns instead of appending more.
             dgvFsvSupportInfo.Columns.Clear();
 
@@ -105,7 +108,6 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
             dgvFsvSupportInfo.Columns.Add(ColumnDescription);
             dgvFsvSupportInfo.Columns.Add(ColumnFsvSetting);
             dgvFsvSupportInfo.Columns.Add(ColumnFsvSettingState);
-            dgvFsvSupportInfo.AllowUserToAddRows = false;  //隱藏最後一個空白列
             dgvFsvSupportInfo.AllowUserToResizeColumns = true;
             dgvFsvSupportInfo.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             foreach (DataGridViewColumn column in dgvFsvSupportInfo.Columns)
