@@ -170,6 +170,13 @@ namespace AdamDeviceSim
             return "0," + (m_settings.TryGetValue("AccessControl_Config,255", out all) ? all.Split(',')[1] : "0") + ",000000000000";
         }
 
+        /// <summary>The counters' startup values, as the array form of "$AA=StartupValue" last set them.</summary>
+        private string CounterStartupValues()
+        {
+            string kept;
+            return m_settings.TryGetValue("StartupValue", out kept) && kept.Contains(";") ? kept : Items("0", Model.Di);
+        }
+
         /// <summary>The firmware text as the 6000/6200 windows read it: a letter, then the version.</summary>
         private string FirmwareText(string firmware)
         {

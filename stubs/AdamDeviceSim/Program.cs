@@ -205,7 +205,8 @@ namespace AdamDeviceSim
                 return ModbusTable;
             return "<Modbus><ref0x><Name>DI status</Name><Length>" + Model.Di + "</Length><Base>1</Base></ref0x>" +
                 "<ref0x><Name>DO status</Name><Length>" + Model.Do + "</Length><Base>" + (DoStart + 1) + "</Base></ref0x>" +
-                (Model.Ai > 0 ? Ref4x("AI value", Model.Ai, 1) : Ref4x("Counter value", 2 * Model.Di, 1)) +
+                (Model.Ai > 0 ? Ref4x("AI value", Model.Ai, 1) : Model.Di == 0 ? "" : "<ref0x><Name>Counter switch</Name><Length>" +
+                    4 * Model.Di + "</Length><Base>33</Base></ref0x>" + Ref4x("Counter frequency", 2 * Model.Di, 1)) +
                 (Model.Ao > 0 ? Ref4x("AO value", Model.Ao, Model.Ai > 0 ? 11 : 1) : "") + "</Modbus>";
         }
 
@@ -409,6 +410,7 @@ namespace AdamDeviceSim
                 case "DataStreamingIP": case "SnmpTrapIP": return "0.0.0.0";
                 case "SnmpTrapMask": return "0";
                 case "AccessControl_Config": return AccessControlDefault();
+                case "StartupValues": return CounterStartupValues();
                 case "P2P_Config": return "0,0,00000000,0,0," + Rep("0", Model.Di + Model.Do + Model.Ai + Model.Ao) + ",5";   // disabled
                 case "Configuration": return Model.Ao > 0 ? "22" : null;   // analog output range: 0-10 V
             }

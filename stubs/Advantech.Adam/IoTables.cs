@@ -103,6 +103,8 @@ namespace Advantech.Adam
             };
         }
 
+        // The 6050/6052/6060/6066 count on their digital inputs (DI counter mode); only the 6051 has
+        // counter channels of their own.
         private static readonly Dictionary<int, IoModel> s_6000 = new Dictionary<int, IoModel>
         {
             { 6015, M(7, s_rtd, 0, 0, 0) },
@@ -112,15 +114,15 @@ namespace Advantech.Adam
             { 6022, M(0, null, 0, 0, 0) },
             { 6024, M(6, s_voltCurrent, 2, 2, 2) },
             { 16024, M(6, s_voltCurrent, 2, 2, 2) },
-            { 6050, M(0, null, 0, 12, 6) },
-            { 26050, M(0, null, 0, 12, 6) },
+            { 6050, M(0, null, 0, 12, 6, 0, 0) },
+            { 26050, M(0, null, 0, 12, 6, 0, 0) },
             { 6051, M(0, null, 0, 14, 2, 0, 2, 12) },
             { 26051, M(0, null, 0, 14, 2, 0, 2, 12) },
-            { 6052, M(0, null, 0, 8, 8) },
+            { 6052, M(0, null, 0, 8, 8, 0, 0) },
             { 6055, M(0, null, 0, 18, 0) },
-            { 6060, M(0, null, 0, 6, 6, 6) },
-            { 26060, M(0, null, 0, 6, 6, 6) },
-            { 6066, M(0, null, 0, 6, 6, 6) },
+            { 6060, M(0, null, 0, 6, 6, 6, 0) },
+            { 26060, M(0, null, 0, 6, 6, 6, 0) },
+            { 6066, M(0, null, 0, 6, 6, 6, 0) },
             { 6217, M(8, s_current, 0, 0, 0) },
             { 6218, M(6, s_thermocouple, 0, 0, 0) },
             { 6224, M(0, null, 4, 4, 0) },
