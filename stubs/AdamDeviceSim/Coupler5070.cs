@@ -21,6 +21,7 @@ namespace AdamDeviceSim
     /// <summary>One process data entry of a module: where its bits sit in the image.</summary>
     class PdoEntry
     {
+        public string Name;
         public int Index, SubIndex, BitOffset, BitLength;
     }
 
@@ -64,7 +65,7 @@ namespace AdamDeviceSim
             {
                 int length = int.Parse(e.Element("BitLen").Value, CultureInfo.InvariantCulture);
                 if (e.Element("Name") != null)
-                    entries.Add(new PdoEntry { Index = Hex(e.Element("Index").Value), SubIndex = Number(e.Element("SubIndex").Value), BitOffset = bits, BitLength = length });
+                    entries.Add(new PdoEntry { Name = e.Element("Name").Value, Index = Hex(e.Element("Index").Value), SubIndex = Number(e.Element("SubIndex").Value), BitOffset = bits, BitLength = length });
                 bits += length;
             }
             return new byte[(bits + 7) / 8];
@@ -89,15 +90,16 @@ namespace AdamDeviceSim
             return data;
         }
 
-        /// <summary>The live inputs: each 1-bit entry walks with the seconds, wider ones rise.</summary>
+        /// <summary>The live inputs: an input named as an output reads that output back; of the
+        /// others each 1-bit entry walks with the seconds, wider ones rise.</summary>
         public byte[] ReadInputs()
         {
             long t = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
             for (int k = 0; k < Inputs.Count; k++)
             {
-                PdoEntry e = Inputs[k];
+                PdoEntry e = Inputs[k], output = Outputs.FirstOrDefault(o => o.Name == e.Name);
                 long value = e.BitLength == 1 ? ((t + k) / 2) % 2 : (t * 997 + k * 4099) % (1L << Math.Min(16, e.BitLength));
-                SetBits(In, e.BitOffset, e.BitLength, BitConverter.GetBytes(value));
+                SetBits(In, e.BitOffset, e.BitLength, output != null ? GetBits(Out, output.BitOffset, output.BitLength) : BitConverter.GetBytes(value));
             }
             return In;
         }

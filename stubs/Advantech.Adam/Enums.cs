@@ -436,12 +436,13 @@ namespace Advantech.Adam
         Wise4000E = 45,
         LDSTCP = 46,
         Wise4000L = 46,
-        // The coupler types carry DeviceType's values: the coupler window casts one to the other.
-        MCMTCP = 5070,
-        Amax5070 = 5070,
-        AMAX_5070 = 5070,
-        Amax5072 = 5072,
-        AMAXTCP = 5072,
+        // The coupler types carry DeviceType's values: the coupler and slot windows cast one to the
+        // other and compare them with 35070 and 35072.
+        MCMTCP = 35070,
+        Amax5070 = 35070,
+        AMAX_5070 = 35070,
+        Amax5072 = 35072,
+        AMAXTCP = 35072,
     }
 
     public enum AdamInfoType

@@ -72,8 +72,8 @@ namespace Advantech.Adam
 
     public enum DeviceType : ushort
     {
-        Amax5070 = 5070,
-        Amax5072 = 5072,
+        Amax5070 = 35070,
+        Amax5072 = 35072,
     }
 
     public enum AdamHwardwareType : short
