@@ -1,11 +1,12 @@
-// Stand-in for the AMAX-5070 EtherCAT coupler (--type AMAX-5070; SIM_TYPE=AMAX-5070): the search answers with device id
-// 50 70 and hardware type "MX"; UDP 1025 carries the coupler's ASCII commands, whose process data,
-// SDO and register payloads are raw bytes (one char each, ISO-8859-1). The I/O modules in its
-// slots are the devices of the shipped module descriptions (Data/EtherCatESI/*.xml, copied next
-// to this program), in file order, or those named by --slots (e.g. "AMAX-5051,AMAX-5056").
-// Inputs change with time (DI bits walk, analog and counter values rise); outputs, SDO objects,
-// registers and coupler settings keep what was written. The files the coupler windows read and
-// write are on its FTP side, a served FTP server that run-with-sim.sh starts.
+// Stand-in for the AMAX-5070 EtherCAT coupler (--type AMAX-5070; SIM_TYPE=AMAX-5070, or AMAX-5072
+// for its EtherNet/IP sibling): the search answers with device id 50 70 (50 72) and hardware type
+// "MX"; UDP 1025 carries the coupler's ASCII commands, whose process data, SDO and register
+// payloads are raw bytes (one char each, ISO-8859-1). The I/O modules in its slots are the devices
+// of the shipped module descriptions (Data/EtherCatESI/*.xml, copied next to this program), in file
+// order, or those named by --slots (e.g. "AMAX-5051,AMAX-5056"). Inputs change with time (DI bits
+// walk, analog and counter values rise; an input named as an output reads it back); outputs, SDO
+// objects, registers and coupler settings keep what was written. The files the coupler windows
+// read and write are on its FTP side, a served FTP server that run-with-sim.sh starts.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -15,7 +15,7 @@
 #   SIM_LOG (its log, /tmp/adam-device-sim.log). A 63xx (SIM_TYPE=6350) gets the OPC UA server
 #   stand-in (stubs/OpcUaServerSim) beside it at 10.77.0.2:4840, logging to SIM_LOG less .log
 #   plus -opcua.log.
-#   SIM_TYPE=AMAX-5070 is the EtherCAT coupler, with Debian's pure-ftpd as its FTP side at
+#   SIM_TYPE=AMAX-5070 (or AMAX-5072) is the EtherCAT coupler, with Debian's pure-ftpd as its FTP side at
 #   10.77.0.2:21 (its files in the run's temporary folder); SIM_ARGS="--slots AMAX-5051,AMAX-5056"
 #   picks its modules (default: every module of the shipped descriptions).
 #   SIM_CLOUD (1: also the broker, Debian's mosquitto with stubs/AdamDeviceSim/mosquitto.conf, on
