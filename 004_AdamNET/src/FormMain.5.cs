@@ -224,8 +224,7 @@ namespace AdamNET
             try
             {
                 string page = Path.Combine(Application.StartupPath, "MQTT", "mqtt.html");
-                // Mono's shell start of a document does not reach the desktop's opener on Linux.
-                Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + page + "\"") : new ProcessStartInfo(page));
+                Tool.OpenPage(page);
             }
             catch
             {

@@ -1,10 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.Text;
 
 namespace Advantech.AdamForm
 {
     /// <summary>
-    /// Byte helpers for Modbus RTU frames: the CRC-16 and conversion between hex text and bytes.
+    /// Byte helpers for Modbus RTU frames: the CRC-16 and conversion between hex text and bytes;
+    /// and the opening of a page in the desktop's browser.
     /// </summary>
     public static class Tool
     {
@@ -49,6 +51,15 @@ namespace Advantech.AdamForm
                 text.Append(b.ToString("X2"));
             }
             hex = text.ToString();
+        }
+
+        /// <summary>
+        /// Opens a web page or a document in the desktop's browser. Mono's shell start of one
+        /// does not reach the desktop's opener on Linux, so there it goes through xdg-open.
+        /// </summary>
+        public static void OpenPage(string page)
+        {
+            Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + page + "\"") : new ProcessStartInfo(page));
         }
     }
 }

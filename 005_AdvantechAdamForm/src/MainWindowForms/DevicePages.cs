@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using Advantech.Adam;
@@ -35,7 +34,7 @@ namespace Advantech.AdamForm
         {
             try
             {
-                Process.Start(linkWebPage.Text);
+                Tool.OpenPage(linkWebPage.Text);
             }
             catch
             {
