@@ -127,7 +127,6 @@ namespace AdamDeviceSim
         // written is what is read back.
         private readonly Dictionary<string, string> m_kept = new Dictionary<string, string>();
         private readonly Dictionary<string, byte[]> m_registers = new Dictionary<string, byte[]>();
-        private static readonly Encoding Latin1 = Encoding.GetEncoding("ISO-8859-1");
         // Per-channel values (8 hex digits) and per-channel modes or flags (one hex digit).
         private static readonly string[] s_channelValues = { "DCNTMVC", "DCNTVC", "CSPVC", "PSCCNTC", "PSNCNTC", "PSLWTC", "PSHWTC" };
 
@@ -179,12 +178,12 @@ namespace AdamDeviceSim
             if (lead == '#' && rest == "SS")
                 return data + "0";
             if (lead == '#' && rest == "PDOIN")
-                return data + Latin1.GetString(slot.ReadInputs());
+                return data + Program.Latin1.GetString(slot.ReadInputs());
             if (lead == '#' && rest == "PDOOUT")
-                return data + Latin1.GetString(slot.Out);
+                return data + Program.Latin1.GetString(slot.Out);
             if (lead == '$' && rest.StartsWith("PDOSET") && rest.Length > 6)
             {
-                byte[] b = Latin1.GetBytes(rest.Substring(7, Math.Min(rest[6], rest.Length - 7)));
+                byte[] b = Program.Latin1.GetBytes(rest.Substring(7, Math.Min(rest[6], rest.Length - 7)));
                 Array.Copy(b, slot.Out, Math.Min(b.Length, slot.Out.Length));
                 return ok;
             }
@@ -193,7 +192,7 @@ namespace AdamDeviceSim
             {
                 string key = rest.Substring(3, 6);
                 int length = rest[9];
-                byte[] value = Latin1.GetBytes(rest.Substring(10, Math.Min(length, rest.Length - 10)));
+                byte[] value = Program.Latin1.GetBytes(rest.Substring(10, Math.Min(length, rest.Length - 10)));
                 if (name == "SDO")
                 {
                     if (lead == '$')
@@ -204,7 +203,7 @@ namespace AdamDeviceSim
                     byte[] stored;
                     if (!slot.Objects.TryGetValue(key, out stored) && !slot.Objects.TryGetValue(key.Substring(0, 4) + "00", out stored))
                         stored = new byte[0];
-                    return data + Latin1.GetString(stored.Concat(new byte[length]).Take(length).ToArray());
+                    return data + Program.Latin1.GetString(stored.Concat(new byte[length]).Take(length).ToArray());
                 }
                 byte[] image;
                 PdoEntry e = slot.Find(Convert.ToInt32(key.Substring(0, 4), 16), Convert.ToInt32(key.Substring(4), 16), out image);
@@ -212,7 +211,7 @@ namespace AdamDeviceSim
                     return "?" + ok.Substring(1);
                 if (lead == '$')
                     CouplerSlot.SetBits(slot.Out, e.BitOffset, e.BitLength, value);
-                return lead == '$' ? ok : data + Latin1.GetString(CouplerSlot.GetBits(image, e.BitOffset, e.BitLength));
+                return lead == '$' ? ok : data + Program.Latin1.GetString(CouplerSlot.GetBits(image, e.BitOffset, e.BitLength));
             }
             if (rest.StartsWith("RGT") && rest.Length > 7)
             {
@@ -221,13 +220,13 @@ namespace AdamDeviceSim
                 int length = rest[write ? 8 : 7];
                 if (write)
                 {
-                    m_registers[key] = Latin1.GetBytes(rest.Substring(9));
+                    m_registers[key] = Program.Latin1.GetBytes(rest.Substring(9));
                     return ok;
                 }
                 byte[] stored;
                 if (!m_registers.TryGetValue(key, out stored))
                     stored = new byte[0];
-                return data + Latin1.GetString(stored.Concat(new byte[length]).Take(length).ToArray());
+                return data + Program.Latin1.GetString(stored.Concat(new byte[length]).Take(length).ToArray());
             }
             return ChannelAnswer(rest, slot, ok);
         }
@@ -365,31 +364,6 @@ namespace AdamDeviceSim
                 return ok;
             return lead == '%' ? null : "?" + ok.Substring(1);
         }
-
-        /// <summary>Answers on UDP 1025, one datagram each way.</summary>
-        public void Serve()
-        {
-            Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            s.Bind(new IPEndPoint(IPAddress.Any, Program.AsciiPort));
-            byte[] buf = new byte[4096];
-            while (true)
-            {
-                EndPoint from = new IPEndPoint(IPAddress.Any, 0);
-                int n = s.ReceiveFrom(buf, ref from);
-                string line = Latin1.GetString(buf, 0, n);
-                if (line.EndsWith("\r"))
-                    line = line.Substring(0, line.Length - 1);
-                string reply = Answer(line);
-                Program.Log("udp 1025 from " + from + ": " + Printable(line) + " -> " + (reply == null ? "(no answer)" : Printable(reply)));
-                if (reply != null)
-                    s.SendTo(Latin1.GetBytes(reply + "\r"), from);
-            }
-        }
-
-        private static string Printable(string s)
-        {
-            return new string(s.Select(c => c < ' ' || c > '~' ? '.' : c).ToArray());
-        }
     }
 
     static partial class Program
@@ -402,7 +376,7 @@ namespace AdamDeviceSim
             eth.Description = "AMAX-5000 EtherCAT coupler stand-in";
             Coupler5070 coupler = new Coupler5070(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "EtherCatESI"), slots);
             Log("coupler: firmware " + Coupler5070.Firmware + ", slots " + string.Join(" ", coupler.Slots.Select(s => s.Type)));
-            Start("udp 1025", coupler.Serve);
+            Start("udp 1025", () => AsciiUdp(coupler.Answer));
         }
     }
 }

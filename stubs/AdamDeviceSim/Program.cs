@@ -717,9 +717,13 @@ namespace AdamDeviceSim
                 Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff", CultureInfo.InvariantCulture) + " " + line);
         }
 
+        /// <summary>ISO-8859-1, one byte a char: a coupler's binary payloads pass whole.</summary>
+        public static readonly Encoding Latin1 = Encoding.GetEncoding("ISO-8859-1");
+
+        /// <summary>A command or reply as logged: what is not printable ASCII as '.'.</summary>
         private static string Show(string s)
         {
-            return s == null ? "(no answer)" : s.Replace("\r", "\\r");
+            return s == null ? "(no answer)" : new string(s.Select(c => c < ' ' || c > '~' ? '.' : c).ToArray());
         }
 
         private static void Start(string name, ThreadStart body)
@@ -734,20 +738,23 @@ namespace AdamDeviceSim
             t.Start();
         }
 
-        private static void AsciiUdp(Module module)
+        /// <summary>Commands on UDP 1025, one datagram each way; the answer is given the command without its closing '\r'.</summary>
+        private static void AsciiUdp(Func<string, string> answer)
         {
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             s.Bind(new IPEndPoint(IPAddress.Any, AsciiPort));
-            byte[] buf = new byte[2048];
+            byte[] buf = new byte[4096];
             while (true)
             {
                 EndPoint from = new IPEndPoint(IPAddress.Any, 0);
                 int n = s.ReceiveFrom(buf, ref from);
-                string line = Encoding.ASCII.GetString(buf, 0, n).TrimEnd('\r', '\n');
-                string reply = module.Ascii(line);
-                Log("udp 1025 from " + from + ": " + line + " -> " + Show(reply));
+                string line = Latin1.GetString(buf, 0, n);
+                if (line.EndsWith("\r"))
+                    line = line.Substring(0, line.Length - 1);
+                string reply = answer(line);
+                Log("udp 1025 from " + from + ": " + Show(line) + " -> " + Show(reply));
                 if (reply != null)
-                    s.SendTo(Encoding.ASCII.GetBytes(reply + "\r"), from);
+                    s.SendTo(Latin1.GetBytes(reply + "\r"), from);
             }
         }
 
@@ -919,7 +926,7 @@ namespace AdamDeviceSim
                         if (amax)
                             StartCoupler(eth, get("slots", null));
                         else
-                            Start("udp 1025", () => AsciiUdp(eth));
+                            Start("udp 1025", () => AsciiUdp(eth.Ascii));
                         Start("tcp 502", () => ModbusTcp(eth));
                         Start("tcp 5050", () => RomMonitor(eth));
                         if (get("secure", "0") == "1")

@@ -13,7 +13,8 @@ namespace Advantech.AdamMqttClientHelper
     {
         private const string RuleName = "Cloud IO File Server";
 
-        private static string Port
+        /// <summary>The file server port (appSettings "CloudIoFileServerPort", 8080 when unset).</summary>
+        public static string Port
         {
             get { return ConfigurationManager.AppSettings["CloudIoFileServerPort"] ?? "8080"; }
         }

@@ -394,7 +394,7 @@ namespace Advantech.Cloud.CloudGroupConfig
 
         private bool SendFromFileServer(List<MqttDeviceInfo> devices, byte[] content)
         {
-            string port = System.Configuration.ConfigurationManager.AppSettings["CloudIoFileServerPort"] ?? "8080";
+            string port = FileTransferHelper.Port;
             m_served = Encoding.UTF8.GetBytes(new JObject { { "fileName", m_file.FileName }, { "comments", m_file.Description }, { "file", Convert.ToBase64String(content) } }.ToString());
             if (m_fileServer == null)
             {
