@@ -197,7 +197,14 @@ namespace AdamDeviceSim
 
         private float AiValue(int channel) { return Model.ToValue(RangeOf(channel), Regs[channel]); }
 
-        private float AoValue(int channel) { return Model.ToValue(20, Regs[channel]); }
+        /// <summary>An analog output's range: as set, else what "?Configuration" reports.</summary>
+        private int AoRangeOf(int channel)
+        {
+            string code;
+            return Int(m_settings.TryGetValue("Configuration," + channel, out code) ? code : Default("Configuration", new string[0], 0));
+        }
+
+        private float AoValue(int channel) { return Model.ToValue(AoRangeOf(channel), Regs[channel]); }
 
         private string ModbusXml()
         {
@@ -304,7 +311,7 @@ namespace AdamDeviceSim
                     float v;
                     if (!float.TryParse(rest.Substring(rest[0] == 'C' ? 2 : 0), NumberStyles.Float, CultureInfo.InvariantCulture, out v) || channel < 0 || channel >= Model.Ao)
                         return "?" + aa;
-                    Regs[channel] = (ushort)Model.ToRaw(20, v);
+                    Regs[channel] = (ushort)Model.ToRaw(AoRangeOf(channel), v);
                     return ">";
                 }
                 int data;

@@ -1,4 +1,7 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Forms;
 using Advantech.Adam;
 
@@ -25,19 +28,19 @@ namespace Advantech.AdamForm
         public Form60XXAIDOSetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ModuleIoKind.AnalogInput, 8, i_iTimeout) { }
     }
 
-    public class Form62XXAISetting : EthernetModuleForm
+    public class Form62XXAISetting : ModbusTableModuleForm
     {
-        public Form62XXAISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ModuleIoKind.AnalogInput, 6, i_iTimeout) { }
+        public Form62XXAISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1) { }
     }
 
-    public class Form62XXAODISetting : EthernetModuleForm
+    public class Form62XXAODISetting : ModbusTableModuleForm
     {
-        public Form62XXAODISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ModuleIoKind.AnalogOutput, 4, i_iTimeout) { }
+        public Form62XXAODISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1) { }
     }
 
-    public class Form217AISetting : EthernetModuleForm
+    public class Form217AISetting : ModbusTableModuleForm
     {
-        public Form217AISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ModuleIoKind.AnalogInput, 8, i_iTimeout) { }
+        public Form217AISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1) { }
     }
 
     public class Form518EAISetting : EthernetModuleForm
@@ -45,14 +48,120 @@ namespace Advantech.AdamForm
         public Form518EAISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam500Type i_Adam500Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam500Type, ModuleIoKind.AnalogInput, 8, i_iTimeout) { }
     }
 
-    public class FormAdam62XXDIO_Extended : EthernetModuleForm
+    public class FormAdam62XXDIO_Extended : ModbusTableModuleForm
     {
-        public FormAdam62XXDIO_Extended(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml, TlsServer tlsServer) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ModuleIoKind.DigitalIO, 16, i_iTimeout) { }
+        public FormAdam62XXDIO_Extended(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml, TlsServer tlsServer) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1) { }
     }
 
     /// <summary>One channel of an ADAM-6200 module: an analog input with its alarm, or an output (100 + channel).</summary>
-    public class Form62XXAlarmSetting : SocketModuleForm
+    public class Form62XXAlarmSetting : ModbusTableModuleForm
     {
-        public Form62XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, adamUDP, adamModbus, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { SelectChannel(i_iCh); }
+        public Form62XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, null, 0, null, adamUDP, adamModbus, i_Adam6000Type, i_iInterval, i_szModbusXml, i_iCh) { }
+    }
+
+    /// <summary>
+    /// Window of an Ethernet module read at the addresses of its Modbus address table ("AI value",
+    /// "AO value", "DI status", "DO status"): each kind of I/O the model has, with the channels the
+    /// library counts (or the one channel of a channel node, outputs as 100 + channel), analog values
+    /// in their channel's range and unit (ranges read once over UDP), outputs taken in that unit.
+    /// </summary>
+    public class ModbusTableModuleForm : SocketModuleForm
+    {
+        private static readonly string[] s_szRows = { "AI value", "AO value", "DI status", "DO status" };
+        private static readonly string[] s_szPrefix = { "Ch", "AO", "DI", "DO" };
+        private Adam6000Type m_type;
+        private int[] m_iStart = new int[4];
+        // Kind (index into the rows above), channel and range of each line; the lines of the output choice
+        private List<int> m_kinds = new List<int>(), m_chs = new List<int>(), m_outputs = new List<int>();
+        private List<byte> m_ranges = new List<byte>();
+
+        public ModbusTableModuleForm()
+        {
+        }
+
+        protected ModbusTableModuleForm(StatusStrip statusBar, TreeView tree, int index, ArrayList adamList, AdamSocket udp, AdamSocket modbus, Adam6000Type type, int interval, string modbusXml, int channel)
+            : base(statusBar, udp, modbus, type, ModuleIoKind.Info, 0, interval)
+        {
+            m_tree = tree;
+            m_iIndex = index;
+            m_adamList = adamList;
+            m_type = type;
+            int[] totals = { AnalogInput.GetChannelTotal(type), AnalogOutput.GetChannelTotal(type), DigitalInput.GetChannelTotal(type), DigitalOutput.GetChannelTotal(type) };
+            for (int k = 0; k < 4; k++)
+                UtClass.GetFlexibleModbusAddressInfo(modbusXml, k < 2 ? "ref4x" : "ref0x", s_szRows[k], FlexibleModbusAddr_QueryType.Base, out m_iStart[k]);
+            List<string> names = new List<string>();
+            for (int k = 0; k < 4 && channel < 0; k++)
+                for (int ch = 0; ch < totals[k]; ch++)
+                    AddLine(names, k, ch);
+            if (channel >= 0)
+                AddLine(names, channel < 100 ? 0 : totals[1] > 0 ? 1 : 3, channel % 100);
+            SetChannels(names.ToArray(), m_outputs.Count > 0);
+            cbxChannel.Items.Clear();
+            foreach (int line in m_outputs)
+                cbxChannel.Items.Add(names[line]);
+            if (cbxChannel.Items.Count > 0)
+                cbxChannel.SelectedIndex = 0;
+        }
+
+        private void AddLine(List<string> names, int kind, int ch)
+        {
+            byte range = 0;
+            if (kind == 0)
+                adamUDP.AnalogInput().GetInputRange(ch, out range);
+            else if (kind == 1)
+                adamUDP.AnalogOutput().GetConfiguration(ch, out range);
+            if (kind % 2 == 1)
+                m_outputs.Add(m_kinds.Count);
+            m_kinds.Add(kind);
+            m_chs.Add(ch);
+            m_ranges.Add(range);
+            names.Add(s_szPrefix[kind] + ch.ToString());
+        }
+
+        protected override string[] ReadValues()
+        {
+            string[] values = new string[m_kinds.Count];
+            for (int k = 0; k < 4; k++)
+            {
+                int first = m_kinds.IndexOf(k), count = m_kinds.LastIndexOf(k) - first + 1;
+                if (first < 0)
+                    continue;
+                int start = m_iStart[k] + m_chs[first];
+                int[] regs = null;
+                bool[] bits = null;
+                bool ok = k == 0 ? adamModbus.Modbus().ReadInputRegs(start, count, out regs)
+                    : k == 1 ? adamModbus.Modbus().ReadHoldingRegs(start, count, out regs)
+                    : adamModbus.Modbus().ReadCoilStatus(start, count, out bits);
+                if (!ok)
+                    return null;
+                for (int i = 0; i < count; i++)
+                {
+                    int line = first + i;
+                    byte range = m_ranges[line];
+                    if (bits != null)
+                        values[line] = bits[i] ? "1" : "0";
+                    else if (k == 0)
+                        values[line] = AnalogInput.GetScaledValue(m_type, range, regs[i]).ToString(AnalogInput.GetFloatFormat(m_type, range)) + " " + AnalogInput.GetUnitName(m_type, range);
+                    else
+                        values[line] = AnalogOutput.GetScaledValue16Bit(m_type, range, regs[i]).ToString(AnalogOutput.GetFloatFormat(m_type, range)) + " " + AnalogOutput.GetUnitName(m_type, range);
+                }
+            }
+            return values;
+        }
+
+        /// <summary>A digital output takes on/off; an analog output a value in its unit, kept within its range (16-bit counts).</summary>
+        protected override bool WriteValue(int channel, string value)
+        {
+            int line = m_outputs[channel], address = m_iStart[m_kinds[line]] + m_chs[line];
+            bool on;
+            if (m_kinds[line] == 3)
+                return SerialModuleForm.TryParseOnOff(value, out on) && adamModbus.Modbus().ForceSingleCoil(address, on);
+            float f, high, low;
+            if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
+                return false;
+            AnalogOutput.GetRangeHighLow(m_type, m_ranges[line], out high, out low);
+            f = Math.Max(low, Math.Min(high, f));
+            return adamModbus.Modbus().PresetSingleReg(address, (int)Math.Round((f - low) * 0xFFFF / (high - low)));
+        }
     }
 }

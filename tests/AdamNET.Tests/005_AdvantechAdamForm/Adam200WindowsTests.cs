@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Advantech.Adam;
@@ -58,15 +59,21 @@ namespace AdamNET.Tests.AdvantechAdamForm
             listener.Stop();
         }
 
-        /// <summary>Modbus/TCP on one connection: FC 3 and 4 read, FC 16 writes one register table.</summary>
-        private static void ServeModbus(TcpListener listener, ushort[] regs)
+        /// <summary>Modbus/TCP on one connection: FC 3 and 4 read, FC 6 and 16 write one register table,
+        /// FC 1 reads and FC 5 writes the coils; an ASCII line ("$01...") is answered with ascii's reply.</summary>
+        internal static void ServeModbus(TcpListener listener, ushort[] regs, bool[] coils = null, Func<string, string> ascii = null)
         {
             using (Socket client = listener.AcceptSocket())
             {
                 byte[] frame = new byte[260];
                 int n;
-                while ((n = client.Receive(frame)) >= 12)
+                while ((n = client.Receive(frame)) > 0)
                 {
+                    if (frame[0] == '$')
+                    {
+                        client.Send(Encoding.ASCII.GetBytes(ascii(Encoding.ASCII.GetString(frame, 0, n)) + "\r"));
+                        continue;
+                    }
                     int start = (frame[8] << 8) | frame[9], count = (frame[10] << 8) | frame[11];
                     List<byte> pdu = new List<byte> { frame[7] };
                     if (frame[7] == 16)
@@ -74,6 +81,20 @@ namespace AdamNET.Tests.AdvantechAdamForm
                         for (int i = 0; i < count; i++)
                             regs[start + i] = (ushort)((frame[13 + 2 * i] << 8) | frame[14 + 2 * i]);
                         pdu.AddRange(frame.Skip(8).Take(4));
+                    }
+                    else if (frame[7] == 5 || frame[7] == 6)
+                    {
+                        if (frame[7] == 5)
+                            coils[start] = count == 0xFF00;
+                        else
+                            regs[start] = (ushort)count;
+                        pdu.AddRange(frame.Skip(8).Take(4));
+                    }
+                    else if (frame[7] == 1)
+                    {
+                        pdu.Add((byte)((count + 7) / 8));
+                        for (int i = 0; i < count; i += 8)
+                            pdu.Add((byte)Enumerable.Range(0, Math.Min(8, count - i)).Sum(b => coils[start + i + b] ? 1 << b : 0));
                     }
                     else
                     {

@@ -1,0 +1,98 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AdamForm;
+using Xunit;
+
+namespace AdamNET.Tests.AdvantechAdamForm
+{
+    /// <summary>The Ethernet module windows read at the module's Modbus table: what they show and write.</summary>
+    public class EthernetModuleWindowsTests
+    {
+        // AI value from register 101, AO value from 201, DI status from coil 301, DO status from 401
+        // (protocol address = base - 1).
+        private const string Table = "<Modbus><ref0x><Name>DI status</Name><Length>18</Length><Base>301</Base></ref0x>" +
+            "<ref0x><Name>DO status</Name><Length>18</Length><Base>401</Base></ref0x><ref4x><Name>AI value</Name><Length>8</Length><Base>101</Base></ref4x>" +
+            "<ref4x><Name>AO value</Name><Length>4</Length><Base>201</Base></ref4x></Modbus>";
+
+        private readonly ushort[] m_regs = new ushort[1024];
+        private readonly bool[] m_coils = new bool[1024];
+        private StatusStrip m_status = new StatusStrip();
+        private TreeView m_tree = new TreeView();
+        private ArrayList m_list = new ArrayList { new AdamInformation() };
+        private int[] m_timeouts = { 100, 100, 100, 60000 };
+
+        /// <summary>Opens the window on a module on loopback whose ranges are 0~20 mA in, 0~10 V out; gives its lines.</summary>
+        private string[] Show(Func<AdamSocket, ModuleFormBase> open, Action<ModuleFormBase> act = null)
+        {
+            m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils, line => "!01" + (line.Contains("?Configuration") ? "22" : "6")));
+            AdamSocket socket = new AdamSocket();
+            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            try
+            {
+                using (ModuleFormBase form = open(socket))
+                {
+                    form.Show();
+                    if (act != null)
+                        act(form);
+                    return form.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
+                }
+            }
+            finally
+            {
+                socket.Disconnect();
+                listener.Stop();
+            }
+        }
+
+        private static void Apply(ModuleFormBase form, string channel, string value)
+        {
+            Panel output = form.Controls.OfType<Panel>().Single();
+            output.Controls.OfType<ComboBox>().Single().SelectedItem = channel;
+            output.Controls.OfType<TextBox>().Single().Text = value;
+            output.Controls.OfType<Button>().Single().PerformClick();
+        }
+
+        [Fact]
+        public void Adam6217WindowShowsItsEightInputsInTheirUnit()
+        {
+            m_regs[107] = 24576;
+            string[] lines = Show(s => new Form62XXAISetting(ref m_status, ref m_tree, 0, ref m_list, ref s, ref s, Adam6000Type.Adam6217, m_timeouts, Table));
+            Assert.Equal(8, lines.Length);
+            Assert.Equal("Ch7 7.500 mA", lines[7]);
+        }
+
+        [Fact]
+        public void Adam6224WindowTakesAnOutputInItsUnitAndShowsItsInputs()
+        {
+            m_coils[302] = true;
+            string[] lines = Show(s => new Form62XXAODISetting(ref m_status, ref m_tree, 0, ref m_list, ref s, ref s, Adam6000Type.Adam6224, m_timeouts, Table), f => Apply(f, "AO1", "5.5"));
+            Assert.Equal(36044, m_regs[201]);
+            Assert.Equal(new[] { "AO0 0.000 V", "AO1 5.500 V", "AO2 0.000 V", "AO3 0.000 V", "DI0 0", "DI1 0", "DI2 1", "DI3 0" }, lines);
+        }
+
+        [Fact]
+        public void ChannelNodeShowsThatChannel()
+        {
+            m_regs[103] = 32768;
+            string[] lines = Show(s => new Form62XXAlarmSetting(ref m_status, ref s, ref s, 3, Adam6000Type.Adam6217, 60000, Table));
+            Assert.Equal(new[] { "Ch3 10.000 mA" }, lines);
+        }
+
+        [Fact]
+        public void Adam16268WindowSwitchesAnOutputOfItsEighteen()
+        {
+            string[] lines = Show(s => new FormAdam62XXDIO_Extended(ref m_status, ref m_tree, 0, ref m_list, ref s, ref s, Adam6000Type.ADAM_16268, m_timeouts, Table, null), f => Apply(f, "DO17", "on"));
+            Assert.True(m_coils[417]);
+            Assert.Equal("DO17 1", lines[35]);
+        }
+    }
+}
