@@ -20,7 +20,8 @@
 // table, FC 3 and 4 one register table; FC 5, 6, 15, 16 write them.
 // Usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050]
 //        [--fw 5.04] [--password 00000000] [--secure 1] [--serial /dev/pts/N --address 01 --serial-type 4050]
-//        (--serial-type WSN: a wireless coordinator with its nodes, Wsn.cs; RFID: an RFID reader, Rfid.cs)
+//        (--serial-type WSN: a wireless coordinator with its nodes, Wsn.cs; RFID: an RFID reader, Rfid.cs;
+//        --address 01,03: a module of the serial type at each address on the line)
 // One line per request goes to stdout; it stops on Ctrl+C or when its standard input closes.
 using System;
 using System.Collections.Generic;
@@ -248,7 +249,7 @@ namespace AdamDeviceSim
             string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) : null;
             if (slotReply != null)
                 return slotReply;
-            string own = Answer6000(lead, aa, rest);
+            string own = Answer6000(lead, aa, rest) ?? GroupAnswer(lead, aa, rest);   // GroupConfig.cs
             if (own != null)
                 return own;
             if (lead == '$')
@@ -409,7 +410,7 @@ namespace AdamDeviceSim
                 case "PulseOutputCount": return "0,0";
                 case "PulseOutputWidthAndDelayTime": return "1,1,1,1";
                 case "ModuleCOMConfig": return "8,0,1";
-                case "SntpTime": return DateTime.UtcNow.ToString("s", CultureInfo.InvariantCulture) + "Z";
+                case "SntpTime": return (DateTime.UtcNow + ClockOffset).ToString("s", CultureInfo.InvariantCulture) + "Z";
                 case "VerifyAccessControl": return "1";
                 case "EventTriggerMask": return Rep("0", 32);
                 case "DataStreamingInterval": return "1000";
@@ -945,7 +946,8 @@ namespace AdamDeviceSim
                 if (opt.ContainsKey("serial"))
                 {
                     string serialType = get("serial-type", "4050").ToUpperInvariant(), path = opt["serial"];
-                    int address = Convert.ToInt32(get("address", "01"), 16);
+                    string[] addresses = get("address", "01").Split(',');
+                    int address = Convert.ToInt32(addresses[0], 16);
                     if (serialType == "RFID")
                         Start("serial", () => RfidReader(path));   // Rfid.cs
                     else if (serialType == "WSN")
@@ -954,6 +956,8 @@ namespace AdamDeviceSim
                     {
                         Module com = new Module(Model.Of(serialType), true, get("serial-fw", "1.05"));
                         com.Address = address;
+                        // "--address 01,03": more modules of the type on the line, each answering its own address (Wsn.cs)
+                        com.Joined = addresses.Skip(1).Select(a => Joined(serialType, Convert.ToInt32(a, 16), get("serial-fw", "1.05"))).ToArray();
                         com.InitSlots(get("slots", Module.DefaultSlots), true);
                         Start("serial", () => SerialLine(com, path));
                     }

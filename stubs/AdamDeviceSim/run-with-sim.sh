@@ -8,7 +8,8 @@
 # Usage: stubs/AdamDeviceSim/run-with-sim.sh [command ...]
 #   default command: env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
 # Settings (environment): SIM_TYPE (6050; 5070 an APAX coupler, WISE-4050 a WISE module), SIM_SERIAL_TYPE (4050;
-#   WSN a wireless coordinator with its nodes, RFID an RFID reader), SIM_ADDRESS (01), SIM_COM (1),
+#   WSN a wireless coordinator with its nodes, RFID an RFID reader), SIM_ADDRESS (01; "01,03" a module of
+#   SIM_SERIAL_TYPE at each address on the line), SIM_COM (1),
 #   (5000 as SIM_TYPE: a 5000/TCP, as SIM_SERIAL_TYPE: a serial ADAM-5000, with slot modules
 #   5051, 5056, 5017; other slots with SIM_ARGS="--slots 5051,5017,0,0")
 #   SIM_ARGS (more stand-in options, e.g. "--fw 5.10"), SIM_EXE (the stand-in's exe),

@@ -32,7 +32,9 @@ namespace Advantech.AdamForm.FormGroupConfigRS485
 
         /// <summary>
         /// Asks every listed module for its name and firmware version. A module that does not
-        /// answer keeps its entry with the Failed status.
+        /// answer keeps its entry with the Failed status. A module that answers on the Advantech
+        /// (ASCII) protocol may take the group upgrade, whose download is sent in ASCII commands
+        /// (the presenter refuses an unselected one of them).
         /// </summary>
         public Task<List<DeviceInfo>> RefreshDeviceInfo(List<DeviceInfo> devList, CancellationToken ct)
         {
@@ -53,6 +55,7 @@ namespace Advantech.AdamForm.FormGroupConfigRS485
                             version = dev.Version;
                         }
                         dev.Status = ok ? DeviceStatus.Normal : DeviceStatus.Failed;
+                        dev.MultiFwUpgrade = ok && dev.Protocol == Adam_Protocol.Adam_4000;
                     }
                     dev.ModuleName = name;
                     dev.ModeName = name;

@@ -1,0 +1,71 @@
+// Stand-in for an I/O module: what the program's group configurations send beyond the shared core
+// in Program.cs:
+//   $AAD                  a serial module goes into download mode for a new firmware: "!AA"
+//   #AADL0000nnnnttc      the download's first packet: nnnn packets in all (this one counted),
+//                         firmware type tt, c 1 for a 51 chip: "!AA"
+//   #AADLpppp(hex)        packet pppp (1 to nnnn-1, in turn): up to 64 bytes of the file as hex,
+//                         "!AA"; after the last one the module leaves download mode and logs what
+//                         it received (it goes on with the firmware it has)
+//                         (Tools > Group Configuration on a COM port, GroupConfigRS485.GroupFwUpgradeAsync)
+//   #AATMyyyy-mm-ddThh:mm:ssZ  sets the module's clock (Group Configuration's Set Time), answered as
+//                         its other '#' settings; "$AA?SntpTime" gives that time from then on
+// A download packet out of turn, or outside download mode, gets "?AA".
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace AdamDeviceSim
+{
+    partial class Module
+    {
+        public TimeSpan ClockOffset;   // the time set by #AATM less this machine's
+        private List<byte> m_download;   // the firmware received in download mode; null outside it
+        private int m_downloadPackets, m_downloadNext;
+
+        /// <summary>The group configurations' commands; null leaves the line to the core.</summary>
+        private string GroupAnswer(char lead, string aa, string rest)
+        {
+            DateTime time;
+            if (lead == '#' && rest.StartsWith("TM"))
+            {
+                if (!DateTime.TryParse(rest.Substring(2), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out time))
+                    return "?" + aa;
+                ClockOffset = time - DateTime.UtcNow;
+                Program.Log("clock set to " + time.ToString("s", CultureInfo.InvariantCulture) + "Z");
+                return Serial ? ">" : ">" + aa;
+            }
+            if (!Serial)
+                return null;
+            if (lead == '$' && rest == "D")
+            {
+                m_download = new List<byte>();
+                m_downloadPackets = m_downloadNext = 0;
+                return "!" + aa;
+            }
+            if (lead != '#' || !rest.StartsWith("DL"))
+                return null;
+            if (m_download == null || rest.Length < 6 || !IsHex(rest.Substring(2)))
+                return "?" + aa;
+            int packet = Convert.ToInt32(rest.Substring(2, 4), 16);
+            if (packet == 0 && rest.Length == 13)
+            {
+                m_downloadPackets = Convert.ToInt32(rest.Substring(6, 4), 16);
+                m_downloadNext = 1;
+                m_download.Clear();
+                return "!" + aa;
+            }
+            if (packet != m_downloadNext || packet >= m_downloadPackets || rest.Length % 2 != 0)
+                return "?" + aa;
+            for (int i = 6; i < rest.Length; i += 2)
+                m_download.Add(Convert.ToByte(rest.Substring(i, 2), 16));
+            if (++m_downloadNext == m_downloadPackets)
+            {
+                Program.Log("firmware download to " + aa + ": " + m_download.Count + " bytes in " + (m_downloadPackets - 1) +
+                    " packets, byte sum " + m_download.Sum(b => b).ToString("X", CultureInfo.InvariantCulture) + "; download mode left");
+                m_download = null;
+            }
+            return "!" + aa;
+        }
+    }
+}
