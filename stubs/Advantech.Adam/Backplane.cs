@@ -3,8 +3,9 @@
 // the environment variable ADAM_BACKPLANE names the controller this machine plays: "5550" (an
 // ADAM-5550 with an ADAM-5017, 5024, 5050 and 5056 in slots 0-3) or "APAX" (an APAX-5000 system
 // with an APAX-5017, 5028, 5040 and 5046); unset, the machine has no backplane and opening it
-// fails. Each slot holds its module's channel values (analog in engineering units, digital 0/1);
-// a value written to a channel is kept for the rest of the run.
+// fails. Each slot holds its module's channel values (analog in engineering units, digital 0/1;
+// the analog outputs of the 5024 and 5028 in 0~10 V); a value written to a channel is kept for
+// the rest of the run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,6 +55,14 @@ namespace Advantech.Adam
         {
             lock (this)
                 return slot >= 0 && slot < Slots.Length ? (float[])m_values[slot].Clone() : null;
+        }
+
+        /// <summary>The range of an analog output channel (0~10 V); false for any other channel.</summary>
+        public bool GetRange(int slot, int channel, out float low, out float high)
+        {
+            low = 0f;
+            high = 10f;
+            return slot >= 0 && slot < Slots.Length && (Slots[slot] == "5024" || Slots[slot] == "5028") && channel >= 0 && channel < m_values[slot].Length;
         }
 
         public bool SetValue(int slot, int channel, float value)

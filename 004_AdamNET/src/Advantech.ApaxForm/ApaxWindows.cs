@@ -51,10 +51,15 @@ namespace Advantech.ApaxForm
                 SetChannels(ChannelNames("Slot ", slots.Length), false);
         }
 
-        private bool SlotHasOutputs()
+        private string SlotModel()
         {
             string module = m_szSlots != null && m_iSlot < m_szSlots.Length ? m_szSlots[m_iSlot] : string.Empty;
-            return Array.IndexOf(s_outputModules, module.Length > 4 ? module.Substring(0, 4) : module) >= 0;
+            return module.Length > 4 ? module.Substring(0, 4) : module;
+        }
+
+        private bool SlotHasOutputs()
+        {
+            return Array.IndexOf(s_outputModules, SlotModel()) >= 0;
         }
 
         private string[] ReadSlot()
@@ -72,10 +77,25 @@ namespace Advantech.ApaxForm
             return Array.ConvertAll(values, v => v.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
+        /// <summary>
+        /// A digital output takes on/off only; an analog output (5024, 5028) a value inside its
+        /// channel's range: the coupler's 16-bit register, or the local controller's channel range.
+        /// </summary>
         protected override bool WriteValue(int channel, string value)
         {
-            float v;
-            if (m_iSlot < 0 || !float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v))
+            float v, low = 0f, high = ushort.MaxValue;
+            bool on;
+            if (m_iSlot < 0)
+                return false;
+            if (SlotModel() == "5024" || SlotModel() == "5028")
+            {
+                if (!float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v)
+                    || (adamModbus == null && (adamCtl == null || !adamCtl.GetRange(m_iSlot, channel, out low, out high))) || v < low || v > high)
+                    return false;
+            }
+            else if (SerialModuleForm.TryParseOnOff(value, out on))
+                v = on ? 1f : 0f;
+            else
                 return false;
             if (adamModbus != null)
                 return adamModbus.Modbus().PresetSingleReg(m_iSlot * SlotRegisters + channel + 1, (int)v);

@@ -70,7 +70,7 @@ namespace Advantech.RFID
             Controls.AddRange(new Control[] { lblTitle, txtCommand, btnSend, txtLog });
         }
 
-        protected void Send(string command)
+        protected virtual void Send(string command)
         {
             if (command.Length == 0 || m_reader == null || m_tag == null)
                 return;
@@ -106,19 +106,16 @@ namespace Advantech.RFID
             : base(reader, null, "Batch: " + (tags != null ? tags.Count : 0).ToString() + " tags")
         {
             m_tags = tags ?? new List<RFIDTagObj>();
-            Button btnAll = new Button();
-            btnAll.SetBounds(408, 38, 120, 26);
-            btnAll.Text = "Send to all";
-            btnAll.Click += delegate
+        }
+
+        protected override void Send(string command)
+        {
+            foreach (RFIDTagObj tag in m_tags)
             {
-                foreach (RFIDTagObj tag in m_tags)
-                {
-                    m_tag = tag;
-                    Send(txtCommand.Text.Trim());
-                }
-                m_tag = null;
-            };
-            Controls.Add(btnAll);
+                m_tag = tag;
+                base.Send(command);
+            }
+            m_tag = null;
         }
     }
 

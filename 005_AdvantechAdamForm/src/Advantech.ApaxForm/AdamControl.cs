@@ -54,6 +54,13 @@ namespace Advantech.ApaxForm
             return Opened && m_backplane.SetValue(slot, channel, value);
         }
 
+        /// <summary>The range (engineering units) of an analog output channel of a slot.</summary>
+        public bool GetRange(int slot, int channel, out float low, out float high)
+        {
+            low = high = 0f;
+            return Opened && m_backplane.GetRange(slot, channel, out low, out high);
+        }
+
         internal Backplane Backplane
         {
             get { return m_backplane; }

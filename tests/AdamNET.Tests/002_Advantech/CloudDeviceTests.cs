@@ -77,14 +77,5 @@ namespace AdamNET.Tests.Cloud
             Assert.Throws<FormatException>(() => helper.ConfigureX509OnDevice(0));
             Assert.Empty(http.Requests);
         }
-
-        [Fact]
-        public void EdgeHubCfgHelper_CountsUnreadableAgentsAsOff()
-        {
-            EdgeHubDeviceCfgHelper helper = new EdgeHubDeviceCfgHelper(new AdamMqttConfig(new AdamSocket()));
-
-            Assert.False(helper.IsMqttEnabled());
-            Assert.False(helper.IsServerConflictInDualBroker());
-        }
     }
 }

@@ -48,6 +48,7 @@ namespace AdamNET.Tests.Part004
                 {
                     Assert.Equal(4, ((string[])Call(slot, "ReadValues")).Length);
                     Assert.True((bool)Call(slot, "WriteValue", 2, "7.5"));
+                    Assert.False((bool)Call(slot, "WriteValue", 2, "10.5"));
                     Assert.False((bool)Call(slot, "WriteValue", 9, "1"));
                 }
                 AdamControl again = new AdamControl(AdamType.Adam5550);
@@ -89,13 +90,14 @@ namespace AdamNET.Tests.Part004
             using (FormApax5070IOModule slot = new FormApax5070IOModule(ref bar, ref info, ref socket, 1, ref ds, AdamType.ApaxDPCI5070, null))
             {
                 Assert.Equal(new[] { "30000", "1" }, (string[])Call(slot, "ReadValues"));
-                Assert.True((bool)Call(slot, "WriteValue", 1, "123"));
+                Assert.False((bool)Call(slot, "WriteValue", 1, "5"));
+                Assert.True((bool)Call(slot, "WriteValue", 1, "1"));
             }
             Assert.True(coupler.Wait(5000));
             listener.Stop();
             Assert.Contains("?Values,1,32", Encoding.ASCII.GetString(requests[0]));
             byte[] write = requests[1];
-            Assert.Equal(new byte[] { 6, 0, 33, 0, 123 }, write.Skip(7).ToArray());
+            Assert.Equal(new byte[] { 6, 0, 33, 0, 1 }, write.Skip(7).ToArray());
         }
     }
 }

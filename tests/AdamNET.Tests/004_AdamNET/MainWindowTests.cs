@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Data;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -51,21 +54,20 @@ namespace AdamNET.Tests.Part004
         }
 
         [Fact]
-        public void SearchLocalPortIsKeptInTheRegistry()
+        public void SearchSendsFromTheLocalPortTheUserFixed()
         {
-            Assert.True(UserAssignedLocalPort.SetUserSpecifiedLocalPortValueRegistrySetting(5048));
-            Assert.True(UserAssignedLocalPort.SetEnableUserSpecifiedLocalPortRegistrySetting(true));
-            int port = 0;
-            bool enabled = false;
-            Assert.True(UserAssignedLocalPort.GetUserSpecifiedLocalPortValueRegistrySetting(ref port));
-            Assert.True(UserAssignedLocalPort.GetEnableUserSpecifiedLocalPortRegistrySetting(ref enabled));
-            Assert.Equal(5048, port);
-            Assert.True(enabled);
-
-            ClassBasicFcn.SetRegistryKeyContext(UtilityKey, UserAssignedLocalPort.PortItem, "70000");
-            Assert.False(UserAssignedLocalPort.GetUserSpecifiedLocalPortValueRegistrySetting(ref port));
-            Assert.Equal(5048, port);
-            UserAssignedLocalPort.SetEnableUserSpecifiedLocalPortRegistrySetting(false);
+            TreeView tree = new TreeView();
+            tree.Nodes.Add(MainNodeID.EthernetNode.ToString(), "Ethernet");
+            ArrayList list = new ArrayList(), netList = new ArrayList();
+            using (UdpClient module = new UdpClient(new IPEndPoint(IPAddress.Broadcast, 5048)))
+            using (FormUDPSearch search = new FormUDPSearch(ref tree, ref list, ref netList, 100, SearchType.Local, null, 15048))
+            {
+                typeof(FormUDPSearch).GetMethod("GetAdamInformation", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(search, new object[] { "127.0.0.1", 16, list });
+                IPEndPoint from = null;
+                module.Client.ReceiveTimeout = 2000;
+                module.Receive(ref from);
+                Assert.Equal(15048, from.Port);
+            }
         }
 
         [Fact]
