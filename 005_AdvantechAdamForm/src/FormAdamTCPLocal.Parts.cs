@@ -74,7 +74,7 @@ namespace Advantech.AdamForm
                 labModuleInfo.Text = "Module: " + info.DeviceName + "\r\n" +
                     string.Format("IP: {0}.{1}.{2}.{3}\r\n", info.IP[0], info.IP[1], info.IP[2], info.IP[3]) +
                     "MAC: " + BitConverter.ToString(info.Mac) + "\r\n" +
-                    "Firmware: " + BitConverter.ToString(info.FwVer);
+                    "Firmware: " + NetworkDeviceForm.VersionText(info.FwVer);
                 RefreshRs485RtuCheckSum();
             }
             else if (page == tabPageFirmware)

@@ -165,6 +165,8 @@ namespace AdamDeviceSim
 
         private static string Num(float v) { return v.ToString("+00.000;-00.000", CultureInfo.InvariantCulture); }
 
+        /// <summary>Width of the fail-safe mask: 16 bits, 8 on a module with analog channels.</summary>
+        private int WdtMaskBits { get { return Model.Ai + Model.Ao > 0 ? 8 : 16; } }
         private static string Rep(string s, int n) { return string.Concat(Enumerable.Repeat(s, Math.Max(0, n))); }
 
         private static string Items(string s, int n) { return string.Join(";", Enumerable.Repeat(s, Math.Max(0, n))); }
@@ -403,7 +405,7 @@ namespace AdamDeviceSim
                 case "InvertMask": case "CntTypeConfiguration": return Rep("0", Model.Di);
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
                 case "WDT": return "0,0";
-                case "WDTMask": return "0,0," + Rep("0", Model.Ai + Model.Ao > 0 ? 8 : 16);
+                case "WDTMask": return "0,0," + Rep("0", WdtMaskBits);
                 case "WDTInfo": return "0," + Rep("0", Model.Do);
                 case "DigitalFilterMiniSignalWidth": return args.Length > 0 ? "1,1" : Items("1", Model.Di) + "," + Items("1", Model.Di);
                 case "StartupValue[]": return Items("0", Model.Do);
@@ -467,6 +469,10 @@ namespace AdamDeviceSim
                     BaudCode = Array.IndexOf(s_baudRates, Int(v[1]));
                     ChecksumOn = v[2] == "1";
                     return "!" + aa;
+                case "WDTMask":   // a register of WdtMaskBits bits: the outputs not sent read 0
+                    if (v.Length > 2)
+                        v[2] = v[2].PadRight(WdtMaskBits, '0');
+                    break;
             }
             for (int k = 0; k < v.Length || k == 0; k++)
                 m_settings[string.Join(",", new[] { name }.Concat(v.Take(k)).ToArray())] = string.Join(",", v.Skip(k).ToArray());

@@ -347,7 +347,7 @@ namespace Advantech.Adam
 
         public bool SetAccessControl_Config(int index, bool enable, int mode, byte[] ipMac)
         {
-            return Command("AccessControl_Config", Fmt(index), Fmt(enable), Fmt(mode), Fmt(ipMac));
+            return Command("AccessControl_Config", Fmt(index), Fmt(enable), Fmt(mode), Fmt(ipMac ?? new byte[0]));   // the mode alone (index 255) comes without addresses
         }
 
         public bool SetAutoDns(bool autoDns)

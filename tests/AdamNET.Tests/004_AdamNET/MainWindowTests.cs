@@ -129,5 +129,31 @@ namespace AdamNET.Tests.Part004
             Assert.False(info.Connected);
             Assert.Null(Advantech.Cloud.FormCloudSearch.ParseStatus("Advantech/00D0C9AABBCC/data", "{}", null));
         }
+
+        [Fact]
+        public void Adam6017OnFirmware5OpensTheAnalogInputWindowWithItsChannelNodes()
+        {
+            object main = FormatterServices.GetUninitializedObject(typeof(FormMain));
+            Action<string, object> set = (name, value) => typeof(FormMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, value);
+            StatusStrip status = new StatusStrip();
+            status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            set("statusStripMain", status);
+            set("treeView1", new TreeView());
+            set("panelActive", new Panel());
+            set("allowCalibrationToolStripMenuItem", new ToolStripMenuItem());
+            set("m_adamUDP", new AdamSocket());
+            set("m_adamModbusSocket", new AdamSocket());
+            AdamInformation info = new AdamInformation();
+            info.FwVer = new byte[] { 0x04, 0x05 };   // 5.04
+            ArrayList list = new ArrayList { info };
+            TreeNode node = new TreeNode("6017");
+            typeof(FormMain).GetMethod("AfterSelect_ADAM6000DeviceSub", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(main, new object[] { Adam6000Type.Adam6017, node, list, 0, new[] { 100, 100, 100, 1000 } });
+            Form active = (Form)typeof(FormMain).GetField("m_frmActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+            Assert.IsType<FormAdam6015_17_18>(active);
+            Assert.Equal("ADAM-6017:", status.Items[0].Text);
+            Assert.Equal(new[] { "Ch-0", "Ch-7", "Average" }, new[] { node.Nodes[0].Text, node.Nodes[7].Text, node.Nodes[8].Text });
+            active.Dispose();
+        }
     }
 }

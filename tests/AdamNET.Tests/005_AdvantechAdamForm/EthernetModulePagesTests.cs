@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AdamForm;
+using Xunit;
+
+namespace AdamNET.Tests.AdvantechAdamForm
+{
+    /// <summary>The Ethernet module pages: network page, access control, fail-safe outputs.</summary>
+    public class EthernetModulePagesTests
+    {
+        // A module on a loopback UDP port that answers each ASCII command with reply(command).
+        private static AdamSocket Module(UdpClient udp, Func<string, string> reply)
+        {
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    IPEndPoint from = null;
+                    byte[] answer = Encoding.ASCII.GetBytes(reply(Encoding.ASCII.GetString(udp.Receive(ref from)).TrimEnd('\r')) + "\r");
+                    udp.Send(answer, answer.Length, from);
+                }
+            });
+            AdamSocket socket = new AdamSocket();
+            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Udp, ((IPEndPoint)udp.Client.LocalEndPoint).Port));
+            return socket;
+        }
+
+        private static StatusStrip NewStatusStrip()
+        {
+            StatusStrip status = new StatusStrip();
+            status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            return status;
+        }
+
+        private static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        [Fact]
+        public void OlderFirmwareNetworkPageShowsTheVersionAsMajorDotMinor()
+        {
+            StatusStrip status = NewStatusStrip();
+            TreeView tree = new TreeView();
+            AdamInformation info = new AdamInformation { DeviceName = "6017" };
+            info.DeviceID = new byte[] { 0x60, 0x17 };
+            info.FwVer = new byte[] { 0x20, 0x04 };   // 4.20
+            ArrayList list = new ArrayList { info };
+            AdamSocket udp = new AdamSocket();
+            using (FormAdamTCPLocal form = new FormAdamTCPLocal())
+            {
+                form.ReInitialize(ref status, ref tree, 0, ref list, ref udp, new[] { 100, 100, 100, 1000 });
+                Assert.EndsWith("Firmware: 4.20", Field<Label>(form, "labModuleInfo").Text);
+            }
+        }
+
+        [Fact]
+        public void AccessControlInIpModeShowsTheEightHostRowsWithTheModulesEntries()
+        {
+            using (UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                AdamSocket udp = Module(device, cmd =>
+                    cmd == "$01?AccessControl_Config,0" ? "!011,0,0A4D00010000" :
+                    cmd.StartsWith("$01?AccessControl_Config") ? "!010,0,000000000000" :
+                    cmd == "$01?FirmwareVer" ? "!01A5.04" : "!011");
+                StatusStrip status = NewStatusStrip();
+                AdamInformation info = new AdamInformation();
+                info.DeviceID = new byte[] { 0x60, 0x50 };
+                using (FormAdamTCPLocal2 form = new FormAdamTCPLocal2())
+                {
+                    Action<string, object> set = (name, value) => typeof(FormAdamTCPLocal2).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, value);
+                    set("m_statusBarMain", status);
+                    set("adamList", new ArrayList { info });
+                    set("adamUDP", udp);
+                    form.Show();
+                    Field<TabControl>(form, "tabControlMain").SelectedTab = Field<TabPage>(form, "tabSecurity");
+                    TextBox[][] rows = Field<TextBox[][]>(form, "m_txtSec");
+                    Assert.True(Field<RadioButton>(form, "rbtnSecIP").Checked);
+                    Assert.Equal(new[] { "10", "77", "0", "1" }, new[] { rows[0][0].Text, rows[0][1].Text, rows[0][2].Text, rows[0][3].Text });
+                    Assert.All(rows, row => Assert.True(row[3].Visible && !row[4].Visible));
+                }
+                udp.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void Adam6250FailSafeBoxesShowTheModulesSixteenBitMask()
+        {
+            using (UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                AdamSocket udp = Module(device, cmd => cmd == "$01?WDTMask" ? "!010,1,0100010000000000" : "?01");
+                StatusStrip status = NewStatusStrip();
+                AdamSocket modbus = new AdamSocket();
+                using (FormAdam62XXDIO form = new FormAdam62XXDIO(ref status, ref udp, ref modbus, Adam6000Type.Adam6250, new[] { 100, 100, 100, 60000 }, null))
+                {
+                    typeof(FormAdam62XXDIO).GetMethod("RefreshWDT", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+                    // 8 inputs, so the boxes of DO0..DO6 are cbxWDT8..cbxWDT14
+                    Func<int, bool> fsv = ch => Field<CheckBox>(form, "cbxWDT" + (8 + ch)).Checked;
+                    Assert.Equal(new[] { false, true, false, false, false, true, false }, new[] { fsv(0), fsv(1), fsv(2), fsv(3), fsv(4), fsv(5), fsv(6) });
+                    Assert.True(Field<CheckBox>(form, "chbxPtoPWDT").Checked);
+                }
+                udp.Disconnect();
+            }
+        }
+    }
+}
