@@ -3,7 +3,7 @@
 // "%01SET<name><value>" (single-broker names of AdamMqttConfig; the MQTT settings are kept by
 // Module6000.cs) are kept and read back with "%01GET<name>". Once EdgeHub is switched on
 // ("%01SETWPMPEN01") the module connects to the broker set (MQTTAD host:port, MQTTUN, MQTTPW),
-// publishes "Advantech/<MAC>/Device_Status" (retained; its will says "disconnect")
+// publishes "Advantech/<MAC>/Device_Status" (retained; "disconnect" when switched off, as its will says)
 // with its profile, answers each "Advantech/<MAC>/set/sensor/<kind>/slot_0[/ch_n]" on
 // ".../ack/set/..." with the same cfg_id, keeps what was set (digital outputs in the module's own
 // state), and publishes the state on ".../update/sensor/..." (retained; values every second).
@@ -76,15 +76,16 @@ namespace AdamDeviceSim
         {
             lock (m_cloud)
             {
+                string status = "Advantech/" + MacId + "/Device_Status";
                 if (m_broker != null)
                 {
                     m_cloudTimer.Dispose();
+                    m_broker.Publish(status, StatusJson("disconnect"), 0, true, 0);
                     m_broker.Close();
                     m_broker = null;
                 }
                 if (!on)
                     return;
-                string status = "Advantech/" + MacId + "/Device_Status";
                 MqttConnection broker = new MqttConnection(new MqttClientConfig
                 {
                     Host = Kept("MQTTAD"), UserName = Kept("MQTTUN"), Password = Kept("MQTTPW"), ClientId = "ADAM-" + MacId,

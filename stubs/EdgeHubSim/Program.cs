@@ -136,9 +136,9 @@ namespace EdgeHubSim
                         if (!s_products.Any(n => n == product))
                             return Tuple.Create(400, error("unknown product"));
                         if (s_devices.Any(d => (string)d["mac"] == mac))
-                            return Tuple.Create(400, (JToken)new JObject { { "code", 4001 }, { "message", "MAC address repeated" } });
+                            return Tuple.Create(400, (JToken)new JObject { { "code", 4001 }, { "result", "MAC address repeated" } });
                         if (s_devices.Any(d => (string)d["name"] == name))
-                            return Tuple.Create(400, (JToken)new JObject { { "code", 4002 }, { "message", "Device name repeated" } });
+                            return Tuple.Create(400, (JToken)new JObject { { "code", 4002 }, { "result", "Device name repeated" } });
                         JObject device = new JObject { { "devid", s_nextId++ }, { "name", name }, { "type", ProductName(product) }, { "mac", mac },
                             { "deviceserial", mac }, { "model", ProductName(product) }, { "orgId", (int)body["orgId"] } };
                         s_devices.Add(device);

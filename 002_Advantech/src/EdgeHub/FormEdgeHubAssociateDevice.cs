@@ -169,6 +169,8 @@ namespace Advantech.EdgeHub
 
             TreeNode serial = new TreeNode("Serial");
             TreeNode ethernet = new TreeNode("Ethernet");
+            serial.Name = MainNodeID.SerialNode.ToString();
+            ethernet.Name = MainNodeID.EthernetNode.ToString();
             treeView1.Nodes.Add(serial);
             treeView1.Nodes.Add(ethernet);
 

@@ -81,6 +81,18 @@ namespace AdamNET.Tests.Cloud
         }
 
         [Fact]
+        public void AssociateDevice_SearchFindsTheEthernetRootOfTheDialogsTree()
+        {
+            using (FormEdgeHubAssociateDevice form = new FormEdgeHubAssociateDevice(new EdgeHubLib(new FakeHttpClient(), new FakeRefreshTimer()), "0200004D0002", 0, 100))
+            {
+                TreeView tree = new TreeView();
+                typeof(FormEdgeHubAssociateDevice).GetMethod("InitTreeView", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { tree });
+                ArrayList adams = new ArrayList(), nets = new ArrayList();
+                new FormUDPSearch(ref tree, ref adams, ref nets, 100, SearchType.Advantech, null, 0).Dispose();
+            }
+        }
+
+        [Fact]
         public void CreateDeviceForm_FindsTheImagesItsDesignerLoads()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(FormEdgeHubCreateDevice));

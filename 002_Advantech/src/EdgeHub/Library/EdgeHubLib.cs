@@ -193,9 +193,9 @@ namespace Advantech.EdgeHub.Library
         /// <returns>True for success, And false for failed. </returns>
         public async Task<bool> HttpGetStationListAsync()
         {
-            // The station list comes from its own URL, not from m_apiUrlBase, so it can be fetched
-            // before login. The appSettings key "EdgeHubStationListUrl" overrides the default.
-            string strStationListApiUrl = System.Configuration.ConfigurationManager.AppSettings["EdgeHubStationListUrl"] ?? "https://stations.example/api/stationList";
+            // The station list comes from a fixed URL, not from m_apiUrlBase, so it can be fetched
+            // before login.
+            string strStationListApiUrl = "https://stations.example/api/stationList";
 
             var result = await m_advHttpClient.GetAsync(strStationListApiUrl);
             if (result.IsSuccess)
