@@ -165,7 +165,7 @@ namespace AdamNET
         {
             try 
             {
-                System.Diagnostics.Process.Start("https://www.vendor.example/support/utility");
+                Tool.OpenPage("https://www.vendor.example/support/utility");
             }
             catch 
             {

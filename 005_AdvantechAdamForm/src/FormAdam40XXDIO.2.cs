@@ -880,7 +880,7 @@ namespace Advantech.AdamForm
                         if (strType.IndexOf("Adam") != -1 && strType.Length > 4)
                         {
                             // Drops the "Adam" prefix, e.g. Adam4050 at address 26 gives node text
-                            // "4050(1A)".
+                            // "4050(1Ah)".
                             strType = strType.Substring(4);
                         }
                         else
@@ -893,7 +893,7 @@ namespace Advantech.AdamForm
                     iTemp = Convert.ToInt32(numAddrDec.Value);
                     // The node tag holds the new decimal address for later use of this node.
                     treeNode.Tag = iTemp;
-                    treeNode.Text = strType + "(" + iTemp.ToString("X02") + ")";
+                    treeNode.Text = strType + "(" + iTemp.ToString("X02") + "h)";
                     m_ComTree.EndUpdate();
                     m_ComTree.Refresh();
                     // Updated before RefreshConfiguration below, so the readback goes to the new

@@ -54,12 +54,13 @@ namespace Advantech.AdamForm
         }
 
         /// <summary>
-        /// Opens a web page or a document in the desktop's browser. Mono's shell start of one
-        /// does not reach the desktop's opener on Linux, so there it goes through xdg-open.
+        /// Opens a web page, a document or a folder on the desktop. Mono's shell start of one
+        /// does not reach the desktop's opener on Linux, so there it goes through xdg-open, with
+        /// the backslashes of a path (left to MONO_IOMAP) made slashes.
         /// </summary>
         public static void OpenPage(string page)
         {
-            Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + page + "\"") : new ProcessStartInfo(page));
+            Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", "\"" + page.Replace('\\', '/') + "\"") : new ProcessStartInfo(page));
         }
     }
 }

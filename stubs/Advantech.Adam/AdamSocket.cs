@@ -143,9 +143,10 @@ namespace Advantech.Adam
                 count = m_socket.Receive(buffer, 0, buffer.Length, SocketFlags.None);
                 return count > 0;
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                LastError = ErrorCode.SOCKET_RECV_ERROR;
+                // a receive time-out: TimedOut on Windows, WouldBlock under Mono
+                LastError = (e as SocketException)?.SocketErrorCode is SocketError.TimedOut or SocketError.WouldBlock ? ErrorCode.SOCKET_TIMEOUT : ErrorCode.SOCKET_RECV_ERROR;
                 return false;
             }
         }

@@ -23,8 +23,14 @@ namespace AdamNET.Tests.Part004
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
+        // The icon Open Favorite Group gives a serial row of a protocol (FormMain.14.cs).
+        private static int FavouriteIcon(string name)
+        {
+            return (int)Enum.Parse(typeof(FormMain).Assembly.GetType("AdamNET.s_2Dicons"), name);
+        }
+
         [Fact]
-        public void SerialDeviceAddedFromTheTreeOpensAtItsAddressWithThePortTimeout()
+        public void SerialDeviceAddedFromTheTreeOpensAtItsAddressWithThePortTimeoutAndProtocol()
         {
             TreeView tree = new TreeView();
             tree.Nodes.AddRange(new[] { new TreeNode("Serial"), new TreeNode("Ethernet"), new TreeNode("Favorite Group") });
@@ -32,6 +38,9 @@ namespace AdamNET.Tests.Part004
             port.Tag = 1;
             tree.Nodes[0].Nodes.Add(port);
             port.Nodes.Add(new TreeNode("4050(1Ah)", 11, 12));     // as the serial search names it
+            // as Open Favorite Group shows rows saved with the checksum on
+            port.Nodes.Add(new TreeNode("4017(03h)", FavouriteIcon("Image_COM_AUTO"), 0));
+            port.Nodes.Add(new TreeNode("5000(05h)", FavouriteIcon("Image_Adam5000_COM_AUTO"), 0));
             tree.SelectedNode = port;
             DataSet groups = new DataSet();
             ComSetting setting = new ComSetting();
@@ -45,6 +54,7 @@ namespace AdamNET.Tests.Part004
             DataRow row = groups.Tables["NewGroup"].Rows[0];
             Assert.Equal("Adam4000", row["AdamType"]);
             Assert.Equal("26", row["Address"]);
+            Assert.Equal(new[] { "ADVANTECH", "ADVANTECH-CS", "ADVANTECH-CS" }, groups.Tables["NewGroup"].Rows.Cast<DataRow>().Select(r => (string)r["Protocol"]));
 
             // what the favourite opener reads back from the row
             object[] args = new object[7];

@@ -53,8 +53,7 @@ namespace Advantech.AdamForm.SecureMode.DeviceCerManager
             {
                 if (Directory.Exists(_storePath))
                 {
-                    // The path is passed as an explorer argument, so the folder opens in Explorer.
-                    Process.Start("explorer.exe", _storePath);
+                    Tool.OpenPage(_storePath);
                 }
             }
             catch (Exception ex)
@@ -99,7 +98,7 @@ namespace Advantech.AdamForm.SecureMode.DeviceCerManager
                     if (File.Exists(fileName))
                     {
                         // Opens the file with its associated shell handler.
-                        Process.Start(fileName);
+                        Tool.OpenPage(fileName);
                         return true;
                     }
                 }
