@@ -119,14 +119,15 @@ fi
 # The program runs as root here: chromium, the desktop's browser (Tools > MQTT), starts as root
 # only with --no-sandbox, and xdg-open (with no desktop environment) waits for the browser it
 # starts. So its choice for text/html and http(s) links (a module's web page, Help > Check
-# Up-To-Date) is a launcher that starts chromium so and returns.
+# Up-To-Date), folders and certificates (Setup > Manage Certificate's Open Folder and Open) is a
+# launcher that starts chromium so and returns.
 if [ "$(id -u)" = 0 ]; then
     mkdir -p "$TMP/xdg/applications"
     printf '#!/bin/sh\nchromium --no-sandbox "$@" >/dev/null 2>&1 &\n' > "$TMP/xdg/browser"
     chmod +x "$TMP/xdg/browser"
-    printf '[Desktop Entry]\nType=Application\nName=Browser\nExec=%s %%U\nMimeType=text/html;x-scheme-handler/http;x-scheme-handler/https;\n' "$TMP/xdg/browser" \
+    printf '[Desktop Entry]\nType=Application\nName=Browser\nExec=%s %%U\nMimeType=text/html;x-scheme-handler/http;x-scheme-handler/https;inode/directory;application/pkix-cert;\n' "$TMP/xdg/browser" \
         > "$TMP/xdg/applications/browser.desktop"
-    printf '[Default Applications]\ntext/html=browser.desktop\nx-scheme-handler/http=browser.desktop\nx-scheme-handler/https=browser.desktop\n' > "$TMP/xdg/applications/mimeapps.list"
+    printf '[Default Applications]\ntext/html=browser.desktop\nx-scheme-handler/http=browser.desktop\nx-scheme-handler/https=browser.desktop\ninode/directory=browser.desktop\napplication/pkix-cert=browser.desktop\n' > "$TMP/xdg/applications/mimeapps.list"
     export XDG_DATA_HOME="$TMP/xdg"
 fi
 # in the background (with this shell's input) so that a signal to this script cleans up at once
