@@ -19,7 +19,7 @@
 // 1.. (raw 0..65535 over the channel's range), AO holding registers 1..; FC 1 and 2 read one bit
 // table, FC 3 and 4 one register table; FC 5, 6, 15, 16 write them.
 // Usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050]
-//        [--fw 5.04] [--password 00000000] [--secure 1] [--serial /dev/pts/N --address 01 --serial-type 4050]
+//        [--fw 5.04] [--password 00000000] [--secure 1] [--hwtype 4D42] [--devid 6050] [--serial /dev/pts/N --address 01 --serial-type 4050]
 //        (--serial-type WSN: a wireless coordinator with its nodes, Wsn.cs; RFID: an RFID reader, Rfid.cs;
 //        --address 01,03: a module of the serial type at each address on the line)
 // One line per request goes to stdout; it stops on Ctrl+C or when its standard input closes.
@@ -903,6 +903,11 @@ namespace AdamDeviceSim
             return s.Split(':', '-').Select(x => Convert.ToByte(x, 16)).ToArray();
         }
 
+        private static byte[] ParseHex(string s)
+        {
+            return Enumerable.Range(0, s.Length / 2).Select(i => Convert.ToByte(s.Substring(2 * i, 2), 16)).ToArray();
+        }
+
         public static int Main(string[] args)
         {
             Dictionary<string, string> opt = new Dictionary<string, string>();
@@ -911,7 +916,7 @@ namespace AdamDeviceSim
             Func<string, string, string> get = (key, def) => opt.ContainsKey(key) ? opt[key] : def;
             if (args.Length % 2 != 0 || !opt.ContainsKey("type") && !opt.ContainsKey("serial"))
             {
-                Console.Error.WriteLine("usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050] [--fw 5.04] [--password 00000000] [--secure 1]");
+                Console.Error.WriteLine("usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050] [--fw 5.04] [--password 00000000] [--secure 1] [--hwtype 4D42] [--devid 6050]");
                 Console.Error.WriteLine("       [--serial /dev/pts/N --address 01 --serial-type 4050 --serial-fw 1.05] [--broker host:port] [--lan off]");
                 return 2;
             }
@@ -928,6 +933,11 @@ namespace AdamDeviceSim
                     if (wise)
                         PlayWise(eth);
                     eth.Password = get("password", eth.Password);
+                    // "--hwtype F445", "--devid 0500": the search reply's hardware type (bytes 60-61) and device ID (10-11), in hex
+                    if (opt.ContainsKey("hwtype"))
+                        eth.HardwareType = ParseHex(opt["hwtype"]);
+                    if (opt.ContainsKey("devid"))
+                        eth.DeviceId = ParseHex(opt["devid"]);
                     bool amax = get("type", "").StartsWith("amax", StringComparison.OrdinalIgnoreCase);
                     if (eth.Model.Number == 5070 && !amax)
                         eth.PlugSlots("5017", "5028", "5040", "5046");
