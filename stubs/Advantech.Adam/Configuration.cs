@@ -13,10 +13,16 @@ namespace Advantech.Adam
         // Serial baud rates; a module's baud rate code is the rate itself.
         private static readonly int[] s_baudrates = { 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200 };
 
-        /// <summary>The series the connection was opened for.</summary>
+        /// <summary>The series the connection was opened for; the 6200 family (opened as Adam6200)
+        /// reports its series, ADAM_26200, as the main window compares it.</summary>
         public AdamType AdamSeriesType
         {
-            get { AdamSocket s = m_owner as AdamSocket; return s != null ? s.AdamSeriesType : AdamType.None; }
+            get
+            {
+                AdamSocket s = m_owner as AdamSocket;
+                AdamType type = s != null ? s.AdamSeriesType : AdamType.None;
+                return type == AdamType.Adam6200 ? AdamType.ADAM_26200 : type;
+            }
         }
 
         public bool ChangePasswordEx(string oldPassword, string newPassword, int maxLength)
