@@ -10,6 +10,11 @@
 //   #AATMyyyy-mm-ddThh:mm:ssZ  sets the module's clock (Group Configuration's Set Time), answered as
 //                         its other '#' settings; "$AA?SntpTime" gives that time from then on
 // A download packet out of turn, or outside download mode, gets "?AA".
+// An Ethernet module (UDP 1025) readies a download on TCP 5050 (Module6000.cs) with "$AAD" and a
+// suffix that says what comes: firmware ("", and the ADAM-500 path's "C"; "B2" in boot mode), I/O
+// firmware ("A", "A1"), HTML ("2"), JavaScript ("JS"), JAR ("1"), module information ("I"), X.509 CA
+// ("X"), configuration ("GC0"; "GC1" applies its IP settings too) or the Modbus address table
+// ("MB"): "!AA". What comes is kept as what it is; only the table replaces the module's own.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,6 +27,15 @@ namespace AdamDeviceSim
         public TimeSpan ClockOffset;   // the time set by #AATM less this machine's
         private List<byte> m_download;   // the firmware received in download mode; null outside it
         private int m_downloadPackets, m_downloadNext;
+        private static readonly Dictionary<string, string> s_downloadKinds = new Dictionary<string, string>
+        {
+            { "", "firmware" }, { "C", "firmware" }, { "B2", "boot-mode firmware" }, { "A", "I/O firmware" }, { "A1", "I/O firmware" },
+            { "2", "HTML file" }, { "JS", "JavaScript file" }, { "1", "JAR file" }, { "I", "module information" },
+            { "X", "X.509 CA certificate" }, { "GC0", "configuration" }, { "GC1", "configuration (with its IP settings)" },
+            { "MB", "Modbus address table" },
+        };
+        public string DownloadKind;   // what the next download on TCP 5050 is ("$AAD" + suffix), null before one is readied
+        public readonly Dictionary<string, byte[]> Downloads = new Dictionary<string, byte[]>();   // the last file of each kind
 
         /// <summary>The group configurations' commands; null leaves the line to the core.</summary>
         private string GroupAnswer(char lead, string aa, string rest)
@@ -34,6 +48,12 @@ namespace AdamDeviceSim
                 ClockOffset = time - DateTime.UtcNow;
                 Program.Log("clock set to " + time.ToString("s", CultureInfo.InvariantCulture) + "Z");
                 return Serial ? ">" : ">" + aa;
+            }
+            if (!Serial && lead == '$' && rest.StartsWith("D") && s_downloadKinds.ContainsKey(rest.Substring(1)))
+            {
+                DownloadKind = s_downloadKinds[rest.Substring(1)];
+                Program.Log("download of the " + DownloadKind + " readied on tcp " + Program.RomMonitorPort);
+                return "!" + aa;
             }
             if (!Serial)
                 return null;

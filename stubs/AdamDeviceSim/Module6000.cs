@@ -8,12 +8,14 @@
 //                          timers and 8 counters (all zero: the stand-in runs no rules)
 //   %01GETxxx / %01SETxxx  cloud (MQTT) and security settings: a SET is kept and answers the GET
 //                          of the same name ("!" + value), else the module's default is given
-//   $AADMB                 readies the Modbus address table download, which comes on
+//   $AADMB                 readies the Modbus address table download (GroupConfig.cs: $AAD and
+//                          the other kinds of download), which comes on
 //   TCP 5050               the ROM monitor ("EVA MON" packets: 7-byte header, control, command,
 //                          length, payload; little-endian): HELLO_A gets HELLO_B; DOWNLOAD_INIT
 //                          (total length), DOWNLOAD_UPDATE (a chunk) and DOWNLOAD_FINAL (the byte
-//                          sum) get ACK, or NACK when the sum or length is wrong; the table
-//                          received is the one "$AAUMBUPLD" gives from then on
+//                          sum) get ACK, or NACK when the sum or length is wrong or no download
+//                          was readied; a table received is the one "$AAUMBUPLD" gives from then
+//                          on, any other file is kept as what it is
 // and the 6015/6017/6018 registers that follow the channels: the average (register 9) of the
 // channels chosen, the maximum (11-18) and minimum (21-28) of each channel, reset by coils
 // 101-108 and 111-118.
@@ -69,8 +71,6 @@ namespace AdamDeviceSim
                     return ">" + aa;
                 }
             }
-            if (lead == '$' && rest == "DMB")
-                return "!" + aa;
             if (lead == '$' && rest == "VD")
                 return ">" + aa + m_logicStatus.ToString("X2");
             if (lead == '#' && rest.Length == 4 && rest.StartsWith("VD") && IsHex(rest.Substring(2)))
@@ -226,7 +226,7 @@ namespace AdamDeviceSim
                 int answer = 4;   // NACK
                 if (command == 1)
                     answer = 2;   // HELLO_A -> HELLO_B
-                else if (command == 8 && length == 4)
+                else if (command == 8 && length == 4 && module.DownloadKind != null)
                 {
                     total = BitConverter.ToUInt32(msg, 0);
                     table.Clear();
@@ -241,10 +241,18 @@ namespace AdamDeviceSim
                 {
                     string xml = Regex.Replace(Encoding.ASCII.GetString(table.ToArray()), @">\s+<", "><").Trim();
                     lock (module)
-                        module.ModbusTable = xml;
+                    {
+                        if (module.DownloadKind == "Modbus address table")
+                            module.ModbusTable = xml;
+                        else
+                            module.Downloads[module.DownloadKind] = table.ToArray();
+                    }
                     answer = 3;
                 }
-                Log("tcp 5050: rom monitor command " + command + " (" + length + " bytes) -> " + (answer == 2 ? "HELLO_B" : answer == 3 ? "ACK" : "NACK") + (command == 10 && answer == 3 ? ", Modbus address table kept" : ""));
+                string kept = command == 10 && answer == 3 ? ", " + module.DownloadKind + " kept (" + total + " bytes)" : "";
+                if (kept != "")
+                    module.DownloadKind = null;   // the next download is readied anew
+                Log("tcp 5050: rom monitor command " + command + " (" + length + " bytes) -> " + (answer == 2 ? "HELLO_B" : answer == 3 ? "ACK" : "NACK") + kept);
                 byte[] reply = new byte[13];
                 Encoding.ASCII.GetBytes("EVA MON").CopyTo(reply, 0);
                 reply[7] = 1;   // response
