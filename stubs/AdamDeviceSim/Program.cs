@@ -953,6 +953,7 @@ namespace AdamDeviceSim
                             Start("udp 1025", () => AsciiUdp(eth.Ascii));
                         Start("tcp 502", () => ModbusTcp(eth));
                         Start("tcp 5050", () => RomMonitor(eth));
+                        Start("stream", eth.Stream);   // DataStream.cs
                         if (get("secure", "0") == "1")
                             StartSecure(eth);
                     }

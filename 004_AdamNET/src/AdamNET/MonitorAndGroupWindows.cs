@@ -1,26 +1,104 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
+using System.Net;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
+using Advantech.Adam;
 using Advantech.AdamForm;
 
 namespace AdamNET
 {
-    /// <summary>Page that shows the data stream messages Ethernet modules send to this PC.</summary>
+    /// <summary>
+    /// Page that shows the values Ethernet modules stream to this PC (each module's stream page
+    /// sets the hosts, the interval and the port), by module and channel. A message holds, for
+    /// each kind of I/O the module has, a kind byte (0 DI, 1 DO, 2 AI, 3 AO), the channel count
+    /// and each channel's 16-bit value (DI/DO 0 or 1, AI/AO the raw value), high byte first.
+    /// </summary>
     public class FormDataStream : UdpMonitorForm
     {
+        private static readonly string[] s_kinds = { "DI", "DO", "AI", "AO" };
+        private readonly Hashtable m_modules = new Hashtable();
+        private ListView listViewData;
+
+        /// <summary>The modules found on Ethernet, named as the tree names them ("10.77.0.2-[6050]").</summary>
         public FormDataStream(ref TreeView tree, ref ArrayList adamList, bool i_bMSOptionRun)
-            : base("Data Stream", string.Empty, 5168)
+            : this()
         {
+            foreach (AdamInformation info in adamList)
+            {
+                string ip = string.Join(".", Array.ConvertAll(info.IP, b => b.ToString()));
+                m_modules[ip] = ip + "-[" + info.DeviceName + "]";
+            }
         }
 
+        /// <summary>The modules of the favourite group the selected node belongs to.</summary>
         public FormDataStream(ref TreeView tree, ref DataSet dsUserDefined, bool i_bMSOptionRun)
+            : this()
+        {
+            foreach (DataRow row in dsUserDefined.Tables[tree.SelectedNode.Parent.Text].Rows)
+                m_modules[row["IP"].ToString().Trim()] = row["Title"].ToString().Trim() + " (" + row["ModuleType"].ToString().Trim() + ")";
+        }
+
+        private FormDataStream()
             : base("Data Stream", string.Empty, 5168)
         {
+            listViewData = new ListView();
+            listViewData.View = View.Details;
+            listViewData.GridLines = true;
+            listViewData.FullRowSelect = true;
+            listViewData.Bounds = txtLog.Bounds;
+            listViewData.Anchor = txtLog.Anchor;
+            listViewData.Columns.Add("Module", 200);
+            listViewData.Columns.Add("Channel", 80);
+            listViewData.Columns.Add("Value", 100);
+            listViewData.Columns.Add("Time", 120);
+            txtLog.Visible = false;
+            Controls.Add(listViewData);
+        }
+
+        /// <summary>The values of one message by channel ("DI 0", 1); null when it is not whole.</summary>
+        public static List<KeyValuePair<string, int>> ParseMessage(byte[] data)
+        {
+            List<KeyValuePair<string, int>> values = new List<KeyValuePair<string, int>>();
+            for (int i = 0; i < data.Length; )
+            {
+                if (data.Length < i + 2 || data[i] >= s_kinds.Length || data.Length < i + 2 + 2 * data[i + 1])
+                    return null;
+                for (int ch = 0; ch < data[i + 1]; ch++)
+                    values.Add(new KeyValuePair<string, int>(s_kinds[data[i]] + " " + ch, (data[i + 2 + 2 * ch] << 8) | data[i + 3 + 2 * ch]));
+                i += 2 + 2 * data[i + 1];
+            }
+            return values;
+        }
+
+        protected override void ShowMessage(DateTime time, IPEndPoint from, byte[] data)
+        {
+            List<KeyValuePair<string, int>> values = ParseMessage(data);
+            if (values == null)
+                return;
+            string ip = from.Address.ToString();
+            string module = m_modules.ContainsKey(ip) ? (string)m_modules[ip] : ip;
+            listViewData.BeginUpdate();
+            foreach (KeyValuePair<string, int> value in values)
+            {
+                string key = ip + " " + value.Key;
+                ListViewItem item = listViewData.Items[key];
+                if (item == null)
+                {
+                    item = listViewData.Items.Add(key, module, 0);
+                    item.SubItems.Add(value.Key);
+                    item.SubItems.Add("");
+                    item.SubItems.Add("");
+                }
+                item.SubItems[2].Text = value.Value.ToString();
+                item.SubItems[3].Text = time.ToString("HH:mm:ss.fff");
+            }
+            listViewData.EndUpdate();
         }
     }
 

@@ -115,9 +115,15 @@ namespace Advantech.AdamForm
             }
             if (m_szFilterIP.Length > 0 && from.Address.ToString() != m_szFilterIP)
                 return;
-            string line = FormatMessage(DateTime.Now, from, data) + Environment.NewLine;
+            DateTime time = DateTime.Now;
             if (IsHandleCreated && !IsDisposed)
-                BeginInvoke((MethodInvoker)delegate { txtLog.AppendText(line); });
+                BeginInvoke((MethodInvoker)delegate { ShowMessage(time, from, data); });
+        }
+
+        /// <summary>Shows one message that arrived: a line of the log.</summary>
+        protected virtual void ShowMessage(DateTime time, IPEndPoint from, byte[] data)
+        {
+            txtLog.AppendText(FormatMessage(time, from, data) + Environment.NewLine);
         }
 
         protected override void Dispose(bool disposing)
