@@ -2,6 +2,10 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.AdamForm;
@@ -256,24 +260,124 @@ namespace AdamNET
         }
     }
 
-    /// <summary>Address of the time server a module is set to use (shows it; OK keeps it).</summary>
+    /// <summary>
+    /// Time server (SNTP, UDP 123) on the network adapter chosen in the tree, running while the
+    /// dialog is open: each time request is answered with this computer's clock, and listed
+    /// with who asked and the time given.
+    /// </summary>
     public class FormNtpServer : SimpleDialog
     {
-        private TextBox txtServer;
-        public string NtpServer;
+        private const int NtpPort = 123;
+        private static readonly DateTime NtpEpoch = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        private readonly string m_szAdapter;
+        private UdpClient m_server;
+        private Label lblStatus;
+        private ListBox lstRequests;
 
-        public FormNtpServer(string i_szServer)
+        public FormNtpServer(string i_szAdapter)
         {
             Text = "NTP Server";
-            NtpServer = i_szServer;
-            txtServer = AddField("Server", new TextBox());
-            txtServer.Text = i_szServer;
+            m_szAdapter = i_szAdapter;
+            lblStatus = AddField("Network Interface", new Label());
+            lblStatus.Text = i_szAdapter;
+            lstRequests = new ListBox();
+            lstRequests.SetBounds(12, m_iNextTop, 354, 160);
+            Controls.Add(lstRequests);
+            ClientSize = new Size(380, m_iNextTop + 214);
+            btnOK.SetBounds(286, m_iNextTop + 172, 80, 28);
+            btnOK.Text = "Close";
+            btnCancel.Visible = false;
+            CancelButton = btnOK;
         }
 
-        protected override bool Accept()
+        protected override void OnLoad(EventArgs e)
         {
-            NtpServer = txtServer.Text.Trim();
-            return true;
+            base.OnLoad(e);
+            IPAddress address;
+            if (!IPAddress.TryParse(m_szAdapter, out address))
+            {
+                lblStatus.Text = m_szAdapter + " has no address to serve on";
+                return;
+            }
+            try
+            {
+                m_server = new UdpClient(new IPEndPoint(address, NtpPort));
+            }
+            catch (SocketException ex)
+            {
+                lblStatus.Text = "UDP " + NtpPort + " on " + m_szAdapter + ": " + ex.Message;
+                return;
+            }
+            lblStatus.Text = "Serving on " + m_szAdapter + ":" + NtpPort;
+            Thread thread = new Thread(Serve);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (m_server != null)
+                m_server.Close();
+            base.OnFormClosed(e);
+        }
+
+        /// <summary>Answers each client request (mode 3) until the dialog closes the socket.</summary>
+        private void Serve()
+        {
+            IPEndPoint from = null;
+            while (true)
+            {
+                byte[] request;
+                try
+                {
+                    request = m_server.Receive(ref from);
+                }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
+                catch (SocketException)
+                {
+                    if (m_server.Client == null)
+                        return;
+                    continue;
+                }
+                DateTime received = DateTime.UtcNow;
+                if (request.Length < 48 || (request[0] & 7) != 3)
+                    continue;
+                byte[] reply = new byte[48];
+                reply[0] = (byte)((request[0] & 0x38) | 4);     // no leap warning, the client's version, mode 4 (server)
+                reply[1] = 1;                                   // stratum 1: this computer's own clock
+                reply[2] = request[2];                          // poll interval as asked
+                reply[3] = 0xEC;                                // precision 2^-20 s
+                Encoding.ASCII.GetBytes("LOCL", 0, 4, reply, 12);
+                PutTimestamp(reply, 16, received);              // reference
+                Array.Copy(request, 40, reply, 24, 8);          // originate: the client's transmit time
+                PutTimestamp(reply, 32, received);              // receive
+                DateTime sent = DateTime.UtcNow;
+                PutTimestamp(reply, 40, sent);                  // transmit
+                try
+                {
+                    m_server.Send(reply, reply.Length, from);
+                }
+                catch (SocketException)
+                {
+                    continue;
+                }
+                string line = from + " asked, given " + sent.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss.fff");
+                BeginInvoke((MethodInvoker)delegate { lstRequests.Items.Add(line); });
+            }
+        }
+
+        /// <summary>An NTP timestamp: seconds since 1900 and their fraction, 32 bits each, big-endian.</summary>
+        private static void PutTimestamp(byte[] packet, int offset, DateTime utc)
+        {
+            ulong ticks = (ulong)(utc - NtpEpoch).Ticks;
+            ulong seconds = ticks / TimeSpan.TicksPerSecond;
+            ulong fraction = (ticks % TimeSpan.TicksPerSecond << 32) / TimeSpan.TicksPerSecond;
+            ulong value = seconds << 32 | fraction;
+            for (int i = 0; i < 8; i++)
+                packet[offset + i] = (byte)(value >> (56 - 8 * i));
         }
     }
 

@@ -106,14 +106,17 @@ namespace Advantech.AdamForm
 
     /// <summary>
     /// Page of the Ethernet root or of one network adapter: the adapters, the connect, send,
-    /// receive timeouts and scan interval every Ethernet module uses, and the local port device
-    /// search may be fixed to.
+    /// receive timeouts and scan interval every Ethernet module uses, the super password every
+    /// password check tries before asking (szSuperPwd[0]), and the local port device search may
+    /// be fixed to.
     /// </summary>
     public class FormTCPIP : Form
     {
         private readonly int[] m_iTimeout;
+        private readonly string[] m_szSuperPwd;
         private readonly UserAssignedLocalPort m_userAssignedPort;
         private NumericUpDown[] numTimeout = new NumericUpDown[4];
+        private TextBox txtSuperPwd;
         private CheckBox chkLocalPort;
         private NumericUpDown numLocalPort;
         private RichTextBox rtbInfo;
@@ -121,6 +124,7 @@ namespace Advantech.AdamForm
         public FormTCPIP(string i_szAdapters, bool i_bRoot, ref int[] i_iTimeout, ref string[] i_szSuperPwd, UserAssignedLocalPort userAssignedPort)
         {
             m_iTimeout = i_iTimeout;
+            m_szSuperPwd = i_szSuperPwd;
             m_userAssignedPort = userAssignedPort;
             BackColor = SystemColors.Control;
             Label title = new Label();
@@ -144,6 +148,17 @@ namespace Advantech.AdamForm
                 Controls.Add(numTimeout[i]);
                 top += 30;
             }
+            Label lblSuperPwd = new Label();
+            lblSuperPwd.SetBounds(12, top + 3, 150, 20);
+            lblSuperPwd.Text = "Super password";
+            txtSuperPwd = new TextBox();
+            txtSuperPwd.UseSystemPasswordChar = true;
+            txtSuperPwd.SetBounds(166, top, 120, 24);
+            if (i_szSuperPwd != null && i_szSuperPwd.Length > 0)
+                txtSuperPwd.Text = i_szSuperPwd[0];
+            Controls.Add(lblSuperPwd);
+            Controls.Add(txtSuperPwd);
+            top += 30;
             chkLocalPort = new CheckBox();
             chkLocalPort.SetBounds(12, top, 200, 24);
             chkLocalPort.Text = "Search from local port";
@@ -187,6 +202,8 @@ namespace Advantech.AdamForm
         {
             for (int i = 0; i < numTimeout.Length && m_iTimeout != null && i < m_iTimeout.Length; i++)
                 m_iTimeout[i] = (int)numTimeout[i].Value;
+            if (m_szSuperPwd != null && m_szSuperPwd.Length > 0)
+                m_szSuperPwd[0] = txtSuperPwd.Text;
             if (m_userAssignedPort != null && chkLocalPort.Visible)
             {
                 m_userAssignedPort.enabled = chkLocalPort.Checked;
