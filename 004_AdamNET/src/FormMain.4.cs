@@ -728,6 +728,7 @@ namespace AdamNET
                     item.Size = bigSize;
                 }
             }
+            mainToolStrip.PerformLayout();   // Mono lays the items out again only when asked
         }
         #endregion Tool menu
 

@@ -49,7 +49,7 @@ namespace AdamNET
         /// missing or does not parse gives 9600, 8 data bits, no parity, one stop bit and the
         /// default times.
         /// </summary>
-        private void GetCOMsetting(out int timeout, out int scanInterval, out Baudrate baudrate, out Databits databits, out Parity parity, out Stopbits stopbits, DataRow row)
+        internal static void GetCOMsetting(out int timeout, out int scanInterval, out Baudrate baudrate, out Databits databits, out Parity parity, out Stopbits stopbits, DataRow row)
         {
             timeout = ReadRowInt(row, "Timeout2", 300);
             scanInterval = ReadRowInt(row, "Timeout3", 1000);

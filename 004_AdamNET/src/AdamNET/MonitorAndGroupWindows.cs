@@ -164,7 +164,7 @@ namespace AdamNET
             return ip == "0" ? string.Empty : ip;
         }
 
-        /// <summary>Pings every Ethernet device of the group and shows the answer (or "-" for serial devices).</summary>
+        /// <summary>Pings every Ethernet device of the group and asks every serial device on its port, and shows the answer.</summary>
         public void DiagnoseConnection()
         {
             using (Ping ping = new Ping())
@@ -172,8 +172,10 @@ namespace AdamNET
                 for (int i = 0; i < m_table.Rows.Count && i < listViewDevice.Items.Count; i++)
                 {
                     string ip = IpOf(m_table.Rows[i]);
-                    string result = "-";
-                    if (ip.Length > 0)
+                    string result;
+                    if (ip.Length == 0)
+                        result = DiagnoseSerial(m_table.Rows[i]);
+                    else
                     {
                         try
                         {
@@ -188,6 +190,50 @@ namespace AdamNET
                     listViewDevice.Items[i].SubItems[4].Text = result;
                     Application.DoEvents();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Asks a serial device for its model with its row's port settings, as the main window's Diagnose
+        /// does for one device: on Modbus its ID registers, otherwise its name without a checksum, then with one.
+        /// </summary>
+        private static string DiagnoseSerial(DataRow row)
+        {
+            int timeout, scanInterval, address = Convert.ToInt32(Cell(row, "Address"));
+            Baudrate baudrate;
+            Databits databits;
+            Parity parity;
+            Stopbits stopbits;
+            FormMain.GetCOMsetting(out timeout, out scanInterval, out baudrate, out databits, out parity, out stopbits, row);
+            AdamCom com = new AdamCom(Convert.ToInt32(Cell(row, "ComPort")));
+            if (!com.OpenComPort())
+                return "Fail to open COM port";
+            try
+            {
+                com.SetComPortState(baudrate, databits, parity, stopbits, FlowControl.None);
+                com.SetComPortTimeout(timeout, timeout, 0, timeout, 0);
+                string name;
+                if (Cell(row, "Protocol") == "MODBUS")
+                {
+                    byte[] regs;
+                    com.Checksum = true;
+                    if (Cell(row, "AdamType") == "Adam5000" ? com.Modbus(address).ReadHoldingRegs(10001, 2, out regs) : com.Modbus(address).ReadInputRegs(211, 2, out regs))
+                        return "OK (" + regs[0].ToString("X02") + regs[1].ToString("X02") + ")";
+                }
+                else
+                {
+                    com.Checksum = false;
+                    if (com.Configuration(address).GetModuleName(out name))
+                        return "OK (" + name + ")";
+                    com.Checksum = true;
+                    if (com.Configuration(address).GetModuleName(out name))
+                        return "OK (" + name + ")";
+                }
+                return "No answer at address " + address.ToString("X02") + "h";
+            }
+            finally
+            {
+                com.CloseComPort();
             }
         }
     }

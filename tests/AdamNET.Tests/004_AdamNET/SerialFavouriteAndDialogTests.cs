@@ -1,8 +1,11 @@
 using System;
 using System.Data;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
+using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.AdamForm;
@@ -59,10 +62,65 @@ namespace AdamNET.Tests.Part004
             // what the favourite opener reads back from the row
             object[] args = new object[7];
             args[6] = row;
-            typeof(FormMain).GetMethod("GetCOMsetting", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(FormatterServices.GetUninitializedObject(typeof(FormMain)), args);
+            typeof(FormMain).GetMethod("GetCOMsetting", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
             Assert.Equal(250, args[0]);
             Assert.Equal(Baudrate.Baudrate9600, args[2]);
+        }
+
+        [Fact]
+        public void GroupDiagnosisAsksEachSerialRowOnItsPort()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "diag-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Process socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + dir + "/prog pty,raw,echo=0,link=" + dir + "/module") { UseShellExecute = false });
+            try
+            {
+                for (int i = 0; i < 50 && !(File.Exists(dir + "/prog") && File.Exists(dir + "/module")); i++)
+                    System.Threading.Thread.Sleep(100);
+                // a module at address 01 only, answering its name
+                Task.Run(() =>
+                {
+                    using (FileStream input = new FileStream(dir + "/module", FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+                    using (FileStream output = new FileStream(dir + "/module", FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+                    {
+                        StringBuilder line = new StringBuilder();
+                        for (int b; (b = input.ReadByte()) >= 0; )
+                        {
+                            if (b != '\r')
+                            {
+                                line.Append((char)b);
+                                continue;
+                            }
+                            if (line.ToString().StartsWith("$01"))
+                            {
+                                output.Write(Encoding.ASCII.GetBytes("!014050\r"), 0, 8);
+                                output.Flush();
+                            }
+                            line.Clear();
+                        }
+                    }
+                });
+                Environment.SetEnvironmentVariable("ADAM_COM8", dir + "/prog");
+                DataTable table = new DataTable("Line A");
+                foreach (string column in new[] { "Title", "AdamType", "ModuleType", "IP", "ComPort", "Address", "Protocol" })
+                    table.Columns.Add(column);
+                table.Rows.Add("answers", "Adam4000", "Adam4050", "0", "8", "1", "ADVANTECH");
+                table.Rows.Add("none there", "Adam4000", "Adam4050", "0", "8", "5", "ADVANTECH");
+                TreeView tree = new TreeView();
+                using (FormGroupInfo group = new FormGroupInfo(ref table, ref tree))
+                {
+                    group.DiagnoseConnection();
+                    ListView list = group.Controls.OfType<ListView>().Single();
+                    Assert.Equal("OK (4050)", list.Items[0].SubItems[4].Text);
+                    Assert.Equal("No answer at address 05h", list.Items[1].SubItems[4].Text);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ADAM_COM8", null);
+                socat.Kill();
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
