@@ -22,7 +22,7 @@ namespace AdamNET.Tests.Part004
         private static object Call(string method, params object[] args)
         {
             object form = FormatterServices.GetUninitializedObject(typeof(FormMain));
-            MethodInfo m = typeof(FormMain).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic);
+            MethodInfo m = typeof(FormMain).GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic);
             return m.Invoke(form, args);
         }
 
