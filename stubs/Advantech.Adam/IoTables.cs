@@ -132,7 +132,7 @@ namespace Advantech.Adam
             { 6260, M(0, null, 0, 0, 6, 6) },
             { 6265, M(0, null, 0, 6, 6, 6) },
             { 6266, M(0, null, 0, 4, 4, 4) },
-            { 16266, M(0, null, 0, 4, 4, 4) },
+            { 16266, M(0, null, 0, 6, 6, 6) },   // the 6266P (AMAT-6266): its window lays it out as the AMAT-6265
             { 16268, M(0, null, 0, 18, 18, 18) },
             { 2501, M(0, null, 0, 9, 0) },
             { 6315, M(8, s_voltCurrent, 0, 6, 8) },
