@@ -626,6 +626,8 @@ namespace AdamDeviceSim
                     p[62] = 1000 >> 8;
                     p[63] = 1000 & 0xFF;
                     return p;
+                case 65:
+                    return WiseWireless();   // Wise.cs
             }
             return null;
         }

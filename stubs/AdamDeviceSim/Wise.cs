@@ -6,6 +6,12 @@
 //   Modbus/TCP the module's I/O as the other modules (DI coils 1.., DO coils 17..), and holding
 //              registers 0xFFFD-0xFFFF the model, 0x4050 "/L" "AN", as a favourite's connection
 //              check reads them (FormMain.2.cs: "WISE-4050/LAN").
+//   Wi-Fi      hardware type 0x4D 0x02 (wireless), so the search asks query 65, its wireless side:
+//              in access point mode (mode byte 0; 1 would be a station joined to an access point) as
+//              "WISE-4050_<last three MAC bytes>", open, channel 6, 192.168.1.1/24. Its beacon is a
+//              line in the folder SIM_AIR (run-with-sim.sh), as the nmcli stand-in lists it:
+//              SSID, BSSID, channel, signal, security, ':' escaped as in nmcli's terse output.
+using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -18,6 +24,25 @@ namespace AdamDeviceSim
     {
         /// <summary>Device id the search reports (bytes 10-11); null: the model number in BCD.</summary>
         public byte[] DeviceId;
+        public string ApSsid;   // the Wi-Fi side's access point (WISE); null: no Wi-Fi
+    }
+
+    partial class ConfigService
+    {
+        /// <summary>Reply to query 65: the wireless settings (FormUDPSearch reads them at these offsets).</summary>
+        private byte[] WiseWireless()
+        {
+            if (m_module.ApSsid == null)
+                return null;
+            byte[] p = Header(292, 65);
+            byte[] ssid = Encoding.ASCII.GetBytes(m_module.ApSsid);
+            p[56] = 0;   // access point mode
+            p[173] = (byte)ssid.Length;
+            ssid.CopyTo(p, 174);
+            p[276] = 6;   // channel
+            new byte[] { 192, 168, 1, 1, 255, 255, 255, 0, 192, 168, 1, 1 }.CopyTo(p, 280);
+            return p;
+        }
     }
 
     static partial class Program
@@ -36,6 +61,13 @@ namespace AdamDeviceSim
             m.Regs[0xFFFD] = ('/' << 8) | 'L';
             m.Regs[0xFFFE] = ('A' << 8) | 'N';
             Start("http 80", () => WebPage(m));
+            m.HardwareType = new byte[] { 0x4D, 0x02 };
+            m.ApSsid = "WISE-" + m.Model.Number + "_" + BitConverter.ToString(m.Mac, 3).Replace("-", "");
+            string air = Environment.GetEnvironmentVariable("SIM_AIR");
+            if (!string.IsNullOrEmpty(air))
+                System.IO.File.WriteAllText(System.IO.Path.Combine(air, BitConverter.ToString(m.Mac)),
+                    m.ApSsid + ":" + BitConverter.ToString(m.Mac).Replace("-", "\\:") + ":6:80:\n");
+            Log("wifi: access point " + m.ApSsid + " on channel 6");
         }
 
         private static string Page(Module m)

@@ -77,6 +77,11 @@ socat pty,raw,echo=0,link="$TMP/com-sim" pty,raw,echo=0,link="$TMP/com-prog" &
 SOCAT_PID=$!
 for _ in $(seq 50); do [ -e "$TMP/com-sim" ] && [ -e "$TMP/com-prog" ] && break; sleep 0.1; done
 
+# the air between Wi-Fi devices: a WISE module stand-in in access point mode writes its beacon here;
+# where this machine has no nmcli, the program gets the stand-in that lists them (WISE > AP Scanner)
+export SIM_AIR="$TMP/air"
+mkdir -p "$SIM_AIR"
+command -v nmcli > /dev/null || { mkdir -p "$TMP/bin"; ln -s "$ROOT/stubs/AdamDeviceSim/nmcli" "$TMP/bin/nmcli"; export PATH="$TMP/bin:$PATH"; }
 mkfifo "$TMP/sim-stdin"
 ip netns exec "$NS_DEV" mono "$SIM_EXE" --type "${SIM_TYPE:-6050}" --ip 10.77.0.2 \
     --serial "$TMP/com-sim" --address "${SIM_ADDRESS:-01}" --serial-type "${SIM_SERIAL_TYPE:-4050}" \

@@ -40,7 +40,7 @@ namespace Advantech.Adam
         internal byte[] HeaderReserved = new byte[4];
         internal byte[] InitSSID = new byte[0], SSID = new byte[0];
         internal int InitSSIDLength, SSIDLength;
-        internal int WirelessRegionFlag, WirelessRegion, WirelessModeFlag, WirelessMode, WirelessChannel, BasicRate;
+        public int WirelessRegionFlag, WirelessRegion, WirelessModeFlag, WirelessMode, WirelessChannel, BasicRate;
         internal int WEP, WEPKeyIndex;
         internal byte[] WEPKey64 = new byte[8], WEPKey64_2 = new byte[8], WEPKey64_3 = new byte[8], WEPKey64_4 = new byte[8];
 
@@ -174,10 +174,10 @@ namespace Advantech.Adam
     public class WiseWirelessInformation
     {
         internal int InfrastructureModeSSIDLength, InfrastructureModeSecurityType, InfrastructureModeSecurityKeyLength;
-        internal byte[] InfrastructureModeSSID = new byte[0], InfrastructureModeSecurityKey = new byte[0];
+        public byte[] InfrastructureModeSSID = new byte[0], InfrastructureModeSecurityKey = new byte[0];
         internal byte[] InfrastructureModeIP = new byte[4], InfrastructureModeSubnet = new byte[4], InfrastructureModeGateway = new byte[4], InfrastructureModeDNS = new byte[4];
         internal int ApModeSSIDHiddenFlag, ApModeSSIDLength, ApModeSecurityType, ApModeSecurityKeyLength;
-        internal byte[] ApModeSSID = new byte[0], ApModeSecurityKey = new byte[0];
+        public byte[] ApModeSSID = new byte[0], ApModeSecurityKey = new byte[0];
         internal byte[] ApModeIP = new byte[4], ApModeSubnet = new byte[4], ApModeGateway = new byte[4];
 
         internal object Clone() { return MemberwiseClone(); }
