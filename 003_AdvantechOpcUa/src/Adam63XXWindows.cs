@@ -14,7 +14,7 @@ namespace Advantech.OpcUa
 
     public class Form63XXAlarmSetting : SocketModuleForm
     {
-        public Form63XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, adamUDP, adamModbus ?? adamUDP, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { SelectChannel(i_iCh); }
+        public Form63XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, adamUDP, adamModbus ?? adamUDP, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), 0, i_iCh); }
     }
 
     public class Form63XXDOSetting : SocketModuleForm

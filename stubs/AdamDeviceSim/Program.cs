@@ -375,7 +375,7 @@ namespace AdamDeviceSim
                     value = string.Join(";", Enumerable.Range(0, Math.Min(last, Math.Max(Model.Ai, Model.Ao))).Select(i => Regs[i].ToString(CultureInfo.InvariantCulture)).ToArray());
                     break;
             }
-            value = SlotQuery(name, args) ?? value;
+            value = SlotQuery(name, args) ?? AlarmQuery(name, args) ?? value;   // Alarms.cs
             if (value == null)
             {
                 string key = string.Join(",", new[] { name }.Concat(s_countArg.Contains(name) ? args.Take(args.Length - 1) : args).ToArray());
@@ -462,6 +462,9 @@ namespace AdamDeviceSim
                     return "!" + aa;
                 case "ResetPassword":
                     Password = "00000000";
+                    return "!" + aa;
+                case "LatchClear":   // Alarms.cs
+                    ClearLatch(v.Length > 0 ? Int(v[0]) : 0);
                     return "!" + aa;
                 case "ModuleConfig":
                     if (v.Length < 3)

@@ -56,7 +56,7 @@ namespace Advantech.AdamForm
     /// <summary>One channel of an ADAM-6200 module: an analog input with its alarm, or an output (100 + channel).</summary>
     public class Form62XXAlarmSetting : ModbusTableModuleForm
     {
-        public Form62XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, null, 0, null, adamUDP, adamModbus, i_Adam6000Type, i_iInterval, i_szModbusXml, i_iCh) { }
+        public Form62XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, null, 0, null, adamUDP, adamModbus, i_Adam6000Type, i_iInterval, i_szModbusXml, i_iCh) { if (i_iCh < 100) ShowAlarm(adamUDP.Alarm(), 0, i_iCh); }
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using Advantech.Adam;
 
 namespace Advantech.AdamForm
 {
@@ -26,6 +27,8 @@ namespace Advantech.AdamForm
         protected int m_iChTotal;
         protected bool m_bOutput;
         protected string m_szModuleName = string.Empty;
+        /// <summary>The alarm of a channel window's channel (ShowAlarm), or null.</summary>
+        protected ChannelAlarmPanel alarmPanel;
 
         public ModuleFormBase()
             : this(null, "Module", 1000)
@@ -109,6 +112,14 @@ namespace Advantech.AdamForm
             panelOutput.Visible = output && names.Length > 0;
         }
 
+        /// <summary>Shows the alarm of the window's one channel under the output panel.</summary>
+        protected void ShowAlarm(Alarm alarm, int slot, int channel)
+        {
+            alarmPanel = new ChannelAlarmPanel(alarm, slot, channel, SetStatus);
+            alarmPanel.SetBounds(440, 196, 190, 210);
+            Controls.Add(alarmPanel);
+        }
+
         protected static string[] ChannelNames(string prefix, int total)
         {
             string[] names = new string[total];
@@ -144,6 +155,8 @@ namespace Advantech.AdamForm
         protected void RefreshValues()
         {
             string[] values = ReadValues();
+            if (alarmPanel != null && !alarmPanel.RefreshState())
+                SetStatus("GetStatus() failed");
             if (values == null)
             {
                 SetStatus("Read " + m_szModel + " failed");
@@ -160,6 +173,8 @@ namespace Advantech.AdamForm
         {
             base.OnLoad(e);
             lblInfo.Text = ReadInfo();
+            if (alarmPanel != null && !alarmPanel.RefreshSettings())
+                SetStatus("Read alarm settings failed");
             RefreshValues();
             timerScan.Start();
         }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.ApaxForm;
@@ -36,28 +37,67 @@ namespace Advantech.AdamForm
         public Form5069(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, Adam5000Type i_Adam5000Type, int i_iInterval, bool i_bModbus = false) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 8, i_bModbus, i_iInterval) { }
     }
 
-    /// <summary>One analog channel of a slot (ADAM-5000) or of an Ethernet module, with its value.</summary>
+    /// <summary>One analog channel of a slot (ADAM-5000) or of an Ethernet module: its value (in its
+    /// unit) and its alarm (slot 0 on an Ethernet module).</summary>
     public class FormAlarmSetting : SlotModuleForm
     {
-        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, false, i_iInterval) { SelectChannel(i_iCh); }
-        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { SelectChannel(i_iCh); }
-        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, 0, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { SelectChannel(i_iCh); }
+        private int m_iCh;
+
+        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, false, i_iInterval) { SelectChannel(i_iCh); ShowAlarm(adamCom.Alarm(i_iAddr), i_iSlot, i_iCh); }
+        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { m_iCh = i_iCh; SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), i_iSlot, i_iCh); }
+        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, 0, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { m_iCh = i_iCh; SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), 0, i_iCh); }
+
+        /// <summary>On Ethernet the channel's value in its unit, as the module gives the slot's (or module's) values.</summary>
+        protected override string[] ReadValues()
+        {
+            float[] values;
+            if (adamUDP == null)
+                return base.ReadValues();
+            if (!adamUDP.AnalogInput().GetValues(m_iSlot, m_iCh + 1, out values) || values == null || values.Length <= m_iCh)
+                return null;
+            return new string[] { values[m_iCh].ToString("0.000", CultureInfo.InvariantCulture) };
+        }
     }
 
-    /// <summary>One digital output channel of a slot (tags 100.. are passed as channel - 100).</summary>
+    /// <summary>One digital output channel of a slot (tags 100.. are passed as channel - 100), with
+    /// the alarm of the channel of that number, or of a slot of the local controller (AdamControl).</summary>
     public class FormDOAlarmSetting : SlotModuleForm
     {
         private AdamControl adamCtl;
+        private int m_iCh;
 
-        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 1, false, i_iInterval) { SelectChannel(i_iCh); }
-        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 1, i_iInterval) { SelectChannel(i_iCh); }
-        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamControl adamControl, int i_iSlot, int i_iCh, Adam5000Type i_AdamType, int i_iInterval) : base(statusBarMain, null, null, i_iSlot, i_AdamType, ModuleIoKind.Info, 0, i_iInterval) { adamCtl = adamControl; lblTitle.Text += " DO " + i_iCh.ToString(); }
+        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 1, false, i_iInterval) { SelectChannel(i_iCh); ShowAlarm(adamCom.Alarm(i_iAddr), i_iSlot, i_iCh); }
+        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.DigitalIO, 1, i_iInterval) { SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), i_iSlot, i_iCh); }
+        public FormDOAlarmSetting(ref StatusStrip statusBarMain, ref AdamControl adamControl, int i_iSlot, int i_iCh, Adam5000Type i_AdamType, int i_iInterval) : base(statusBarMain, null, null, i_iSlot, i_AdamType, ModuleIoKind.DigitalIO, 1, i_iInterval) { adamCtl = adamControl; m_iCh = i_iCh; SelectChannel(i_iCh); }
+
+        protected override string ReadInfo()
+        {
+            return adamCtl != null ? "Local system, Slot: " + m_iSlot.ToString() : base.ReadInfo();
+        }
+
+        protected override string[] ReadValues()
+        {
+            float[] values;
+            if (adamCtl == null)
+                return base.ReadValues();
+            if (!adamCtl.GetValues(m_iSlot, out values) || values == null || values.Length <= m_iCh)
+                return null;
+            return new string[] { values[m_iCh] != 0f ? "1" : "0" };
+        }
+
+        protected override bool WriteValue(int channel, string value)
+        {
+            bool on;
+            if (adamCtl == null)
+                return base.WriteValue(channel, value);
+            return TryParseOnOff(value, out on) && adamCtl.SetValue(m_iSlot, m_iCh, on ? 1f : 0f);
+        }
     }
 
-    /// <summary>One analog channel of an ADAM-4100 module (ASCII "#AAn").</summary>
+    /// <summary>One analog channel of an ADAM-4100 module (ASCII "#AAn") with its alarm.</summary>
     public class FormAdam41XXAlarmSetting : SerialModuleForm
     {
-        public FormAdam41XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iCh, Adam4000Type i_Adam4000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, null, adamCom, i_iAddr, i_Adam4000Type, ModuleIoKind.AnalogInput, 1, false, i_iInterval) { SelectChannel(i_iCh); }
+        public FormAdam41XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iCh, Adam4000Type i_Adam4000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, null, adamCom, i_iAddr, i_Adam4000Type, ModuleIoKind.AnalogInput, 1, false, i_iInterval) { SelectChannel(i_iCh); ShowAlarm(adamCom.Alarm(i_iAddr), 0, i_iCh); }
     }
 
     /// <summary>The ADAM-5000 system (main unit) on a serial port: its slots and the modules in them.</summary>
