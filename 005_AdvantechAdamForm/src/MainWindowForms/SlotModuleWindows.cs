@@ -45,7 +45,7 @@ namespace Advantech.AdamForm
 
         public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, false, i_iInterval) { SelectChannel(i_iCh); ShowAlarm(adamCom.Alarm(i_iAddr), i_iSlot, i_iCh); }
         public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { m_iCh = i_iCh; SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), i_iSlot, i_iCh); }
-        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, 0, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { m_iCh = i_iCh; SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), 0, i_iCh); }
+        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, 0, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { m_iCh = i_iCh; SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), 0, i_iCh); lblTitle.Text = m_szModel; }
 
         /// <summary>On Ethernet the channel's value in its unit, as the module gives the slot's (or module's) values.</summary>
         protected override string[] ReadValues()

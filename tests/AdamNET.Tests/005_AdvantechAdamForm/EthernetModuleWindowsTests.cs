@@ -33,7 +33,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
             m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils, line => "!01" + (line.Contains("?Configuration") ? "22" : "6")));
+            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils, line => "!01" + (line.Contains("?Configuration") ? "22" : line.Contains("?Limit") || line.Contains("?Mode") ? "0,0" : "6")));
             AdamSocket socket = new AdamSocket();
             Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
             try

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AdamForm;
+using Advantech.ApaxForm;
+using Xunit;
+
+namespace AdamNET.Tests.AdvantechAdamForm
+{
+    /// <summary>The channel alarm windows: the channel's value, its alarm state and settings, set through the module.</summary>
+    public class ChannelAlarmWindowsTests
+    {
+        private const string Table = "<Modbus><ref4x><Name>AI value</Name><Length>8</Length><Base>101</Base></ref4x></Modbus>";
+        private readonly ushort[] m_regs = new ushort[1024];
+        private readonly List<string> m_sent = new List<string>();
+        private StatusStrip m_status = new StatusStrip();
+
+        /// <summary>A module on loopback whose alarm is in the given state; it answers the alarm
+        /// settings last set (both disabled at 0 before) and the values of a 5000 slot.</summary>
+        private ModuleFormBase Show(string state, Func<AdamSocket, ModuleFormBase> open, Action<ModuleFormBase> act)
+        {
+            m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            Dictionary<string, string> kept = new Dictionary<string, string>();
+            Func<string, string> ascii = line =>
+            {
+                string[] f = line.TrimEnd('\r').Substring(4).Split(',');
+                lock (m_sent)
+                    m_sent.Add(line.TrimEnd('\r'));
+                if (line[3] == '=')
+                    kept[f[0]] = string.Join(",", f.Skip(3));
+                return "!01" + (f[0] == "Status" ? state : f[0] == "Values" ? "-2.5;-1.875" : f[0] == "InputRange" ? "6" : kept.ContainsKey(f[0]) ? kept[f[0]] : "0,0");
+            };
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, null, ascii));
+            AdamSocket socket = new AdamSocket();
+            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            try
+            {
+                ModuleFormBase form = open(socket);
+                form.Show();
+                act(form);
+                form.Dispose();
+                return form;
+            }
+            finally
+            {
+                socket.Disconnect();
+                listener.Stop();
+            }
+        }
+
+        private static T[] Alarm<T>(ModuleFormBase form) where T : Control
+        {
+            return form.Controls.OfType<ChannelAlarmPanel>().Single().Controls.OfType<T>().ToArray();
+        }
+
+        [Fact]
+        public void Adam6217ChannelSetsItsAlarmAndShowsItsState()
+        {
+            string state = null, limits = null;
+            m_regs[103] = 32768;
+            Show("1,0", s => new Form62XXAlarmSetting(ref m_status, ref s, ref s, 3, Adam6000Type.Adam6217, 60000, Table), f =>
+            {
+                Alarm<ComboBox>(f)[0].SelectedItem = "Latch";
+                Alarm<TextBox>(f)[0].Text = "12.5";
+                Alarm<Button>(f).First(b => b.Text == "Apply alarm").PerformClick();
+                Alarm<Button>(f).First(b => b.Text == "Clear latch").PerformClick();
+                state = Alarm<Label>(f)[1].Text;
+                limits = Alarm<TextBox>(f)[0].Text + " " + Alarm<TextBox>(f)[1].Text;
+            });
+            Assert.Contains("$01=Limit,0,3,12.5,0", m_sent);
+            Assert.Contains("$01=Mode,0,3,2,0", m_sent);
+            Assert.Contains("$01=LatchClear,3", m_sent);
+            Assert.Equal("HighOn", state);
+            Assert.Equal("12.5 0", limits);
+        }
+
+        [Fact]
+        public void Adam5000SlotChannelShowsItsValueAndTheSlotsAlarm()
+        {
+            string line = null, state = null;
+            Show("0,1", s => new FormAlarmSetting(ref m_status, ref s, ref s, 2, 1, Adam5000Type.Adam5017, 60000), f =>
+            {
+                ListViewItem item = f.Controls.OfType<ListView>().Single().Items[0];
+                line = item.Text + " " + item.SubItems[1].Text;
+                state = Alarm<Label>(f)[1].Text;
+            });
+            Assert.Equal("Ch1 -1.875", line);
+            Assert.Equal("LowOn", state);
+            Assert.Contains("$01?Status,2,1", m_sent);
+        }
+
+        [Fact]
+        public void LocalControllerDoChannelIsReadAndSet()
+        {
+            StatusStrip bar = new StatusStrip();
+            try
+            {
+                Environment.SetEnvironmentVariable("ADAM_BACKPLANE", "5550");
+                AdamControl control = new AdamControl(AdamType.Adam5550);
+                Assert.True(control.OpenDevice());
+                using (FormDOAlarmSetting form = new FormDOAlarmSetting(ref bar, ref control, 3, 2, Adam5000Type.Adam5056, 60000))
+                {
+                    form.Show();
+                    Panel output = form.Controls.OfType<Panel>().First(p => p.Visible);
+                    output.Controls.OfType<TextBox>().Single().Text = "on";
+                    output.Controls.OfType<Button>().Single().PerformClick();
+                    ListViewItem item = form.Controls.OfType<ListView>().Single().Items[0];
+                    Assert.Equal("Ch2 1", item.Text + " " + item.SubItems[1].Text);
+                }
+                float[] values;
+                Assert.True(control.GetValues(3, out values));
+                Assert.Equal(1f, values[2]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ADAM_BACKPLANE", null);
+            }
+        }
+    }
+}
