@@ -5,7 +5,7 @@
 //   UDP 5048  search and setup (AdamSocket.Search.cs, FormUDPSearch.GetAdamInformation): the
 //             56-byte "MADA" header; queries 16 network, 0 module, 32 serial, 48 frame timeout;
 //             setup commands 0xB0-0xBF for this module's MAC, applied and acknowledged.
-//   UDP 1025  ASCII commands, one datagram each way ("$01M\r" -> "!016050\r").
+//   UDP 1025  ASCII commands, one datagram each way ("$01M\r" -> "!016050\r"), and Modbus/TCP frames.
 //   TCP 502   Modbus/TCP (MBAP header + PDU); an ASCII line on the same connection is answered too.
 //   serial    ASCII lines ending in '\r' (with or without the 2-digit checksum), or Modbus RTU.
 // --secure 1: a module in secure mode (SecureModule.cs: the secure UDP search, HTTPS on TCP 443).
@@ -759,7 +759,7 @@ namespace AdamDeviceSim
         }
 
         /// <summary>Commands on UDP 1025, one datagram each way; the answer is given the command without its closing '\r'.</summary>
-        private static void AsciiUdp(Func<string, string> answer)
+        private static void AsciiUdp(Func<string, string> answer, Module module = null)
         {
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             s.Bind(new IPEndPoint(IPAddress.Any, AsciiPort));
@@ -768,6 +768,12 @@ namespace AdamDeviceSim
             {
                 EndPoint from = new IPEndPoint(IPAddress.Any, 0);
                 int n = s.ReceiveFrom(buf, ref from);
+                if (module != null && n > 7 && buf[2] == 0 && buf[3] == 0)
+                {
+                    // a Modbus/TCP frame in one datagram (a 6300 module's UDP socket)
+                    s.SendTo(ModbusFrame(module, buf.Take(n).ToArray(), "udp 1025 from " + from), from);
+                    continue;
+                }
                 string line = Latin1.GetString(buf, 0, n);
                 if (line.EndsWith("\r"))
                     line = line.Substring(0, line.Length - 1);
@@ -810,11 +816,7 @@ namespace AdamDeviceSim
                                 break;
                             byte[] frame = buf.Take(6 + ((buf[4] << 8) | buf[5])).ToArray();
                             buf.RemoveRange(0, frame.Length);
-                            byte[] pdu = frame.Skip(7).ToArray();
-                            byte[] reply = module.Modbus(pdu);
-                            byte[] head = { frame[0], frame[1], 0, 0, (byte)((reply.Length + 1) >> 8), (byte)(reply.Length + 1), frame.Length > 6 ? frame[6] : (byte)0 };
-                            client.Send(head.Concat(reply).ToArray());
-                            Log("tcp 502 from " + peer + ": modbus " + Module.Describe(pdu) + " -> " + ((reply[0] & 0x80) != 0 ? "exception " + reply[1] : "ok"));
+                            client.Send(ModbusFrame(module, frame, "tcp 502 from " + peer));
                         }
                         else
                         {
@@ -832,6 +834,16 @@ namespace AdamDeviceSim
                 }
             }
             Log("tcp 502: " + peer + " closed");
+        }
+
+        /// <summary>The module's answer to a Modbus/TCP frame (MBAP header + PDU), logged after what.</summary>
+        private static byte[] ModbusFrame(Module module, byte[] frame, string what)
+        {
+            byte[] pdu = frame.Skip(7).ToArray();
+            byte[] reply = module.Modbus(pdu);
+            byte[] head = { frame[0], frame[1], 0, 0, (byte)((reply.Length + 1) >> 8), (byte)(reply.Length + 1), frame.Length > 6 ? frame[6] : (byte)0 };
+            Log(what + ": modbus " + Module.Describe(pdu) + " -> " + ((reply[0] & 0x80) != 0 ? "exception " + reply[1] : "ok"));
+            return head.Concat(reply).ToArray();
         }
 
         public static ushort Crc16(byte[] data, int count)
@@ -956,7 +968,7 @@ namespace AdamDeviceSim
                         if (amax)
                             StartCoupler(eth, get("slots", null));
                         else
-                            Start("udp 1025", () => AsciiUdp(eth.Ascii));
+                            Start("udp 1025", () => AsciiUdp(eth.Ascii, eth));
                         Start("tcp 502", () => ModbusTcp(eth));
                         Start("tcp 5050", () => RomMonitor(eth));
                         Start("stream", eth.Stream);   // DataStream.cs

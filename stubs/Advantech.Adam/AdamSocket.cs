@@ -3,6 +3,7 @@
 //     (transaction id, protocol 0, length, unit id) and the PDU; the reply echoes the header.
 //   Connect(ip, ProtocolType.Udp, 1025): ASCII commands. One datagram carries one command line
 //     ("$01M\r"); the module answers with one datagram holding the reply line ("!01...\r").
+//     A Modbus request on it (a 6300 module's channel windows) is the Modbus/TCP frame, one datagram each way.
 //   Connect(AdamType, ip, protocol): the same with the port of the protocol (TCP 502, UDP 1025).
 // The search and setup on the configuration port (UDP 5048) are in AdamSocket.Search.cs.
 using System;
@@ -200,9 +201,13 @@ namespace Advantech.Adam
             DropLateReplies();
             if (!Send(frame, frame.Length))
                 return false;
-            byte[] header = new byte[7];
-            if (!ReadExactly(header, 7))
+            byte[] header = new byte[7], datagram = new byte[1024];
+            int got = 0;
+            // On UDP (a 6300 module's socket) the reply is one datagram, header and all
+            if (m_protocol == ProtocolType.Udp ? !Receive(datagram, out got) || got < 7 : !ReadExactly(header, 7))
                 return false;
+            if (got > 0)
+                Array.Copy(datagram, header, 7);
             int length = (header[4] << 8) | header[5];
             if (header[0] != frame[0] || header[1] != frame[1] || length < 2)
             {
@@ -210,7 +215,10 @@ namespace Advantech.Adam
                 return false;
             }
             reply = new byte[length - 1];
-            return ReadExactly(reply, reply.Length);
+            if (got == 0)
+                return ReadExactly(reply, reply.Length);
+            Array.Copy(datagram, 7, reply, 0, Math.Min(reply.Length, got - 7));
+            return got - 7 == reply.Length;
         }
 
         private bool ReadExactly(byte[] buffer, int count)

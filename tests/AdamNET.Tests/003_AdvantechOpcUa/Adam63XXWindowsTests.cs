@@ -1,0 +1,83 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.Graph;
+using Advantech.OpcUa;
+using AdamNET.Tests.AdvantechAdamForm;
+using Xunit;
+
+namespace AdamNET.Tests.OpcUa
+{
+    /// <summary>The 6300 module window and its DO and counter channel pages on a loopback module.</summary>
+    public class Adam63XXWindowsTests
+    {
+        private readonly ushort[] m_regs = new ushort[1024];
+        private readonly bool[] m_coils = new bool[1024];
+        private StatusStrip m_status = new StatusStrip();
+
+        /// <summary>Shows the form on a module answering Modbus, its firmware, pulse widths and, for "$01?IOConfig", 18 inputs in
+        /// mode 1 (counter) and 18 outputs in mode 0 (DO).</summary>
+        private void Show(Func<AdamSocket, Form> open, Action<Form> check)
+        {
+            m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils, line => "!01" + (line.Contains("?IOConfig") ? string.Concat(Enumerable.Repeat("01", 18)) + new string('0', 36)
+                : line.Contains("?FirmwareVer") ? "1.21 B12" : line.Contains("?PulseOutputWidthAndDelayTime") ? "1,1,1,1" : "")));
+            AdamSocket socket = new AdamSocket();
+            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            try
+            {
+                using (Form form = open(socket))
+                {
+                    form.Show();
+                    check(form);
+                }
+            }
+            finally
+            {
+                socket.Disconnect();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void Adam6366WindowListsItsRelaysAndSwitchesOne()
+        {
+            TreeView tree = new TreeView();
+            ArrayList list = new ArrayList { new AdamInformation() };
+            m_coils[17] = true;   // coil 18: relay 1
+            Show(s => new FormAdam63XXDIO(ref m_status, ref tree, 0, ref list, ref s, ref s, Adam6000Type.ADAM_6366, new[] { 100, 100, 100, 60000 }), form =>
+            {
+                string[] lines = form.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
+                Assert.Equal(new[] { "Relay_00 0", "Relay_01 1" }, lines.Skip(18).Take(2));
+                Assert.Equal("DO_05 0", lines[29]);
+                Panel output = form.Controls.OfType<Panel>().Single();
+                output.Controls.OfType<ComboBox>().Single().SelectedItem = "DO_00";
+                output.Controls.OfType<TextBox>().Single().Text = "on";
+                output.Controls.OfType<Button>().Single().PerformClick();
+                Assert.True(m_coils[22]);   // coil 23: after the six relays
+            });
+        }
+
+        [Fact]
+        public void DoChannelReadsItsCoilThroughTheUdpSocket()
+        {
+            m_coils[19] = true;   // coil 20: DO 3
+            Show(s => new Form63XXDOSetting(ref m_status, ref s, null, 103, Adam6000Type.ADAM_6350, 60000),
+                form => Assert.True(((AdamLight)form.Controls.Find("adamLight0", true)[0]).Value));
+        }
+
+        [Fact]
+        public void CounterChannelShowsItsCounterMode()
+        {
+            Show(s => new Form63XXDICounterSetting(ref m_status, ref s, null, 203, Adam6000Type.ADAM_6350, 60000),
+                form => Assert.Equal("Counter", ((ComboBox)form.Controls.Find("cbxDiMode", true)[0]).Text));
+        }
+    }
+}
