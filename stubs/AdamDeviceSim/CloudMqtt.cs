@@ -183,24 +183,43 @@ namespace AdamDeviceSim
             if (parts.Length < 6 || parts[3] != "sensor" || !parts[5].StartsWith("slot_"))
                 return;
             string key = parts[4] + (parts.Length > 6 ? "/" + parts[6] : "");
-            if (!CloudKeys().Contains(key))
+            JObject ack = SensorSet(key, set);
+            if (ack == null)
                 return;
-            JObject ack;
+            ack["cfg_id"] = set["cfg_id"];
+            Program.Log("mqtt: " + topic + " " + payload);
+            m_broker.Publish(topic.Replace("/set/", "/ack/set/"), Encoding.UTF8.GetBytes(ack.ToString(Newtonsoft.Json.Formatting.None)), 0, false, 0);
+        }
+
+        /// <summary>Keeps the fields set on one object ("do_value/ch_3"; the cloud pages and the secure
+        /// module's REST service alike) and gives its state then; null for an object the module lacks.</summary>
+        public JObject SensorSet(string key, JObject set)
+        {
+            if (!CloudKeys().Contains(key))
+                return null;
+            JObject now;
             lock (this)
             {
                 JObject state = CloudState(key);
                 foreach (JProperty p in set.Properties().Where(p => p.Name != "cfg_id" && p.Name != "Ch"))
                     state[p.Name] = p.Value;
-                if (parts[4] == "do_value" && set["Val"] != null)
+                if (key.StartsWith("do_value") && set["Val"] != null)
                     Bits[DoStart + (int)state["Ch"]] = (int)set["Val"] != 0;
-                if (parts[4] == "ao_value" && set["Eg"] != null)   // in mV for a range in V
+                if (key.StartsWith("ao_value") && set["Eg"] != null)   // in mV for a range in V
                     state["Val"] = Model.ToRaw((int)state["Rng"], (float)set["Eg"] / 1000f);
-                ack = (JObject)CloudState(key).DeepClone();
-                ack["cfg_id"] = set["cfg_id"];
+                now = (JObject)CloudState(key).DeepClone();
             }
-            Program.Log("mqtt: " + topic + " " + payload);
-            m_broker.Publish(topic.Replace("/set/", "/ack/set/"), Encoding.UTF8.GetBytes(ack.ToString(Newtonsoft.Json.Formatting.None)), 0, false, 0);
             CloudUpdate(key);
+            return now;
+        }
+
+        /// <summary>One object's state ("di_value/ch_0"), null for an object the module lacks.</summary>
+        public JObject SensorGet(string key)
+        {
+            if (!CloudKeys().Contains(key))
+                return null;
+            lock (this)
+                return (JObject)CloudState(key).DeepClone();
         }
 
         private void CloudFetch(string topic, JObject set)

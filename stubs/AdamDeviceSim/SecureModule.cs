@@ -13,7 +13,8 @@
 //       (1 admin, 2 user, 5 no such account, 6 wrong password, 17 unknown seed); /account/logout,
 //       /account/list {Levels: [{Level, Accs: [{ID, UN, ED}]}]}, POST /account/create, update,
 //       delete -> {status} (AuthStatus), GET/POST /account/SNTPsync
-//     /cfg/NetworkSetting, /ctl/NetworkSetting (the same state as the search's), /cfg/sensor/profile,
+//     /cfg/NetworkSetting, /ctl/NetworkSetting (the same state as the search's), /cfg/sensor/profile
+//       (the module's I/O: SecureIo.cs),
 //       /cfg|ctl/UserDefMBAddr, /cfg|ctl/AccessControl: a POST changes the keys it carries
 //     certificates: /PKIinfo, /SetCertProfile, /GenKeyCert, /GenNextKeyCert[/rsa_sha256] (a new
 //       key and self-signed certificate, made in the background: /Gen_Status and
@@ -127,7 +128,7 @@ namespace AdamDeviceSim
     }
 
     /// <summary>The REST services of a module in secure mode and what they keep.</summary>
-    class SecureModule
+    partial class SecureModule
     {
         private class Account
         {
@@ -292,6 +293,8 @@ namespace AdamDeviceSim
                 }
                 if (path.StartsWith("/task/"))
                     return DeleteTask(user, path.Substring(6));
+                if (path == "/data" || path.StartsWith("/cfg/sensor/") || path.StartsWith("/ctl/sensor/"))
+                    return Sensor(post, path, body);   // SecureIo.cs
                 return Certificates(post, path, r.Body, body);
             }
         }

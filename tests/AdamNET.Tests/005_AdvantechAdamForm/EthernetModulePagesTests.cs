@@ -32,14 +32,14 @@ namespace AdamNET.Tests.AdvantechAdamForm
             return socket;
         }
 
-        private static StatusStrip NewStatusStrip()
+        internal static StatusStrip NewStatusStrip()
         {
             StatusStrip status = new StatusStrip();
             status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
             return status;
         }
 
-        private static T Field<T>(object form, string name)
+        internal static T Field<T>(object form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
         }

@@ -14,11 +14,12 @@ namespace AdamNET.Tests.AdvantechAdamForm
         public readonly List<string> Requests = new List<string>();
         public int Status = 200;
         public string Body = "";
+        public Func<string, string> BodyFor;   // the body for a URL, when one answer does not fit all
 
         private HttpResponse Answer(string method, string url, object content)
         {
             Requests.Add(method + " " + url + (content == null ? "" : " " + content));
-            return new HttpResponse(Status, Body);
+            return new HttpResponse(Status, BodyFor != null ? BodyFor(url) : Body);
         }
 
         public HttpStatusCode LastStatusCode { get { return (HttpStatusCode)Status; } }
