@@ -274,15 +274,17 @@ namespace Advantech.AdamForm
             this.label5 = new Label { Text = "Firmware / configuration file", Location = new Point(8, 318), AutoSize = true };
             this.panelSource = new Panel { Location = new Point(8, 338), Size = new Size(560, 30) };
             this.txtSource = new TextBox { Location = new Point(0, 3), Width = 260 };
-            this.btnFWUpdate = new Button { Text = "Update firmware", Location = new Point(266, 2), Width = 110 };
+            // shown by the code for the models and firmware that take it, enabled at address 0
+            this.btnFWUpdate = new Button { Text = "Update firmware", Location = new Point(8, 390), Width = 110, Visible = false, Enabled = false };
             this.btnFWUpdate.Click += new System.EventHandler(this.btnFWUpdate_Click);
-            this.btnLoad = new Button { Text = "Load", Location = new Point(382, 2), Width = 80 };
+            this.btnLoad = new Button { Text = "Load", Location = new Point(124, 390), Width = 80 };
             this.btnLoad.Click += new System.EventHandler(this.btnLoad_Click);
-            this.btnSave = new Button { Text = "Save", Location = new Point(468, 2), Width = 80 };
+            this.btnSave = new Button { Text = "Save", Location = new Point(210, 390), Width = 80 };
             this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
-            this.panelSource.Controls.AddRange(new Control[] { this.txtSource, this.btnFWUpdate, this.btnLoad, this.btnSave });
+            this.panelSource.Controls.Add(this.txtSource);
             this.tabPageModule.Controls.Add(this.label5);
             this.tabPageModule.Controls.Add(this.panelSource);
+            this.tabPageModule.Controls.AddRange(new Control[] { this.btnFWUpdate, this.btnLoad, this.btnSave });
             this.label6 = new Label { Visible = false };
             this.label7 = new Label { Visible = false };
             this.label8 = new Label { Visible = false };

@@ -84,6 +84,7 @@ namespace AdamDeviceSim
                 Program.Log("firmware download to " + aa + ": " + m_download.Count + " bytes in " + (m_downloadPackets - 1) +
                     " packets, byte sum " + m_download.Sum(b => b).ToString("X", CultureInfo.InvariantCulture) + "; download mode left");
                 m_download = null;
+                DownloadMode = false;   // DownloadMode.cs
             }
             return "!" + aa;
         }

@@ -180,7 +180,7 @@ namespace AdamDeviceSim
         /// <summary>The firmware text as the 6000/6200 windows read it: a letter, then the version.</summary>
         private string FirmwareText(string firmware)
         {
-            return Is6000 && firmware.Length > 0 && char.IsDigit(firmware[0]) ? "A" + firmware : firmware;
+            return (Is6000 || Serial && Model.Number / 1000 == 4) && firmware.Length > 0 && char.IsDigit(firmware[0]) ? "A" + firmware : firmware;
         }
     }
 

@@ -252,7 +252,7 @@ namespace AdamDeviceSim
             string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) : null;
             if (slotReply != null)
                 return slotReply;
-            string own = Answer6000(lead, aa, rest) ?? GroupAnswer(lead, aa, rest);   // GroupConfig.cs
+            string own = Answer6000(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest);   // DownloadMode.cs, GroupConfig.cs
             if (own != null)
                 return own;
             if (lead == '$')
