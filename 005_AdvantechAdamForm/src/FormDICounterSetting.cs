@@ -287,8 +287,8 @@ namespace Advantech.AdamForm
 		}
 
 		/// <summary>
-		/// Serial-module constructor. The channel is always treated as DI, and only ADAM-4150 and
-		/// ADAM-4055 get a title and combo items. m_fFrequencyPrecise is left null, which
+		/// Serial-module constructor. The channel is always treated as DI (a counter node's tag,
+		/// 200 + n, opens DI n), and only ADAM-4150 and ADAM-4055 get a title and combo items. m_fFrequencyPrecise is left null, which
 		/// RefreshFrequencyPrecise checks for.
 		/// </summary>
 		public FormDICounterSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, 
@@ -303,7 +303,7 @@ namespace Advantech.AdamForm
 			m_bModbus = i_bModbus;
 			m_iAddr = i_iAddr;
 			m_NewAdam6000 = false;
-			m_iCh = i_iTag;
+			m_iCh = i_iTag < 100 ? i_iTag : i_iTag - 200;
 			m_iType = 0;
 			m_bIsSupportStartupValueSetting = false;
 			if (m_Adam4000Type == Adam4000Type.Adam4150){
@@ -1377,12 +1377,10 @@ namespace Advantech.AdamForm
 					}
 				}
 			}
-			// Toggling first makes CheckStateChanged fire even when the state ends up the same, so
-			// the width boxes are always refilled from the freshly read arrays.
-			if (cbxFilter.Checked == m_bDigitalFilter){
-				cbxFilter.Checked = !m_bDigitalFilter;
-			}
+			// The handler is called here, not left to CheckStateChanged (which Mono does not raise
+			// when code sets Checked), so the width boxes are always refilled from the freshly read arrays.
 			cbxFilter.Checked = m_bDigitalFilter;
+			cbxFilter_CheckStateChanged(cbxFilter, EventArgs.Empty);
 		}
 
 		private bool RefreshDIValue()

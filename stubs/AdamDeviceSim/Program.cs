@@ -55,7 +55,8 @@ namespace AdamDeviceSim
             { 4024, new[] { 0, 0, 4, 4, 0 } }, { 4050, new[] { 0, 0, 0, 7, 8 } }, { 4051, new[] { 0, 0, 0, 16, 0 } },
             { 4052, new[] { 0, 0, 0, 8, 0 } }, { 4053, new[] { 0, 0, 0, 16, 0 } }, { 4055, new[] { 0, 0, 0, 8, 8 } },
             { 4056, new[] { 0, 0, 0, 0, 12 } }, { 4060, new[] { 0, 0, 0, 0, 4 } }, { 4068, new[] { 0, 0, 0, 0, 8 } },
-            { 4069, new[] { 0, 0, 0, 0, 8 } }, { 6350, new[] { 0, 0, 0, 18, 18 } }, { 217, new[] { 8, 0, 0, 0, 0 } },
+            { 4069, new[] { 0, 0, 0, 0, 8 } }, { 4150, new[] { 0, 0, 0, 7, 8 } }, { 4168, new[] { 0, 0, 0, 0, 8 } },
+            { 6350, new[] { 0, 0, 0, 18, 18 } }, { 217, new[] { 8, 0, 0, 0, 0 } },
             { 250, new[] { 0, 0, 0, 8, 8 } }, { 5070, new[] { 0, 0, 0, 0, 0 } }, { 5072, new[] { 0, 0, 0, 0, 0 } },
             { 5000, new[] { 0, 0, 0, 0, 0 } }, { 5017, new[] { 8, 1, 0, 0, 0 } }, { 5051, new[] { 0, 0, 0, 16, 0 } },
             { 5056, new[] { 0, 0, 0, 0, 16 } },
@@ -252,7 +253,7 @@ namespace AdamDeviceSim
             string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) : null;
             if (slotReply != null)
                 return slotReply;
-            string own = Answer6000(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest);   // DownloadMode.cs, GroupConfig.cs
+            string own = Answer6000(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest) ?? DioGroupAnswer(lead, aa, rest);   // DownloadMode.cs, GroupConfig.cs, Adam4150.cs
             if (own != null)
                 return own;
             if (lead == '$')
@@ -375,7 +376,7 @@ namespace AdamDeviceSim
                     value = string.Join(";", Enumerable.Range(0, Math.Min(last, Math.Max(Model.Ai, Model.Ao))).Select(i => Regs[i].ToString(CultureInfo.InvariantCulture)).ToArray());
                     break;
             }
-            value = SlotQuery(name, args) ?? AlarmQuery(name, args) ?? value;   // Alarms.cs
+            value = SlotQuery(name, args) ?? AlarmQuery(name, args) ?? CounterAnswer(name, args, false) ?? value;   // Alarms.cs, Counter4000.cs
             if (value == null)
             {
                 string key = string.Join(",", new[] { name }.Concat(s_countArg.Contains(name) ? args.Take(args.Length - 1) : args).ToArray());
@@ -407,7 +408,7 @@ namespace AdamDeviceSim
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
                 case "WDT": return "0,0";
                 case "WDTMask": return "0,0," + Rep("0", WdtMaskBits);
-                case "WDTInfo": return "0," + Rep("0", Model.Do);
+                case "WDTInfo": return "0," + Rep("0", Model.Di > 0 ? Model.Do : 16);   // a DO-only module reports 16 flags
                 case "DigitalFilterMiniSignalWidth": return args.Length > 0 ? "1,1" : Items("1", Model.Di) + "," + Items("1", Model.Di);
                 case "StartupValue[]": return Items("0", Model.Do);
                 case "PulseOutputCount": return "0,0";
@@ -443,6 +444,8 @@ namespace AdamDeviceSim
         {
             string name = f[0];
             string[] v = f.Skip(1).ToArray();
+            if (CounterAnswer(name, v, true) != null)   // Counter4000.cs
+                return "!" + aa;
             switch (name)
             {
                 case "Value":

@@ -16,7 +16,7 @@ namespace AdamNET.Tests.Part004
     public class WsnAndRfidTests
     {
         // A serial port whose modules answer from a table of ASCII commands.
-        private class AnsweringCom : AdamCom
+        internal class AnsweringCom : AdamCom
         {
             public readonly Dictionary<string, string> Answers = new Dictionary<string, string>();
 

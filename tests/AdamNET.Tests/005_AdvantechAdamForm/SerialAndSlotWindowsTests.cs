@@ -1,0 +1,78 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AdamForm;
+using Xunit;
+using AnsweringCom = AdamNET.Tests.Part004.WsnAndRfidTests.AnsweringCom;
+
+namespace AdamNET.Tests.AdvantechAdamForm
+{
+    public class SerialAndSlotWindowsTests
+    {
+        private static StatusStrip NewStatusStrip()
+        {
+            var strip = new StatusStrip();
+            strip.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            return strip;
+        }
+
+        private static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        private static void Invoke(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        // A 4055's counter node (tag 203) opens its DI 3, which counts, with its filter widths filled.
+        [Fact]
+        public void SerialCounterNodeOpensItsInputWithCountAndFilterWidths()
+        {
+            var com = new AnsweringCom();
+            com.Answers["$01?IOConfig"] = "!0100000021000000000000000000000000\r";   // DI 3: counter, filter on
+            com.Answers["$01?FirmwareVer"] = "!01A4.01\r";
+            for (int i = 0; i < 8; i++)
+                com.Answers["$01?DigitalFilterMiniSignalWidth," + i] = "!0140,25\r";
+            com.Answers["$01?Value,3"] = "!017\r";
+            com.Answers["$01?Status,3"] = "!011\r";
+            AdamCom adamCom = com;
+            StatusStrip strip = NewStatusStrip();
+            using (var form = new FormDICounterSetting(ref strip, ref adamCom, 1, 203, Adam4000Type.Adam4055, 1000, false))
+            {
+                form.Show();   // its Load reads the module; hidden panels are not read
+                Field<Timer>(form, "timer1").Enabled = false;
+                Assert.Equal("ADAM-4055 DI[3] setting:", strip.Items[0].Text);
+                Assert.Equal("7 times", Field<TextBox>(form, "txtCntValue").Text);
+                Assert.Equal(new[] { "25", "40" }, new[] { Field<TextBox>(form, "txtCntLow").Text, Field<TextBox>(form, "txtCntHigh").Text });
+            }
+        }
+        // A 4150 whose first output pair is grouped: the pair's group button takes over its two
+        // channel buttons; its diagnostic source shows all normal.
+        [Fact]
+        public void DioWindowShowsTheGroupedOutputPairsAndTheSource()
+        {
+            var com = new AnsweringCom();
+            com.Answers["$01?FirmwareVer"] = "!01A4.08\r";
+            com.Answers["$01?WDTInfo"] = "!010,00000000\r";
+            com.Answers["$01PD"] = "!011000\r";
+            com.Answers["$017"] = "!0100000000\r";
+            AdamCom adamCom = com;
+            StatusStrip strip = NewStatusStrip();
+            TreeView tree = new TreeView();
+            using (var form = new FormAdam40XXDIO(ref strip, ref tree, ref adamCom, 1, Adam4000Type.Adam4150, 1000))
+            {
+                form.Show();
+                Field<Timer>(form, "timer1").Enabled = false;
+                Assert.True(Field<CheckBox>(form, "cbxGroup4").Checked);
+                Assert.Equal(new[] { true, false, false, true }, new[] { "btnGroup4", "btnCh8", "btnCh9", "btnCh10" }.Select(b => Field<Button>(form, b).Enabled).ToArray());
+                Assert.True(Field<Panel>(form, "panelSource").Visible);
+                form.GetType().GetMethod("RefreshSRC", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+                Assert.Equal("All normal", Field<TextBox>(form, "txtSource").Text);
+            }
+        }
+    }
+}
