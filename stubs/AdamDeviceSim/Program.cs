@@ -109,7 +109,7 @@ namespace AdamDeviceSim
         public readonly bool Serial;
         public string Name, Description, Firmware, Password;
         public string ModelName;   // what "$AAM" gives: the model, apart from the name setup 0xB4 changes
-        public int Address, BaudCode = 6, TypeCode;
+        public int Address, BaudCode = 6, TypeCode, Protocol;   // Protocol: what ModuleConfig sets (0 ASCII, 1 Modbus RTU); the module answers both
         // Baud rate by the code "$AA2" and "%AANNTTCCFF" carry; the library's ModuleConfig carries the rate.
         private static readonly int[] s_baudRates = { 0, 300, 600, 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200 };
         public bool ChecksumOn;
@@ -364,7 +364,7 @@ namespace AdamDeviceSim
                     value = Firmware;
                     break;
                 case "ModuleConfig":
-                    value = Address + "," + s_baudRates[BaudCode] + "," + (ChecksumOn ? 1 : 0) + ",0";
+                    value = Address + "," + s_baudRates[BaudCode] + "," + (ChecksumOn ? 1 : 0) + "," + Protocol;
                     break;
                 case "Values":
                     if (args.Length == 2 && Model.Ai > 0)
@@ -475,6 +475,7 @@ namespace AdamDeviceSim
                     Address = Int(v[0]);
                     BaudCode = Array.IndexOf(s_baudRates, Int(v[1]));
                     ChecksumOn = v[2] == "1";
+                    Protocol = v.Length > 3 ? Int(v[3]) : Protocol;
                     return "!" + aa;
                 case "WDTMask":   // a register of WdtMaskBits bits: the outputs not sent read 0
                     if (v.Length > 2)

@@ -387,6 +387,11 @@ namespace Advantech.Adam
             return IoTables.CodeAt(IoTables.Of(type).AiRanges, index);
         }
 
+        public static byte GetRangeCode(Adam4000Type type, int index)
+        {
+            return IoTables.CodeAt(IoTables.Of(type).AiRanges, index);
+        }
+
         public static void GetRangeHighLow(Adam5000Type type, byte range, out float high, out float low)
         {
             IoTables.HighLow(range, out high, out low);
@@ -433,6 +438,11 @@ namespace Advantech.Adam
         }
 
         public static int GetRangeTotal(Adam6000Type type)
+        {
+            return IoTables.Of(type).AiRanges.Length;
+        }
+
+        public static int GetRangeTotal(Adam4000Type type)
         {
             return IoTables.Of(type).AiRanges.Length;
         }

@@ -27,7 +27,7 @@ namespace Advantech.AdamForm
     /// writes, digital I/O "$AA6" / coils from 1 and set with "#AA1c(00|01)" / coil 17 + channel,
     /// counters "#AAn" / two input registers per channel.
     /// </summary>
-    public class SerialModuleForm : ModuleFormBase
+    public partial class SerialModuleForm : ModuleFormBase
     {
         protected AdamCom adamCom;
         protected TreeView m_ComTree;
@@ -57,6 +57,8 @@ namespace Advantech.AdamForm
                 chTotal = 0;
             string prefix = kind == ModuleIoKind.DigitalIO ? "Bit" : "Ch";
             SetChannels(ChannelNames(prefix, chTotal), kind == ModuleIoKind.AnalogOutput || kind == ModuleIoKind.DigitalIO);
+            if (tree != null && !modbus && moduleType is Adam4000Type)
+                AddSettings(moduleType);
         }
 
         /// <summary>Narrows the window to one channel: the ASCII commands address it ("Cn" after a
