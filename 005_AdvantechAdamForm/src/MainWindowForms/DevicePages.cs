@@ -8,7 +8,7 @@ namespace Advantech.AdamForm
 {
     /// <summary>
     /// Page of a device configured through its own web pages: what the search learnt about it
-    /// and a link that opens the device's page in the browser.
+    /// and a link that opens the device's page in the browser, and its network settings.
     /// </summary>
     public class FormAdamRESTfulEmbedHtml : NetworkDeviceForm
     {
@@ -18,6 +18,7 @@ namespace Advantech.AdamForm
 
         public FormAdamRESTfulEmbedHtml(ref StatusStrip statusBarMain, ref TreeView tree, ref ArrayList adamList, ref ArrayList adamNetList, int i_iIndex, bool i_bUnderFavoriteGroup)
         {
+            AddNetworkSettings();
             m_adamNetList = adamNetList;
             m_bUnderFavoriteGroup = i_bUnderFavoriteGroup;
             ReInitialize(ref statusBarMain, ref tree, i_iIndex, ref adamList, null);
@@ -43,11 +44,12 @@ namespace Advantech.AdamForm
         }
     }
 
-    /// <summary>Page of a WISE wireless module found outside the local subnet.</summary>
+    /// <summary>Page of a WISE wireless module found outside the local subnet, and its network settings.</summary>
     public class FormWiseUDPOther : NetworkDeviceForm
     {
         public FormWiseUDPOther(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList adamList, int[] i_iTimeout)
         {
+            AddNetworkSettings();
             ReInitialize(ref statusBarMain, ref tree, i_iIndex, ref adamList, i_iTimeout);
         }
     }

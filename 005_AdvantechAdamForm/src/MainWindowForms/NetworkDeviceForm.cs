@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Net;
 using System.Windows.Forms;
 using Advantech.Adam;
+using Advantech.IOUserCtl;
 
 namespace Advantech.AdamForm
 {
@@ -10,8 +12,11 @@ namespace Advantech.AdamForm
     /// Page of an Ethernet device found by the search that has no page of its own (outside the
     /// local subnet, another product, reached by web page only): what the search learnt about it
     /// (address, MAC, name, firmware) and, when a UDP socket is given, its module name and
-    /// firmware read from the device. NetworkSettingChanged tells the main window, with the
-    /// device's MAC, to search again after the device's network settings changed.
+    /// firmware read from the device. A page made with its network settings (the pages the main
+    /// window subscribes to NetworkSettingChanged) lets the user change the device's address mode,
+    /// IP address, subnet mask and gateway through the search port, as the module's own network
+    /// page does; NetworkSettingChanged then tells the main window, with the device's MAC, to
+    /// search again.
     /// </summary>
     public class NetworkDeviceForm : Form
     {
@@ -26,6 +31,8 @@ namespace Advantech.AdamForm
         protected int[] m_iTimeout;
         protected Label lblTitle;
         protected ListView listViewInfo;
+        private RadioButton rdobtStatic, rdobtDhcp;
+        private TextBox txtIPAddress, txtSubnetAddress, txtDefaultGateway;
 
         public NetworkDeviceForm()
         {
@@ -42,6 +49,46 @@ namespace Advantech.AdamForm
             listViewInfo.Columns.Add("Value", 300);
             listViewInfo.SetBounds(12, 44, 480, 260);
             Controls.AddRange(new Control[] { lblTitle, listViewInfo });
+        }
+
+        /// <summary>Lets the user of this page change the device's network settings (before ReInitialize fills them).</summary>
+        protected void AddNetworkSettings()
+        {
+            GroupBox grpNetwork = new GroupBox();
+            grpNetwork.Text = "Network";
+            grpNetwork.SetBounds(12, 344, 480, 140);
+            rdobtStatic = new RadioButton();
+            rdobtStatic.Text = "Static IP";
+            rdobtStatic.SetBounds(10, 18, 100, 24);
+            rdobtDhcp = new RadioButton();
+            rdobtDhcp.Text = "DHCP";
+            rdobtDhcp.SetBounds(124, 18, 100, 24);
+            rdobtStatic.CheckedChanged += delegate { txtIPAddress.Enabled = txtSubnetAddress.Enabled = txtDefaultGateway.Enabled = rdobtStatic.Checked; };
+            grpNetwork.Controls.AddRange(new Control[] { rdobtStatic, rdobtDhcp });
+            int top = 48;
+            txtIPAddress = AddNetworkField(grpNetwork, "IP address", ref top);
+            txtSubnetAddress = AddNetworkField(grpNetwork, "Subnet mask", ref top);
+            txtDefaultGateway = AddNetworkField(grpNetwork, "Default gateway", ref top);
+            rdobtStatic.Checked = true;
+            Button btnApplyNetwork = new Button();
+            btnApplyNetwork.Text = "Apply";
+            btnApplyNetwork.SetBounds(370, 100, 100, 28);
+            btnApplyNetwork.Click += new EventHandler(btnApplyNetwork_Click);
+            grpNetwork.Controls.Add(btnApplyNetwork);
+            Controls.Add(grpNetwork);
+            ClientSize = new Size(640, 500);
+        }
+
+        private static TextBox AddNetworkField(GroupBox group, string label, ref int top)
+        {
+            Label lbl = new Label();
+            lbl.SetBounds(10, top + 3, 110, 20);
+            lbl.Text = label;
+            TextBox box = new TextBox();
+            box.SetBounds(124, top, 150, 24);
+            group.Controls.AddRange(new Control[] { lbl, box });
+            top += 28;
+            return box;
         }
 
         public void ReInitialize(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList adamList, ref AdamSocket i_adamUDP, int[] i_iTimeout)
@@ -73,6 +120,15 @@ namespace Advantech.AdamForm
                 AddRow("Firmware", VersionText(info.FwVer));
                 AddRow("Type", info.Type.ToString());
                 lblTitle.Text = Convert.ToString(info.DeviceName);
+                if (txtIPAddress != null)
+                {
+                    // the module's mode codes: 0 static, 1 DHCP (2 AutoIP shows as static)
+                    rdobtDhcp.Checked = info.EthernetMode == 1;
+                    rdobtStatic.Checked = info.EthernetMode != 1;
+                    txtIPAddress.Text = new IPAddress(info.IP).ToString();
+                    txtSubnetAddress.Text = new IPAddress(info.Subnet).ToString();
+                    txtDefaultGateway.Text = new IPAddress(info.Gateway).ToString();
+                }
             }
             string value;
             if (adamUDP != null && adamUDP.Configuration().GetModuleName(out value))
@@ -97,6 +153,55 @@ namespace Advantech.AdamForm
             listViewInfo.Items.Add(new ListViewItem(new string[] { item, value }));
         }
 
+        /// <summary>
+        /// Checks the entries (in static mode), sends them with the device's MAC and password
+        /// through the search port, saves them on the device, waits for it to restart and has
+        /// the main window search again.
+        /// </summary>
+        private void btnApplyNetwork_Click(object sender, EventArgs e)
+        {
+            AdamInformation adamInfo = (AdamInformation)m_adamList[m_iIndex];
+            AdamInformation adamInfo2 = new AdamInformation();
+            adamInfo.CopyTo(ref adamInfo2);
+            adamInfo2.EthernetMode = rdobtDhcp.Checked ? 1 : 0;
+            if (rdobtStatic.Checked)
+            {
+                if (!UtClass.IsValidIP(txtIPAddress.Text, ref adamInfo2))
+                {
+                    MessageBox.Show("The IP address is invalid!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
+                if (!UtClass.IsValidSubnet(txtSubnetAddress.Text, ref adamInfo2))
+                {
+                    MessageBox.Show("The subnet address is invalid!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
+                if (!ClassBasicFcn.IsValidIPClassWithYesNoQuestion(txtIPAddress.Text, txtSubnetAddress.Text))
+                    return;
+                if (!UtClass.IsValidGateway(txtDefaultGateway.Text, ref adamInfo2))
+                {
+                    MessageBox.Show("The default gateway is invalid!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
+            }
+            int iTimeout = m_iTimeout != null ? m_iTimeout[2] : 1000;
+            Cursor.Current = Cursors.WaitCursor;
+            if (!UtClass.SetAdamInformationEx(AdamInfoType.Network, iTimeout, adamInfo2))
+            {
+                Cursor.Current = Cursors.Default;
+                MessageBox.Show("Change network failed!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
+            UtClass.SetAdamInformationEx(AdamInfoType.SaveConfig, iTimeout, adamInfo2);
+            using (FormWait formWait = new FormWait(8000))
+                formWait.ShowDialog();
+            Cursor.Current = Cursors.Default;
+            MessageBox.Show("Network settings updated!", "Information");
+            byte[] newMac = new byte[6];
+            Array.Copy(adamInfo.Mac, newMac, 6);
+            OnNetworkSettingChanged(newMac);
+        }
+
         /// <summary>Tells the main window the device's network settings changed.</summary>
         protected void OnNetworkSettingChanged(byte[] byMac)
         {
@@ -111,13 +216,25 @@ namespace Advantech.AdamForm
 
     public class FormAdamTCPOther2 : NetworkDeviceForm
     {
+        public FormAdamTCPOther2()
+        {
+            AddNetworkSettings();
+        }
     }
 
     public class FormAdamTCPOther3 : NetworkDeviceForm
     {
+        public FormAdamTCPOther3()
+        {
+            AddNetworkSettings();
+        }
     }
 
     public class FormAdamTCPLocalSimple : NetworkDeviceForm
     {
+        public FormAdamTCPLocalSimple()
+        {
+            AddNetworkSettings();
+        }
     }
 }
