@@ -100,7 +100,7 @@ namespace AdamDeviceSim
         /// the last value set under that name. Names of features this module lacks get no answer.</summary>
         private string Cloud(string aa, bool set, string name)
         {
-            if (!name.StartsWith("MQTT") && !name.StartsWith("SECEN"))
+            if (!name.StartsWith("MQTT") && !name.StartsWith("SECEN") && !s_featureNames.Any(name.StartsWith))   // ModuleFeatures.cs
                 return null;
             if (set)
             {
@@ -136,7 +136,7 @@ namespace AdamDeviceSim
                 case "MQTTDICH": return ((1 << Model.Di) - 1).ToString("X4");
                 case "MQTTDOCH": return ((1 << Model.Do) - 1).ToString("X4");
             }
-            return null;
+            return FeatureDefault(name);
         }
 
         /// <summary>Before a register read: the average of the channels chosen and each channel's

@@ -253,7 +253,8 @@ namespace AdamDeviceSim
             string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) : null;
             if (slotReply != null)
                 return slotReply;
-            string own = Answer6000(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest) ?? DioGroupAnswer(lead, aa, rest);   // DownloadMode.cs, GroupConfig.cs, Adam4150.cs
+            string own = Answer6000(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest) ?? DioGroupAnswer(lead, aa, rest)
+                ?? FeatureAnswer(lead, aa, rest);   // DownloadMode.cs, GroupConfig.cs, Adam4150.cs, ModuleFeatures.cs
             if (own != null)
                 return own;
             if (lead == '$')
@@ -341,8 +342,8 @@ namespace AdamDeviceSim
                 ChecksumOn = (Convert.ToInt32(rest.Substring(6, 2), 16) & 0x40) != 0;
                 return "!" + Address.ToString("X2");
             }
-            // EdgeHub's switch (CloudMqtt.cs); commands of features this module does not have
-            // ("%01GETSNMPEN", ...) get no answer.
+            // EdgeHub's switch (CloudMqtt.cs); commands of features this module does not have get
+            // no answer.
             return lead == '%' ? Percent(aa, rest) : "?" + aa;
         }
 
@@ -428,7 +429,7 @@ namespace AdamDeviceSim
             }
             string value = null;
             FamilyDefault(name, args, ref value);
-            return value;
+            return value ?? FeatureDefault(name);   // ModuleFeatures.cs
         }
 
         /// <summary>A module family's own settings (in the family's file).</summary>

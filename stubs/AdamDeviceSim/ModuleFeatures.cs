@@ -1,0 +1,131 @@
+// Stand-in for an I/O module: the features of an Ethernet ADAM-6000/6200 module behind which the
+// module windows hide their pages, beyond the shared core in Program.cs and Module6000.cs:
+//   $AA=SntpTime,(time)     sets the module's clock, as #AATM does (GroupConfig.cs); "$AA?SntpTime"
+//                           gives that clock, going on
+//   $AA?SntpNextUpdate      seconds to the next time sync: the poll interval, counted from when the
+//                           server or the interval was last set
+//   $AA?SntpServerAddr, ?SntpPollInterval (s), ?AutoDns, ?DnsIP, ?DnsSecondaryIP, ?SnmpTrapDeadband:
+//                           kept by the core when set; the module's defaults below until then
+//   $AAPWE / $AAPWE0|1      enhanced password: "!AAPWE" + 0 or 1 (off until switched on) / switches it
+//   $AAPWF / $AAPWF(10 digits)  its format: the minimum length, upper case, lower case, digits and
+//                           special characters, 2 digits each: "!AAPWF" + the 10 digits / sets them
+//   $AAPW2(len)(password)   verifies the password; $AAPW3(len)(old)(len)(new) changes it; the
+//                           length as 2 hex digits, each character XOR 0x3F as 2 hex digits. The
+//                           password is the module's one, that "$AA=IsValidPasswordEx" and the
+//                           setup packets check too; with enhanced password on, a new password
+//                           that breaks the format is refused ("?AA")
+//   %AAGETname / %AASETname(value)  kept as Module6000.cs keeps the cloud settings: MQTPC... the
+//                           user topics and messages per channel (the MQTT Advanced page), SNMP...
+//                           and TRAPVER the SNMP switch, communities and trap version, AHCS, AHAD,
+//                           AHPW, AHID the Azure connection string and what it gives; TLSSUPCS the
+//                           TLS cipher suites the module offers (a 2-digit count, 4 hex digits a suite)
+//   %AAGETWPMPENB0, GETAHENB0, SETWPMPB0EN(00|01), SETAHB0EN(00|01)  the two-broker firmware's
+//                           names for broker 0: the EdgeHub and Azure switches of CloudMqtt.cs
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+
+namespace AdamDeviceSim
+{
+    partial class Module
+    {
+        // "%01GET/SET" names kept as the cloud settings are (Module6000.cs Cloud)
+        private static readonly string[] s_featureNames = { "MQTPC", "SNMP", "TRAPVER", "TLSSUPCS", "AHCS", "AHAD", "AHPW", "AHID" };
+        private DateTime m_sntpSince = DateTime.UtcNow;   // when the time server or poll interval was last set
+        private bool m_enhancedPassword;
+        private string m_passwordFormat = "0800000000";
+
+        /// <summary>The features' commands; null leaves the line to the core.</summary>
+        private string FeatureAnswer(char lead, string aa, string rest)
+        {
+            if (!Is6000)
+                return null;
+            if (lead == '$' && rest.StartsWith("=SntpTime,"))
+                return GroupAnswer('#', aa, "TM" + rest.Substring(10)).StartsWith("?") ? "?" + aa : "!" + aa;
+            if (lead == '$' && (rest.StartsWith("=SntpServerAddr,") || rest.StartsWith("=SntpPollInterval,")))
+                m_sntpSince = DateTime.UtcNow;
+            if (lead == '%' && (rest == "GETWPMPENB0" || rest == "GETAHENB0"))
+                return Percent(aa, rest.Substring(0, rest.Length - 2));
+            if (lead == '%' && (rest.StartsWith("SETWPMPB0EN") || rest.StartsWith("SETAHB0EN")))
+                return Percent(aa, rest.Replace("B0EN", "EN"));
+            if (lead != '$' || rest.Length < 3 || !rest.StartsWith("PW"))
+                return null;
+            string arg = rest.Substring(3);
+            switch (rest.Substring(0, 3))
+            {
+                case "PWE":
+                    if (arg.Length == 0)
+                        return "!" + aa + "PWE" + (m_enhancedPassword ? "1" : "0");
+                    if (arg != "0" && arg != "1")
+                        return "?" + aa;
+                    m_enhancedPassword = arg == "1";
+                    Program.Log("enhanced password " + (m_enhancedPassword ? "on" : "off"));
+                    return "!" + aa;
+                case "PWF":
+                    if (arg.Length == 0)
+                        return "!" + aa + "PWF" + m_passwordFormat;
+                    if (arg.Length != 10 || !arg.All(char.IsDigit))
+                        return "?" + aa;
+                    m_passwordFormat = arg;
+                    return "!" + aa;
+                case "PW2":
+                    string password = PasswordField(ref arg);
+                    return password != null && arg.Length == 0 && password == Password ? "!" + aa : "?" + aa;
+                case "PW3":
+                    string old = PasswordField(ref arg), changed = PasswordField(ref arg);
+                    if (old == null || changed == null || arg.Length > 0 || old != Password || m_enhancedPassword && !MeetsFormat(changed))
+                        return "?" + aa;
+                    Password = changed;
+                    Program.Log("password changed (enhanced password " + (m_enhancedPassword ? "on" : "off") + ")");
+                    return "!" + aa;
+            }
+            return null;
+        }
+
+        /// <summary>Takes one "(len)(characters XOR 0x3F as hex)" field off the front; null when malformed.</summary>
+        private static string PasswordField(ref string s)
+        {
+            int length;
+            if (s.Length < 2 || !int.TryParse(s.Substring(0, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out length)
+                || s.Length < 2 + 2 * length || !IsHex(s.Substring(2, 2 * length) + "0"))
+                return null;
+            string hex = s.Substring(2, 2 * length);
+            byte[] b = Enumerable.Range(0, length).Select(i => (byte)(Convert.ToByte(hex.Substring(2 * i, 2), 16) ^ 0x3F)).ToArray();
+            s = s.Substring(2 + 2 * length);
+            return Encoding.ASCII.GetString(b);
+        }
+
+        /// <summary>Whether a password meets the format: at least so many characters, upper case, lower case, digits, others.</summary>
+        private bool MeetsFormat(string password)
+        {
+            int[] min = Enumerable.Range(0, 5).Select(i => Int(m_passwordFormat.Substring(2 * i, 2))).ToArray();
+            return password.Length >= min[0] && password.Count(char.IsUpper) >= min[1] && password.Count(char.IsLower) >= min[2]
+                && password.Count(char.IsDigit) >= min[3] && password.Count(c => !char.IsLetterOrDigit(c)) >= min[4];
+        }
+
+        /// <summary>What the module reports for a feature's setting nobody has set (null: not a feature's).</summary>
+        private string FeatureDefault(string name)
+        {
+            if (!Is6000)
+                return null;
+            switch (name)
+            {
+                case "SntpServerAddr": return "";
+                case "SntpPollInterval": return "86400";
+                case "SntpNextUpdate":
+                    string kept;
+                    int interval = Math.Max(1, Int(m_settings.TryGetValue("SntpPollInterval", out kept) ? kept : "86400"));
+                    return (interval - (int)(DateTime.UtcNow - m_sntpSince).TotalSeconds % interval).ToString(CultureInfo.InvariantCulture);
+                case "AutoDns": return "0";
+                case "DnsIP": case "DnsSecondaryIP": return "0.0.0.0";
+                case "SnmpTrapDeadband": return "100";
+                case "SNMPEN": case "TRAPVER": case "MQTPCEN": case "MQTPCSEN": return "00";
+                case "SNMPCOM": case "SNMPTPCOM": return "public";
+                case "SNMPWRCOM": return "private";
+                case "TLSSUPCS": return "04C02BC02CC02FC030";
+            }
+            return s_featureNames.Any(name.StartsWith) ? "" : null;
+        }
+    }
+}
