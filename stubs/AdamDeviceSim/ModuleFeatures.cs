@@ -19,12 +19,15 @@
 //                           and TRAPVER the SNMP switch, communities and trap version, AHCS, AHAD,
 //                           AHPW, AHID the Azure connection string and what it gives; TLSSUPCS the
 //                           TLS cipher suites the module offers (a 2-digit count, 4 hex digits a suite)
-//   %AAGETWPMPENB0, GETAHENB0, SETWPMPB0EN(00|01), SETAHB0EN(00|01)  the two-broker firmware's
-//                           names for broker 0: the EdgeHub and Azure switches of CloudMqtt.cs
+//   %AAGETWPMPENBn, GETAHENBn, SETWPMPBnEN(00|01), SETAHBnEN(00|01)  the two-broker firmware's
+//                           EdgeHub and Azure switches of broker n: broker 0's are the one-broker
+//                           switches of CloudMqtt.cs, broker 1's are only kept (off until set)
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace AdamDeviceSim
 {
@@ -35,6 +38,7 @@ namespace AdamDeviceSim
         private DateTime m_sntpSince = DateTime.UtcNow;   // when the time server or poll interval was last set
         private bool m_enhancedPassword;
         private string m_passwordFormat = "0800000000";
+        private readonly Dictionary<string, string> m_broker1 = new Dictionary<string, string>();   // broker 1's EdgeHub (WPMP) and Azure (AH) switches
 
         /// <summary>The features' commands; null leaves the line to the core.</summary>
         private string FeatureAnswer(char lead, string aa, string rest)
@@ -45,10 +49,19 @@ namespace AdamDeviceSim
                 return GroupAnswer('#', aa, "TM" + rest.Substring(10)).StartsWith("?") ? "?" + aa : "!" + aa;
             if (lead == '$' && (rest.StartsWith("=SntpServerAddr,") || rest.StartsWith("=SntpPollInterval,")))
                 m_sntpSince = DateTime.UtcNow;
-            if (lead == '%' && (rest == "GETWPMPENB0" || rest == "GETAHENB0"))
-                return Percent(aa, rest.Substring(0, rest.Length - 2));
-            if (lead == '%' && (rest.StartsWith("SETWPMPB0EN") || rest.StartsWith("SETAHB0EN")))
-                return Percent(aa, rest.Replace("B0EN", "EN"));
+            Match broker = Regex.Match(rest, @"^(?:GET(WPMP|AH)ENB([01])|SET(WPMP|AH)B([01])EN(\d\d))$");
+            if (lead == '%' && broker.Success)
+            {
+                string service = broker.Groups[1].Value + broker.Groups[3].Value, value = broker.Groups[5].Value;
+                if (broker.Groups[2].Value + broker.Groups[4].Value == "0")
+                    return Percent(aa, (value.Length > 0 ? "SET" : "GET") + service + "EN" + value);
+                if (value.Length > 0)
+                {
+                    m_broker1[service] = value;
+                    return ">" + aa;
+                }
+                return "!" + (m_broker1.TryGetValue(service, out value) ? value : "00");
+            }
             if (lead != '$' || rest.Length < 3 || !rest.StartsWith("PW"))
                 return null;
             string arg = rest.Substring(3);

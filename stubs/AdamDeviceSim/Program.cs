@@ -232,7 +232,9 @@ namespace AdamDeviceSim
         {
             bool withChecksum = false;
             string body = line;
-            if (body.Length >= 5 && Checksum(body.Substring(0, body.Length - 2)) == body.Substring(body.Length - 2).ToUpperInvariant())
+            // Only the serial line carries a checksum: on Ethernet, a command whose last two
+            // characters happen to match the sum ("%01SETAHB0EN00") is taken whole.
+            if (Serial && body.Length >= 5 && Checksum(body.Substring(0, body.Length - 2)) == body.Substring(body.Length - 2).ToUpperInvariant())
             {
                 withChecksum = true;
                 body = body.Substring(0, body.Length - 2);
