@@ -97,6 +97,9 @@ namespace Advantech.IOUserCtl
         public SettinqMqttAdvanced()
         {
             Size = new Size(620, 470);
+            // The form's tab page is lower than the page: it fills the page and scrolls to the Apply buttons.
+            Dock = DockStyle.Fill;
+            AutoScroll = true;
             TabControl tabs = new TabControl();
             tabs.SetBounds(0, 0, 620, 430);
             TabPage pagePub = new TabPage("Publish");
