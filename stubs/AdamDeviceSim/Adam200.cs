@@ -27,6 +27,8 @@ namespace AdamDeviceSim
                 Registers217();
             else if (Model.Number == 250)
                 Registers250();
+            else if (Model.Number == 6022)
+                RunLoops();   // Adam6022.cs
         }
 
         private void Registers217()

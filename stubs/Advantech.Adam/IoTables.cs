@@ -111,7 +111,7 @@ namespace Advantech.Adam
             { 6017, M(8, s_voltCurrent, 0, 0, 2) },
             { 6018, M(8, s_thermocouple, 0, 0, 8) },
             { 16018, M(8, s_thermocouple, 0, 0, 0) },
-            { 6022, M(0, null, 0, 0, 0) },
+            { 6022, M(6, s_voltCurrent, 2, 2, 2) },
             { 6024, M(6, s_voltCurrent, 2, 2, 2) },
             { 16024, M(6, s_voltCurrent, 2, 2, 2) },
             { 6050, M(0, null, 0, 12, 6, 0, 0) },
