@@ -1220,7 +1220,8 @@ namespace Advantech.AmaxLib.Core
         {
             byte[] buff;
             int result = 0;
-            if (RawDataAccess.UdpReadInputPdo(out buff))
+            // A virtual device (the table builder's) has no socket to ask, so its size is 0.
+            if (m_adamUDP != null && RawDataAccess.UdpReadInputPdo(out buff))
             {
                 result = buff.Length;
             }
@@ -1235,7 +1236,7 @@ namespace Advantech.AmaxLib.Core
         {
             byte[] buff;
             int result = 0;
-            if (RawDataAccess.UdpReadOutputPdo(out buff))
+            if (m_adamUDP != null && RawDataAccess.UdpReadOutputPdo(out buff))
             {
                 result = buff.Length;
             }

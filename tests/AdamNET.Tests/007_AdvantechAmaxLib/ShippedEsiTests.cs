@@ -26,12 +26,16 @@ namespace AdamNET.Tests.AmaxLib
             Assert.True(sys.AppendEsiFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "EtherCatESI")));
             Assert.True(sys.BuildFromVirtualDeviceList(new List<ECatModuleArg>()));
             sys.GetSupportList(out List<KeyValuePair<string, string>> modules);
-            Assert.Equal(new[] { "AMAX-5051", "AMAX-5056", "AMAX-5017V", "AMAX-5024", "AMAX-5080" }, modules.Select(m => m.Key));
+            string[] shipped = { "AMAX-5051", "AMAX-5056", "AMAX-5017V", "AMAX-5024", "AMAX-5080", "AMAX-5090" };
+            Assert.Equal(shipped, modules.Select(m => m.Key));
 
-            var selection = new[] { "AMAX-5051", "AMAX-5056", "AMAX-5017V", "AMAX-5024", "AMAX-5080" }.Select(t => sys.GetSupportedDeviceVersions(t).Single()).ToList();
+            var selection = shipped.Select(t => sys.GetSupportedDeviceVersions(t).Single()).ToList();
             Assert.True(sys.BuildFromVirtualDeviceList(selection));
-            Assert.Equal(new[] { FunctionBitMap.DI, FunctionBitMap.DO, FunctionBitMap.AI, FunctionBitMap.AO, FunctionBitMap.CNT },
-                Enumerable.Range(0, 5).Select(i => (FunctionBitMap)(sys.GetFunctionBitMap(i) ^ FunctionBitMap.General)).ToArray());
+            Assert.Equal(new[] { FunctionBitMap.DI, FunctionBitMap.DO, FunctionBitMap.AI, FunctionBitMap.AO, FunctionBitMap.CNT, FunctionBitMap.COM },
+                Enumerable.Range(0, 6).Select(i => (FunctionBitMap)(sys.GetFunctionBitMap(i) ^ FunctionBitMap.General)).ToArray());
+            // the COM port page's settings: the data frames it splits into data bits, stop bits and parity
+            Assert.Equal(AmaxErr.AmaxSuccess, sys.GetEcatSubDevice(5).Sdo.GetEnumItems("Data frame", out string[] frames, out int[] frameIds));
+            Assert.Contains("7E1(7, 1, Even)", frames);
             sys.GetModbusTable4x(out List<SlaveModbusTable> regs);
             Assert.Equal("DI7@4x5001.7", regs[1].ModbusInfoArray.Select(i => i.name + "@" + i.addrInfo).Last());
             Assert.Equal(8, regs[3].ModbusInfoArray.Count(i => i.name.EndsWith("_Raw")));
