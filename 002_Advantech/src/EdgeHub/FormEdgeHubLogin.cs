@@ -8,9 +8,11 @@ using Advantech.EdgeHub.Library;
 namespace Advantech.EdgeHub
 {
     /// <summary>
-    /// Logs in to an EdgeHub server (server and API address, user name, password). After a
-    /// login the organisation list is read and EdgeHubDeviceTreeNodeChanged asks the main
-    /// window to list the devices of the first organisation.
+    /// Root page of EdgeHub. Logged out, it logs in to an EdgeHub server (server and API
+    /// address, user name, password); after a login the organisation list is read and
+    /// EdgeHubDeviceTreeNodeChanged asks the main window to list the devices of the first
+    /// organisation. Logged in, it shows the account and its server and logs out, which empties
+    /// the main window's EdgeHub branch (EdgeHubDeviceTreeNodeChanged with no organisation).
     /// </summary>
     public class FormEdgeHubLogin : Form
     {
@@ -20,6 +22,8 @@ namespace Advantech.EdgeHub
         private readonly IEdgeHubLib m_edgeHubLib;
         private readonly bool m_bDialog;
         private TextBox txtHost, txtApi, txtUser, txtPassword;
+        private Button btnLogin, btnLogout;
+        private Label lblAccount;
 
         public FormEdgeHubLogin(IEdgeHubLib edgeHubLib, bool i_bDialog, DisplayMode displayMode, float scaling)
         {
@@ -35,12 +39,42 @@ namespace Advantech.EdgeHub
             txtUser = AddField("User name", ref top);
             txtPassword = AddField("Password", ref top);
             txtPassword.UseSystemPasswordChar = true;
-            Button btnLogin = new Button();
+            btnLogin = new Button();
             btnLogin.SetBounds(156, top + 6, 100, 28);
             btnLogin.Text = "Login";
             btnLogin.Click += new EventHandler(btnLogin_Click);
             Controls.Add(btnLogin);
             AcceptButton = btnLogin;
+            lblAccount = new Label();
+            lblAccount.SetBounds(12, 15, 414, 40);
+            btnLogout = new Button();
+            btnLogout.SetBounds(12, 60, 100, 28);
+            btnLogout.Text = "Logout";
+            btnLogout.Click += new EventHandler(btnLogout_Click);
+            Controls.AddRange(new Control[] { lblAccount, btnLogout });
+            ShowLoginState();
+        }
+
+        /// <summary>Shows the login fields, or, logged in, the account and the Logout button.</summary>
+        private void ShowLoginState()
+        {
+            bool login = m_edgeHubLib.IsLogin;
+            foreach (Control control in Controls)
+                control.Visible = (control == lblAccount || control == btnLogout) == login;
+            lblAccount.Text = login ? "Logged in as " + m_edgeHubLib.UserName + Environment.NewLine + "Server: " + m_edgeHubLib.HostUrl : string.Empty;
+        }
+
+        private void btnLogout_Click(object sender, EventArgs e)
+        {
+            // the login fields keep the account just left, for logging in again
+            txtHost.Text = m_edgeHubLib.HostUrl;
+            txtApi.Text = m_edgeHubLib.ApiUrlBase;
+            txtUser.Text = m_edgeHubLib.UserName;
+            txtPassword.Text = string.Empty;
+            m_edgeHubLib.Logout();
+            if (EdgeHubDeviceTreeNodeChanged != null)
+                EdgeHubDeviceTreeNodeChanged(null, false);
+            ShowLoginState();
         }
 
         private TextBox AddField(string label, ref int top)
@@ -83,6 +117,8 @@ namespace Advantech.EdgeHub
                 DialogResult = DialogResult.OK;
                 Close();
             }
+            else
+                ShowLoginState();
         }
     }
 }

@@ -50,6 +50,29 @@ namespace AdamNET.Tests.Cloud
         }
 
         [Fact]
+        public void RootPage_LoggedInShowsTheAccountAndLogsOut_EmptyingTheEdgeHubBranch()
+        {
+            FakeHttpClient http = new FakeHttpClient()
+                .Answer("/connect/login", 200, LoginAnswer)
+                .Answer("/connect/set/tenant", 200, "{}")
+                .Answer("/connect/product/list", 200, "[]");
+            EdgeHubLib lib = new EdgeHubLib(http, new FakeRefreshTimer());
+            Assert.Equal("Line A", ClickLogin(lib, "pw"));
+
+            string org = "not told";
+            using (FormEdgeHubLogin page = new FormEdgeHubLogin(lib, false, DisplayMode.DefaultSetting, 1f))
+            {
+                page.EdgeHubDeviceTreeNodeChanged += (o, expand) => org = o;
+                Assert.Contains(page.Controls.OfType<Label>(), l => l.Text.StartsWith("Logged in as user"));
+                typeof(FormEdgeHubLogin).GetMethod("btnLogout_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(page, new object[] { null, System.EventArgs.Empty });
+                Assert.False(lib.IsLogin);
+                Assert.Null(org);
+                Assert.Equal(new[] { "http://hub.test", "user", "" }, page.Controls.OfType<TextBox>().Where((b, i) => i != 1).Select(b => b.Text));
+            }
+        }
+
+        [Fact]
         public void GroupConfig_StoresTheFileAndTellsTheCheckedDevicesToDownloadIt()
         {
             FakeHttpClient http = new FakeHttpClient()
