@@ -447,8 +447,8 @@ namespace AdamNET
                         }
                         else
                         {
-                            frmAdam6015_17_18 = new FormAdam6015_17_18(ref statusStripMain, ref treeView1, iIndex, ref i_adamList, ref m_adamUDP, ref m_adamModbusSocket, a6type, iTimeOutParametersNew, m_tlsServer);
-                            SetActiveForm(frmAdam6015_17_18);
+                            frm60XXAIDOSetting = new Form60XXAIDOSetting(ref statusStripMain, ref treeView1, iIndex, ref i_adamList, ref m_adamUDP, ref m_adamModbusSocket, a6type, iTimeOutParametersNew, m_szLastModbusXml);
+                            SetActiveForm(frm60XXAIDOSetting);
                         }
                     }
                     break;

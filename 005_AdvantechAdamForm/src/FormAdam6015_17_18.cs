@@ -216,6 +216,8 @@ namespace Advantech.AdamForm
         private Form m_UpdateForm;
         private bool m_bIsBurnOutDetectEnable;
         private TlsServer m_tlsServer;
+        // First AI value register and first DO coil: the fixed map, or the module's Modbus address table's (Form60XXAIDOSetting)
+        protected int m_iAiValueStart = 1, m_iDoStart = 0x11;
 
         /// <summary>
         /// Main constructor: a full panel with both sockets, the module list and the tree, so
@@ -2153,7 +2155,7 @@ namespace Advantech.AdamForm
         private bool RefreshLight()
         {
             // Digital-output coils start here, so DO 0 is coil 0x11 and DO 7 is coil 0x18.
-            int nLoc = 0x11;    //Hex. M_DO_START + M_DO_ADDENALED
+            int nLoc = m_iDoStart;    //Hex. M_DO_START + M_DO_ADDENALED
             // Modules without digital outputs report success here, so the & in timer1_Tick does
             // not mark every tick on them as failed.
             if (m_iDoTotal == 0)
@@ -2223,7 +2225,7 @@ namespace Advantech.AdamForm
 
         private bool RefreshChannelValue()
         {
-            int nLoc = 1;             //Hex. M_AI_START + M_AI_ADDREGVALUE
+            int nLoc = m_iAiValueStart;             //Hex. M_AI_START + M_AI_ADDREGVALUE
             // Burn-out flags are coils starting at 0x79, one per channel.
             int nLocStatus = 0x79;    //Hex. M_AI_START + M_AI_ADDREGSTATUS
             // This block is read as m_iAiTotal * 2 holding registers, e.g. 16 for eight channels.
@@ -2486,7 +2488,7 @@ namespace Advantech.AdamForm
             else if(tabControlChannel.SelectedIndex == 2)
             {
                 //' Modbus current
-                bStatus = RefreshModbusValue(1, ref listViewModbusCur);
+                bStatus = RefreshModbusValue(m_iAiValueStart, ref listViewModbusCur);
             }
             else if(tabControlChannel.SelectedIndex == 3)
             {
@@ -2889,7 +2891,7 @@ namespace Advantech.AdamForm
         {
 	        int  nLoc, nValue;
 	        // For example, DO 3 is coil 0x14.
-	        nLoc = 0x11 + i_iCh;
+	        nLoc = m_iDoStart + i_iCh;
             timer1.Enabled = false;
 
             // The new state is the inverse of the light as last polled, not of a fresh read.

@@ -18,6 +18,7 @@
 // Modbus map, 1-based as the program numbers it: DI coils 1.., DO coils 17.., AI input registers
 // 1.. (raw 0..65535 over the channel's range), AO holding registers 1..; FC 1 and 2 read one bit
 // table, FC 3 and 4 one register table; FC 5, 6, 15, 16 write them.
+// A downloaded Modbus address table moves its rows' addresses (ModbusMap.cs).
 // Usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050]
 //        [--fw 5.04] [--password 00000000] [--secure 1] [--hwtype 4D42] [--devid 6050] [--serial /dev/pts/N --address 01 --serial-type 4050]
 //        (--serial-type WSN: a wireless coordinator with its nodes, Wsn.cs; RFID: an RFID reader, Rfid.cs;
@@ -213,11 +214,15 @@ namespace AdamDeviceSim
 
         private string ModbusXml()
         {
-            if (ModbusTable != null)
-                return ModbusTable;
+            return ModbusTable ?? OwnModbusXml();
+        }
+
+        /// <summary>The module's own address table: where it keeps each kind of I/O (ModbusMap.cs).</summary>
+        private string OwnModbusXml()
+        {
             return "<Modbus><ref0x><Name>DI status</Name><Length>" + Model.Di + "</Length><Base>1</Base></ref0x>" +
                 "<ref0x><Name>DO status</Name><Length>" + Model.Do + "</Length><Base>" + (DoStart + 1) + "</Base></ref0x>" +
-                (Model.Ai > 0 ? Ref4x("AI value", Model.Ai, 1) : Model.Di == 0 ? "" : "<ref0x><Name>Counter switch</Name><Length>" +
+                (Model.Ai > 0 ? Ref4x("AI value", Model.Ai, 1) : Model.Di == 0 || Model.Ao > 0 ? "" : "<ref0x><Name>Counter switch</Name><Length>" +
                     4 * Model.Di + "</Length><Base>33</Base></ref0x>" + Ref4x("Counter frequency", 2 * Model.Di, 1)) +
                 (Model.Ao > 0 ? Ref4x("AO value", Model.Ao, Model.Ai > 0 ? 11 : 1) : "") + "</Modbus>";
         }
@@ -510,7 +515,7 @@ namespace AdamDeviceSim
                         bits[0] = fc;
                         bits[1] = (byte)((count + 7) / 8);
                         for (int i = 0; i < count; i++)
-                            if (Bits[start + i])
+                            if (Bits[Mapped(true, start + i)])
                                 bits[2 + i / 8] |= (byte)(1 << (i % 8));
                         return bits;
                     case 3:
@@ -524,15 +529,16 @@ namespace AdamDeviceSim
                         regs[1] = (byte)(2 * count);
                         for (int i = 0; i < count; i++)
                         {
-                            regs[2 + 2 * i] = (byte)(table[start + i] >> 8);
-                            regs[3 + 2 * i] = (byte)table[start + i];
+                            int at = Mapped(false, start + i);
+                            regs[2 + 2 * i] = (byte)(table[at] >> 8);
+                            regs[3 + 2 * i] = (byte)table[at];
                         }
                         return regs;
                     case 5:
-                        Bits[start] = count == 0xFF00;
+                        Bits[Mapped(true, start)] = count == 0xFF00;
                         return pdu.Take(5).ToArray();
                     case 6:
-                        Regs[start] = (ushort)count;
+                        Regs[Mapped(false, start)] = (ushort)count;
                         return pdu.Take(5).ToArray();
                     case 15:
                     case 16:
@@ -541,9 +547,9 @@ namespace AdamDeviceSim
                         for (int i = 0; i < count; i++)
                         {
                             if (fc == 15)
-                                Bits[start + i] = (pdu[6 + i / 8] & (1 << (i % 8))) != 0;
+                                Bits[Mapped(true, start + i)] = (pdu[6 + i / 8] & (1 << (i % 8))) != 0;
                             else
-                                Regs[start + i] = (ushort)((pdu[6 + 2 * i] << 8) | pdu[7 + 2 * i]);
+                                Regs[Mapped(false, start + i)] = (ushort)((pdu[6 + 2 * i] << 8) | pdu[7 + 2 * i]);
                         }
                         return pdu.Take(5).ToArray();
                 }

@@ -23,9 +23,19 @@ namespace Advantech.AdamForm
         }
     }
 
-    public class Form60XXAIDOSetting : EthernetModuleForm
+    /// <summary>The 6015/6017/6018 window on firmware 5 and up: it reads and writes at the module's Modbus address table.</summary>
+    public class Form60XXAIDOSetting : FormAdam6015_17_18
     {
-        public Form60XXAIDOSetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ModuleIoKind.AnalogInput, 8, i_iTimeout) { }
+        public Form60XXAIDOSetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml)
+            : base(ref statusBarMain, ref tree, i_iIndex, ref i_adamList, ref adamUDP, ref adamModbus, i_Adam6000Type, i_iTimeout, null)
+        {
+            // a table without the row leaves the fixed address
+            int start;
+            if (UtClass.GetFlexibleModbusAddressInfo(i_szModbusXml, "ref4x", "AI value", FlexibleModbusAddr_QueryType.Base, out start))
+                m_iAiValueStart = start;
+            if (UtClass.GetFlexibleModbusAddressInfo(i_szModbusXml, "ref0x", "DO status", FlexibleModbusAddr_QueryType.Base, out start))
+                m_iDoStart = start;
+        }
     }
 
     public class Form62XXAISetting : ModbusTableModuleForm

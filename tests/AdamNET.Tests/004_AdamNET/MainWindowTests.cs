@@ -143,6 +143,7 @@ namespace AdamNET.Tests.Part004
             set("allowCalibrationToolStripMenuItem", new ToolStripMenuItem());
             set("m_adamUDP", new AdamSocket());
             set("m_adamModbusSocket", new AdamSocket());
+            set("m_szLastModbusXml", "<Modbus><ref4x><Name>AI value</Name><Length>8</Length><Base>31</Base></ref4x></Modbus>");   // the module's table
             AdamInformation info = new AdamInformation();
             info.FwVer = new byte[] { 0x04, 0x05 };   // 5.04
             ArrayList list = new ArrayList { info };
@@ -150,7 +151,7 @@ namespace AdamNET.Tests.Part004
             typeof(FormMain).GetMethod("AfterSelect_ADAM6000DeviceSub", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(main, new object[] { Adam6000Type.Adam6017, node, list, 0, new[] { 100, 100, 100, 1000 } });
             Form active = (Form)typeof(FormMain).GetField("m_frmActive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
-            Assert.IsType<FormAdam6015_17_18>(active);
+            Assert.IsType<Form60XXAIDOSetting>(active);
             Assert.Equal("ADAM-6017:", status.Items[0].Text);
             Assert.Equal(new[] { "Ch-0", "Ch-7", "Average" }, new[] { node.Nodes[0].Text, node.Nodes[7].Text, node.Nodes[8].Text });
             active.Dispose();

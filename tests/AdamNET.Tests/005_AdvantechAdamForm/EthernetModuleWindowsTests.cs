@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Advantech.Adam;
@@ -85,6 +86,29 @@ namespace AdamNET.Tests.AdvantechAdamForm
             m_regs[103] = 32768;
             string[] lines = Show(s => new Form62XXAlarmSetting(ref m_status, ref s, ref s, 3, Adam6000Type.Adam6217, 60000, Table));
             Assert.Equal(new[] { "Ch3 10.000 mA" }, lines);
+        }
+
+        [Fact]
+        public void Firmware5AnalogWindowSwitchesAnOutputAtTheTablesDoBase()
+        {
+            m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils));
+            AdamSocket socket = new AdamSocket();
+            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            try
+            {
+                using (Form60XXAIDOSetting form = new Form60XXAIDOSetting(ref m_status, ref m_tree, 0, ref m_list, ref socket, ref socket, Adam6000Type.Adam6017, m_timeouts, Table))
+                    typeof(FormAdam6015_17_18).GetMethod("btnCh0_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.True(m_coils[400]);
+                Assert.False(m_coils[16]);
+            }
+            finally
+            {
+                socket.Disconnect();
+                listener.Stop();
+            }
         }
 
         [Fact]
