@@ -4,8 +4,8 @@
 // ADAM-5550 with an ADAM-5017, 5024, 5050 and 5056 in slots 0-3) or "APAX" (an APAX-5000 system
 // with an APAX-5017, 5028, 5040 and 5046); unset, the machine has no backplane and opening it
 // fails. Each slot holds its module's channel values (analog in engineering units, digital 0/1;
-// the analog outputs of the 5024 and 5028 in 0~10 V); a value written to a channel is kept for
-// the rest of the run.
+// the analog outputs of the 5024 and 5028 in 0~10 V); a value or input range written to a channel
+// is kept for the rest of the run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,7 @@ namespace Advantech.Adam
 
         public readonly string[] Slots;
         private readonly float[][] m_values;
+        private readonly Dictionary<int, byte> m_ranges = new Dictionary<int, byte>();   // by slot x 100 + channel
 
         private Backplane(string[] slots, int[] channels)
         {
@@ -63,6 +64,29 @@ namespace Advantech.Adam
             low = 0f;
             high = 10f;
             return slot >= 0 && slot < Slots.Length && (Slots[slot] == "5024" || Slots[slot] == "5028") && channel >= 0 && channel < m_values[slot].Length;
+        }
+
+        /// <summary>The range code of an analog input channel (as set, else 1: +/- 10 V); false for any other channel.</summary>
+        public bool GetInputRange(int slot, int channel, out byte code)
+        {
+            lock (this)
+            {
+                if (!m_ranges.TryGetValue(slot * 100 + channel, out code))
+                    code = 1;
+                return slot >= 0 && slot < Slots.Length && Slots[slot] == "5017" && channel >= 0 && channel < m_values[slot].Length;
+            }
+        }
+
+        public bool SetInputRange(int slot, int channel, byte code)
+        {
+            byte old;
+            lock (this)
+            {
+                if (!GetInputRange(slot, channel, out old))
+                    return false;
+                m_ranges[slot * 100 + channel] = code;
+                return true;
+            }
         }
 
         public bool SetValue(int slot, int channel, float value)

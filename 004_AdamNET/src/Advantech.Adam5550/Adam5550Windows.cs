@@ -19,6 +19,8 @@ namespace Advantech.Adam5550
         }
     }
 
+    /// <summary>One slot of the local controller: its channels' values (outputs set in the output box)
+    /// and, for an analog input module, each channel's input range.</summary>
     public class A5550SlotForm : ApaxFormBase
     {
         public A5550SlotForm()
@@ -31,6 +33,24 @@ namespace Advantech.Adam5550
             adamCtl = adamControl;
             m_iSlot = slot;
             RefreshConfiguration(true);
+            ushort[] codes = new ushort[AnalogInput.GetRangeTotal(type)];
+            for (int i = 0; i < codes.Length; i++)
+                codes[i] = AnalogInput.GetRangeCode(type, i);
+            if (codes.Length > 0)
+                ShowRanges(AnalogInput.GetChannelTotal(type), codes, 66);
+        }
+
+        protected override bool ReadRange(int channel, out ushort code)
+        {
+            byte range;
+            bool ok = adamCtl.GetInputRange(m_iSlot, channel, out range);
+            code = range;
+            return ok;
+        }
+
+        protected override bool WriteRange(int channel, ushort code)
+        {
+            return adamCtl.SetInputRange(m_iSlot, channel, (byte)code);
         }
     }
 

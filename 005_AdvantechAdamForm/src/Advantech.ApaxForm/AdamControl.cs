@@ -61,6 +61,18 @@ namespace Advantech.ApaxForm
             return Opened && m_backplane.GetRange(slot, channel, out low, out high);
         }
 
+        /// <summary>The range code of an analog input channel of a slot.</summary>
+        public bool GetInputRange(int slot, int channel, out byte code)
+        {
+            code = 0;
+            return Opened && m_backplane.GetInputRange(slot, channel, out code);
+        }
+
+        public bool SetInputRange(int slot, int channel, byte code)
+        {
+            return Opened && m_backplane.SetInputRange(slot, channel, code);
+        }
+
         internal Backplane Backplane
         {
             get { return m_backplane; }

@@ -40,20 +40,12 @@ namespace Advantech.AdamForm
             btnClearLatch.Click += new EventHandler(btnClearLatch_Click);
             Control[] rows = { lblState, cbxHighMode, txtHighLimit, cbxLowMode, txtLowLimit, btnApply, btnClearLatch };
             string[] names = { "Alarm", "High mode", "High limit", "Low mode", "Low limit", "", "" };
-            for (int i = 0; i < rows.Length; i++)
-            {
-                Label name = new Label();
-                name.SetBounds(0, 4 + i * 30, 64, 20);
-                name.Text = names[i];
-                rows[i].SetBounds(64, i * 30, 120, 24);
-                Controls.AddRange(new Control[] { name, rows[i] });
-            }
+            ModuleFormBase.AddRows(this, rows, names);
         }
 
         private static ComboBox ModeBox()
         {
-            ComboBox box = new ComboBox();
-            box.DropDownStyle = ComboBoxStyle.DropDownList;
+            ComboBox box = ModuleFormBase.DropDownList();
             box.Items.AddRange(Enum.GetNames(typeof(Adam_AlarmMode)));
             return box;
         }

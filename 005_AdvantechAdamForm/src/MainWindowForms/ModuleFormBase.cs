@@ -29,6 +29,8 @@ namespace Advantech.AdamForm
         protected string m_szModuleName = string.Empty;
         /// <summary>The alarm of a channel window's channel (ShowAlarm), or null.</summary>
         protected ChannelAlarmPanel alarmPanel;
+        private ComboBox cbxRangeChannel, cbxRange;
+        private ushort[] m_rangeCodes;
 
         public ModuleFormBase()
             : this(null, "Module", 1000)
@@ -120,6 +122,75 @@ namespace Advantech.AdamForm
             Controls.Add(alarmPanel);
         }
 
+        /// <summary>Offers the range of each of the channels (one of the codes the model takes) in a
+        /// panel at the given top of the right column: read with ReadRange when a channel is chosen,
+        /// set with WriteRange.</summary>
+        protected void ShowRanges(int channels, ushort[] codes, int top)
+        {
+            m_rangeCodes = codes;
+            cbxRangeChannel = DropDownList();
+            cbxRangeChannel.Items.AddRange(ChannelNames("Ch", channels));
+            cbxRangeChannel.SelectedIndexChanged += (sender, e) => RefreshRange();
+            cbxRange = DropDownList();
+            foreach (ushort code in codes)
+                cbxRange.Items.Add(AnalogInput.GetRangeName(code));
+            Button btnApplyRange = new Button();
+            btnApplyRange.Text = "Apply range";
+            btnApplyRange.Click += new EventHandler(btnApplyRange_Click);
+            Panel panelRange = new Panel();
+            panelRange.SetBounds(440, top, 190, 90);
+            AddRows(panelRange, new Control[] { cbxRangeChannel, cbxRange, btnApplyRange }, new string[] { "Channel", "Range", "" });
+            Controls.Add(panelRange);
+        }
+
+        /// <summary>A channel's range code; false when the module does not answer.</summary>
+        protected virtual bool ReadRange(int channel, out ushort code)
+        {
+            code = 0;
+            return false;
+        }
+
+        protected virtual bool WriteRange(int channel, ushort code)
+        {
+            return false;
+        }
+
+        private void RefreshRange()
+        {
+            ushort code;
+            if (ReadRange(cbxRangeChannel.SelectedIndex, out code))
+                cbxRange.SelectedIndex = Array.IndexOf(m_rangeCodes, code);
+            else
+                SetStatus("Read range failed");
+        }
+
+        private void btnApplyRange_Click(object sender, EventArgs e)
+        {
+            bool ok = cbxRange.SelectedIndex >= 0 && WriteRange(cbxRangeChannel.SelectedIndex, m_rangeCodes[cbxRange.SelectedIndex]);
+            RefreshRange();
+            SetStatus(ok ? "Set range done" : "Set range failed");
+        }
+
+        internal static ComboBox DropDownList()
+        {
+            ComboBox box = new ComboBox();
+            box.DropDownStyle = ComboBoxStyle.DropDownList;
+            return box;
+        }
+
+        /// <summary>Lays out a settings panel: one row a control, its name on the left.</summary>
+        internal static void AddRows(Control panel, Control[] rows, string[] names)
+        {
+            for (int i = 0; i < rows.Length; i++)
+            {
+                Label name = new Label();
+                name.SetBounds(0, 4 + i * 30, 64, 20);
+                name.Text = names[i];
+                rows[i].SetBounds(64, i * 30, 120, 24);
+                panel.Controls.AddRange(new Control[] { name, rows[i] });
+            }
+        }
+
         protected static string[] ChannelNames(string prefix, int total)
         {
             string[] names = new string[total];
@@ -175,6 +246,8 @@ namespace Advantech.AdamForm
             lblInfo.Text = ReadInfo();
             if (alarmPanel != null && !alarmPanel.RefreshSettings())
                 SetStatus("Read alarm settings failed");
+            if (cbxRangeChannel != null && cbxRangeChannel.Items.Count > 0)
+                cbxRangeChannel.SelectedIndex = 0;   // reads its range
             RefreshValues();
             timerScan.Start();
         }

@@ -15,58 +15,33 @@ namespace Advantech.AdamForm
     {
         private Panel panelSettings;
         private NumericUpDown numAddr;
-        private ComboBox cbxBaud, cbxProtocol, cbxRangeChannel, cbxRange;
+        private ComboBox cbxBaud, cbxProtocol;
         private CheckBox chkChecksum;
-        private Adam4000Type m_rangeType;
 
         private void AddSettings(object moduleType)
         {
             numAddr = new NumericUpDown();
             numAddr.Maximum = 255;
-            cbxBaud = ListBox();
+            cbxBaud = DropDownList();
             for (int i = 0; i < Configuration.GetBaudrateTotal(); i++)
                 cbxBaud.Items.Add(Configuration.GetBaudrateName(Configuration.GetBaudrateCode(i)));
             chkChecksum = new CheckBox();
-            cbxProtocol = ListBox();
+            cbxProtocol = DropDownList();
             cbxProtocol.Items.AddRange(new object[] { Adam_Protocol.ADVANTECH_ASCII.ToString(), Adam_Protocol.MODBUS_RTU.ToString() });
             Button btnApplyModule = new Button();
             btnApplyModule.Text = "Apply";
             btnApplyModule.Click += new EventHandler(btnApplyModule_Click);
             panelSettings = new Panel();
-            panelSettings.SetBounds(440, 196, 190, 270);
-            Control[] rows = { numAddr, cbxBaud, chkChecksum, cbxProtocol, btnApplyModule };
-            string[] names = { "Address", "Baud rate", "Checksum", "Protocol", "" };
-            if (m_kind == ModuleIoKind.AnalogInput && moduleType is Adam4000Type && AnalogInput.GetRangeTotal((Adam4000Type)moduleType) > 0)
-            {
-                m_rangeType = (Adam4000Type)moduleType;
-                cbxRangeChannel = ListBox();
-                cbxRangeChannel.Items.AddRange(ChannelNames("Ch", m_iChTotal));
-                cbxRangeChannel.SelectedIndexChanged += (sender, e) => RefreshRange();
-                cbxRange = ListBox();
-                for (int i = 0; i < AnalogInput.GetRangeTotal(m_rangeType); i++)
-                    cbxRange.Items.Add(AnalogInput.GetRangeName(AnalogInput.GetRangeCode(m_rangeType, i)));
-                Button btnApplyRange = new Button();
-                btnApplyRange.Text = "Apply range";
-                btnApplyRange.Click += new EventHandler(btnApplyRange_Click);
-                rows = new Control[] { numAddr, cbxBaud, chkChecksum, cbxProtocol, btnApplyModule, cbxRangeChannel, cbxRange, btnApplyRange };
-                names = new string[] { "Address", "Baud rate", "Checksum", "Protocol", "", "Channel", "Range", "" };
-            }
-            for (int i = 0; i < rows.Length; i++)
-            {
-                Label name = new Label();
-                name.SetBounds(0, 4 + i * 30, 64, 20);
-                name.Text = names[i];
-                rows[i].SetBounds(64, i * 30, 120, 24);
-                panelSettings.Controls.AddRange(new Control[] { name, rows[i] });
-            }
+            panelSettings.SetBounds(440, 196, 190, 150);
+            AddRows(panelSettings, new Control[] { numAddr, cbxBaud, chkChecksum, cbxProtocol, btnApplyModule }, new string[] { "Address", "Baud rate", "Checksum", "Protocol", "" });
             Controls.Add(panelSettings);
-        }
-
-        private static ComboBox ListBox()
-        {
-            ComboBox box = new ComboBox();
-            box.DropDownStyle = ComboBoxStyle.DropDownList;
-            return box;
+            Adam4000Type type = (Adam4000Type)moduleType;
+            if (m_kind != ModuleIoKind.AnalogInput || AnalogInput.GetRangeTotal(type) == 0)
+                return;
+            ushort[] codes = new ushort[AnalogInput.GetRangeTotal(type)];
+            for (int i = 0; i < codes.Length; i++)
+                codes[i] = AnalogInput.GetRangeCode(type, i);
+            ShowRanges(m_iChTotal, codes, 346);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -88,21 +63,19 @@ namespace Advantech.AdamForm
             cbxBaud.SelectedIndex = Configuration.GetBaudrateIndex(config.Baudrate);
             chkChecksum.Checked = config.Checksum == Adam_Checksum.Enable;
             cbxProtocol.SelectedIndex = (int)config.Protocol;
-            if (cbxRangeChannel == null)
-                return;
-            if (cbxRangeChannel.SelectedIndex < 0)
-                cbxRangeChannel.SelectedIndex = 0;   // reads the range
-            else
-                RefreshRange();
         }
 
-        private void RefreshRange()
+        protected override bool ReadRange(int channel, out ushort code)
         {
-            byte code;
-            if (adamCom.AnalogInput(m_iAddr).GetInputRange(cbxRangeChannel.SelectedIndex, out code))
-                cbxRange.SelectedItem = AnalogInput.GetRangeName(code);
-            else
-                SetStatus("GetInputRange() failed");
+            byte range;
+            bool ok = adamCom.AnalogInput(m_iAddr).GetInputRange(channel, out range);
+            code = range;
+            return ok;
+        }
+
+        protected override bool WriteRange(int channel, ushort code)
+        {
+            return adamCom.AnalogInput(m_iAddr).SetInputRange(channel, (byte)code);
         }
 
         private void btnApplyModule_Click(object sender, EventArgs e)
@@ -127,13 +100,6 @@ namespace Advantech.AdamForm
             lblInfo.Text = ReadInfo();
             RefreshSettings();
             SetStatus("Change configuration done");
-        }
-
-        private void btnApplyRange_Click(object sender, EventArgs e)
-        {
-            bool ok = cbxRange.SelectedIndex >= 0 && adamCom.AnalogInput(m_iAddr).SetInputRange(cbxRangeChannel.SelectedIndex, AnalogInput.GetRangeCode(m_rangeType, cbxRange.SelectedIndex));
-            RefreshRange();
-            SetStatus(ok ? "Set range done" : "SetInputRange() failed");
         }
     }
 }

@@ -38,15 +38,16 @@ namespace AdamNET.Tests.AdvantechAdamForm
             using (FormAdam4017_18 form = new FormAdam4017_18(ref bar, ref tree, ref com, 1, Adam4000Type.Adam4017, 60000))
             {
                 form.Show();
-                Control[] settings = form.Controls.OfType<Panel>().Single(p => p.Visible).Controls.Cast<Control>().Where(c => !(c is Label)).ToArray();
+                Control[][] panels = form.Controls.OfType<Panel>().Where(p => p.Visible).Select(p => p.Controls.Cast<Control>().Where(c => !(c is Label)).ToArray()).ToArray();
+                Control[] settings = panels[0], range = panels[1];
                 Assert.Equal("9600", settings[1].Text);
                 ((NumericUpDown)settings[0]).Value = 26;
                 ((ComboBox)settings[1]).SelectedItem = "19200";
                 ((CheckBox)settings[2]).Checked = true;
                 ((Button)settings[4]).PerformClick();
-                ((ComboBox)settings[5]).SelectedIndex = 2;
-                ((ComboBox)settings[6]).SelectedItem = "0~20 mA";
-                ((Button)settings[7]).PerformClick();
+                ((ComboBox)range[0]).SelectedIndex = 2;
+                ((ComboBox)range[1]).SelectedItem = "0~20 mA";
+                ((Button)range[2]).PerformClick();
             }
             Assert.Contains("$01=ModuleConfig,26,19200,1,0", module.Sent);
             Assert.Equal("4017(1Ah)", tree.SelectedNode.Text);
