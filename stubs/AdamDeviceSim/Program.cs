@@ -50,7 +50,7 @@ namespace AdamDeviceSim
             { 6022, new[] { 6, 1, 2, 2, 2 } }, { 6024, new[] { 6, 1, 2, 2, 2 } }, { 6050, new[] { 0, 0, 0, 12, 6 } }, { 6051, new[] { 0, 0, 0, 14, 2 } },
             { 6052, new[] { 0, 0, 0, 8, 8 } }, { 6060, new[] { 0, 0, 0, 6, 6 } }, { 6066, new[] { 0, 0, 0, 6, 6 } },
             { 6217, new[] { 8, 6, 0, 0, 0 } }, { 6224, new[] { 0, 0, 4, 4, 0 } }, { 6250, new[] { 0, 0, 0, 8, 7 } }, { 6251, new[] { 0, 0, 0, 16, 0 } },
-            { 6256, new[] { 0, 0, 0, 0, 16 } }, { 6260, new[] { 0, 0, 0, 0, 6 } }, { 6265, new[] { 0, 0, 0, 6, 6 } }, { 6266, new[] { 0, 0, 0, 4, 4 } },
+            { 6256, new[] { 0, 0, 0, 0, 16 } }, { 6260, new[] { 0, 0, 0, 0, 6 } }, { 6265, new[] { 0, 0, 0, 6, 6 } }, { 6266, new[] { 0, 0, 0, 4, 4 } }, { 16268, new[] { 0, 0, 0, 18, 18 } },
             { 16266, new[] { 0, 0, 0, 6, 6 } }, { 2501, new[] { 0, 0, 0, 9, 0 } },
             { 4015, new[] { 6, 13, 0, 0, 0 } }, { 4017, new[] { 8, 1, 0, 0, 0 } }, { 4018, new[] { 8, 10, 0, 0, 0 } },
             { 4024, new[] { 0, 0, 4, 4, 0 } }, { 4050, new[] { 0, 0, 0, 7, 8 } }, { 4051, new[] { 0, 0, 0, 16, 0 } },
@@ -410,7 +410,7 @@ namespace AdamDeviceSim
                 case "InputRange": return Model.Range.ToString(CultureInfo.InvariantCulture);
                 case "ChannelEnabled": return Rep("1", last);
                 case "AverageChannelEnabled": return Rep("0", last);
-                case "DIChannelConfigInfo": return Rep("00", last);
+                case "DIChannelConfigInfo": return Rep("0000", last);   // two bytes a channel: flags, operation mode
                 case "IOConfig": return Rep("00", Model.Di + Model.Do);
                 case "InvertMask": case "CntTypeConfiguration": return Rep("0", Model.Di);
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);

@@ -156,7 +156,8 @@ namespace Advantech.Adam
 
         public static string GetDIOperationModeName(int mode)
         {
-            return mode >= 0 && mode < s_modeNames.Length ? s_modeNames[mode] : "Unknown";
+            // other modes (the 6224 takes 9-12) by their number
+            return mode >= 0 && mode < s_modeNames.Length ? s_modeNames[mode] : "Mode " + mode.ToString();
         }
 
         public static double GetFrequencyScaledValue(int high, int low)

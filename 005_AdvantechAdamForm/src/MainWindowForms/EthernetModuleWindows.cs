@@ -43,9 +43,37 @@ namespace Advantech.AdamForm
         public Form62XXAISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1) { }
     }
 
+    /// <summary>
+    /// The ADAM-6224: its AO and DI values (outputs set in their unit) and, below them, the DI
+    /// settings of the 6024 window's DI page (UserCtl_AODISetting: each channel's operation mode,
+    /// digital filter and inversion, and its status at the table's "DI status" coils).
+    /// </summary>
     public class Form62XXAODISetting : ModbusTableModuleForm
     {
-        public Form62XXAODISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1) { }
+        private readonly UserCtl_AODISetting m_diSetting;
+
+        public Form62XXAODISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1)
+        {
+            int diStart;
+            UtClass.GetFlexibleModbusAddressInfo(i_szModbusXml, "ref0x", "DI status", FlexibleModbusAddr_QueryType.Base, out diStart);
+            m_diSetting = new UserCtl_AODISetting(i_Adam6000Type, diStart, ref statusBarMain, ref adamUDP, ref adamModbus, timerScan);
+            listViewChannel.Anchor = AnchorStyles.Top | AnchorStyles.Left;
+            listViewChannel.Height = 200;
+            m_diSetting.Location = new System.Drawing.Point(12, 272);
+            ClientSize = new System.Drawing.Size(m_diSetting.Right + 12, m_diSetting.Bottom + 12);
+            Controls.Add(m_diSetting);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            m_diSetting.InitUserControl();
+            base.OnLoad(e);
+        }
+
+        protected override string[] ReadValues()
+        {
+            return m_diSetting.RefreshDiModbusValue() ? base.ReadValues() : null;
+        }
     }
 
     public class Form217AISetting : ModbusTableModuleForm
@@ -56,11 +84,6 @@ namespace Advantech.AdamForm
     public class Form518EAISetting : EthernetModuleForm
     {
         public Form518EAISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam500Type i_Adam500Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam500Type, ModuleIoKind.AnalogInput, 8, i_iTimeout) { }
-    }
-
-    public class FormAdam62XXDIO_Extended : ModbusTableModuleForm
-    {
-        public FormAdam62XXDIO_Extended(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml, TlsServer tlsServer) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1) { }
     }
 
     /// <summary>One channel of an ADAM-6200 module: an analog input with its alarm, or an output (100 + channel).</summary>

@@ -28,23 +28,25 @@ namespace AdamNET.Tests.AdvantechAdamForm
         private ArrayList m_list = new ArrayList { new AdamInformation() };
         private int[] m_timeouts = { 100, 100, 100, 60000 };
 
-        /// <summary>Opens the window on a module on loopback whose ranges are 0~20 mA in, 0~10 V out; gives its lines.</summary>
-        private string[] Show(Func<AdamSocket, ModuleFormBase> open, Action<ModuleFormBase> act = null)
+        /// <summary>Opens the window on a module on loopback whose ranges are 0~20 mA in, 0~10 V out, its DI
+        /// channel 2 inverted and filtered in mode 10; gives the lines of its value list.</summary>
+        private string[] Show(Func<AdamSocket, Form> open, Action<Form> act = null)
         {
             m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils, line => "!01" + (line.Contains("?Configuration") ? "22" : line.Contains("?Limit") || line.Contains("?Mode") ? "0,0" : "6")));
+            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils, line => "!01" + (line.Contains("?Configuration") ? "22" : line.Contains("?Limit") || line.Contains("?Mode") || line.Contains("?DigitalFilter") ? "0,0"
+                : line.Contains("?DIChannelConfigInfo") ? "000000000C0A0000" : line.Contains("?IOConfig") ? new string('0', 72) : "6")));
             AdamSocket socket = new AdamSocket();
             Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
             try
             {
-                using (ModuleFormBase form = open(socket))
+                using (Form form = open(socket))
                 {
                     form.Show();
                     if (act != null)
                         act(form);
-                    return form.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
+                    return form.Controls.OfType<ListView>().Take(1).SelectMany(l => l.Items.Cast<ListViewItem>()).Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
                 }
             }
             finally
@@ -54,9 +56,9 @@ namespace AdamNET.Tests.AdvantechAdamForm
             }
         }
 
-        private static void Apply(ModuleFormBase form, string channel, string value)
+        private static void Apply(Form form, string channel, string value)
         {
-            Panel output = form.Controls.OfType<Panel>().Single();
+            Panel output = form.Controls.OfType<Panel>().First();
             output.Controls.OfType<ComboBox>().Single().SelectedItem = channel;
             output.Controls.OfType<TextBox>().Single().Text = value;
             output.Controls.OfType<Button>().Single().PerformClick();
@@ -112,11 +114,26 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         [Fact]
-        public void Adam16268WindowSwitchesAnOutputOfItsEighteen()
+        public void Adam6224WindowShowsTheDiSettingsOfAChannel()
         {
-            string[] lines = Show(s => new FormAdam62XXDIO_Extended(ref m_status, ref m_tree, 0, ref m_list, ref s, ref s, Adam6000Type.ADAM_16268, m_timeouts, Table, null), f => Apply(f, "DO17", "on"));
+            Show(s => new Form62XXAODISetting(ref m_status, ref m_tree, 0, ref m_list, ref s, ref s, Adam6000Type.Adam6224, m_timeouts, Table), f =>
+            {
+                ((ComboBox)f.Controls.Find("cbxDiChannel", true)[0]).SelectedIndex = 2;
+                Assert.Equal("Mode 10", ((ComboBox)f.Controls.Find("cmbxDiOperationMode", true)[0]).Text);
+                Assert.True(((CheckBox)f.Controls.Find("chbxInvertSignal", true)[0]).Checked);
+            });
+        }
+
+        [Fact]
+        public void Adam16268WindowSwitchesTheLastOfItsEighteenRelays()
+        {
+            Show(s => new FormAdam62XXDIO_Extended(ref m_status, ref m_tree, 0, ref m_list, ref s, ref s, Adam6000Type.ADAM_16268, m_timeouts, Table, null),
+                f =>
+                {
+                    ((TabControl)f.Controls.Find("tabControlChannel", true)[0]).SelectedIndex = 1;
+                    f.Controls.Find("tabPageRelay", true)[0].Controls[17].Controls.OfType<Button>().Single().PerformClick();
+                });
             Assert.True(m_coils[417]);
-            Assert.Equal("DO17 1", lines[35]);
         }
     }
 }
