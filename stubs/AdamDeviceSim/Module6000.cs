@@ -42,9 +42,9 @@ namespace AdamDeviceSim
         public string ModbusTable;   // the address table downloaded, null for the module's own
         private bool m_maxMinKept;
 
-        private bool Is6000
+        private bool Is6000   // and the ADAM-518E, an ADAM-500 on Ethernet with the same rules and answers
         {
-            get { return !Serial && (Model.Number / 100 == 60 || Model.Number / 100 == 62); }
+            get { return !Serial && (Model.Number / 100 == 60 || Model.Number / 100 == 62 || Model.Number == 518); }
         }
 
         private static bool IsHex(string s) { return s.Length > 0 && s.All(Uri.IsHexDigit); }

@@ -51,7 +51,7 @@ namespace AdamDeviceSim
             { 6052, new[] { 0, 0, 0, 8, 8 } }, { 6060, new[] { 0, 0, 0, 6, 6 } }, { 6066, new[] { 0, 0, 0, 6, 6 } },
             { 6217, new[] { 8, 6, 0, 0, 0 } }, { 6224, new[] { 0, 0, 4, 4, 0 } }, { 6250, new[] { 0, 0, 0, 8, 7 } }, { 6251, new[] { 0, 0, 0, 16, 0 } },
             { 6256, new[] { 0, 0, 0, 0, 16 } }, { 6260, new[] { 0, 0, 0, 0, 6 } }, { 6265, new[] { 0, 0, 0, 6, 6 } }, { 6266, new[] { 0, 0, 0, 4, 4 } }, { 16268, new[] { 0, 0, 0, 18, 18 } },
-            { 16266, new[] { 0, 0, 0, 6, 6 } }, { 2501, new[] { 0, 0, 0, 9, 0 } },
+            { 16266, new[] { 0, 0, 0, 6, 6 } }, { 2501, new[] { 0, 0, 0, 9, 0 } }, { 518, new[] { 8, 10, 0, 0, 0 } },
             { 4015, new[] { 6, 13, 0, 0, 0 } }, { 4017, new[] { 8, 1, 0, 0, 0 } }, { 4018, new[] { 8, 10, 0, 0, 0 } },
             { 4024, new[] { 0, 0, 4, 4, 0 } }, { 4050, new[] { 0, 0, 0, 7, 8 } }, { 4051, new[] { 0, 0, 0, 16, 0 } },
             { 4052, new[] { 0, 0, 0, 8, 0 } }, { 4053, new[] { 0, 0, 0, 16, 0 } }, { 4055, new[] { 0, 0, 0, 8, 8 } },
@@ -965,8 +965,8 @@ namespace AdamDeviceSim
                         PlayWise(eth);
                     eth.Password = get("password", eth.Password);
                     // "--hwtype F445", "--devid 0500": the search reply's hardware type (bytes 60-61) and device ID (10-11), in hex
-                    if (opt.ContainsKey("hwtype"))
-                        eth.HardwareType = ParseHex(opt["hwtype"]);
+                    if (opt.ContainsKey("hwtype") || eth.Model.Number == 518)   // the 518E's own: 41 00
+                        eth.HardwareType = ParseHex(get("hwtype", "4100"));
                     if (opt.ContainsKey("devid"))
                         eth.DeviceId = ParseHex(opt["devid"]);
                     bool amax = get("type", "").StartsWith("amax", StringComparison.OrdinalIgnoreCase);
