@@ -2544,8 +2544,7 @@ namespace Advantech.AdamForm
 
             if (adamCom != null)
             {
-                // The serial path also reads the CJC value over adamUDP.
-                if (this.adamUDP.AnalogInput().GetCJCValue(m_iSlot, out fCJC))
+                if (this.adamCom.AnalogInput(m_iAddr).GetCJCValue(m_iSlot, out fCJC))
                 {
                     FormCJCCalibration frmCalibration = new FormCJCCalibration(ref adamCom, m_iAddr, m_iSlot, strTitle, fCJC.ToString());
                     frmCalibration.ShowDialog();

@@ -3,11 +3,17 @@
 // (--slots 5051,5056,5017,0: one model a slot, 0 for an empty one), as the program's 5000 windows
 // read and set them (the slot list "$AA?SlotInfo" as for a coupler, Apax.cs; the logic rules and
 // status "$AAVRnn", "#AAVRnn(hex)", "$AAVD", "#AAVDhh" as for a 6000, Module6000.cs):
-//   "$AA?Values,s,n"              the analog values of slot s
+//   "$AA?Values,s,n"              the analog values of slot s, then their statuses (0: normal)
 //   "$AA?RangeIntegration,s", "$AA?RangeIntegrationDataFormat,s"   its range (what was set, else the model's)
 //   "$AAPNssFF"                   the slot's first Modbus register (4xxxx, 4 hex digits) and length code 4 (8 registers)
 //   "$AASs6", "#AASs1c(00|01)"    digital I/O of slot s (hex status word, then "00"); one output set
 //   "#AASs", "#AASsCn"            all analog values of slot s; one channel
+// An analog slot also has, until set ("$AA=Name,s,..." is kept): "$AA?InputRange,s,c" the model's
+// range, "?DataFormat,s" and "?BurnoutMap,s" 0, "?CJCValue,s" 25.0 C ("$AA=CJCOffset,s,d" moves it
+// by d), "?CalibrationValues,s" the zero and span of channel 0's range, and, as a module the slot
+// list does not name ("5017P", "5018P": the library asks these), "?UnknownModuleName,s" ADAM-<model>,
+// "?UnknownModuleInfo,s" (channels, range codes in hex, enabled mask, config: data formats 0-2 and
+// bit 7 CJC on a 5018) and "?UnknownRangeSupport,s" (the range codes in hex).
 // Slot s has the coils from s x 16 + 1 and the registers from s x 8 + 1 of the Modbus map.
 using System;
 using System.Globalization;
@@ -25,7 +31,7 @@ namespace AdamDeviceSim
         {
             if (Model.Number != 5000)
                 return;
-            Slots = slots.Split(',').Select(n => n.Trim() == "0" ? "" : Model.Of(n).Number.ToString(CultureInfo.InvariantCulture)).ToArray();
+            Slots = slots.Split(',').Select(n => n.Trim() == "0" ? "" : Model.Of(n) != null ? n.Trim().ToUpperInvariant() : "").ToArray();   // "5017H" stays itself
             for (int s = 0; s < Slots.Length; s++)
             {
                 Model m = SlotModel(s);
@@ -44,9 +50,11 @@ namespace AdamDeviceSim
             return slot >= 0 && slot < Slots.Length && Slots[slot].Length > 0 ? Model.Of(Slots[slot]) : null;
         }
 
-        private int SlotRange(int slot)
+        private int SlotRange(int slot, int ch)
         {
             string v;
+            if (m_settings.TryGetValue("InputRange," + slot + "," + ch, out v))
+                return Int(v);
             if (m_settings.TryGetValue("RangeIntegration," + slot, out v) || m_settings.TryGetValue("RangeIntegrationDataFormat," + slot, out v))
                 return Int(v.Split(',')[0]);
             return SlotModel(slot).Range;
@@ -55,7 +63,26 @@ namespace AdamDeviceSim
         private float[] SlotValues(int slot)
         {
             Model m = SlotModel(slot);
-            return Enumerable.Range(0, m == null ? 0 : m.Ai).Select(ch => Model.ToValue(SlotRange(slot), Regs[slot * 8 + ch])).ToArray();
+            return Enumerable.Range(0, m == null ? 0 : m.Ai).Select(ch => Model.ToValue(SlotRange(slot, ch), Regs[slot * 8 + ch])).ToArray();
+        }
+
+        /// <summary>What an analog slot reports for a setting nobody has set yet (null: not supported).</summary>
+        private string SlotAiDefault(string name, int slot, Model m)
+        {
+            int[] codes = m.Number == 5018 ? new[] { 4, 5, 10, 11, 12 } : Enumerable.Range(1, 9).ToArray();
+            string hex = string.Concat(Enumerable.Range(0, m.Ai).Select(ch => SlotRange(slot, ch).ToString("X2")));
+            float low = Model.ToValue(SlotRange(slot, 0), 0), high = Model.ToValue(SlotRange(slot, 0), 65535);
+            switch (name)
+            {
+                case "InputRange": return m.Range.ToString(CultureInfo.InvariantCulture);
+                case "DataFormat": case "BurnoutMap": return "0";
+                case "CJCValue": return "25.0";
+                case "CalibrationValues": return Math.Max(0f, low).ToString(CultureInfo.InvariantCulture) + ",+" + high.ToString(CultureInfo.InvariantCulture);
+                case "UnknownModuleName": return "ADAM-" + Slots[slot];
+                case "UnknownModuleInfo": return m.Ai + "," + hex + "," + ((1 << m.Ai) - 1) + "," + (m.Number == 5018 ? 0x87 : 0x07) + "," + Slots[slot];
+                case "UnknownRangeSupport": return string.Concat(codes.Select(c => c.ToString("X2")));
+            }
+            return null;
         }
 
         /// <summary>The reply to a slot command, or null to answer as a module without slots.</summary>
@@ -68,10 +95,20 @@ namespace AdamDeviceSim
             if (lead == '$' && q.Length > 0)
             {
                 if (q[0] == "Values")
-                    return m == null || m.Ai == 0 ? "?" + aa : "!" + aa + string.Join(";", SlotValues(slot).Select(f => f.ToString("R", CultureInfo.InvariantCulture)).ToArray());
+                    return m == null || m.Ai == 0 ? "?" + aa : "!" + aa + string.Join(";", SlotValues(slot).Select(f => f.ToString("R", CultureInfo.InvariantCulture)).ToArray())
+                        + "," + string.Join(";", SlotValues(slot).Select(f => "0").ToArray());   // each channel's status: normal
                 if ((q[0] == "RangeIntegration" || q[0] == "RangeIntegrationDataFormat") && m != null && m.Ai > 0 && !m_settings.ContainsKey(q[0] + "," + slot))
                     return "!" + aa + m.Range + (q[0] == "RangeIntegration" ? ",0" : ",0,0");
-                return null;
+                string own = m != null && m.Ai > 0 && !m_settings.ContainsKey(string.Join(",", q)) ? SlotAiDefault(q[0], slot, m) : null;
+                return own == null ? null : "!" + aa + own;
+            }
+            string[] c = rest.StartsWith("=CJCOffset,") ? rest.Split(',') : null;
+            float offset;
+            if (lead == '$' && c != null && c.Length == 3 && float.TryParse(c[2], NumberStyles.Float, CultureInfo.InvariantCulture, out offset))
+            {
+                string v;
+                m_settings["CJCValue," + c[1]] = ((m_settings.TryGetValue("CJCValue," + c[1], out v) ? float.Parse(v, CultureInfo.InvariantCulture) : 25f) + offset).ToString(CultureInfo.InvariantCulture);
+                return "!" + aa;
             }
             if (lead == '$' && rest.Length == 6 && rest.StartsWith("PN") && rest.EndsWith("FF"))
                 return ">" + aa + (40001 + Convert.ToInt32(rest.Substring(2, 2), 16) * 8).ToString("X4") + "4";

@@ -290,7 +290,7 @@ namespace Advantech.Adam
         Adam5017UH = 35017,
         Adam_5017UH = 35017,
         _35017 = 35017,
-        Adam5017UHPlus = 45017,
+        Adam5017UHPlus = 25017,   // the 5017P ("5017+"), as the 5017H/UH/18P window names it
         Adam_5000P_017 = 55017,
     }
 
