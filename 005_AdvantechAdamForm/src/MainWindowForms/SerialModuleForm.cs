@@ -100,7 +100,7 @@ namespace Advantech.AdamForm
         protected override string ReadInfo()
         {
             string fw;
-            string info = "Address: " + m_iAddr.ToString() + " (0x" + m_iAddr.ToString("X02") + ")" + (m_szSlotCmd.Length > 0 ? ", Slot: " + m_szSlotCmd.Substring(1) : "") + ", Protocol: " + (m_bModbus ? "Modbus RTU" : "ASCII");
+            string info = "Address: " + m_iAddr.ToString() + " (0x" + m_iAddr.ToString("X02") + ")" + (m_szSlotCmd.StartsWith("S") ? ", Slot: " + m_szSlotCmd.Substring(1).Split('C')[0] : "") + ", Protocol: " + (m_bModbus ? "Modbus RTU" : "ASCII");
             if (adamCom != null && adamCom.Configuration(m_iAddr).GetFirmwareVer(out fw))
                 info += ", Firmware: " + fw;
             return info;

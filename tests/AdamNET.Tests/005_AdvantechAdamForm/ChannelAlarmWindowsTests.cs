@@ -20,39 +20,69 @@ namespace AdamNET.Tests.AdvantechAdamForm
         private readonly List<string> m_sent = new List<string>();
         private StatusStrip m_status = new StatusStrip();
 
-        /// <summary>A module on loopback whose alarm is in the given state; it answers the alarm
-        /// settings last set (both disabled at 0 before) and the values of a 5000 slot.</summary>
-        private ModuleFormBase Show(string state, Func<AdamSocket, ModuleFormBase> open, Action<ModuleFormBase> act)
+        private readonly Dictionary<string, string> m_kept = new Dictionary<string, string>();
+        private string m_state;
+
+        /// <summary>A module's answer to an ASCII line: its alarm in the state given, the alarm
+        /// settings last set (both disabled at 0 before), the values of a 5000 slot or a channel.</summary>
+        private string Answer(string line)
         {
-            m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            Dictionary<string, string> kept = new Dictionary<string, string>();
-            Func<string, string> ascii = line =>
+            lock (m_sent)
+                m_sent.Add(line.TrimEnd('\r'));
+            if (line[0] == '#')
+                return ">+01.500";
+            string[] f = line.TrimEnd('\r').Substring(4).Split(',');
+            if (line[3] == '=')
+                m_kept[f[0]] = string.Join(",", f.Skip(3));
+            return "!01" + (f[0] == "Status" ? m_state : f[0] == "Values" ? "-2.5;-1.875" : f[0] == "InputRange" ? "6" : m_kept.ContainsKey(f[0]) ? m_kept[f[0]] : "0,0");
+        }
+
+        /// <summary>The same module on a serial port.</summary>
+        private class SerialModule : AdamCom
+        {
+            private readonly Func<string, string> m_answer;
+
+            public SerialModule(Func<string, string> answer) : base(9)
             {
-                string[] f = line.TrimEnd('\r').Substring(4).Split(',');
-                lock (m_sent)
-                    m_sent.Add(line.TrimEnd('\r'));
-                if (line[3] == '=')
-                    kept[f[0]] = string.Join(",", f.Skip(3));
-                return "!01" + (f[0] == "Status" ? state : f[0] == "Values" ? "-2.5;-1.875" : f[0] == "InputRange" ? "6" : kept.ContainsKey(f[0]) ? kept[f[0]] : "0,0");
-            };
+                m_answer = answer;
+            }
+
+            public override bool AdamTransaction(string cmd, out string reply)
+            {
+                reply = m_answer(cmd) + "\r";
+                return true;
+            }
+        }
+
+        /// <summary>Opens a window on the module on loopback (Modbus/TCP and ASCII) whose alarm is in the given state.</summary>
+        private void Show(string state, Func<AdamSocket, ModuleFormBase> open, Action<ModuleFormBase> act)
+        {
+            m_state = state;
+            m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, null, ascii));
+            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, null, Answer));
             AdamSocket socket = new AdamSocket();
             Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
             try
             {
-                ModuleFormBase form = open(socket);
-                form.Show();
-                act(form);
-                form.Dispose();
-                return form;
+                using (ModuleFormBase form = open(socket))
+                {
+                    form.Show();
+                    act(form);
+                }
             }
             finally
             {
                 socket.Disconnect();
                 listener.Stop();
             }
+        }
+
+        private static string Line(ModuleFormBase form)
+        {
+            ListViewItem item = form.Controls.OfType<ListView>().Single().Items[0];
+            return item.Text + " " + item.SubItems[1].Text;
         }
 
         private static T[] Alarm<T>(ModuleFormBase form) where T : Control
@@ -87,13 +117,43 @@ namespace AdamNET.Tests.AdvantechAdamForm
             string line = null, state = null;
             Show("0,1", s => new FormAlarmSetting(ref m_status, ref s, ref s, 2, 1, Adam5000Type.Adam5017, 60000), f =>
             {
-                ListViewItem item = f.Controls.OfType<ListView>().Single().Items[0];
-                line = item.Text + " " + item.SubItems[1].Text;
+                line = Line(f);
                 state = Alarm<Label>(f)[1].Text;
             });
             Assert.Equal("Ch1 -1.875", line);
             Assert.Equal("LowOn", state);
             Assert.Contains("$01?Status,2,1", m_sent);
+        }
+
+        [Fact]
+        public void Adam6300ChannelReadsItsValueAndAlarmThroughItsOneSocket()
+        {
+            string line = null, state = null;
+            AdamSocket none = null;
+            m_regs[2] = 1234;
+            Show("1,1", s => new Advantech.OpcUa.Form63XXAlarmSetting(ref m_status, ref s, ref none, 2, Adam6000Type.ADAM6317, 60000, null), f =>
+            {
+                line = Line(f);
+                state = Alarm<Label>(f)[1].Text;
+            });
+            Assert.Equal("Ch2 1234", line);
+            Assert.Equal("HighOn & LowOn", state);
+        }
+
+        [Fact]
+        public void Adam4117ChannelReadsItsValueAndAlarmOnTheSerialPort()
+        {
+            m_state = "1,0";
+            m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            AdamCom com = new SerialModule(Answer);
+            using (FormAdam41XXAlarmSetting form = new FormAdam41XXAlarmSetting(ref m_status, ref com, 1, 3, Adam4000Type.Adam4117, 60000, null))
+            {
+                form.Show();
+                Assert.Equal("Ch3 +01.500", Line(form));
+                Assert.Equal("HighOn", Alarm<Label>(form)[1].Text);
+            }
+            Assert.Contains("#013", m_sent);
+            Assert.Contains("$01?Status,0,3", m_sent);
         }
 
         [Fact]
