@@ -2,7 +2,8 @@
 // the program's coupler and slot windows (FormMain.10.cs AfterSelect_APAX5070Device/_APAX5000Slot):
 //   search     device id 0x50 0x70 and hardware type "BE" (bytes 60-61): the program's image 54.
 //   ASCII      (on TCP 502) "$01?SlotInfo" -> the slots' modules "5017;5028;5040;5046";
-//              "$01=RefreshIOInfo" acknowledged; "$01?Values,slot,n" -> the slot's channels.
+//              "$01=RefreshIOInfo" acknowledged; "$01?Values,slot,n" -> the slot's channels;
+//              "$01DS<slot>" readies the download of a slot module's firmware on TCP 5050 (GroupConfig.cs).
 //   Modbus/TCP holding registers from slot x 32 + 1 hold the slot's channels (analog raw counts,
 //              digital 0/1); writes are kept, so a value written to an output reads back.
 using System;
@@ -30,6 +31,8 @@ namespace AdamDeviceSim
         {
             Slots = modules;
             HardwareType = new byte[] { 0x42, 0x45 };
+            for (int s = 0; s < modules.Length; s++)
+                s_downloadKinds["S" + s] = "slot " + s + " (" + modules[s] + ") firmware";   // "$01DS<slot>", the group configuration's
             for (int s = 0; s < modules.Length; s++)
                 for (int c = 0; c < s_slotChannels[modules[s]]; c++)
                     Regs[s * SlotRegs + c] = modules[s] == "5017" ? (ushort)(0x6000 + 0x0400 * c) : modules[s] == "5040" ? (ushort)((c + 1) % 2) : (ushort)0;

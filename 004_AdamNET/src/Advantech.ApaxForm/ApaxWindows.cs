@@ -126,11 +126,16 @@ namespace Advantech.ApaxForm
         }
     }
 
-    /// <summary>APAX-5070 Modbus/TCP coupler: its slots (ModuleSlotInfo) and address (ModuleIpAddrInfo).</summary>
+    /// <summary>
+    /// APAX-5070 Modbus/TCP coupler: its slots (ModuleSlotInfo) and address (ModuleIpAddrInfo) on
+    /// one page, its network settings (address mode, IP address, subnet mask, gateway, set through
+    /// the search port as a module's network page does) on the other.
+    /// </summary>
     public class FormApax5070 : ApaxFormBase
     {
         private TreeNode m_node;
         private TreeView m_tree;
+        private TabPage m_networkPage;
         public string ModuleIpAddrInfo;
         public string[] ModuleSlotInfo;
 
@@ -157,14 +162,43 @@ namespace Advantech.ApaxForm
             m_szIP = IpOf(adamInfo);
             ModuleIpAddrInfo = m_szIP;
             lblInfo.Text = ReadInfo();
+            TabControl tabs = new TabControl();
+            tabs.SetBounds(12, 66, 620, 540);
+            listViewChannel.Anchor = AnchorStyles.Top | AnchorStyles.Left;
+            TabPage slotPage = new TabPage("Slots");
+            Controls.Remove(listViewChannel);
+            listViewChannel.Location = new Point(4, 4);
+            slotPage.Controls.Add(listViewChannel);
+            m_networkPage = new TabPage("Network");
+            m_networkPage.Name = "tabPageNetwork";
+            FormAdamTCPOther2 network = new FormAdamTCPOther2();
+            network.TopLevel = false;
+            network.FormBorderStyle = FormBorderStyle.None;
+            network.Dock = DockStyle.Fill;
+            System.Collections.ArrayList list = new System.Collections.ArrayList { adamInfo };
+            StatusStrip noStatus = null;
+            network.ReInitialize(ref noStatus, ref tree, 0, ref list, null);
+            m_networkPage.Controls.Add(network);
+            network.Show();
+            tabs.TabPages.AddRange(new TabPage[] { slotPage, m_networkPage });
+            Controls.Add(tabs);
+            ClientSize = new Size(640, 620);
         }
 
-        /// <summary>True for a coupler found outside the local subnet: its network settings are shown only.</summary>
-        public bool NetworkSettingsReadOnly { get; private set; }
-
+        /// <summary>A coupler found outside the local subnet: its network settings are shown only.</summary>
         public void DisableButtonsOnNetworkTab()
         {
-            NetworkSettingsReadOnly = true;
+            DisableButtons(m_networkPage);
+        }
+
+        private static void DisableButtons(Control parent)
+        {
+            foreach (Control ctl in parent.Controls)
+            {
+                if (ctl is ButtonBase)
+                    ctl.Enabled = false;
+                DisableButtons(ctl);
+            }
         }
     }
 
@@ -211,15 +245,14 @@ namespace Advantech.ApaxForm
         }
     }
 
-    /// <summary>Dialog listing the slots of a local system or a coupler, refreshed every scan.</summary>
+    /// <summary>Dialog showing the values of every slot of a local system or a coupler, refreshed every scan.</summary>
     public class FormApaxMonitor : ApaxFormBase
     {
         public FormApaxMonitor(ref AdamControl adamControl, int i_iInterval)
             : base(null, "APAX Monitor", i_iInterval)
         {
             adamCtl = adamControl;
-            FormBorderStyle = FormBorderStyle.Sizable;
-            StartPosition = FormStartPosition.CenterParent;
+            Init();
         }
 
         public FormApaxMonitor(ref AdamSocket adamSocket, int i_iInterval, ref AdamInformation adamInfo)
@@ -227,30 +260,119 @@ namespace Advantech.ApaxForm
         {
             adamModbus = adamSocket;
             m_szIP = IpOf(adamInfo);
-            FormBorderStyle = FormBorderStyle.Sizable;
-            StartPosition = FormStartPosition.CenterParent;
+            Init();
         }
 
+        private string m_szNames;
+
+        private void Init()
+        {
+            FormBorderStyle = FormBorderStyle.Sizable;
+            StartPosition = FormStartPosition.CenterParent;
+            listViewChannel.Columns[1].Text = "Values";
+            listViewChannel.Columns[1].Width = 480;
+            listViewChannel.Width = 616;
+        }
+
+        /// <summary>Each slot's module and its channels' values (empty slots left out), the slot list read anew.</summary>
         protected override string[] ReadValues()
         {
-            return RefreshConfiguration(true) ? m_szSlots : null;
+            if (!RefreshConfiguration(true))
+                return null;
+            System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>(), values = new System.Collections.Generic.List<string>();
+            for (int slot = 0; slot < m_szSlots.Length; slot++)
+            {
+                float[] v;
+                if (m_szSlots[slot] == null)
+                    continue;
+                if (!(adamModbus != null ? adamModbus.AnalogInput().GetValues(slot, SlotRegisters, out v) : adamCtl.GetValues(slot, out v)) || v == null)
+                    return null;
+                names.Add("Slot " + slot.ToString() + ": " + m_szSlots[slot]);
+                values.Add(string.Join(" ", Array.ConvertAll(v, f => f.ToString(System.Globalization.CultureInfo.InvariantCulture))));
+            }
+            if (string.Join("|", names) != m_szNames)
+                SetChannels(names.ToArray(), false);
+            m_szNames = string.Join("|", names);
+            return values.ToArray();
         }
     }
 
-    /// <summary>Group configuration of a coupler: its address and the modules in its slots.</summary>
+    /// <summary>
+    /// Group configuration of a coupler: its slots' modules, each to be checked; Apply sends the
+    /// chosen firmware file to every checked module through the coupler (the download readied with
+    /// "$01DS" and the slot, the file sent as the module group configuration sends it, FormDownload2),
+    /// and shows each module's result.
+    /// </summary>
     public class FormApaxGroupConfig : Form
     {
+        private readonly string m_szIP;
+        private readonly ListView m_list = new ListView();
+        private readonly TextBox m_txtFile = new TextBox();
+
         public FormApaxGroupConfig(string i_szIP, string[] i_szSlots)
         {
+            m_szIP = i_szIP;
             Text = "Group Configuration - " + i_szIP;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(360, 300);
-            ListBox list = new ListBox();
-            list.Dock = DockStyle.Fill;
+            ClientSize = new Size(420, 340);
+            m_list.View = View.Details;
+            m_list.CheckBoxes = true;
+            m_list.FullRowSelect = true;
+            m_list.Columns.Add("Slot", 60);
+            m_list.Columns.Add("Module", 120);
+            m_list.Columns.Add("Status", 200);
+            m_list.SetBounds(12, 12, 396, 220);
             if (i_szSlots != null)
                 for (int i = 0; i < i_szSlots.Length; i++)
-                    list.Items.Add("Slot " + i.ToString() + ": " + i_szSlots[i]);
-            Controls.Add(list);
+                    if (i_szSlots[i] != null)
+                        m_list.Items.Add(new ListViewItem(new[] { i.ToString(), i_szSlots[i], "" }) { Tag = i });
+            Label lblFile = new Label();
+            lblFile.Text = "Firmware file";
+            lblFile.SetBounds(12, 246, 90, 20);
+            m_txtFile.SetBounds(104, 242, 224, 24);
+            Button btnBrowse = new Button();
+            btnBrowse.Text = "Browse...";
+            btnBrowse.SetBounds(334, 240, 74, 28);
+            btnBrowse.Click += delegate
+            {
+                using (OpenFileDialog dlg = new OpenFileDialog())
+                    if (dlg.ShowDialog(this) == DialogResult.OK)
+                        m_txtFile.Text = dlg.FileName;
+            };
+            Button btnApply = new Button();
+            btnApply.Text = "Apply";
+            btnApply.SetBounds(224, 296, 90, 30);
+            btnApply.Click += delegate { Apply(); };
+            Button btnClose = new Button();
+            btnClose.Text = "Close";
+            btnClose.SetBounds(318, 296, 90, 30);
+            btnClose.DialogResult = DialogResult.Cancel;
+            CancelButton = btnClose;
+            Controls.AddRange(new Control[] { m_list, lblFile, m_txtFile, btnBrowse, btnApply, btnClose });
+        }
+
+        /// <summary>Sends the file to each checked module in turn, showing each one's result.</summary>
+        private void Apply()
+        {
+            if (m_list.CheckedItems.Count == 0 || !System.IO.File.Exists(m_txtFile.Text))
+            {
+                MessageBox.Show("Please check a module and choose a firmware file!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            foreach (ListViewItem item in m_list.CheckedItems)
+            {
+                bool done = false;
+                string reply;
+                AdamSocket socket = new AdamSocket(AdamType.Apax5070);
+                if (socket.Connect(m_szIP, ProtocolType.Tcp, 502) && socket.AdamTransaction("$01DS" + item.Tag.ToString() + "\r", out reply))
+                {
+                    using (FormDownload2 download = new FormDownload2(m_szIP, true, m_txtFile.Text, 0))
+                        download.UpgradeInfoToDevice(ref done, TransferMode.FileStream);
+                }
+                socket.Disconnect();
+                item.SubItems[2].Text = done ? "Done" : "Failed";
+                Application.DoEvents();
+            }
         }
     }
 
