@@ -243,6 +243,9 @@ namespace Advantech.AdamForm
                         // handler only reads how it ended.
                         dialog.ApplyPassword += FormEnhancedPswdInit_ApplyPassword;
                         dialog.ShowDialog();
+                        // Disposed here, as the other dialogs are: left to the finalizer, the closed
+                        // dialog takes the program down under Mono.
+                        dialog.Dispose();
                         // Cancelling restores both the old format and the old enabled state, in
                         // that order, and suppresses the success message.
                         if (dialog.LastResult == PasswordResult.PasswordCancel)
