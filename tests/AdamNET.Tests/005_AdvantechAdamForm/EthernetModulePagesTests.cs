@@ -16,7 +16,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
     public class EthernetModulePagesTests
     {
         // A module on a loopback UDP port that answers each ASCII command with reply(command).
-        private static AdamSocket Module(UdpClient udp, Func<string, string> reply)
+        internal static AdamSocket Module(UdpClient udp, Func<string, string> reply)
         {
             Task.Run(() =>
             {
