@@ -1,8 +1,8 @@
 // Stand-in for the I/O backplane driver of a controller that runs the utility itself (ADAM-5550,
 // APAX-5000 local system), which no PC here has. As ADAM_COM<n> names the device of a COM port,
 // the environment variable ADAM_BACKPLANE names the controller this machine plays: "5550" (an
-// ADAM-5550 with an ADAM-5017, 5024, 5050 and 5056 in slots 0-3) or "APAX" (an APAX-5000 system
-// with an APAX-5017, 5028, 5040 and 5046); unset, the machine has no backplane and opening it
+// ADAM-5550 with an ADAM-5017, 5024, 5050 and 5056 in slots 0-3; "5550:5017H,5024,5050,5018P" puts
+// those modules in its slots) or "APAX" (an APAX-5000 system with an APAX-5017, 5028, 5040 and 5046); unset, the machine has no backplane and opening it
 // fails. Each slot holds its module's channel values (analog in engineering units, digital 0/1;
 // the analog outputs of the 5024 and 5028 in 0~10 V); a value or input range written to a channel
 // is kept for the rest of the run.
@@ -22,6 +22,11 @@ namespace Advantech.Adam
         public readonly string[] Slots;
         private readonly float[][] m_values;
         private readonly Dictionary<int, byte> m_ranges = new Dictionary<int, byte>();   // by slot x 100 + channel
+        // Channels of the ADAM-5000 modules an ADAM_BACKPLANE slot list may name.
+        private static readonly Dictionary<string, int> s_channels = new Dictionary<string, int>
+        {
+            { "5017", 8 }, { "5017H", 8 }, { "5017UH", 8 }, { "5018", 7 }, { "5018P", 7 }, { "5024", 4 }, { "5050", 16 }, { "5051", 16 }, { "5056", 16 },
+        };
 
         private Backplane(string[] slots, int[] channels)
         {
@@ -29,7 +34,7 @@ namespace Advantech.Adam
             m_values = new float[slots.Length][];
             for (int s = 0; s < slots.Length; s++)
             {
-                bool analogIn = slots[s] == "5017", digitalIn = slots[s] == "5040" || slots[s] == "5050";
+                bool analogIn = slots[s].StartsWith("501"), digitalIn = slots[s] == "5040" || slots[s] == "5050";
                 m_values[s] = Enumerable.Range(0, channels[s]).Select(c => analogIn ? 1.25f * (c + 1) : digitalIn ? (c + 1) % 2 : 0f).ToArray();
             }
         }
@@ -39,7 +44,8 @@ namespace Advantech.Adam
         {
             string setting = (Environment.GetEnvironmentVariable("ADAM_BACKPLANE") ?? string.Empty).ToUpperInvariant();
             bool apax = type == AdamType.Apax5000;
-            if (setting != (apax ? "APAX" : "5550") || (!apax && type != AdamType.Adam5550 && type != AdamType.AdamPCI5550))
+            string[] slots = setting.Split(':').Skip(1).SelectMany(list => list.Split(',')).ToArray();
+            if (setting.Split(':')[0] != (apax ? "APAX" : "5550") || (!apax && type != AdamType.Adam5550 && type != AdamType.AdamPCI5550))
                 return null;
             lock (s_systems)
             {
@@ -47,6 +53,7 @@ namespace Advantech.Adam
                 if (!s_systems.TryGetValue(setting, out system))
                     s_systems[setting] = system = apax
                         ? new Backplane(new[] { "5017", "5028", "5040", "5046" }, new[] { 12, 8, 24, 24 })
+                        : slots.Length > 0 ? new Backplane(slots, slots.Select(m => s_channels.ContainsKey(m) ? s_channels[m] : 0).ToArray())
                         : new Backplane(new[] { "5017", "5024", "5050", "5056" }, new[] { 8, 4, 16, 16 });
                 return system;
             }
@@ -73,7 +80,7 @@ namespace Advantech.Adam
             {
                 if (!m_ranges.TryGetValue(slot * 100 + channel, out code))
                     code = 1;
-                return slot >= 0 && slot < Slots.Length && Slots[slot] == "5017" && channel >= 0 && channel < m_values[slot].Length;
+                return slot >= 0 && slot < Slots.Length && Slots[slot].StartsWith("501") && channel >= 0 && channel < m_values[slot].Length;
             }
         }
 
