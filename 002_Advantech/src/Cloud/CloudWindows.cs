@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Advantech.Adam;
 using Advantech.AdamForm;
 using Advantech.AdamMqttClientHelper;
 using Advantech.Cloud.CommonConfigForm.TabFirmware;
@@ -205,7 +206,14 @@ namespace Advantech.Cloud
         }
     }
 
-    /// <summary>Settings page of one cloud device: names, addresses, state and the broker it uses.</summary>
+    /// <summary>
+    /// Settings page of one cloud device (User Cloud or EdgeHub): a tab for each group of options its
+    /// capability header names (bit 0 Cloud, 1 Device, 2 MQTT, 3 OPC UA, 4 REST), read from the
+    /// module at its address and written back to it (ASCII commands on UDP 1025, as the EdgeHub bind
+    /// dialogs do). Applying the cloud service or the MQTT settings turns the chosen service on last,
+    /// so the module connects with them; then the EdgeHub device list is read again and the device
+    /// selected again (the user cloud is searched again). An EdgeHub session found expired logs out.
+    /// </summary>
     public class FormCloudDeviceSetting : Form
     {
         public delegate void EventHandler_CloudNetworkSettingChanged();
@@ -217,39 +225,234 @@ namespace Advantech.Cloud
         public event EventHandler_EdgeHubSelectDeviceNode EdgeHubSelectDeviceNode;
         public event EventHandler_SwithToLogoutState SwithToLogoutState;
 
+        private const string ServiceDisabled = "Disabled", ServiceAdamMqtt = "ADAM MQTT", ServiceEdgeHub = "EdgeHub", ServiceAzure = "Azure";
+        private static readonly string[] s_groups = { "Cloud", "Device", "MQTT", "OPC UA", "REST" };
+
         private readonly MqttDeviceInfo m_deviceInfo;
         private readonly IEdgeHubLib m_edgeHubLib;
+        private readonly bool m_bEdgeHub;
+        private readonly AdamSocket m_adamUDP = new AdamSocket();
+        private readonly AdamMqttConfig m_mqttConfig;
+        private readonly TabControl tabControlSetting = new TabControl();
+        private readonly ComboBox cboService = new ComboBox();
+        private readonly TextBox txtBroker = new TextBox(), txtUserName = new TextBox(), txtPassword = new TextBox();
+        private readonly NumericUpDown numKeepAlive = new NumericUpDown(), numInterval = new NumericUpDown(), numWebPort = new NumericUpDown();
+        private readonly CheckBox chkWebServer = new CheckBox();
 
         public FormCloudDeviceSetting(MqttDeviceInfo deviceInfo, uint i_uiCapability, bool i_bEdgeHub, IEdgeHubLib edgeHubLib)
         {
             m_deviceInfo = deviceInfo;
             m_edgeHubLib = edgeHubLib;
+            m_bEdgeHub = i_bEdgeHub;
             BackColor = SystemColors.Control;
+            tabControlSetting.SetBounds(12, 12, 520, 230);
+            for (int i = 0; i < s_groups.Length; i++)
+                if ((i_uiCapability & (1u << i)) != 0)
+                    tabControlSetting.TabPages.Add(s_groups[i], s_groups[i]);
+            Button btnApply = new Button();
+            btnApply.SetBounds(12, 250, 100, 28);
+            btnApply.Text = "Apply";
+            btnApply.Click += delegate { Apply(); };
+            Button btnRefresh = new Button();
+            btnRefresh.SetBounds(124, 250, 140, 28);
+            btnRefresh.Text = "Search again";
+            btnRefresh.Click += delegate { RefreshDeviceList(); };
+            Label lblStatus = new Label();
+            lblStatus.SetBounds(12, 286, 520, 20);
+            Controls.AddRange(new Control[] { tabControlSetting, btnApply, btnRefresh, lblStatus });
+
+            m_adamUDP.SetTimeout(1000, 1000, 1000);
+            string fw = string.Empty;
+            bool answers = m_adamUDP.Connect(deviceInfo.IpAddress, System.Net.Sockets.ProtocolType.Udp, 1025) && m_adamUDP.Configuration().GetFirmwareVer(out fw);
+            if (answers)
+                m_mqttConfig = new AdamMqttConfig(m_adamUDP);
+            else
+                lblStatus.Text = "The module does not answer at " + deviceInfo.IpAddress + ": its settings cannot be read.";
+            // Apply writes the Cloud, MQTT and REST tabs; the Device and OPC UA tabs only show
+            EventHandler applicable = delegate
+            {
+                btnApply.Enabled = answers && tabControlSetting.SelectedTab != null && Array.IndexOf(new string[] { "Cloud", "MQTT", "REST" }, tabControlSetting.SelectedTab.Name) >= 0;
+            };
+            tabControlSetting.SelectedIndexChanged += applicable;
+            applicable(this, EventArgs.Empty);
+            if (tabControlSetting.TabPages.ContainsKey("Device"))
+                ShowDevice(tabControlSetting.TabPages["Device"], fw);
+            if (!answers)
+                return;
+            bool enabled;
+            cboService.DropDownStyle = ComboBoxStyle.DropDownList;
+            cboService.Items.Add(ServiceDisabled);
+            cboService.SelectedIndex = 0;
+            if (m_mqttConfig.GetAdamMqttEnable(0, out enabled))
+                Service(ServiceAdamMqtt, enabled);
+            if (m_mqttConfig.GetWisePaaSPmbEnable(0, out enabled))
+                Service(ServiceEdgeHub, enabled);
+            if (m_mqttConfig.GetAzureHubEnable(0, out enabled))
+                Service(ServiceAzure, enabled);
+            if (tabControlSetting.TabPages.ContainsKey("Cloud"))
+                Row(tabControlSetting.TabPages["Cloud"], 0, "Cloud service", cboService);
+            if (tabControlSetting.TabPages.ContainsKey("MQTT"))
+                ShowMqtt(tabControlSetting.TabPages["MQTT"]);
+            if (tabControlSetting.TabPages.ContainsKey("OPC UA"))
+                ShowOpcUa(tabControlSetting.TabPages["OPC UA"]);
+            if (tabControlSetting.TabPages.ContainsKey("REST"))
+            {
+                int port;
+                chkWebServer.Text = "Enabled";
+                chkWebServer.Checked = m_adamUDP.Configuration().GetWebServerEnable(out enabled) && enabled;
+                numWebPort.Maximum = 65535;
+                numWebPort.Value = m_adamUDP.Configuration().GetWebServerPort(out port) ? port : 80;
+                Row(tabControlSetting.TabPages["REST"], 0, "Web server (REST)", chkWebServer);
+                Row(tabControlSetting.TabPages["REST"], 1, "Port", numWebPort);
+            }
+        }
+
+        private void Service(string name, bool enabled)
+        {
+            cboService.Items.Add(name);
+            if (enabled)
+                cboService.SelectedItem = name;
+        }
+
+        private static void Row(TabPage page, int row, string label, Control field)
+        {
+            Label lbl = new Label();
+            lbl.SetBounds(12, 18 + 30 * row, 150, 20);
+            lbl.Text = label;
+            field.SetBounds(170, 15 + 30 * row, 300, 24);
+            page.Controls.AddRange(new Control[] { field, lbl });
+        }
+
+        /// <summary>What the cloud lists of the device, with the firmware the module reports.</summary>
+        private void ShowDevice(TabPage page, string fw)
+        {
             ListView list = new ListView();
             list.View = View.Details;
             list.GridLines = true;
             list.Columns.Add("Item", 160);
             list.Columns.Add("Value", 320);
-            list.SetBounds(12, 12, 500, 220);
-            list.Items.Add(new ListViewItem(new string[] { "Name", deviceInfo.UserDefinedName }));
-            list.Items.Add(new ListViewItem(new string[] { "Module", deviceInfo.DeviceName }));
-            list.Items.Add(new ListViewItem(new string[] { "MAC", deviceInfo.MacId }));
-            list.Items.Add(new ListViewItem(new string[] { "IP address", deviceInfo.IpAddress }));
-            list.Items.Add(new ListViewItem(new string[] { "State", deviceInfo.Connected ? "Connected" : "Disconnected" }));
-            list.Items.Add(new ListViewItem(new string[] { "Broker", deviceInfo.MqttClientConf != null ? deviceInfo.MqttClientConf.Host : "" }));
-            list.Items.Add(new ListViewItem(new string[] { "Through", i_bEdgeHub ? "EdgeHub" : "User cloud" }));
-            Controls.Add(list);
-            Button btnRefresh = new Button();
-            btnRefresh.SetBounds(12, 240, 140, 28);
-            btnRefresh.Text = "Search again";
-            btnRefresh.Click += delegate
+            list.Dock = DockStyle.Fill;
+            JsonProfile profile = m_deviceInfo.Profile;
+            string[][] rows =
             {
-                if (i_bEdgeHub && EdgeHubRefreshDeviceList != null)
-                    EdgeHubRefreshDeviceList(string.Empty, true);
-                else if (!i_bEdgeHub && CloudNetworkSettingChanged != null)
-                    CloudNetworkSettingChanged();
+                new string[] { "Name", m_deviceInfo.UserDefinedName }, new string[] { "Module", m_deviceInfo.DeviceName },
+                new string[] { "MAC", m_deviceInfo.MacId }, new string[] { "IP address", m_deviceInfo.IpAddress },
+                new string[] { "Firmware", fw.Length > 0 || profile == null ? fw : profile.FwVer },
+                new string[] { "State", m_deviceInfo.Connected ? "Connected" : "Disconnected" },
+                new string[] { "Broker", m_deviceInfo.MqttClientConf != null ? m_deviceInfo.MqttClientConf.Host : "" },
+                new string[] { "Through", m_bEdgeHub ? "EdgeHub" : "User cloud" },
+                new string[] { "Channels", profile == null ? "" : string.Format("DI {0}, DO {1}, AI {2}, AO {3}", profile.DIn, profile.DOn, profile.AIn, profile.AOn) },
             };
-            Controls.Add(btnRefresh);
+            foreach (string[] row in rows)
+                list.Items.Add(new ListViewItem(row));
+            page.Controls.Add(list);
+        }
+
+        private void ShowMqtt(TabPage page)
+        {
+            string value;
+            uint interval;
+            txtBroker.Text = m_mqttConfig.GetDomainName(0, out value) ? value : "";
+            txtUserName.Text = m_mqttConfig.GetUserName(0, out value) ? value : "";
+            txtPassword.Text = m_mqttConfig.GetPassword(0, out value) ? value : "";
+            txtPassword.PasswordChar = '*';
+            numKeepAlive.Maximum = 65535;
+            numKeepAlive.Value = m_mqttConfig.GetKeepAliveTime(0, out value) ? Convert.ToInt32(value, 16) : 0;
+            numInterval.Maximum = int.MaxValue;
+            numInterval.Value = m_mqttConfig.GetPublishInterval(0, out interval) ? interval : 0;
+            Row(page, 0, "Broker (host:port)", txtBroker);
+            Row(page, 1, "User name", txtUserName);
+            Row(page, 2, "Password", txtPassword);
+            Row(page, 3, "Keep alive (s)", numKeepAlive);
+            Row(page, 4, "Publish interval (ms)", numInterval);
+        }
+
+        /// <summary>The module's OPC UA server, as it reports it (the library sets none of it).</summary>
+        private void ShowOpcUa(TabPage page)
+        {
+            int port;
+            bool security;
+            if (!m_adamUDP.Adam6300().GetOpcuaConnectPort(out port))
+            {
+                Row(page, 0, "OPC UA server", new Label { Text = "This module has no OPC UA server." });
+                return;
+            }
+            Row(page, 0, "Endpoint", new Label { Text = "opc.tcp://" + m_deviceInfo.IpAddress + ":" + port });
+            Row(page, 1, "Security", new Label { Text = m_adamUDP.Adam6300().GetOpcUaSecurityStatus(out security) && security ? "Enabled" : "Disabled" });
+        }
+
+        /// <summary>Writes the options of the tab shown to the module.</summary>
+        private void Apply()
+        {
+            string group = tabControlSetting.SelectedTab.Name;
+            Cursor = Cursors.WaitCursor;
+            bool done;
+            if (group == "REST")
+                done = m_adamUDP.Configuration().SetWebServerEnable(chkWebServer.Checked) && m_adamUDP.Configuration().SetWebServerPort((int)numWebPort.Value);
+            else if (group == "MQTT")
+                done = m_mqttConfig.SetDomainName(0, txtBroker.Text) && m_mqttConfig.SetUserName(0, txtUserName.Text) && m_mqttConfig.SetPassword(0, txtPassword.Text)
+                    && m_mqttConfig.SetKeepAliveTime(0, (int)numKeepAlive.Value) && m_mqttConfig.SetPublishInterval(0, (int)numInterval.Value) && ApplyService();
+            else
+                done = ApplyService();
+            Cursor = Cursors.Default;
+            MessageBox.Show(done ? "Change " + group + " settings done!" : "Change " + group + " settings failed!", done ? "Information" : "Error",
+                MessageBoxButtons.OK, done ? MessageBoxIcon.Information : MessageBoxIcon.Error);
+            if (done && group != "REST")
+            {
+                // the module reconnects to its broker with what was written before it is listed again
+                Thread.Sleep(2000);
+                RefreshDeviceList();
+            }
+        }
+
+        /// <summary>The services not chosen off, then the chosen one on.</summary>
+        private bool ApplyService()
+        {
+            string chosen = (string)cboService.SelectedItem;
+            bool done = true;
+            foreach (string service in new string[] { ServiceAdamMqtt, ServiceEdgeHub, ServiceAzure })
+                if (service != chosen && cboService.Items.Contains(service))
+                    done &= Enable(service, false);
+            return done && (chosen == ServiceDisabled || Enable(chosen, true));
+        }
+
+        private bool Enable(string service, bool on)
+        {
+            if (service == ServiceAdamMqtt)
+                return m_mqttConfig.SetAdamMqttEnable(0, on);
+            return service == ServiceEdgeHub ? m_mqttConfig.SetWisePaaSPmbEnable(0, on) : m_mqttConfig.SetAzureHubEnable(0, on);
+        }
+
+        /// <summary>EdgeHub's device list read again and this device selected again; the user cloud searched again.</summary>
+        private void RefreshDeviceList()
+        {
+            if (!m_bEdgeHub)
+            {
+                if (CloudNetworkSettingChanged != null)
+                    CloudNetworkSettingChanged();
+                return;
+            }
+            if (!m_edgeHubLib.HttpGetDeviceProfile(m_deviceInfo.EdgeHubDeviceId) && m_edgeHubLib.IsTokenExpired())
+            {
+                m_edgeHubLib.Logout();
+                MessageBox.Show("Token expired, please login again!", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (SwithToLogoutState != null)
+                    SwithToLogoutState();
+                return;
+            }
+            List<string> orgs;
+            m_edgeHubLib.GetOrgList(out orgs);
+            if (EdgeHubRefreshDeviceList != null)
+                EdgeHubRefreshDeviceList(orgs.Count > 0 ? orgs[0] : string.Empty, true);
+            if (EdgeHubSelectDeviceNode != null)
+                EdgeHubSelectDeviceNode(m_deviceInfo.MacId);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                m_adamUDP.Disconnect();
+            base.Dispose(disposing);
         }
     }
 }
