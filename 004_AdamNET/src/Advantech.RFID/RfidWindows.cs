@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Advantech.Adam;
+using Advantech.AdamForm;
 
 namespace Advantech.RFID
 {
@@ -80,12 +81,73 @@ namespace Advantech.RFID
         }
     }
 
-    public class FormAdamIO : RfidTagForm
+    /// <summary>
+    /// I/O page of a tag's module (ADAM-4115/4117/4118 analog inputs, 4150/4168 digital I/O), read
+    /// every scan and set through the reader: "#01" for the analog values, "$016" for the digital
+    /// status ("!(DO)(DI)00"), "#011c(00|01)" for one output.
+    /// </summary>
+    public class FormAdamIO : ModuleFormBase
     {
+        private readonly RFIDReaderObj m_reader;
+        private RFIDTagObj m_tag;
+        private readonly int m_iAi, m_iDi, m_iDo;
+
         public FormAdamIO(Adam4000Type moduleType, RFIDReaderObj reader, RFIDTagObj tag, ref StatusStrip statusBarMain)
-            : base(reader, tag, moduleType.ToString() + " (EPC " + tag.epc + ")" + (tag.bIsOnLineMode ? "" : " - power-off mode"))
+            : base(statusBarMain, SerialModuleForm.ModelName(moduleType), 1000)
         {
-            txtCommand.Text = "#01";
+            m_reader = reader;
+            m_tag = tag;
+            m_iAi = AnalogInput.GetChannelTotal(moduleType);
+            m_iDi = DigitalInput.GetChannelTotal(moduleType);
+            m_iDo = DigitalOutput.GetChannelTotal(moduleType);
+            List<string> names = new List<string>(ChannelNames("AI", m_iAi));
+            names.AddRange(ChannelNames("DI", m_iDi));
+            names.AddRange(ChannelNames("DO", m_iDo));
+            SetChannels(names.ToArray(), m_iDo > 0);
+            cbxChannel.Items.Clear();
+            cbxChannel.Items.AddRange(ChannelNames("DO", m_iDo));
+            if (m_iDo > 0)
+                cbxChannel.SelectedIndex = 0;
+            lblTitle.Text += " (EPC " + tag.epc + ")" + (tag.bIsOnLineMode ? "" : " - power-off mode");
+        }
+
+        /// <summary>Sends one command to the tag's module; the reply without its leading '!' or '>'.</summary>
+        private bool Command(string command, out string data)
+        {
+            string response = null;
+            data = null;
+            if (m_reader == null || RFIDReaderLib.rfid_writeAsciiCommand(m_reader.portHandler, m_reader.comAddress, ref m_tag, command, ref response) != RFIDReaderLib.RET_OK)
+                return false;
+            data = response.Substring(1);
+            return true;
+        }
+
+        protected override string ReadInfo()
+        {
+            return m_reader == null ? string.Empty : "Reader on COM" + m_reader.comPort.ToString() + ", tag's module " + m_tag.moduleId;
+        }
+
+        protected override string[] ReadValues()
+        {
+            string data;
+            if (m_iAi > 0)
+                return Command("#01", out data) ? SerialModuleForm.ParseSignedValues(data) : null;
+            if (!Command("$016", out data) || data.Length < 4)
+                return null;
+            string[] dout = SerialModuleForm.HexToBits(data.Substring(0, 2), m_iDo), di = SerialModuleForm.HexToBits(data.Substring(2, 2), m_iDi);
+            if (dout == null || di == null)
+                return null;
+            List<string> values = new List<string>(di);
+            values.AddRange(dout);
+            return values.ToArray();
+        }
+
+        /// <summary>One output (the output choice) on or off.</summary>
+        protected override bool WriteValue(int channel, string value)
+        {
+            bool on;
+            string data;
+            return SerialModuleForm.TryParseOnOff(value, out on) && Command("#011" + channel.ToString("X1") + (on ? "01" : "00"), out data);
         }
     }
 

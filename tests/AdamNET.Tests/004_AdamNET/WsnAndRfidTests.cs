@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -61,42 +62,47 @@ namespace AdamNET.Tests.Part004
             Assert.Equal(new[] { "Firmware 1.05", "25.500", "30.000" }, new[] { list.Items[0].SubItems[2].Text, list.Items[1].SubItems[2].Text, list.Items[2].SubItems[2].Text });
         }
 
-        [Fact]
-        public void TagSearchReadsTheTagsThroughTheReaderOnTheComPort()
+        /// <summary>Runs act with the reader on COM9, a pseudo-terminal pair whose other end answers each
+        /// line with answer's reply; gives the lines the reader got.</summary>
+        private static List<string> WithReader(Func<string, string> answer, Action<RFIDReaderObj> act)
         {
             string dir = Path.Combine(Path.GetTempPath(), "rfid-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Process socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + dir + "/prog pty,raw,echo=0,link=" + dir + "/reader") { UseShellExecute = false });
+            List<string> lines = new List<string>();
             try
             {
                 for (int i = 0; i < 50 && !(File.Exists(dir + "/prog") && File.Exists(dir + "/reader")); i++)
                     System.Threading.Thread.Sleep(100);
-                Task<string> reader = Task.Run(() =>
+                Task.Run(() =>
                 {
                     using (FileStream input = new FileStream(dir + "/reader", FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
                     using (FileStream output = new FileStream(dir + "/reader", FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
                     {
                         StringBuilder line = new StringBuilder();
                         int b;
-                        while ((b = input.ReadByte()) != '\r')
-                            line.Append((char)b);
-                        byte[] reply = Encoding.ASCII.GetBytes("!E2001,4117;E2002,4150\r");
-                        output.Write(reply, 0, reply.Length);
-                        output.Flush();
-                        return line.ToString();
+                        while ((b = input.ReadByte()) >= 0)
+                        {
+                            if (b != '\r')
+                            {
+                                line.Append((char)b);
+                                continue;
+                            }
+                            lock (lines)
+                                lines.Add(line.ToString());
+                            byte[] reply = Encoding.ASCII.GetBytes(answer(line.ToString()) + "\r");
+                            line.Clear();
+                            output.Write(reply, 0, reply.Length);
+                            output.Flush();
+                        }
                     }
                 });
                 Environment.SetEnvironmentVariable("ADAM_COM9", dir + "/prog");
                 RFIDReaderObj rfid = new RFIDReaderObj { comPort = 9 };
                 Assert.Equal(RFIDReaderLib.RET_OK, RFIDReaderLib.OpenRfidComPort(ref rfid));
-                TreeView tree = new TreeView();
-                tree.SelectedNode = tree.Nodes.Add("RFID").Nodes.Add("COM9");
-                FormRfidInventory inventory = new FormRfidInventory(ref tree, ref rfid);
-                Assert.True(inventory.StartTagInventory());
-                Assert.Equal(":INV", reader.Result);
-                Assert.Equal("4150", inventory.GetTagList()[1].moduleId);
-                Assert.Equal(new[] { "Batch", "E2001", "E2002" }, new[] { tree.SelectedNode.Nodes[0].Text, tree.SelectedNode.Nodes[1].Text, tree.SelectedNode.Nodes[2].Text });
+                act(rfid);
                 RFIDReaderLib.CloseRfidComPort(ref rfid);
+                return lines;
             }
             finally
             {
@@ -104,6 +110,40 @@ namespace AdamNET.Tests.Part004
                 socat.Kill();
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void TagSearchReadsTheTagsThroughTheReaderOnTheComPort()
+        {
+            List<string> lines = WithReader(line => "!E2001,4117;E2002,4150", rfid =>
+            {
+                TreeView tree = new TreeView();
+                tree.SelectedNode = tree.Nodes.Add("RFID").Nodes.Add("COM9");
+                FormRfidInventory inventory = new FormRfidInventory(ref tree, ref rfid);
+                Assert.True(inventory.StartTagInventory());
+                Assert.Equal("4150", inventory.GetTagList()[1].moduleId);
+                Assert.Equal(new[] { "Batch", "E2001", "E2002" }, new[] { tree.SelectedNode.Nodes[0].Text, tree.SelectedNode.Nodes[1].Text, tree.SelectedNode.Nodes[2].Text });
+            });
+            Assert.Equal(":INV", lines[0]);
+        }
+
+        [Fact]
+        public void TagIoPageShowsTheModulesInputsAndSetsAnOutput()
+        {
+            // the 4150 behind the tag: DI 0x55, DO 3 on ("!(DO)(DI)00")
+            List<string> lines = WithReader(line => line.EndsWith("$016") ? "!085500" : ">", rfid =>
+            {
+                StatusStrip bar = new StatusStrip();
+                RFIDTagObj tag = new RFIDTagObj { epc = "E2002", moduleId = "4150", bIsOnLineMode = true };
+                using (FormAdamIO page = new FormAdamIO(Adam4000Type.Adam4150, rfid, tag, ref bar))
+                {
+                    MethodInfo read = typeof(FormAdamIO).GetMethod("ReadValues", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Assert.Equal(new[] { "1", "0", "1", "0", "1", "0", "1", "0", "0", "0", "1", "0", "0", "0", "0" }, (string[])read.Invoke(page, null));
+                    MethodInfo write = typeof(FormAdamIO).GetMethod("WriteValue", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Assert.True((bool)write.Invoke(page, new object[] { 5, "on" }));
+                }
+            });
+            Assert.Equal(new[] { "E2002:$016", "E2002:#011501" }, lines);
         }
     }
 }
