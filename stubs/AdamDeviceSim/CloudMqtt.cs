@@ -63,12 +63,12 @@ namespace AdamDeviceSim
                 { "ipaddr", string.Join(".", Ip) }, { "profile", profile } }.ToString(Newtonsoft.Json.Formatting.None));
         }
 
-        /// <summary>An MQTT setting as Module6000.cs keeps it.</summary>
+        /// <summary>An MQTT setting as Module6000.cs keeps it (broker 0's, where the program set the two-broker names).</summary>
         private string Kept(string name)
         {
             string reply;
             lock (this)
-                reply = Cloud("01", false, name);
+                reply = Cloud("01", false, m_cloudSets.Any(s => s.StartsWith("MQTTB0")) ? "MQTTB0" + name.Substring(4) : name);
             return reply != null ? reply.Substring(1) : "";
         }
 
