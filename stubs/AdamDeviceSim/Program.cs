@@ -988,6 +988,8 @@ namespace AdamDeviceSim
                         Start("stream", eth.Stream);   // DataStream.cs
                         if (get("secure", "0") == "1")
                             StartSecure(eth);
+                        else if (!amax)
+                            StartWeb(eth);   // WebService.cs
                     }
                     if (opt.ContainsKey("broker"))
                         eth.CloudStart(opt["broker"]);

@@ -26,7 +26,8 @@ namespace AdamDeviceSim
     /// <summary>One HTTP request as the service reads it.</summary>
     class HttpRequest
     {
-        public string Method, Path, Cookie, Body;
+        public string Method, Path, Cookie, Body, Authorization;
+        public byte[] Data;   // the body as sent
     }
 
     /// <summary>One HTTP reply: status, body and, after a login, the session cookie to set.</summary>
@@ -131,17 +132,7 @@ namespace AdamDeviceSim
                     {
                         HttpReply reply = module.Handle(request);
                         Program.Log("tcp 443 from " + peer + ": " + request.Method + " " + request.Path + " -> " + reply.Status);
-                        byte[] body = Encoding.UTF8.GetBytes(reply.Body);
-                        string head = "HTTP/1.1 " + reply.Status + " " + (reply.Status == 200 ? "OK" : reply.Status == 401 ? "Unauthorized" : "Not Found") + "\r\n" +
-                            "Content-Type: " + (reply.Body.StartsWith("{") ? "application/json" : "text/plain") + "\r\n" +
-                            "Content-Length: " + body.Length + "\r\n" +
-                            (reply.SetCookie == null ? "" : "Set-Cookie: " + reply.SetCookie + "; Path=/; Secure; HttpOnly\r\n") +
-                            "Connection: keep-alive\r\n\r\n";
-                        byte[] bytes = new byte[Encoding.ASCII.GetByteCount(head) + body.Length];
-                        Encoding.ASCII.GetBytes(head, 0, head.Length, bytes, 0);
-                        Array.Copy(body, 0, bytes, bytes.Length - body.Length, body.Length);
-                        tls.Stream.Write(bytes, 0, bytes.Length);
-                        tls.Stream.Flush();
+                        Write(tls.Stream, reply);
                     }
                 }
                 catch (Exception ex)
@@ -152,9 +143,26 @@ namespace AdamDeviceSim
             Program.Log("tcp 443: " + peer + " closed");
         }
 
+        /// <summary>Sends one reply on a kept-alive connection.</summary>
+        internal static void Write(Stream s, HttpReply reply)
+        {
+            byte[] body = Encoding.UTF8.GetBytes(reply.Body);
+            string head = "HTTP/1.1 " + reply.Status + " " + (reply.Status == 200 ? "OK" : reply.Status == 401 ? "Unauthorized" : reply.Status == 400 ? "Bad Request" : "Not Found") + "\r\n" +
+                "Content-Type: " + (reply.Body.StartsWith("{") ? "application/json" : reply.Body.StartsWith("<") ? "text/html" : "text/plain") + "\r\n" +
+                "Content-Length: " + body.Length + "\r\n" +
+                (reply.SetCookie == null ? "" : "Set-Cookie: " + reply.SetCookie + "; Path=/; Secure; HttpOnly\r\n") +
+                "Connection: keep-alive\r\n\r\n";
+            byte[] bytes = new byte[Encoding.ASCII.GetByteCount(head) + body.Length];
+            Encoding.ASCII.GetBytes(head, 0, head.Length, bytes, 0);
+            Array.Copy(body, 0, bytes, bytes.Length - body.Length, body.Length);
+            s.Write(bytes, 0, bytes.Length);
+            s.Flush();
+        }
+
         /// <summary>The next request on the connection: request line, headers, Content-Length bytes of body; null at its end.
-        /// Lines may end in a bare LF, as the client's AppendLine gives them under Mono.</summary>
-        private static HttpRequest Read(Stream s)
+        /// Lines may end in a bare LF, as the client's AppendLine gives them under Mono. A client that
+        /// waits for "100 Continue" before its body gets it.</summary>
+        internal static HttpRequest Read(Stream s)
         {
             List<byte> head = new List<byte>();
             int b;
@@ -180,11 +188,19 @@ namespace AdamDeviceSim
                     int.TryParse(value, out length);
                 else if (key == "cookie")
                     request.Cookie = value;
+                else if (key == "authorization")
+                    request.Authorization = value;
+                else if (key == "expect" && value.ToLowerInvariant() == "100-continue")
+                {
+                    byte[] go = Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n");
+                    s.Write(go, 0, go.Length);
+                }
             }
             byte[] body = new byte[length];
             for (int got = 0, n; got < length; got += n)
                 if ((n = s.Read(body, got, length - got)) <= 0)
                     return null;
+            request.Data = body;
             request.Body = Encoding.UTF8.GetString(body);
             return request;
         }

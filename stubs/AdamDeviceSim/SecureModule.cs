@@ -477,13 +477,20 @@ namespace AdamDeviceSim
             return new HttpReply { Status = 404, Body = "Not found" };
         }
 
+        /// <summary>The subject of the certificate profile set ("CN=..., O=...").</summary>
+        private string ProfileSubject()
+        {
+            return string.Join(", ", new[] { "CN", "OU", "O", "L", "ST", "C" }
+                .Where(k => !string.IsNullOrEmpty((string)m_certProfile[k])).Select(k => k + "=" + (string)m_certProfile[k]));
+        }
+
         private HttpReply Certificates(bool post, string path, string text, JObject body)
         {
             switch (path)
             {
                 case "/PKIinfo":
                     if (!post)
-                        return Json(new { SupSer = 0x01 | 0x02, Md = m_pkiMode });
+                        return Json(new { SupSer = PkiModes, Md = m_pkiMode });
                     m_pkiMode = (int?)body["Md"] ?? m_pkiMode;
                     return Text("Done");
                 case "/SetCertProfile":
@@ -495,8 +502,7 @@ namespace AdamDeviceSim
                     if (m_pkiTask == 1)
                         return Text("Busy");
                     m_pkiTask = 1;
-                    string subject = string.Join(", ", new[] { "CN", "OU", "O", "L", "ST", "C" }
-                        .Where(k => !string.IsNullOrEmpty((string)m_certProfile[k])).Select(k => k + "=" + (string)m_certProfile[k]));
+                    string subject = ProfileSubject();
                     int days = (int?)m_certProfile["Day"] ?? 365;
                     new Thread(() =>
                     {

@@ -2,7 +2,8 @@
 // the program's WISE page (FormMain.11.cs: images 57-59 -> AfterSelect_LoadDeviceWebPage):
 //   search     device id 0x6A 0x50 (WISE-4000/LAN, model 50): the program's image 57; the page links
 //              to the module's web page.
-//   HTTP 80    "/" the module's web page: its inputs and outputs; "/?do<n>=0|1" sets output n first.
+//   HTTP 80    "/" the module's web page: its inputs and outputs; "/?do<n>=0|1" sets output n first
+//              (served by the module's web service, WebService.cs).
 //   Modbus/TCP the module's I/O as the other modules (DI coils 1.., DO coils 17..), and holding
 //              registers 0xFFFD-0xFFFF the model, 0x4050 "/L" "AN", as a favourite's connection
 //              check reads them (FormMain.2.cs: "WISE-4050/LAN").
@@ -60,7 +61,6 @@ namespace AdamDeviceSim
             m.Regs[0xFFFC] = (ushort)int.Parse(m.Model.Number.ToString(), System.Globalization.NumberStyles.HexNumber);
             m.Regs[0xFFFD] = ('/' << 8) | 'L';
             m.Regs[0xFFFE] = ('A' << 8) | 'N';
-            Start("http 80", () => WebPage(m));
             m.HardwareType = new byte[] { 0x4D, 0x02 };
             m.ApSsid = "WISE-" + m.Model.Number + "_" + BitConverter.ToString(m.Mac, 3).Replace("-", "");
             string air = Environment.GetEnvironmentVariable("SIM_AIR");
@@ -80,32 +80,18 @@ namespace AdamDeviceSim
             return sb.Append("</table></body></html>").ToString();
         }
 
-        private static void WebPage(Module m)
+        /// <summary>The web page at "/" (WebService.cs serves it); "/?do(n)=0|1" sets output n first.</summary>
+        public static string WisePage(Module m, string path)
         {
-            TcpListener listener = new TcpListener(IPAddress.Any, WebPort);
-            listener.Start();
-            while (true)
+            lock (m)
             {
-                using (Socket client = listener.AcceptSocket())
+                foreach (Match set in Regex.Matches(path, @"[?&]do(\d+)=([01])"))
                 {
-                    byte[] buf = new byte[4096];
-                    int n = client.Receive(buf);
-                    string request = Encoding.ASCII.GetString(buf, 0, n).Split('\r')[0];
-                    string page;
-                    lock (m)
-                    {
-                        foreach (Match set in Regex.Matches(request, @"[?&]do(\d+)=([01])"))
-                        {
-                            int ch = int.Parse(set.Groups[1].Value);
-                            if (ch < m.Model.Do)
-                                m.Bits[Module.DoStart + ch] = set.Groups[2].Value == "1";
-                        }
-                        page = Page(m);
-                    }
-                    byte[] body = Encoding.ASCII.GetBytes(page);
-                    client.Send(Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Type: text/html\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n").Concat(body).ToArray());
-                    Log("http 80: " + request);
+                    int ch = int.Parse(set.Groups[1].Value);
+                    if (ch < m.Model.Do)
+                        m.Bits[Module.DoStart + ch] = set.Groups[2].Value == "1";
                 }
+                return Page(m);
             }
         }
     }
