@@ -1,7 +1,7 @@
 // Stand-in for an Ethernet module's web service on HTTP port 80 (every module not in secure mode,
 // not a coupler): HTTP/1.1 with kept-alive connections (SecureHttps.Read/Write). A WISE module's "/"
-// is its web page (Wise.cs); everything else needs Basic authorization as root with the module's
-// password (--password), else 401:
+// is its web page (Wise.cs); a request with Basic authorization must carry root and the module's
+// password (--password), else it gets 401 (the EdgeHub bind dialog's requests carry none):
 //   POST /file_xfer      a group configuration's file (FormGroupConfig.HttpUploadFileHelper), multipart
 //                        form data: "length" (the file's size), "type" (0 firmware, 1 or 10
 //                        configuration, 4 configuration with its IP settings, 2 HTML) and the
@@ -97,7 +97,7 @@ namespace AdamDeviceSim
             if (m_module.ApSsid != null && (r.Path == "/" || r.Path.StartsWith("/?do")))
                 return new HttpReply { Body = Program.WisePage(m_module, r.Path) };
             string expected = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("root:" + m_module.Password));
-            if (r.Authorization != expected)
+            if (r.Authorization != null && r.Authorization != expected)
                 return new HttpReply { Status = 401, Body = "Unauthorized" };
             if (r.Path == "/file_xfer" && r.Method == "POST")
                 return FileTransfer(r);
@@ -175,8 +175,8 @@ namespace AdamDeviceSim
                 }
                 if (broker.Success && post && broker.Groups[1].Value == "AddB")
                 {
-                    byte[] pem;
-                    if (!WebService.Form(r.Data).TryGetValue("file", out pem))
+                    byte[] pem = WebService.Form(r.Data).Values.FirstOrDefault();   // the one part, a file
+                    if (pem == null)
                         return new HttpReply { Status = 400, Body = "Bad Request" };
                     byte[] der = Convert.FromBase64String(string.Concat(Encoding.ASCII.GetString(pem).Split('\n').Where(l => !l.StartsWith("-----")).Select(l => l.Trim())));
                     string name = "broker" + broker.Groups[2].Value + "-ca.der";

@@ -8,6 +8,10 @@
 // kept; notifying devices publishes "Advantech/<MAC>/set/ota" with the file's download address
 // (GET /connect/device/groupconfig/file/<id>), and each module's answer on ".../ack/set/ota" is logged.
 // A firmware upgrade (of the firmware it was told it holds) is recorded per device as an OTA task.
+// A device created with X.509 (useX509, its certificate signing request in x509CsrRmq) gets a
+// certificate for the request's key, signed by the service's own CA; its credential's x509 then
+// carries status 1, the CA and the certificate (base64 of PEM), else status 0. The certificate
+// profile a module's request is made for: GET /connect/cert/profile (the organisation, vhost "edgehub").
 // Usage: mono EdgeHubSim.exe [--port 8080] [--user user@example.com] [--password edgehub]
 //        [--tenant Plant] [--org "Line A"] [--broker 10.77.0.2:1883] [--address 10.77.0.2]
 //        [--device name,ADAM-6017,MAC (a device created before)] [--firmware id,id (firmware it holds)]
@@ -43,7 +47,7 @@ namespace EdgeHubSim
         private static int s_nextId = 1;
         private static MqttConnection s_broker;
 
-        private static void Log(string line)
+        internal static void Log(string line)
         {
             Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff") + " " + line);
         }
@@ -61,7 +65,7 @@ namespace EdgeHubSim
                 { "devId", device["devid"] },
                 { "protocols", new JObject { { "mqtt", new JObject { { "host", broker[0] }, { "port", int.Parse(broker[1]) }, { "ssl", false },
                     { "username", s_opt["broker-user"] }, { "password", s_opt["broker-password"] } } } } },
-                { "x509", new JObject { { "status", 0 } } },
+                { "x509", device["x509"] ?? new JObject { { "status", 0 } } },
             };
         }
 
@@ -117,6 +121,8 @@ namespace EdgeHubSim
             string route = req.HttpMethod + " " + string.Join("/", after.Take(after.Length - (last.All(char.IsDigit) ? 1 : 0)));
             switch (route)
             {
+                case "GET cert/profile":
+                    return Tuple.Create(200, (JToken)new JObject { { "organization", s_opt["org"] }, { "vhost", "edgehub" } });
                 case "POST set/tenant":
                     return (string)body["tenant"] == "T-1" ? Tuple.Create(200, (JToken)new JObject()) : Tuple.Create(400, error("no such tenant"));
                 case "POST token/refresh":
@@ -141,6 +147,8 @@ namespace EdgeHubSim
                             return Tuple.Create(400, (JToken)new JObject { { "code", 4002 }, { "result", "Device name repeated" } });
                         JObject device = new JObject { { "devid", s_nextId++ }, { "name", name }, { "type", ProductName(product) }, { "mac", mac },
                             { "deviceserial", mac }, { "model", ProductName(product) }, { "orgId", (int)body["orgId"] } };
+                        if ((bool?)body["useX509"] == true)
+                            device["x509"] = X509.Sign((string)body["x509CsrRmq"]);   // X509.cs
                         s_devices.Add(device);
                         return Tuple.Create(200, (JToken)new JObject { { "devId", device["devid"] } });
                     }

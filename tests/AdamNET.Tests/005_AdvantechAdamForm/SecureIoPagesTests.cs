@@ -34,7 +34,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
             return "{}";
         }
 
-        private static DeviceSessionManager Sessions(RecordingHttpClient http)
+        internal static DeviceSessionManager Sessions(RecordingHttpClient http)
         {
             var sessions = new DeviceSessionManager();
             sessions.CreateSession(Mac, "127.0.0.1", new AdamRestfulClient("127.0.0.1", Mac, http, false));
