@@ -54,7 +54,10 @@ namespace AdamNET.Tests.AdvantechAdamForm
                     while (!head.ToString().EndsWith("\r\n\r\n"))
                         head.Append((char)s.ReadByte());
                     if (head.ToString().Contains("100-continue"))
-                        s.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
+                    {
+                        byte[] go = Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n");
+                        s.Write(go, 0, go.Length);
+                    }
                     int length = int.Parse(head.ToString().Split('\n').First(l => l.StartsWith("Content-Length:")).Substring(15).Trim());
                     byte[] body = new byte[length];
                     for (int got = 0; got < length; )
