@@ -60,7 +60,7 @@ namespace AdamDeviceSim
             { 4069, new[] { 0, 0, 0, 0, 8 } }, { 4150, new[] { 0, 0, 0, 7, 8 } }, { 4168, new[] { 0, 0, 0, 0, 8 } },
             { 6350, new[] { 0, 0, 0, 18, 18 } }, { 217, new[] { 8, 0, 0, 0, 0 } },
             { 250, new[] { 0, 0, 0, 8, 8 } }, { 5070, new[] { 0, 0, 0, 0, 0 } }, { 5072, new[] { 0, 0, 0, 0, 0 } },
-            { 5000, new[] { 0, 0, 0, 0, 0 } }, { 5017, new[] { 8, 1, 0, 0, 0 } }, { 5018, new[] { 7, 10, 0, 0, 0 } }, { 5051, new[] { 0, 0, 0, 16, 0 } },
+            { 5000, new[] { 0, 0, 0, 0, 0 } }, { 5017, new[] { 8, 1, 0, 0, 0 } }, { 5018, new[] { 7, 10, 0, 0, 0 } }, { 5051, new[] { 0, 0, 0, 16, 0 } }, { 5024, new[] { 0, 0, 4, 0, 0 } },
             { 5056, new[] { 0, 0, 0, 0, 16 } },
         };
 
@@ -258,7 +258,7 @@ namespace AdamDeviceSim
 
         private string Answer(char lead, string aa, string rest)
         {
-            string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) : null;
+            string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) ?? SlotOutputAnswer(lead, aa, rest) : null;   // Adam5000.cs, Adam5000Outputs.cs
             if (slotReply != null)
                 return slotReply;
             string own = Answer6000(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest) ?? DioGroupAnswer(lead, aa, rest)

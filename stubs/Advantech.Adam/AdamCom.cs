@@ -280,6 +280,7 @@ namespace Advantech.Adam
 
         public Modbus Modbus(int address) { return new Modbus(this, address); }
         public AnalogInput AnalogInput(int address) { return new AnalogInput(this, address); }
+        public AnalogOutput AnalogOutput(int address) { return new AnalogOutput(this, address); }
         public DigitalInput DigitalInput(int address) { return new DigitalInput(this, address); }
         public DigitalOutput DigitalOutput(int address) { return new DigitalOutput(this, address); }
         public Counter Counter(int address) { return new Counter(this, address); }

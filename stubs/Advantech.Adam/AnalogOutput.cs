@@ -53,6 +53,14 @@ namespace Advantech.Adam
             return ok;
         }
 
+        public bool GetConfiguration(int slot, int channel, out byte rangeCode)
+        {
+            string[] f;
+            bool ok = Query("Configuration", out f, Fmt(slot), Fmt(channel));
+            rangeCode = ok ? ParseByte(f, 0) : default(byte);
+            return ok;
+        }
+
         public bool GetSafetyValue16Bit(int channel, out int rawValue)
         {
             string[] f;
@@ -102,6 +110,11 @@ namespace Advantech.Adam
             return Command("Configuration", Fmt(channel), Fmt(code));
         }
 
+        public bool SetConfiguration(int slot, int channel, byte code)
+        {
+            return Command("Configuration", Fmt(slot), Fmt(channel), Fmt(code));
+        }
+
         public bool SetSafetyValue16Bit(int channel, int rawValue)
         {
             return Command("SafetyValue16Bit", Fmt(channel), Fmt(rawValue));
@@ -147,6 +160,11 @@ namespace Advantech.Adam
             return IoTables.Format(range);
         }
 
+        public static byte GetRangeCode(Adam5000Type type, int index)
+        {
+            return IoTables.CodeAt(IoTables.Of(type).AoRanges, index);
+        }
+
         public static byte GetRangeCode(Adam6000Type type, int index)
         {
             return IoTables.CodeAt(IoTables.Of(type).AoRanges, index);
@@ -165,6 +183,11 @@ namespace Advantech.Adam
         public static string GetRangeName(Adam6000Type type, byte range)
         {
             return IoTables.Name(range);
+        }
+
+        public static int GetRangeTotal(Adam5000Type type)
+        {
+            return IoTables.Of(type).AoRanges.Length;
         }
 
         public static int GetRangeTotal(Adam6000Type type)

@@ -134,6 +134,7 @@ namespace Advantech.AdamForm
             : base(statusBar, null, com, addr, moduleType, kind, chTotal, modbus, interval)
         {
             SetSlot(slot);
+            ShowOutputRanges(moduleType);
         }
 
         protected SlotModuleForm(StatusStrip statusBar, AdamSocket udp, AdamSocket modbus, int slot, object moduleType, ModuleIoKind kind, int chTotal, int interval)
@@ -142,6 +143,7 @@ namespace Advantech.AdamForm
             adamUDP = udp;
             adamModbus = modbus;
             SetSlot(slot);
+            ShowOutputRanges(moduleType);
         }
 
         private void SetSlot(int slot)
@@ -152,6 +154,36 @@ namespace Advantech.AdamForm
             m_iCoilBase = slot * 16 + 1;
             m_iCoilOutBase = slot * 16 + 1;
             lblTitle.Text = m_szModel + " (Slot " + slot.ToString() + ")";
+        }
+
+        /// <summary>An analog output slot (5024) offers each channel's output range.</summary>
+        private void ShowOutputRanges(object moduleType)
+        {
+            if (m_kind != ModuleIoKind.AnalogOutput || !(moduleType is Adam5000Type))
+                return;
+            ushort[] codes = new ushort[AnalogOutput.GetRangeTotal((Adam5000Type)moduleType)];
+            for (int i = 0; i < codes.Length; i++)
+                codes[i] = AnalogOutput.GetRangeCode((Adam5000Type)moduleType, i);
+            ShowRanges(m_iChTotal, codes, 196);
+        }
+
+        /// <summary>An analog output slot's channel range, through the module's UDP socket or serial port.</summary>
+        private AnalogOutput Outputs
+        {
+            get { return adamUDP != null ? adamUDP.AnalogOutput() : adamCom.AnalogOutput(m_iAddr); }
+        }
+
+        protected override bool ReadRange(int channel, out ushort code)
+        {
+            byte range;
+            bool ok = Outputs.GetConfiguration(m_iSlot, channel, out range);
+            code = range;
+            return ok;
+        }
+
+        protected override bool WriteRange(int channel, ushort code)
+        {
+            return Outputs.SetConfiguration(m_iSlot, channel, (byte)code);
         }
 
         protected override string ReadInfo()

@@ -9,12 +9,13 @@ namespace AdamNET.Tests.AdvantechAdamForm
 {
     public class SerialModuleWindowsTests
     {
-        // An ADAM-4017 at address 01 (9600 baud, no checksum, ranges +/- 10 V); the commands are kept.
-        private class Adam4017 : AdamCom
+        // A module at address 01 (9600 baud, no checksum, input ranges +/- 10 V, output ranges 0~10 V,
+        // values 1.000); the commands are kept.
+        private class SerialModule : AdamCom
         {
             public readonly List<string> Sent = new List<string>();
 
-            public Adam4017() : base(9)
+            public SerialModule() : base(9)
             {
             }
 
@@ -22,7 +23,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
             {
                 string aa = cmd.Substring(1, 2);
                 Sent.Add(cmd.TrimEnd('\r'));
-                reply = (cmd[0] == '#' ? ">+01.000" : "!" + aa + (cmd.Contains("?ModuleConfig") ? "1,9600,0,0" : cmd.Contains("?InputRange") ? "1" : "")) + "\r";
+                reply = (cmd[0] == '#' ? ">+01.000" : "!" + aa + (cmd.Contains("?ModuleConfig") ? "1,9600,0,0" : cmd.Contains("?InputRange") ? "1" : cmd.Contains("?Configuration") ? "22" : cmd.Contains("6C") ? "+01.000" : "")) + "\r";
                 return true;
             }
         }
@@ -33,7 +34,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
             StatusStrip bar = new StatusStrip();
             TreeView tree = new TreeView();
             tree.SelectedNode = tree.Nodes.Add("4017(01h)");
-            Adam4017 module = new Adam4017();
+            SerialModule module = new SerialModule();
             AdamCom com = module;
             using (FormAdam4017_18 form = new FormAdam4017_18(ref bar, ref tree, ref com, 1, Adam4000Type.Adam4017, 60000))
             {
@@ -52,6 +53,24 @@ namespace AdamNET.Tests.AdvantechAdamForm
             Assert.Contains("$01=ModuleConfig,26,19200,1,0", module.Sent);
             Assert.Equal("4017(1Ah)", tree.SelectedNode.Text);
             Assert.Contains("$1A=InputRange,2,6", module.Sent);
+        }
+
+        [Fact]
+        public void Adam5024SlotWindowSetsAChannelsOutputRange()
+        {
+            StatusStrip bar = new StatusStrip();
+            SerialModule module = new SerialModule();
+            AdamCom com = module;
+            using (FormAdam5024 form = new FormAdam5024(ref bar, ref com, 1, 1, Adam5000Type.Adam5024, 60000, false))
+            {
+                form.Show();
+                ComboBox[] range = form.Controls.OfType<Panel>().Last().Controls.OfType<ComboBox>().ToArray();
+                Assert.Equal("0~10 V", range[1].Text);
+                range[0].SelectedIndex = 2;
+                range[1].SelectedItem = "+/- 10 V";
+                form.Controls.OfType<Panel>().Last().Controls.OfType<Button>().Single().PerformClick();
+            }
+            Assert.Contains("$01=Configuration,1,2,23", module.Sent);
         }
     }
 }
