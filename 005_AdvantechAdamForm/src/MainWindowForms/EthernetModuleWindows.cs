@@ -81,9 +81,42 @@ namespace Advantech.AdamForm
         public Form217AISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ScanInterval(i_iTimeout), i_szModbusXml, -1) { }
     }
 
-    public class Form518EAISetting : EthernetModuleForm
+    /// <summary>
+    /// Window of the ADAM-518E, an ADAM-500 on Ethernet with the eight thermocouple inputs of an
+    /// ADAM-6018+ (as its GCL window shows them): each channel in its range's unit, read at the
+    /// Modbus table's "AI value"; the panel shows a channel's input range and sets another one of
+    /// the module's ranges, given by its name, read back from the module.
+    /// </summary>
+    public class Form518EAISetting : ModbusTableModuleForm
     {
-        public Form518EAISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam500Type i_Adam500Type, int[] i_iTimeout, string i_szModbusXml) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam500Type, ModuleIoKind.AnalogInput, 8, i_iTimeout) { }
+        private const Adam6000Type InputType = Adam6000Type.Adam6018Plus;
+
+        public Form518EAISetting(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam500Type i_Adam500Type, int[] i_iTimeout, string i_szModbusXml)
+            : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, InputType, ScanInterval(i_iTimeout), i_szModbusXml, -1)
+        {
+            m_szModel = lblTitle.Text = Text = SerialModuleForm.ModelName(i_Adam500Type);
+            if (m_statusBarMain != null && m_statusBarMain.Items.Count > 0)
+                m_statusBarMain.Items[0].Text = m_szModel + ":";
+            SetChannels(ChannelNames("Ch", m_ranges.Count), true);
+            cbxChannel.SelectedIndexChanged += (s, e) => txtValue.Text = AnalogInput.GetRangeName(InputType, m_ranges[cbxChannel.SelectedIndex]);
+            txtValue.Text = AnalogInput.GetRangeName(InputType, m_ranges[0]);
+        }
+
+        /// <summary>Sets the channel's input range by its name; a name that is not one of the module's ranges is refused.</summary>
+        protected override bool WriteValue(int channel, string value)
+        {
+            for (int i = 0; i < AnalogInput.GetRangeTotal(InputType); i++)
+            {
+                byte code = AnalogInput.GetRangeCode(InputType, i), kept;
+                if (AnalogInput.GetRangeName(InputType, code) != value)
+                    continue;
+                if (!adamUDP.AnalogInput().SetInputRange(channel, code) || !adamUDP.AnalogInput().GetInputRange(channel, out kept))
+                    return false;
+                m_ranges[channel] = kept;
+                return kept == code;
+            }
+            return false;
+        }
     }
 
     /// <summary>One channel of an ADAM-6200 module: an analog input with its alarm, or an output (100 + channel).</summary>
@@ -103,10 +136,10 @@ namespace Advantech.AdamForm
         private static readonly string[] s_szRows = { "AI value", "AO value", "DI status", "DO status" };
         private static readonly string[] s_szPrefix = { "Ch", "AO", "DI", "DO" };
         private Adam6000Type m_type;
-        private int[] m_iStart = new int[4];
+        private int[] m_iStart = { 1, 1, 1, 17 };   // without a table (the ADAM-500 path reads none): the module's own first addresses
         // Kind (index into the rows above), channel and range of each line; the lines of the output choice
         private List<int> m_kinds = new List<int>(), m_chs = new List<int>(), m_outputs = new List<int>();
-        private List<byte> m_ranges = new List<byte>();
+        protected List<byte> m_ranges = new List<byte>();
 
         public ModbusTableModuleForm()
         {
@@ -120,7 +153,7 @@ namespace Advantech.AdamForm
             m_adamList = adamList;
             m_type = type;
             int[] totals = { AnalogInput.GetChannelTotal(type), AnalogOutput.GetChannelTotal(type), DigitalInput.GetChannelTotal(type), DigitalOutput.GetChannelTotal(type) };
-            for (int k = 0; k < 4; k++)
+            for (int k = 0; k < 4 && !string.IsNullOrEmpty(modbusXml); k++)
                 UtClass.GetFlexibleModbusAddressInfo(modbusXml, k < 2 ? "ref4x" : "ref0x", s_szRows[k], FlexibleModbusAddr_QueryType.Base, out m_iStart[k]);
             List<string> names = new List<string>();
             for (int k = 0; k < 4 && channel < 0; k++)
