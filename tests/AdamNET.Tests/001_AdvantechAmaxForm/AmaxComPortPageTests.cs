@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Advantech.Adam;
+using Advantech.AmaxForm;
+using Advantech.AmaxLib.Core;
+using Xunit;
+
+namespace AdamNET.Tests.AmaxForm
+{
+    /// <summary>The COM port page of an AMAX-5090 in a coupler's slot 0, through the shipped module description.</summary>
+    public class AmaxComPortPageTests
+    {
+        private static readonly Encoding Latin1 = Encoding.GetEncoding("ISO-8859-1");
+
+        // The coupler on a loopback address: one AMAX-5090 whose objects are the description's defaults
+        // (RS-485, 9600 bps, 8N1, Modbus RTU port 1); an SDO write is kept and read back.
+        private static UdpClient Coupler(string ip, List<string> writes)
+        {
+            var sdo = new Dictionary<string, byte[]> { { "800000", new byte[] { 2 } }, { "800100", new byte[] { 3 } }, { "800200", new byte[] { 0 } },
+                { "800300", new byte[] { 0 } }, { "800400", new byte[] { 10, 0 } }, { "800500", new byte[] { 1, 0 } }, { "800600", new byte[] { 0 } } };
+            var udp = new UdpClient(new IPEndPoint(IPAddress.Parse(ip), 1025));
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        IPEndPoint from = null;
+                        string cmd = Latin1.GetString(udp.Receive(ref from)).TrimEnd('\r'), reply;
+                        if (cmd.StartsWith("#00SDO"))
+                            reply = ">00" + Latin1.GetString(sdo[cmd.Substring(6, 6)]);
+                        else if (cmd.StartsWith("$00SDO"))
+                        {
+                            sdo[cmd.Substring(6, 6)] = Latin1.GetBytes(cmd.Substring(13));
+                            writes.Add(cmd.Substring(6, 6) + "=" + string.Join(",", Latin1.GetBytes(cmd.Substring(13))));
+                            reply = "!00";
+                        }
+                        else
+                            reply = cmd == "$01SN" ? "!0101" : cmd == "$01FIMG" ? "!01v1.4.1_70.1.034" : cmd == "$01GTS" ? "!01" + "00000001" + "00000001" + "00000000" + "00"
+                                : cmd == "$00GPRV" ? "!00000013FE0000509000010001" : cmd == "$00SM" ? "!0050900000" : cmd == "$00SR" ? "!0000010001"
+                                : cmd == "#00SS" ? ">000" : cmd.StartsWith("#00PDO") ? ">00" : "?01";
+                        byte[] answer = Latin1.GetBytes(reply + "\r");
+                        udp.Send(answer, answer.Length, from);
+                    }
+                }
+                catch (SocketException) { }
+                catch (ObjectDisposedException) { }
+            }) { IsBackground = true }.Start();
+            return udp;
+        }
+
+        private static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        [Fact]
+        public void PageShowsTheModulesSettingsRefusesAFrameItLacksAndWritesOneItHas()
+        {
+            var writes = new List<string>();
+            using (Coupler("127.0.0.72", writes))
+            using (var view = new SettingAmaxComPort())
+            {
+                var sys = new EcatSystem(AdamType.Amax5070);
+                Assert.True(sys.AppendEsiFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "EtherCatESI")));
+                Assert.True(sys.Connect("127.0.0.72", new[] { 1000, 1000, 1000 }));
+                Assert.True(sys.RefreshSystem());
+                Type pageType = typeof(SettingAmaxComPort).Assembly.GetType("Advantech.AmaxForm.TabAmaxComPortPage");
+                object page = Activator.CreateInstance(pageType, sys, 0, view);
+                var messages = new List<string>();
+                pageType.GetEvent("ShowErrorMessage").AddEventHandler(page, new EventHandler_ShowErrorMessage((isError, title, text) => messages.Add(title + ": " + text)));
+                pageType.GetMethod("RefreshComSettings").Invoke(page, null);
+
+                ComboBox baud = Field<ComboBox>(view, "cbxBaudrate"), dataBits = Field<ComboBox>(view, "cbxDataBits"), parity = Field<ComboBox>(view, "cbxParity");
+                Assert.Equal("RS-485", Field<ComboBox>(view, "cbxInterface").Text);
+                Assert.Equal("9600 bps", baud.Text);
+                Assert.Equal("8 None", dataBits.Text + " " + parity.Text);
+                Assert.Equal("1", Field<TextBox>(view, "txtModbusRtuPort").Text);
+
+                Action apply = () => typeof(SettingAmaxComPort).GetMethod("btnApply_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { null, EventArgs.Empty });
+                dataBits.SelectedItem = "7";
+                apply();
+                Assert.Equal("Error: The combination of DataBits, StopBits, and Parity is not supported.", messages.Last());
+                Assert.DoesNotContain(writes, w => w.StartsWith("800200"));
+
+                baud.SelectedItem = "115200 bps";
+                dataBits.SelectedItem = "8";
+                parity.SelectedItem = "Even";
+                apply();
+                Assert.Equal("Information: Apply Setting Successfully", messages.Last());
+                Assert.Contains("800100=7,0", writes);   // a USINT goes as two bytes
+                Assert.Contains("800200=2,0", writes);
+                Assert.Equal("115200 bps Even", baud.Text + " " + parity.Text);
+            }
+        }
+    }
+}
