@@ -21,7 +21,7 @@
 // A downloaded Modbus address table moves its rows' addresses (ModbusMap.cs).
 // Usage: mono AdamDeviceSim.exe --type 6050 --ip 10.77.0.2 [--mac 02:00:00:4d:00:02] [--name 6050]
 //        [--fw 5.04] [--password 00000000] [--secure 1] [--hwtype 4D42] [--devid 6050] [--serial /dev/pts/N --address 01 --serial-type 4050]
-//        (--serial-type WSN: a wireless coordinator with its nodes, Wsn.cs; RFID: an RFID reader, Rfid.cs;
+//        (--serial-type WSN: a wireless coordinator with its nodes, Wsn.cs, --boot-loader 1 its radio in its boot loader; RFID: an RFID reader, Rfid.cs;
 //        --address 01,03: a module of the serial type at each address on the line)
 // One line per request goes to stdout; it stops on Ctrl+C or when its standard input closes.
 using System;
@@ -1002,7 +1002,7 @@ namespace AdamDeviceSim
                     if (serialType == "RFID")
                         Start("serial", () => RfidReader(path));   // Rfid.cs
                     else if (serialType == "WSN")
-                        Start("serial", () => SerialLine(Coordinator(address, get("serial-fw", "1.05")), path));   // Wsn.cs
+                        Start("serial", () => SerialLine(Coordinator(address, get("serial-fw", "1.05"), get("boot-loader", "0") == "1"), path));   // Wsn.cs
                     else
                     {
                         Module com = new Module(Model.Of(serialType), true, get("serial-fw", "1.05"));

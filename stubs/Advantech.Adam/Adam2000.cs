@@ -27,5 +27,14 @@ namespace Advantech.Adam
             ids = ok ? ParseInts(f, 0) : default(int[]);
             return ok;
         }
+
+        /// <summary>The id each of those modules links to (its router, or the coordinator), in GetNodeIds' order.</summary>
+        public bool GetNodeParents(int type, out int[] parents)
+        {
+            string[] f;
+            bool ok = Query("NodeParents", out f, Fmt(type));
+            parents = ok ? ParseInts(f, 0) : default(int[]);
+            return ok;
+        }
     }
 }

@@ -138,6 +138,17 @@ namespace Advantech.WsnForm
             get { return m_iSlaveId; }
         }
 
+        /// <summary>A coordinator whose radio (MSP430) runs its boot loader, as the main window found, lists no modules: it only takes a firmware update.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (!MSP430UnderBootloderMode)
+                return;
+            lblTitle.Text += " - boot loader mode";
+            listViewModule.Items.Clear();
+            listViewModule.Items.Add(new ListViewItem(new string[] { "Coordinator", m_iSlaveId.ToString("X2") + "h", "Boot loader runs: firmware update only, no end devices or routers" }));
+        }
+
         private TreeNode CoordinatorNode
         {
             get { return m_tree.SelectedNode; }
@@ -247,10 +258,24 @@ namespace Advantech.WsnForm
         }
     }
 
-    /// <summary>Drawing of the network: the coordinator in the middle, routers and end devices around it.</summary>
+    /// <summary>
+    /// Drawing of the network as the coordinator reports it (GetNodeIds, GetNodeParents): the
+    /// coordinator in the middle, its routers around it, the end devices outside, each joined by a
+    /// line to the router or coordinator it links to; the links are listed under the drawing.
+    /// </summary>
     public class FormAdamTopology : WsnFormBase
     {
-        private readonly List<KeyValuePair<string, Color>> m_nodes = new List<KeyValuePair<string, Color>>();
+        private class TopologyNode
+        {
+            public int Id, Parent, Ring;
+            public string Label;
+            public Color Color;
+            public Point Position;
+        }
+
+        private readonly List<TopologyNode> m_nodes = new List<TopologyNode>();
+        private readonly int m_iCoordinatorId;
+        private readonly bool m_bInitialMode;
         private Panel panelDraw;
 
         public FormAdamTopology(ref StatusStrip statusBarMain, int i_iComPort, string i_szCoordinatorId, ref AdamCom i_adamCom, bool i_bInitialMode)
@@ -258,33 +283,65 @@ namespace Advantech.WsnForm
             m_statusBarMain = statusBarMain;
             m_iComPort = i_iComPort;
             adamCom = i_adamCom;
+            m_bInitialMode = i_bInitialMode;
+            int.TryParse(i_szCoordinatorId, System.Globalization.NumberStyles.HexNumber, null, out m_iCoordinatorId);
             lblTitle.Text = "Topology - Coordinator " + i_szCoordinatorId + "h";
-            listViewModule.Visible = false;
+            listViewModule.Columns[2].Text = "Linked to";
+            listViewModule.SetBounds(12, 470, 600, 160);
             panelDraw = new Panel();
             panelDraw.SetBounds(12, 44, 600, 420);
             panelDraw.BackColor = Color.White;
             panelDraw.Paint += new PaintEventHandler(panelDraw_Paint);
             Controls.Add(panelDraw);
+            ClientSize = new Size(640, 640);
         }
 
         public void AddCoordinatorNode(string i_szCoordinatorId)
         {
             m_nodes.Clear();
-            m_nodes.Add(new KeyValuePair<string, Color>("C " + i_szCoordinatorId + "h", Color.Orange));
+            m_nodes.Add(new TopologyNode { Id = m_iCoordinatorId, Parent = -1, Ring = 0, Label = WsnTree.NodeText("Coordinator", m_iCoordinatorId, m_bInitialMode), Color = Color.Orange });
         }
 
         public bool AddRouterNode()
         {
-            return AddFolder(1, Color.SteelBlue);
+            return AddNodes(1, Color.SteelBlue);
         }
 
         public bool AddEndDeviceNode(string i_szCoordinatorId)
         {
-            return AddFolder(0, Color.SeaGreen);
+            return AddNodes(0, Color.SeaGreen);
         }
 
+        /// <summary>Adds the end devices (type 0, outer ring) or routers (type 1, inner ring) with the ids they link to; false when the coordinator does not answer.</summary>
+        private bool AddNodes(int type, Color color)
+        {
+            int[] ids, parents;
+            if (adamCom == null || !adamCom.Adam2000(m_iCoordinatorId).GetNodeIds(type, out ids) || !adamCom.Adam2000(m_iCoordinatorId).GetNodeParents(type, out parents) || parents.Length != ids.Length)
+                return false;
+            for (int i = 0; i < ids.Length; i++)
+            {
+                string name;
+                if (!adamCom.Configuration(ids[i]).GetModuleName(out name))
+                    name = "Module";
+                m_nodes.Add(new TopologyNode { Id = ids[i], Parent = parents[i], Ring = type == 1 ? 1 : 2, Label = WsnTree.NodeText(name.Trim(), ids[i], m_bInitialMode), Color = color });
+            }
+            return true;
+        }
+
+        /// <summary>Spreads each ring's nodes evenly around the coordinator and lists every node with the one it links to.</summary>
         public void LineRelationUpdate(string i_szCoordinatorId)
         {
+            Point center = new Point(panelDraw.Width / 2, panelDraw.Height / 2);
+            int step = (Math.Min(panelDraw.Width, panelDraw.Height) / 2 - 40) / 2;
+            listViewModule.Items.Clear();
+            foreach (TopologyNode node in m_nodes)
+            {
+                List<TopologyNode> ring = m_nodes.FindAll(n => n.Ring == node.Ring);
+                double angle = 2 * Math.PI * ring.IndexOf(node) / Math.Max(1, ring.Count) + node.Ring * 0.4;
+                node.Position = new Point(center.X + (int)(node.Ring * step * Math.Cos(angle)), center.Y + (int)(node.Ring * step * Math.Sin(angle)));
+                TopologyNode parent = m_nodes.Find(n => n.Id == node.Parent && n.Ring < node.Ring);
+                listViewModule.Items.Add(new ListViewItem(new string[] { node.Label, node.Id.ToString("X2") + "h", parent != null ? parent.Label : "" }));
+            }
             panelDraw.Invalidate();
         }
 
@@ -293,53 +350,20 @@ namespace Advantech.WsnForm
             panelDraw.Refresh();
         }
 
-        /// <summary>Adds the modules of one folder of the selected coordinator ("Topology" is selected, its parent is the coordinator).</summary>
-        private bool AddFolder(int index, Color color)
-        {
-            TreeView tree = m_statusBarMain != null ? FindTree(m_statusBarMain.FindForm()) : null;
-            TreeNode coordinator = tree != null && tree.SelectedNode != null ? tree.SelectedNode.Parent : null;
-            if (coordinator == null || coordinator.Nodes.Count <= index)
-                return true;
-            foreach (TreeNode node in coordinator.Nodes[index].Nodes)
-                m_nodes.Add(new KeyValuePair<string, Color>(node.Text, color));
-            return true;
-        }
-
-        /// <summary>The device tree of the main window the status bar belongs to.</summary>
-        private static TreeView FindTree(Control parent)
-        {
-            if (parent == null)
-                return null;
-            foreach (Control c in parent.Controls)
-            {
-                TreeView tree = c as TreeView ?? FindTree(c);
-                if (tree != null)
-                    return tree;
-            }
-            return null;
-        }
-
         private void panelDraw_Paint(object sender, PaintEventArgs e)
         {
-            if (m_nodes.Count == 0)
-                return;
-            Point center = new Point(panelDraw.Width / 2, panelDraw.Height / 2);
-            int radius = Math.Min(panelDraw.Width, panelDraw.Height) / 2 - 50;
-            for (int i = 1; i < m_nodes.Count; i++)
+            foreach (TopologyNode node in m_nodes)
             {
-                double angle = 2 * Math.PI * (i - 1) / (m_nodes.Count - 1);
-                Point p = new Point(center.X + (int)(radius * Math.Cos(angle)), center.Y + (int)(radius * Math.Sin(angle)));
-                e.Graphics.DrawLine(Pens.Gray, center, p);
-                DrawNode(e.Graphics, p, m_nodes[i]);
+                TopologyNode parent = m_nodes.Find(n => n.Id == node.Parent && n.Ring < node.Ring);
+                if (parent != null)
+                    e.Graphics.DrawLine(Pens.Gray, node.Position, parent.Position);
             }
-            DrawNode(e.Graphics, center, m_nodes[0]);
-        }
-
-        private void DrawNode(Graphics g, Point p, KeyValuePair<string, Color> node)
-        {
-            using (Brush brush = new SolidBrush(node.Value))
-                g.FillEllipse(brush, p.X - 12, p.Y - 12, 24, 24);
-            g.DrawString(node.Key, Font, Brushes.Black, p.X + 14, p.Y - 6);
+            foreach (TopologyNode node in m_nodes)
+            {
+                using (Brush brush = new SolidBrush(node.Color))
+                    e.Graphics.FillEllipse(brush, node.Position.X - 12, node.Position.Y - 12, 24, 24);
+                e.Graphics.DrawString(node.Label, Font, Brushes.Black, node.Position.X + 14, node.Position.Y - 6);
+            }
         }
     }
 
@@ -365,19 +389,97 @@ namespace Advantech.WsnForm
         }
     }
 
-    /// <summary>Group configuration of the coordinators found: each coordinator with its modules.</summary>
+    /// <summary>
+    /// Group configuration of the wireless modules: every end device and router of the coordinators
+    /// read so far (coorList, their ids in hex) with its name, firmware and module configuration
+    /// (baud rate, checksum) as it answers through the coordinator; Apply gives the checked modules
+    /// the chosen baud rate and checksum (SetModuleConfig) and reads them back.
+    /// </summary>
     public class FormWsnGroupConfig : Form
     {
+        private static readonly int[] s_baudRates = { 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200 };
+        private readonly AdamCom m_adamCom;
+        private readonly ListView m_list = new ListView();
+        private readonly ComboBox m_cbxBaud = new ComboBox(), m_cbxChecksum = new ComboBox();
+
         public FormWsnGroupConfig(ref AdamCom i_adamCom, ref TreeView tree, ref ArrayList coorList, int i_iComPort, bool i_bModuleId)
         {
-            Text = "Group Configuration - COM" + i_iComPort.ToString();
+            m_adamCom = i_adamCom;
+            // the caller hands the selected coordinator's id; its port is the parent node's
+            TreeNode coordinator = tree != null ? tree.SelectedNode : null;
+            Text = "Group Configuration - COM" + (coordinator != null && coordinator.Parent != null ? Convert.ToString(coordinator.Parent.Tag) : "?")
+                + ", Coordinator " + i_iComPort.ToString("X2") + "h" + (i_bModuleId ? " (initial mode)" : "");
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(420, 320);
-            ListBox list = new ListBox();
-            list.Dock = DockStyle.Fill;
-            foreach (object coordinator in coorList)
-                list.Items.Add("Coordinator " + coordinator + "h" + (i_bModuleId ? " (initial mode)" : ""));
-            Controls.Add(list);
+            ClientSize = new Size(660, 380);
+            m_list.View = View.Details;
+            m_list.CheckBoxes = true;
+            m_list.FullRowSelect = true;
+            foreach (string column in new[] { "Coordinator", "Type", "ID", "Module", "Firmware", "Baud rate", "Checksum", "Status" })
+                m_list.Columns.Add(column, column == "Coordinator" ? 90 : 72);
+            m_list.SetBounds(12, 12, 636, 300);
+            foreach (object id in coorList)
+                AddModules(Convert.ToInt32(Convert.ToString(id), 16));
+            m_cbxBaud.DropDownStyle = m_cbxChecksum.DropDownStyle = ComboBoxStyle.DropDownList;
+            m_cbxBaud.Items.AddRange(Array.ConvertAll(s_baudRates, b => (object)b.ToString()));
+            m_cbxBaud.SelectedItem = "9600";
+            m_cbxChecksum.Items.AddRange(new object[] { Adam_Checksum.Disable, Adam_Checksum.Enable });
+            m_cbxChecksum.SelectedIndex = 0;
+            Label lblBaud = new Label { Text = "Baud rate", Bounds = new Rectangle(12, 332, 64, 20) };
+            m_cbxBaud.SetBounds(78, 328, 90, 24);
+            Label lblChecksum = new Label { Text = "Checksum", Bounds = new Rectangle(180, 332, 64, 20) };
+            m_cbxChecksum.SetBounds(246, 328, 90, 24);
+            Button btnApply = new Button { Text = "Apply", Bounds = new Rectangle(462, 326, 90, 30) };
+            btnApply.Click += delegate { Apply(); };
+            Button btnClose = new Button { Text = "Close", Bounds = new Rectangle(558, 326, 90, 30), DialogResult = DialogResult.Cancel };
+            CancelButton = btnClose;
+            Controls.AddRange(new Control[] { m_list, lblBaud, m_cbxBaud, lblChecksum, m_cbxChecksum, btnApply, btnClose });
+        }
+
+        /// <summary>A row for each end device and router of one coordinator, read from the modules.</summary>
+        private void AddModules(int coordinatorId)
+        {
+            for (int type = 0; type < 2; type++)
+            {
+                int[] ids;
+                if (m_adamCom == null || !m_adamCom.Adam2000(coordinatorId).GetNodeIds(type, out ids))
+                    continue;
+                foreach (int id in ids)
+                {
+                    string name, fw;
+                    ListViewItem item = new ListViewItem(new string[] { coordinatorId.ToString("X2") + "h", WsnTree.FolderNames[type], id.ToString("X2") + "h",
+                        m_adamCom.Configuration(id).GetModuleName(out name) ? name.Trim() : "", m_adamCom.Configuration(id).GetFirmwareVer(out fw) ? fw : "", "", "", "" });
+                    item.Tag = id;
+                    m_list.Items.Add(item);
+                    ShowConfig(item);
+                }
+            }
+        }
+
+        private bool ShowConfig(ListViewItem item)
+        {
+            Adam4000Config config;
+            if (!m_adamCom.Configuration((int)item.Tag).GetModuleConfig(out config))
+                return false;
+            item.SubItems[5].Text = config.Baudrate.ToString();
+            item.SubItems[6].Text = config.Checksum.ToString();
+            return true;
+        }
+
+        /// <summary>Writes the chosen baud rate and checksum to each checked module and reads its configuration back.</summary>
+        private void Apply()
+        {
+            foreach (ListViewItem item in m_list.CheckedItems)
+            {
+                Adam4000Config config;
+                bool done = m_adamCom.Configuration((int)item.Tag).GetModuleConfig(out config);
+                if (done)
+                {
+                    config.Baudrate = int.Parse(m_cbxBaud.Text);
+                    config.Checksum = (Adam_Checksum)m_cbxChecksum.SelectedItem;
+                    done = m_adamCom.Configuration((int)item.Tag).SetModuleConfig(config) && ShowConfig(item);
+                }
+                item.SubItems[7].Text = done ? "Done" : "Failed";
+            }
         }
     }
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
@@ -20,6 +21,7 @@ namespace AdamNET.Tests.Part004
         internal class AnsweringCom : AdamCom
         {
             public readonly Dictionary<string, string> Answers = new Dictionary<string, string>();
+            public readonly List<string> Sent = new List<string>();
 
             public AnsweringCom() : base(9)
             {
@@ -27,7 +29,82 @@ namespace AdamNET.Tests.Part004
 
             public override bool AdamTransaction(string cmd, out string reply)
             {
+                Sent.Add(cmd.TrimEnd('\r'));
                 return Answers.TryGetValue(cmd.TrimEnd('\r'), out reply);
+            }
+        }
+
+        /// <summary>A coordinator 01 with the end devices 02 (through the router 04) and 03 and the router 04.</summary>
+        private static AnsweringCom Network()
+        {
+            AnsweringCom com = new AnsweringCom();
+            com.Answers["$01?NodeIds,0"] = "!012;3\r";
+            com.Answers["$01?NodeParents,0"] = "!014;1\r";
+            com.Answers["$01?NodeIds,1"] = "!014\r";
+            com.Answers["$01?NodeParents,1"] = "!011\r";
+            foreach (string id in new[] { "02", "03", "04" })
+            {
+                com.Answers["$" + id + "?ModuleName"] = "!" + id + (id == "03" ? "4017" : "4015") + "\r";
+                com.Answers["$" + id + "?FirmwareVer"] = "!" + id + "1.05\r";
+                com.Answers["$" + id + "?ModuleConfig"] = "!" + id + id + ",9600,0,0\r";
+                com.Answers["$" + id + "=ModuleConfig," + int.Parse(id) + ",19200,1,0"] = "!" + id + "\r";
+            }
+            return com;
+        }
+
+        [Fact]
+        public void TopologyLinksEachModuleToItsRouterOrCoordinator()
+        {
+            AdamCom com = Network();
+            StatusStrip bar = new StatusStrip();
+            FormAdamTopology topology = new FormAdamTopology(ref bar, 1, "01", ref com, false);
+            topology.AddCoordinatorNode("01");
+            Assert.True(topology.AddRouterNode());
+            Assert.True(topology.AddEndDeviceNode("01"));
+            topology.LineRelationUpdate("01");
+            ListView links = topology.Controls.OfType<ListView>().Single();
+            Assert.Equal(new[] { "Coordinator(01h) ", "4015(04h) Coordinator(01h)", "4015(02h) 4015(04h)", "4017(03h) Coordinator(01h)" },
+                links.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[2].Text));
+        }
+
+        [Fact]
+        public void GroupConfigurationReadsTheModulesAndSetsTheCheckedOnes()
+        {
+            AnsweringCom network = Network();
+            AdamCom com = network;
+            TreeView tree = new TreeView();
+            TreeNode port = tree.Nodes.Add("COM1");
+            port.Tag = 1;
+            tree.SelectedNode = port.Nodes.Add("Coordinator(01h)");
+            ArrayList coordinators = new ArrayList { "1" };
+            using (FormWsnGroupConfig config = new FormWsnGroupConfig(ref com, ref tree, ref coordinators, 1, false))
+            {
+                config.Show();
+                Assert.Equal("Group Configuration - COM1, Coordinator 01h", config.Text);
+                ListView list = config.Controls.OfType<ListView>().Single();
+                Assert.Equal(new[] { "02h 4015 9600", "03h 4017 9600", "04h 4015 9600" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text + " " + i.SubItems[3].Text + " " + i.SubItems[5].Text));
+                list.Items[1].Checked = true;
+                ComboBox[] boxes = config.Controls.OfType<ComboBox>().ToArray();
+                boxes[0].SelectedItem = "19200";
+                boxes[1].SelectedItem = Adam_Checksum.Enable;
+                config.Controls.OfType<Button>().Single(b => b.Text == "Apply").PerformClick();
+            }
+            Assert.Equal(new[] { "$03=ModuleConfig,3,19200,1,0" }, network.Sent.Where(c => c.Contains("=")));
+        }
+
+        [Fact]
+        public void CoordinatorInItsBootLoaderListsNoModules()
+        {
+            AdamCom com = Network();
+            TreeView tree = new TreeView();
+            tree.SelectedNode = tree.Nodes.Add("Coordinator(01h)");
+            StatusStrip bar = new StatusStrip();
+            using (FormAdamCoordinator coordinator = new FormAdamCoordinator(ref bar, 1000, ref tree, 1, 1, false, ref com))
+            {
+                coordinator.MSP430UnderBootloderMode = true;
+                coordinator.Show();
+                ListView list = coordinator.Controls.OfType<ListView>().Single();
+                Assert.Equal("Coordinator", list.Items.Cast<ListViewItem>().Single().Text);
             }
         }
 
