@@ -33,24 +33,18 @@ namespace Advantech.Adam5550
             adamCtl = adamControl;
             m_iSlot = slot;
             RefreshConfiguration(true);
-            ushort[] codes = new ushort[AnalogInput.GetRangeTotal(type)];
-            for (int i = 0; i < codes.Length; i++)
-                codes[i] = AnalogInput.GetRangeCode(type, i);
-            if (codes.Length > 0)
-                ShowRanges(AnalogInput.GetChannelTotal(type), codes, 66);
+            if (AnalogInput.GetRangeTotal(type) > 0)
+                ShowRanges(AnalogInput.GetChannelTotal(type), AnalogInput.GetRangeTotal(type), i => AnalogInput.GetRangeCode(type, i), 66);
         }
 
-        protected override bool ReadRange(int channel, out ushort code)
+        protected override bool ReadRange(int channel, out byte code)
         {
-            byte range;
-            bool ok = adamCtl.GetInputRange(m_iSlot, channel, out range);
-            code = range;
-            return ok;
+            return adamCtl.GetInputRange(m_iSlot, channel, out code);
         }
 
-        protected override bool WriteRange(int channel, ushort code)
+        protected override bool WriteRange(int channel, byte code)
         {
-            return adamCtl.SetInputRange(m_iSlot, channel, (byte)code);
+            return adamCtl.SetInputRange(m_iSlot, channel, code);
         }
     }
 

@@ -30,7 +30,7 @@ namespace Advantech.AdamForm
         /// <summary>The alarm of a channel window's channel (ShowAlarm), or null.</summary>
         protected ChannelAlarmPanel alarmPanel;
         private ComboBox cbxRangeChannel, cbxRange;
-        private ushort[] m_rangeCodes;
+        private byte[] m_rangeCodes;
 
         public ModuleFormBase()
             : this(null, "Module", 1000)
@@ -122,18 +122,20 @@ namespace Advantech.AdamForm
             Controls.Add(alarmPanel);
         }
 
-        /// <summary>Offers the range of each of the channels (one of the codes the model takes) in a
-        /// panel at the given top of the right column: read with ReadRange when a channel is chosen,
-        /// set with WriteRange.</summary>
-        protected void ShowRanges(int channels, ushort[] codes, int top)
+        /// <summary>Offers the range of each of the channels (one of the total codes the model takes,
+        /// code(i) the i-th) in a panel at the given top of the right column: read with ReadRange when
+        /// a channel is chosen, set with WriteRange.</summary>
+        protected void ShowRanges(int channels, int total, Func<int, byte> code, int top)
         {
-            m_rangeCodes = codes;
+            m_rangeCodes = new byte[total];
+            for (int i = 0; i < total; i++)
+                m_rangeCodes[i] = code(i);
             cbxRangeChannel = DropDownList();
             cbxRangeChannel.Items.AddRange(ChannelNames("Ch", channels));
             cbxRangeChannel.SelectedIndexChanged += (sender, e) => RefreshRange();
             cbxRange = DropDownList();
-            foreach (ushort code in codes)
-                cbxRange.Items.Add(AnalogInput.GetRangeName(code));
+            foreach (byte range in m_rangeCodes)
+                cbxRange.Items.Add(AnalogInput.GetRangeName(range));
             Button btnApplyRange = new Button();
             btnApplyRange.Text = "Apply range";
             btnApplyRange.Click += new EventHandler(btnApplyRange_Click);
@@ -144,20 +146,20 @@ namespace Advantech.AdamForm
         }
 
         /// <summary>A channel's range code; false when the module does not answer.</summary>
-        protected virtual bool ReadRange(int channel, out ushort code)
+        protected virtual bool ReadRange(int channel, out byte code)
         {
             code = 0;
             return false;
         }
 
-        protected virtual bool WriteRange(int channel, ushort code)
+        protected virtual bool WriteRange(int channel, byte code)
         {
             return false;
         }
 
         private void RefreshRange()
         {
-            ushort code;
+            byte code;
             if (ReadRange(cbxRangeChannel.SelectedIndex, out code))
                 cbxRange.SelectedIndex = Array.IndexOf(m_rangeCodes, code);
             else

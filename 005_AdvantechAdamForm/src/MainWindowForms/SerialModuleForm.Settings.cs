@@ -38,10 +38,7 @@ namespace Advantech.AdamForm
             Adam4000Type type = (Adam4000Type)moduleType;
             if (m_kind != ModuleIoKind.AnalogInput || AnalogInput.GetRangeTotal(type) == 0)
                 return;
-            ushort[] codes = new ushort[AnalogInput.GetRangeTotal(type)];
-            for (int i = 0; i < codes.Length; i++)
-                codes[i] = AnalogInput.GetRangeCode(type, i);
-            ShowRanges(m_iChTotal, codes, 346);
+            ShowRanges(m_iChTotal, AnalogInput.GetRangeTotal(type), i => AnalogInput.GetRangeCode(type, i), 346);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -65,17 +62,14 @@ namespace Advantech.AdamForm
             cbxProtocol.SelectedIndex = (int)config.Protocol;
         }
 
-        protected override bool ReadRange(int channel, out ushort code)
+        protected override bool ReadRange(int channel, out byte code)
         {
-            byte range;
-            bool ok = adamCom.AnalogInput(m_iAddr).GetInputRange(channel, out range);
-            code = range;
-            return ok;
+            return adamCom.AnalogInput(m_iAddr).GetInputRange(channel, out code);
         }
 
-        protected override bool WriteRange(int channel, ushort code)
+        protected override bool WriteRange(int channel, byte code)
         {
-            return adamCom.AnalogInput(m_iAddr).SetInputRange(channel, (byte)code);
+            return adamCom.AnalogInput(m_iAddr).SetInputRange(channel, code);
         }
 
         private void btnApplyModule_Click(object sender, EventArgs e)

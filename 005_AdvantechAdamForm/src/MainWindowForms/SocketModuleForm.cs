@@ -161,10 +161,8 @@ namespace Advantech.AdamForm
         {
             if (m_kind != ModuleIoKind.AnalogOutput || !(moduleType is Adam5000Type))
                 return;
-            ushort[] codes = new ushort[AnalogOutput.GetRangeTotal((Adam5000Type)moduleType)];
-            for (int i = 0; i < codes.Length; i++)
-                codes[i] = AnalogOutput.GetRangeCode((Adam5000Type)moduleType, i);
-            ShowRanges(m_iChTotal, codes, 196);
+            Adam5000Type type = (Adam5000Type)moduleType;
+            ShowRanges(m_iChTotal, AnalogOutput.GetRangeTotal(type), i => AnalogOutput.GetRangeCode(type, i), 196);
         }
 
         /// <summary>An analog output slot's channel range, through the module's UDP socket or serial port.</summary>
@@ -173,17 +171,14 @@ namespace Advantech.AdamForm
             get { return adamUDP != null ? adamUDP.AnalogOutput() : adamCom.AnalogOutput(m_iAddr); }
         }
 
-        protected override bool ReadRange(int channel, out ushort code)
+        protected override bool ReadRange(int channel, out byte code)
         {
-            byte range;
-            bool ok = Outputs.GetConfiguration(m_iSlot, channel, out range);
-            code = range;
-            return ok;
+            return Outputs.GetConfiguration(m_iSlot, channel, out code);
         }
 
-        protected override bool WriteRange(int channel, ushort code)
+        protected override bool WriteRange(int channel, byte code)
         {
-            return Outputs.SetConfiguration(m_iSlot, channel, (byte)code);
+            return Outputs.SetConfiguration(m_iSlot, channel, code);
         }
 
         protected override string ReadInfo()
