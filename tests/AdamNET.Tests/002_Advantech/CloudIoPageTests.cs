@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.AdamForm;
 using Advantech.AdamForm.SecureMode.IoSettingPage;
@@ -108,6 +109,24 @@ namespace AdamNET.Tests.Cloud
             finally
             {
                 presenter.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DoChannelPage_ClosingThePageDisconnectsItsClient()
+        {
+            using (LoopbackBroker broker = new LoopbackBroker())
+            {
+                StatusStrip status = AdamNET.Tests.AdvantechAdamForm.EthernetModulePagesTests.NewStatusStrip();
+                using (FormCloudDoChView view = new FormCloudDoChView(Adam6000Type.Adam6050, ref status, 103))
+                {
+                    view.Tag = new FormCloudDoChPres(view, Device(broker.Host), 103);
+                    Assert.True(broker.WaitSubscribed());
+                    view.Show();
+                    view.Close();
+
+                    Assert.True(broker.WaitClosed());
+                }
             }
         }
 

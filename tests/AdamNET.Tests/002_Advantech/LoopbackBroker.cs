@@ -20,6 +20,7 @@ namespace AdamNET.Tests.Cloud
         private readonly List<Tuple<string, string>> m_published = new List<Tuple<string, string>>();
         private readonly List<string> m_subscriptions = new List<string>();
         private readonly ManualResetEvent m_subscribed = new ManualResetEvent(false);
+        private readonly ManualResetEvent m_closed = new ManualResetEvent(false);
         private readonly object m_writeLock = new object();
         private Stream m_stream;
 
@@ -45,6 +46,12 @@ namespace AdamNET.Tests.Cloud
         public bool WaitSubscribed()
         {
             return m_subscribed.WaitOne(5000);
+        }
+
+        /// <summary>Waits until the client closes its connection.</summary>
+        public bool WaitClosed()
+        {
+            return m_closed.WaitOne(5000);
         }
 
         public void Send(string topic, string payload)
@@ -83,6 +90,10 @@ namespace AdamNET.Tests.Cloud
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                m_closed.Set();
             }
         }
 

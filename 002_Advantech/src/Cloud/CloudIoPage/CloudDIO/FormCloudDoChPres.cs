@@ -11,7 +11,7 @@ using System.Text;
 
 namespace Advantech.Cloud.CloudIoPage.CloudDIO
 {
-    public partial class FormCloudDoChPres
+    public partial class FormCloudDoChPres : IDisposable
     {
         private MqttDeviceInfo m_deviceInfo;
         private IFormCloudDoChView m_view;
