@@ -6,11 +6,15 @@
 // publishes "Advantech/<MAC>/Device_Status" (retained; "disconnect" when switched off, as its will says)
 // with its profile, answers each "Advantech/<MAC>/set/sensor/<kind>/slot_0[/ch_n]" on
 // ".../ack/set/..." with the same cfg_id, keeps what was set (digital outputs in the module's own
-// state), and publishes the state on ".../update/sensor/..." (retained; values every second).
+// state), and publishes the state on ".../update/sensor/..." (retained): all of it when it connects, an
+// object after it is set, and the values every second. A channel's "ai_value" carries its alarms ("HiA",
+// "LoA": on while the value is past the limit its "ai_config" sets, as Alarms.cs evaluates them; a
+// latched one until a 0 is set).
 // A configuration file offered on "Advantech/<MAC>/set/ota" ({"url": ...}) is fetched and kept,
 // and the answer (with the same cfg_id) goes out on ".../ack/set/ota".
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -27,6 +31,9 @@ namespace AdamDeviceSim
         private readonly Dictionary<string, JObject> m_cloud = new Dictionary<string, JObject>();
         private MqttConnection m_broker;
         private Timer m_cloudTimer;
+        private DateTime m_brokerSince;
+        private int m_brokerKeepAlive;
+        private readonly HashSet<int> m_cloudLatchedHigh = new HashSet<int>(), m_cloudLatchedLow = new HashSet<int>();
 
         private string MacId { get { return BitConverter.ToString(Mac).Replace("-", ""); } }
 
@@ -86,10 +93,11 @@ namespace AdamDeviceSim
                 }
                 if (!on)
                     return;
+                int keepAlive = Convert.ToInt32("0" + Kept("MQTTHB"), 16);
                 MqttConnection broker = new MqttConnection(new MqttClientConfig
                 {
                     Host = Kept("MQTTAD"), UserName = Kept("MQTTUN"), Password = Kept("MQTTPW"), ClientId = "ADAM-" + MacId,
-                    KeepAlive = 60, ConnTimeout = 5000, CleanSession = true,
+                    KeepAlive = keepAlive, ConnTimeout = 5000, CleanSession = true,
                     WillTopic = status, WillPayload = Encoding.UTF8.GetString(StatusJson("disconnect")), WillRetain = true, WillQos = 1,
                 });
                 broker.MessageReceived += (topic, payload, retain) => CloudSet(topic, Encoding.UTF8.GetString(payload.Array, payload.Offset, payload.Count));
@@ -100,10 +108,23 @@ namespace AdamDeviceSim
                 if (!open)
                     return;
                 m_broker = broker;
+                m_brokerSince = DateTime.Now;
+                m_brokerKeepAlive = keepAlive;
                 broker.Subscribe(new[] { "Advantech/" + MacId + "/set/#" }, 5000);
                 broker.Publish(status, StatusJson("connect"), 0, true, 0);
-                m_cloudTimer = new Timer(o => CloudUpdate(null), null, 0, 1000);
+                CloudUpdate(null);
+                m_cloudTimer = new Timer(o => { foreach (string key in CloudKeys().Where(k => k.Contains("_value/"))) CloudUpdate(key); }, null, 1000, 1000);
             }
+        }
+
+        /// <summary>"MQTTHC": the heartbeats (one a keep-alive period) since the module connected to the
+        /// broker in the low 30 bits, the broker state (0 disconnected, 2 connected) in the top two.</summary>
+        private string HeartCounter()
+        {
+            if (m_broker == null)
+                return "00000000";
+            long beats = m_brokerKeepAlive > 0 ? (long)((DateTime.Now - m_brokerSince).TotalSeconds / m_brokerKeepAlive) : 0;
+            return ((2u << 30) | (uint)(beats & 0x3FFFFFFF)).ToString("X8");
         }
 
         /// <summary>The kept state of one topic's object ("do_value/ch_3"), its values refreshed from the module.</summary>
@@ -131,10 +152,31 @@ namespace AdamDeviceSim
             {
                 o["Val"] = Regs[ch];
                 o["Rng"] = m_cloud.ContainsKey("ai_config/ch_" + ch) ? m_cloud["ai_config/ch_" + ch]["Rng"] : RangeOf(ch);
+                JObject cfg;
+                if (m_cloud.TryGetValue("ai_config/ch_" + ch, out cfg))
+                {
+                    float value = Model.ToValue((int)o["Rng"], Regs[ch]);
+                    o["HiA"] = AlarmOn(m_cloudLatchedHigh, ch, CloudAlarmMode(cfg, "EnHA", "HAMd"), value > CloudLimit(cfg["HiA"])) ? 1 : 0;
+                    o["LoA"] = AlarmOn(m_cloudLatchedLow, ch, CloudAlarmMode(cfg, "EnLA", "LAMd"), value < CloudLimit(cfg["LoA"])) ? 1 : 0;
+                }
             }
             else if (kind == "ao_value" && m_cloud.ContainsKey("ao_config/ch_" + ch))
                 o["Rng"] = m_cloud["ao_config/ch_" + ch]["Rng"];
             return o;
+        }
+
+        /// <summary>An alarm's mode as Alarms.cs takes it ("0" disabled, "1" momentary, "2" latch) from
+        /// its enable and its type (0 momentary, 1 latch) in a channel's "ai_config".</summary>
+        private static string CloudAlarmMode(JObject cfg, string enable, string mode)
+        {
+            return (int?)cfg[enable] == 1 ? ((int?)cfg[mode] == 1 ? "2" : "1") : "0";
+        }
+
+        /// <summary>An alarm limit as the page sends it: text in the channel's unit.</summary>
+        private static float CloudLimit(JToken limit)
+        {
+            float value;
+            return float.TryParse((string)limit, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : float.NaN;
         }
 
         private IEnumerable<string> CloudKeys()
@@ -205,6 +247,10 @@ namespace AdamDeviceSim
                     state[p.Name] = p.Value;
                 if (key.StartsWith("do_value") && set["Val"] != null)
                     Bits[DoStart + (int)state["Ch"]] = (int)set["Val"] != 0;
+                if (key.StartsWith("ai_value") && set["HiA"] != null)   // a latched alarm cleared
+                    m_cloudLatchedHigh.Remove((int)state["Ch"]);
+                if (key.StartsWith("ai_value") && set["LoA"] != null)
+                    m_cloudLatchedLow.Remove((int)state["Ch"]);
                 if (key.StartsWith("ao_value") && set["Eg"] != null)   // in mV for a range in V
                     state["Val"] = Model.ToRaw((int)state["Rng"], (float)set["Eg"] / 1000f);
                 now = (JObject)CloudState(key).DeepClone();

@@ -129,8 +129,8 @@ namespace AdamDeviceSim
                 case "MQTTHB": return (60).ToString("X4");
                 case "MQTTDB": case "MQTTUSERDB": return (1000).ToString("X8");
                 case "MQTTPD": return (1000).ToString("X4");
-                case "MQTTHC": return "00000000";
-                case "MQTTDE": return "0" + (Cloud("01", false, "MQTTEN") == "!01" ? "Broker not connected" : "MQTT disabled");
+                case "MQTTHC": return HeartCounter();   // CloudMqtt.cs
+                case "MQTTDE": return "0" + (m_broker != null ? "Broker connected" : Cloud("01", false, "MQTTEN") == "!01" ? "Broker not connected" : "MQTT disabled");
                 case "MQTTAICH": return ((1 << Model.Ai) - 1).ToString("X4");
                 case "MQTTAOCH": return ((1 << Model.Ao) - 1).ToString("X4");
                 case "MQTTDICH": return ((1 << Model.Di) - 1).ToString("X4");
