@@ -14,7 +14,11 @@
 // list does not name ("5017P", "5018P": the library asks these), "?UnknownModuleName,s" ADAM-<model>,
 // "?UnknownModuleInfo,s" (channels, range codes in hex, enabled mask, config: data formats 0-2 and
 // bit 7 CJC on a 5018) and "?UnknownRangeSupport,s" (the range codes in hex).
-// Slot s has the coils from s x 16 + 1 and the registers from s x 8 + 1 of the Modbus map.
+// Slot s has the coils from s x 16 + 1 and the registers from s x 8 + 1 of the Modbus map. On Modbus
+// the main unit also has its model ID 0x5485 (a 4-slot 5000) at register 10001, each slot's type code
+// at 10005-10008 (high byte first: slot 0, 1, ... 7; 0 for a model without a code of its own, whose
+// name the program would read where the codes are) and each slot's first and last register at
+// 10021 + 2 x slot, its range code (high byte) at 10201 + 8 x slot.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -24,6 +28,12 @@ namespace AdamDeviceSim
     partial class Module
     {
         public const string DefaultSlots = "5051,5056,5017,0";
+        // Each model's type code at registers 10005-10008, as the program's Modbus slot list reads them.
+        private static readonly System.Collections.Generic.Dictionary<string, int> s_slotCodes = new System.Collections.Generic.Dictionary<string, int>
+        {
+            { "5017", 4 }, { "5018", 5 }, { "5024", 24 }, { "5050", 16 }, { "5051", 17 }, { "5055", 21 }, { "5056", 18 }, { "5068", 19 },
+            { "5069", 105 }, { "5060", 20 }, { "5052", 15 }, { "5017H", 12 }, { "5080", 6 }, { "5081", 129 }, { "5013", 9 }, { "5017UH", 23 },
+        };
 
         /// <summary>Puts the slot models in an ADAM-5000 (others have no slots); without a firmware
         /// given, the 5000/TCP reports one in the form "Vx.xxx".</summary>
@@ -40,9 +50,25 @@ namespace AdamDeviceSim
                 for (int i = 0; m != null && i < m.Ai; i++)
                     Regs[s * 8 + i] = (ushort)(0x6000 + 0x0800 * i);
             }
+            Regs[10000] = 0x5485;
+            for (int s = 0; s < Slots.Length; s++)
+            {
+                int code = s_slotCodes.ContainsKey(Slots[s]) ? s_slotCodes[Slots[s]] : 0;
+                Regs[10004 + s / 2] |= (ushort)(code << (s % 2 == 0 ? 8 : 0));
+                Regs[10020 + 2 * s] = (ushort)(40001 + s * 8);
+                Regs[10021 + 2 * s] = (ushort)(40008 + s * 8);
+            }
             if (!firmwareGiven && !Serial)
                 Firmware = "V1.450";
             Program.Log("ADAM-5000 slots: " + string.Join(" ", Slots.Select(m => m.Length == 0 ? "-" : m).ToArray()));
+        }
+
+        /// <summary>Each analog slot's range code (channel 0's) at register 10201 + 8 x slot, high byte.</summary>
+        private void SlotRangeRegisters()
+        {
+            for (int s = 0; Model.Number == 5000 && s < Slots.Length; s++)
+                if (SlotModel(s) != null && SlotModel(s).Ai > 0)
+                    Regs[10200 + 8 * s] = (ushort)(SlotRange(s, 0) << 8);
         }
 
         private Model SlotModel(int slot)

@@ -524,6 +524,7 @@ namespace AdamDeviceSim
                         if (count < 1 || count > 125 || start + count > 65536)
                             return new byte[] { (byte)(fc | 0x80), 3 };
                         UpdateAiRegisters();
+                        SlotRangeRegisters();   // Adam5000.cs
                         byte[] regs = new byte[2 + 2 * count];
                         ushort[] table = fc == 4 && InputRegs != null ? InputRegs : Regs;
                         regs[0] = fc;
