@@ -163,7 +163,7 @@ namespace Advantech.ApaxForm
             ModuleIpAddrInfo = m_szIP;
             lblInfo.Text = ReadInfo();
             TabControl tabs = new TabControl();
-            tabs.SetBounds(12, 66, 620, 540);
+            tabs.SetBounds(12, 66, 620, 450);
             listViewChannel.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             TabPage slotPage = new TabPage("Slots");
             Controls.Remove(listViewChannel);
@@ -175,6 +175,7 @@ namespace Advantech.ApaxForm
             network.TopLevel = false;
             network.FormBorderStyle = FormBorderStyle.None;
             network.Dock = DockStyle.Fill;
+            network.AutoScroll = true;
             System.Collections.ArrayList list = new System.Collections.ArrayList { adamInfo };
             StatusStrip noStatus = null;
             network.ReInitialize(ref noStatus, ref tree, 0, ref list, null);
@@ -182,7 +183,7 @@ namespace Advantech.ApaxForm
             network.Show();
             tabs.TabPages.AddRange(new TabPage[] { slotPage, m_networkPage });
             Controls.Add(tabs);
-            ClientSize = new Size(640, 620);
+            ClientSize = new Size(640, 520);
         }
 
         /// <summary>A coupler found outside the local subnet: its network settings are shown only.</summary>
