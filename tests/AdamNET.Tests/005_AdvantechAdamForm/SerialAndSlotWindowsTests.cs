@@ -74,5 +74,63 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 Assert.Equal("All normal", Field<TextBox>(form, "txtSource").Text);
             }
         }
+        // The 5017P is the type the 5017H/UH/18P window names "ADAM-5017+" (not its 5018+ default).
+        [Fact]
+        public void A5017PSlotWindowIsNamedAsThe5017Plus()
+        {
+            AdamCom adamCom = new AnsweringCom();
+            StatusStrip strip = NewStatusStrip();
+            using (var form = new FormAdam5017H_17UH_18P(ref strip, ref adamCom, 1, 1, Adam5000Type.Adam5017P, 1000, false))
+                Assert.Equal("ADAM-5017+:", strip.Items[0].Text);
+        }
+
+        // A serial 5018P slot (a module the slot list names only by class) shows its own ranges and,
+        // its configuration having bit 7, the CJC calibration.
+        [Fact]
+        public void UnknownAnalogSlotWindowShowsTheRangesAndCjcTheModuleReports()
+        {
+            var com = new AnsweringCom();
+            com.Answers["$01?UnknownModuleInfo,3"] = "!017,0A0A0B0A0A0A0A,127,135,5018P\r";
+            com.Answers["$01?UnknownRangeSupport,3"] = "!0104050A0B0C\r";
+            com.Answers["$01?UnknownModuleName,3"] = "!01ADAM-5018P\r";
+            com.Answers["$01?CalibrationValues,3"] = "!010,+760\r";
+            AdamCom adamCom = com;
+            StatusStrip strip = NewStatusStrip();
+            using (var form = new FormAdam5000AI(ref strip, ref adamCom, 1, 3, Adam5000Type.Adam5018P, 1000, false))
+            {
+                form.Show();
+                Field<Timer>(form, "timer1").Enabled = false;
+                Assert.Equal("ADAM-5018P:", strip.Items[0].Text);
+                Assert.Equal(new[] { "+/- 500 mV", "+/- 150 mV", "Thermocouple J 0~760 C", "Thermocouple K 0~1370 C", "Thermocouple T -100~400 C" },
+                             Field<ComboBox>(form, "cbxInputRange").Items.Cast<string>().ToArray());
+                Assert.True(Field<Button>(form, "btnCjcCalib").Visible);
+            }
+        }
+
+        // The CJC calibration of a serial 5018 reads the slot's CJC value over the serial port.
+        [Fact]
+        public void Serial5018CjcCalibrationReadsTheCjcValueOverItsPort()
+        {
+            var com = new AnsweringCom();
+            com.Answers["$01?CJCValue,2"] = "!0126.5\r";
+            AdamCom adamCom = com;
+            StatusStrip strip = NewStatusStrip();
+            string reading = null;
+            using (var form = new FormAdam5013_17_18(ref strip, ref adamCom, 1, 2, Adam5000Type.Adam5018, 1000, false))
+            using (var close = new Timer { Interval = 200 })
+            {
+                close.Tick += delegate
+                {
+                    Form dialog = Application.OpenForms.OfType<FormCJCCalibration>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    reading = dialog.Controls[0].Text;
+                    dialog.Close();
+                };
+                close.Start();
+                form.GetType().GetMethod("btnCjcCalib_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+            }
+            Assert.Equal("CJC reading: 26.5", reading);
+        }
     }
 }
