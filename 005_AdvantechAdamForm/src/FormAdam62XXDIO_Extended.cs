@@ -72,6 +72,13 @@ namespace Advantech.AdamForm
             base.OnFormClosing(e);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                m_timer.Dispose();
+            base.Dispose(disposing);
+        }
+
         /// <summary>Reads the relays while their page shows.</summary>
         private void RefreshRelays()
         {
