@@ -413,13 +413,15 @@ namespace AdamDeviceSim
                 case "ChannelEnabled": return Rep("1", last);
                 case "AverageChannelEnabled": return Rep("0", last);
                 case "DIChannelConfigInfo": return Rep("0000", last);   // two bytes a channel: flags, operation mode
-                case "IOConfig": return Rep("00", Model.Di + Model.Do);
+                case "IOConfig": return Model.Number == 6051 ? Rep("00", 12) + "0101" + Rep("00", Model.Do) : Rep("00", Model.Di + Model.Do);   // a 6051's inputs 12, 13 are its counters (rising edge)
                 case "InvertMask": case "CntTypeConfiguration": return Rep("0", Model.Di);
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
                 case "WDT": return "0,0";
                 case "WDTMask": return "0,0," + Rep("0", WdtMaskBits);
                 case "WDTInfo": return "0," + Rep("0", Model.Di > 0 ? Model.Do : 16);   // a DO-only module reports 16 flags
-                case "DigitalFilterMiniSignalWidth": return args.Length > 0 ? "1,1" : Items("1", Model.Di) + "," + Items("1", Model.Di);
+                case "DigitalFilterMiniSignalWidth":   // a 6051 keeps 16: its 14 inputs and its 2 counters
+                    int widths = Model.Number == 6051 ? 16 : Model.Di;
+                    return args.Length > 0 ? "1,1" : Items("1", widths) + "," + Items("1", widths);
                 case "StartupValue[]": return Items("0", Model.Do);
                 case "PulseOutputCount": return "0,0";
                 case "PulseOutputWidthAndDelayTime": return "1,1,1,1";
