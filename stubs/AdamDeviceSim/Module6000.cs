@@ -139,17 +139,29 @@ namespace AdamDeviceSim
             return FeatureDefault(name);
         }
 
+        private int[] AverageChannels()
+        {
+            string chosen;
+            if (!m_settings.TryGetValue("AverageChannelEnabled", out chosen))
+                chosen = "";
+            return Enumerable.Range(0, Model.Ai).Where(i => i < chosen.Length && chosen[i] == '1').ToArray();
+        }
+
+        /// <summary>The average's range ("?InputRange,8"): that of the first channel it averages.</summary>
+        private int AverageRange()
+        {
+            int[] channels = AverageChannels();
+            return RangeOf(channels.Length > 0 ? channels[0] : 8);
+        }
+
         /// <summary>Before a register read: the average of the channels chosen and each channel's
         /// maximum and minimum since its reset coil was last written.</summary>
         private void UpdateAiRegisters()
         {
             if (!Is6000 || Model.Ai == 0 || Model.Ai > 8 || Model.Ao > 0)
                 return;
-            string chosen;
-            if (!m_settings.TryGetValue("AverageChannelEnabled", out chosen))
-                chosen = "";
-            int[] channels = Enumerable.Range(0, Model.Ai).Where(i => i < chosen.Length && chosen[i] == '1').ToArray();
-            Regs[8] = channels.Length == 0 ? (ushort)0 : (ushort)channels.Average(i => Regs[i]);
+            int[] channels = AverageChannels();
+            Regs[8] = channels.Length == 0 ? (ushort)0 : (ushort)Model.ToRaw(AverageRange(), channels.Average(i => AiValue(i)));
             for (int i = 0; i < Model.Ai; i++)
             {
                 if (!m_maxMinKept || Bits[100 + i])

@@ -382,6 +382,10 @@ namespace AdamDeviceSim
                     else if (args.Length == 2)
                         value = BitString(0, Int(args[0])) + "," + BitString(DoStart, last);
                     break;
+                case "InputRange":
+                    if (args.Length == 1 && last == 8 && Is6000 && Model.Ai > 0 && Model.Ai <= 8 && Model.Ao == 0)
+                        value = AverageRange().ToString(CultureInfo.InvariantCulture);   // Module6000.cs
+                    break;
                 case "Values[]":
                     value = string.Join(";", Enumerable.Range(0, Math.Min(last, Math.Max(Model.Ai, Model.Ao))).Select(i => Regs[i].ToString(CultureInfo.InvariantCulture)).ToArray());
                     break;
