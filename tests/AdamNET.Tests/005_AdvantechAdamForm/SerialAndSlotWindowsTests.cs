@@ -3,7 +3,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Advantech.Adam;
+using Advantech.Adam5550;
 using Advantech.AdamForm;
+using Advantech.ApaxForm;
 using Xunit;
 using AnsweringCom = AdamNET.Tests.Part004.WsnAndRfidTests.AnsweringCom;
 
@@ -131,6 +133,36 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 form.GetType().GetMethod("btnCjcCalib_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
             }
             Assert.Equal("CJC reading: 26.5", reading);
+        }
+        // A 5017H in the local controller's slot takes a channel range (read back) and refuses an
+        // apply with no range chosen.
+        [Fact]
+        public void Local5017HSlotTakesAChannelRange()
+        {
+            Environment.SetEnvironmentVariable("ADAM_BACKPLANE", "5550:5017H,5024,5050,5056");
+            try
+            {
+                AdamControl control = new AdamControl(AdamType.Adam5550);
+                Assert.True(control.OpenDevice());
+                StatusStrip strip = NewStatusStrip();
+                using (var form = new FormAdam5017H_17UH_18P_A5550(ref strip, ref control, 0, Adam5000Type.ADAM5017H, 1000))
+                {
+                    Func<string, ComboBox> combo = name => (ComboBox)typeof(ModuleFormBase).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                    Action apply = () => typeof(ModuleFormBase).GetMethod("btnApplyRange_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+                    combo("cbxRangeChannel").SelectedIndex = 3;
+                    combo("cbxRange").SelectedItem = "4~20 mA";
+                    apply();
+                    Assert.Equal("Set range done", strip.Items[2].Text);
+                    combo("cbxRange").SelectedIndex = -1;
+                    apply();
+                    Assert.Equal("Set range failed", strip.Items[2].Text);
+                    Assert.Equal("4~20 mA", combo("cbxRange").SelectedItem);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ADAM_BACKPLANE", null);
+            }
         }
     }
 }
