@@ -164,5 +164,25 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 Environment.SetEnvironmentVariable("ADAM_BACKPLANE", null);
             }
         }
+        private class Search : SerialSearchForm
+        {
+            public Search(AdamCom com) : base(null, com, "Search", 0, 1)
+            {
+            }
+
+            public string At(int address) { return Probe(address); }
+        }
+
+        // A serial 5000 found at address 00, where a module in initial mode answers, is named
+        // "5000(*)", the name under which the main window allows its slots' calibration.
+        [Fact]
+        public void SerialSearchNamesA5000InInitialModeAsTheCalibrationMenuReadsIt()
+        {
+            var com = new AnsweringCom();
+            com.Answers["$00?ModuleName"] = "!005000\r";
+            com.Answers["$01?ModuleName"] = "!015000\r";
+            using (var search = new Search(com))
+                Assert.Equal(new[] { "5000(*)", "5000(01h)" }, new[] { search.At(0), search.At(1) });
+        }
     }
 }
