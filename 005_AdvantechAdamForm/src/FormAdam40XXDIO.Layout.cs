@@ -232,13 +232,13 @@ namespace Advantech.AdamForm
             this.gbxConfig.Controls.Add(this.label2);
             this.gbxConfig.Controls.Add(this.numAddrDec);
             this.label3 = new Label { Text = "Baud rate", Location = new Point(10, 81), AutoSize = true };
-            this.cbxBaud = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+            this.cbxBaud = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Enabled = false };   // enabled at address 0
             this.cbxBaud.Location = new Point(150, 78);
             this.cbxBaud.Width = 160;
             this.gbxConfig.Controls.Add(this.label3);
             this.gbxConfig.Controls.Add(this.cbxBaud);
             this.labelProtocol = new Label { Text = "Protocol", Location = new Point(10, 109), AutoSize = true, Visible = false };
-            this.cbxProtocol = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Visible = false };
+            this.cbxProtocol = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Visible = false, Enabled = false };
             this.cbxProtocol.Location = new Point(150, 106);
             this.cbxProtocol.Width = 160;
             this.gbxConfig.Controls.Add(this.labelProtocol);
@@ -250,7 +250,7 @@ namespace Advantech.AdamForm
             this.gbxConfig.Controls.Add(this.label4);
             this.gbxConfig.Controls.Add(this.txtVersion);
             this.labelCOMSetting = new Label { Text = "COM setting", Location = new Point(10, 165), AutoSize = true };
-            this.cbxCOMSetting = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+            this.cbxCOMSetting = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Enabled = false };
             this.cbxCOMSetting.Location = new Point(150, 162);
             this.cbxCOMSetting.Width = 160;
             this.cbxCOMSetting.Items.AddRange(new object[] { "None parity, 1 stop bit", "Even parity, 1 stop bit", "Odd parity, 1 stop bit", "None parity, 2 stop bits" });
@@ -262,7 +262,7 @@ namespace Advantech.AdamForm
             this.cbxDoOperationMode.Width = 160;
             this.gbxConfig.Controls.Add(this.labelDoOperationMode);
             this.gbxConfig.Controls.Add(this.cbxDoOperationMode);
-            this.chkboxChecksum = new CheckBox { Text = "Checksum", Location = new Point(150, 218), AutoSize = true };
+            this.chkboxChecksum = new CheckBox { Text = "Checksum", Location = new Point(150, 218), AutoSize = true, Enabled = false };
             this.labelDiagnostic = new Label { Text = "Diagnostic", Location = new Point(10, 249), AutoSize = true };
             this.pbxDiagnosticInfo = new PictureBox { Location = new Point(150, 246), Size = new Size(20, 20) };
             this.btnApplyModule = new Button { Text = "Apply", Location = new Point(150, 274), Width = 80 };

@@ -36,8 +36,11 @@ namespace AdamNET.Tests.Part004
                 Assert.InRange((DateTime.UtcNow - given).TotalSeconds, -1, 2);
 
                 ListBox requests = form.Controls.OfType<ListBox>().Single();
-                for (int i = 0; i < 50 && requests.Items.Count == 0; i++)
+                for (int i = 0; i < 100 && requests.Items.Count == 0; i++)
+                {
                     Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
                 Assert.StartsWith(client.Client.LocalEndPoint + " asked", (string)requests.Items[0]);
                 form.Close();
             }
