@@ -139,7 +139,7 @@ namespace Advantech.AdamForm
             // 
             // chbxInvertSignal
             // 
-            this.chbxInvertSignal.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.chbxInvertSignal.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.chbxInvertSignal.AutoSize = true;
             this.chbxInvertSignal.Location = new System.Drawing.Point(6, 13);
             this.chbxInvertSignal.Name = "chbxInvertSignal";
@@ -150,7 +150,7 @@ namespace Advantech.AdamForm
             // 
             // chbxEnableDigitalFilter
             // 
-            this.chbxEnableDigitalFilter.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.chbxEnableDigitalFilter.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.chbxEnableDigitalFilter.AutoSize = true;
             this.chbxEnableDigitalFilter.Location = new System.Drawing.Point(6, 19);
             this.chbxEnableDigitalFilter.Name = "chbxEnableDigitalFilter";
@@ -162,7 +162,7 @@ namespace Advantech.AdamForm
             // 
             // label1
             // 
-            this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(4, 44);
             this.label1.Name = "label1";
@@ -173,7 +173,7 @@ namespace Advantech.AdamForm
             // 
             // label7
             // 
-            this.label7.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.label7.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.label7.AutoSize = true;
             this.label7.Location = new System.Drawing.Point(4, 71);
             this.label7.Name = "label7";
@@ -206,7 +206,7 @@ namespace Advantech.AdamForm
             // 
             // label9
             // 
-            this.label9.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.label9.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.label9.Location = new System.Drawing.Point(245, 36);
             this.label9.Name = "label9";
             this.label9.Size = new System.Drawing.Size(41, 29);
@@ -216,7 +216,7 @@ namespace Advantech.AdamForm
             // 
             // label8
             // 
-            this.label8.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.label8.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.label8.Location = new System.Drawing.Point(245, 70);
             this.label8.Name = "label8";
             this.label8.Size = new System.Drawing.Size(41, 24);
@@ -226,7 +226,7 @@ namespace Advantech.AdamForm
             // 
             // label12
             // 
-            this.label12.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.label12.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.label12.AutoSize = true;
             this.label12.Location = new System.Drawing.Point(157, 19);
             this.label12.Name = "label12";
@@ -258,7 +258,7 @@ namespace Advantech.AdamForm
             // 
             // cmbxDiOperationMode
             // 
-            this.cmbxDiOperationMode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.cmbxDiOperationMode.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.cmbxDiOperationMode.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbxDiOperationMode.FormattingEnabled = true;
             this.cmbxDiOperationMode.Location = new System.Drawing.Point(6, 18);
@@ -269,7 +269,7 @@ namespace Advantech.AdamForm
             // 
             // btnApplyDIConfig
             // 
-            this.btnApplyDIConfig.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnApplyDIConfig.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.btnApplyDIConfig.Location = new System.Drawing.Point(188, 14);
             this.btnApplyDIConfig.Name = "btnApplyDIConfig";
             this.btnApplyDIConfig.Size = new System.Drawing.Size(48, 27);

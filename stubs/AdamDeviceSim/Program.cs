@@ -226,7 +226,8 @@ namespace AdamDeviceSim
                 (Model.Ai > 0 ? Ref4x("AI value", Model.Ai, 1) : Model.Di == 0 || Model.Ao > 0 ? "" : "<ref0x><Name>Counter switch</Name><Length>" +
                     4 * Model.Di + "</Length><Base>33</Base></ref0x>" + Ref4x("Counter frequency", 2 * Model.Di, 1) +
                     (Model.Do > 0 ? Ref4x("Set absolute pulse", 2 * Model.Do, 2 * Model.Di + 4 * Model.Do + 1) : "")) +   // the DO pulse counts, after the pulse widths a table-less module keeps
-                (Model.Ao > 0 ? Ref4x("AO value", Model.Ao, Model.Ai > 0 ? 11 : 1) : "") + "</Modbus>";
+                (Model.Ao > 0 ? Ref4x("AO value", Model.Ao, Model.Ai > 0 ? 11 : 1) : "") +
+                (Model.Ai > 0 && Model.Ao > 0 ? Ref4x("AI status", Model.Ai, 21) : "") + "</Modbus>";   // 0: normal
         }
 
         private static string Ref4x(string name, int length, int first)
