@@ -28,6 +28,7 @@ namespace Advantech.AdamForm
             m_iCh = channel;
             m_status = status;
             lblState = new Label();
+            lblState.UseMnemonic = false;   // shows the "&" of "HighOn & LowOn"
             cbxHighMode = ModeBox();
             cbxLowMode = ModeBox();
             txtHighLimit = new TextBox();
