@@ -106,7 +106,9 @@ namespace AdamDeviceSim
     /// <summary>The state of one module and its answers to ASCII commands and Modbus requests.</summary>
     partial class Module
     {
-        public const int DoStart = 16;   // coil 17
+        // Outputs from coil 17; a module with more inputs than fit below it (the 16268's 18) keeps its outputs
+        // after them, as its table says; a 6300 keeps coil 17, where its pages read outputs (FormDOSetting without a table).
+        public int DoStart { get { return Model.Di > 16 && Model.Number / 100 != 63 ? Model.Di : 16; } }
         public readonly Model Model;
         public readonly bool Serial;
         public string Name, Description, Firmware, Password;

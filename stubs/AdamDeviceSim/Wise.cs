@@ -76,7 +76,7 @@ namespace AdamDeviceSim
             for (int i = 0; i < m.Model.Di; i++)
                 sb.Append("<tr><td>DI " + i + "</td><td>" + (m.Bits[i] ? 1 : 0) + "</td></tr>");
             for (int i = 0; i < m.Model.Do; i++)
-                sb.Append("<tr><td>DO " + i + "</td><td>" + (m.Bits[Module.DoStart + i] ? 1 : 0) + "</td><td><a href=\"/?do" + i + "=1\">on</a> <a href=\"/?do" + i + "=0\">off</a></td></tr>");
+                sb.Append("<tr><td>DO " + i + "</td><td>" + (m.Bits[m.DoStart + i] ? 1 : 0) + "</td><td><a href=\"/?do" + i + "=1\">on</a> <a href=\"/?do" + i + "=0\">off</a></td></tr>");
             return sb.Append("</table></body></html>").ToString();
         }
 
@@ -89,7 +89,7 @@ namespace AdamDeviceSim
                 {
                     int ch = int.Parse(set.Groups[1].Value);
                     if (ch < m.Model.Do)
-                        m.Bits[Module.DoStart + ch] = set.Groups[2].Value == "1";
+                        m.Bits[m.DoStart + ch] = set.Groups[2].Value == "1";
                 }
                 return Page(m);
             }
