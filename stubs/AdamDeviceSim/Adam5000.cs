@@ -18,7 +18,7 @@
 // the main unit also has its model ID 0x5485 (a 4-slot 5000) at register 10001, each slot's type code
 // at 10005-10008 (high byte first: slot 0, 1, ... 7; 0 for a model without a code of its own, whose
 // name the program would read where the codes are) and each slot's first and last register at
-// 10021 + 2 x slot, its range code (high byte) at 10201 + 8 x slot.
+// 10021 + 2 x slot, its channels' range codes from 10201 + 8 x slot (two a register, the odd channel's high).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -63,12 +63,14 @@ namespace AdamDeviceSim
             Program.Log("ADAM-5000 slots: " + string.Join(" ", Slots.Select(m => m.Length == 0 ? "-" : m).ToArray()));
         }
 
-        /// <summary>Each analog slot's range code (channel 0's) at register 10201 + 8 x slot, high byte.</summary>
+        /// <summary>Each analog slot's range codes from register 10201 + 8 x slot, two channels a register
+        /// (channel 2k in the low byte, 2k + 1 in the high byte, as the per-channel slot windows read them;
+        /// a slot-wide window reads the first high byte, the slot's code).</summary>
         private void SlotRangeRegisters()
         {
             for (int s = 0; Model.Number == 5000 && s < Slots.Length; s++)
-                if (SlotModel(s) != null && SlotModel(s).Ai > 0)
-                    Regs[10200 + 8 * s] = (ushort)(SlotRange(s, 0) << 8);
+                for (int k = 0; SlotModel(s) != null && SlotModel(s).Ai > 0 && k < 4; k++)
+                    Regs[10200 + 8 * s + k] = (ushort)(SlotRange(s, 2 * k + 1) << 8 | SlotRange(s, 2 * k));
         }
 
         private Model SlotModel(int slot)
