@@ -73,13 +73,14 @@ namespace Advantech.Adam
             return slot >= 0 && slot < Slots.Length && (Slots[slot] == "5024" || Slots[slot] == "5028") && channel >= 0 && channel < m_values[slot].Length;
         }
 
-        /// <summary>The range code of an analog input channel (as set, else 1: +/- 10 V); false for any other channel.</summary>
+        /// <summary>The range code of an analog input channel (as set, else 1: +/- 10 V, on a 5018 or 5018P its
+        /// first thermocouple range); false for any other channel.</summary>
         public bool GetInputRange(int slot, int channel, out byte code)
         {
             lock (this)
             {
                 if (!m_ranges.TryGetValue(slot * 100 + channel, out code))
-                    code = 1;
+                    code = slot >= 0 && slot < Slots.Length && Slots[slot].StartsWith("5018") ? AnalogInput.GetRangeCode(Adam5000Type.Adam5018, 2) : (byte)1;
                 return slot >= 0 && slot < Slots.Length && Slots[slot].StartsWith("501") && channel >= 0 && channel < m_values[slot].Length;
             }
         }
