@@ -42,9 +42,11 @@ namespace AdamDeviceSim
         public string ModbusTable;   // the address table downloaded, null for the module's own
         private bool m_maxMinKept;
 
-        private bool Is6000   // and the ADAM-518E, an ADAM-500 on Ethernet with the same rules and answers
+        // A 6000/6200 module; also the ADAM-518E, an ADAM-500 on Ethernet with the same rules and answers,
+        // and the AMAT 162xx and the 25Z1 (2501), whose window and page are the 6200's
+        private bool Is6000
         {
-            get { return !Serial && (Model.Number / 100 == 60 || Model.Number / 100 == 62 || Model.Number == 518); }
+            get { return !Serial && (Model.Number / 100 == 60 || Model.Number % 10000 / 100 == 62 || Model.Number == 2501 || Model.Number == 518); }
         }
 
         private static bool IsHex(string s) { return s.Length > 0 && s.All(Uri.IsHexDigit); }
