@@ -25,12 +25,8 @@ namespace AdamNET.Tests.OpcUa
         private void Show(Func<AdamSocket, Form> open, Action<Form> check)
         {
             m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils, line => "!01" + (line.Contains("?IOConfig") ? string.Concat(Enumerable.Repeat("01", 18)) + new string('0', 36)
-                : line.Contains("?FirmwareVer") ? "1.21 B12" : line.Contains("?PulseOutputWidthAndDelayTime") ? "1,1,1,1" : "")));
-            AdamSocket socket = new AdamSocket();
-            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(m_regs, m_coils, line => "!01" + (line.Contains("?IOConfig") ? string.Concat(Enumerable.Repeat("01", 18)) + new string('0', 36)
+                : line.Contains("?FirmwareVer") ? "1.21 B12" : line.Contains("?PulseOutputWidthAndDelayTime") ? "1,1,1,1" : ""));
             try
             {
                 using (Form form = open(socket))
@@ -42,7 +38,6 @@ namespace AdamNET.Tests.OpcUa
             finally
             {
                 socket.Disconnect();
-                listener.Stop();
             }
         }
 

@@ -59,6 +59,28 @@ namespace AdamNET.Tests.AdvantechAdamForm
             listener.Stop();
         }
 
+        /// <summary>A socket connected to a module on loopback that ServeModbus plays (one connection); the
+        /// module stops listening when the socket disconnects.</summary>
+        internal static AdamSocket ModuleOnLoopback(ushort[] regs, bool[] coils = null, Func<string, string> ascii = null)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task.Run(() =>
+            {
+                try
+                {
+                    ServeModbus(listener, regs, coils, ascii);
+                }
+                finally
+                {
+                    listener.Stop();
+                }
+            });
+            AdamSocket socket = new AdamSocket();
+            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            return socket;
+        }
+
         /// <summary>Modbus/TCP on one connection: FC 3 and 4 read, FC 6 and 16 write one register table,
         /// FC 1 reads and FC 5 writes the coils; an ASCII line ("$01...") is answered with ascii's reply.</summary>
         internal static void ServeModbus(TcpListener listener, ushort[] regs, bool[] coils = null, Func<string, string> ascii = null)

@@ -59,11 +59,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
         {
             m_state = state;
             m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, null, Answer));
-            AdamSocket socket = new AdamSocket();
-            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(m_regs, null, Answer);
             try
             {
                 using (ModuleFormBase form = open(socket))
@@ -75,7 +71,6 @@ namespace AdamNET.Tests.AdvantechAdamForm
             finally
             {
                 socket.Disconnect();
-                listener.Stop();
             }
         }
 

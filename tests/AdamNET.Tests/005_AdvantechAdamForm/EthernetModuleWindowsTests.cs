@@ -33,12 +33,8 @@ namespace AdamNET.Tests.AdvantechAdamForm
         private string[] Show(Func<AdamSocket, Form> open, Action<Form> act = null)
         {
             m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils, line => "!01" + (line.Contains("?Configuration") ? "22" : line.Contains("?Limit") || line.Contains("?Mode") || line.Contains("?DigitalFilter") ? "0,0"
-                : line.Contains("?DIChannelConfigInfo") ? "000000000C0A0000" : line.Contains("?IOConfig") ? new string('0', 72) : "6")));
-            AdamSocket socket = new AdamSocket();
-            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(m_regs, m_coils, line => "!01" + (line.Contains("?Configuration") ? "22" : line.Contains("?Limit") || line.Contains("?Mode") || line.Contains("?DigitalFilter") ? "0,0"
+                : line.Contains("?DIChannelConfigInfo") ? "000000000C0A0000" : line.Contains("?IOConfig") ? new string('0', 72) : "6"));
             try
             {
                 using (Form form = open(socket))
@@ -52,7 +48,6 @@ namespace AdamNET.Tests.AdvantechAdamForm
             finally
             {
                 socket.Disconnect();
-                listener.Stop();
             }
         }
 
@@ -94,11 +89,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
         public void Firmware5AnalogWindowSwitchesAnOutputAtTheTablesDoBase()
         {
             m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, m_regs, m_coils));
-            AdamSocket socket = new AdamSocket();
-            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(m_regs, m_coils);
             try
             {
                 using (Form60XXAIDOSetting form = new Form60XXAIDOSetting(ref m_status, ref m_tree, 0, ref m_list, ref socket, ref socket, Adam6000Type.Adam6017, m_timeouts, Table))
@@ -109,7 +100,6 @@ namespace AdamNET.Tests.AdvantechAdamForm
             finally
             {
                 socket.Disconnect();
-                listener.Stop();
             }
         }
 

@@ -22,9 +22,11 @@ namespace AdamNET.Tests.AdvantechAdamForm
             regs[2] = 32768;
             string range = "10";
             List<string> sets = new List<string>();
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, regs, new bool[64], line =>
+            StatusStrip status = new StatusStrip();
+            status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
+            TreeView tree = new TreeView();
+            ArrayList list = new ArrayList { new AdamInformation() };
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(regs, new bool[64], line =>
             {
                 line = line.Trim();
                 if (line.StartsWith("$01=InputRange,2,"))
@@ -33,13 +35,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
                     range = line.Substring(17);
                 }
                 return "!01" + (line == "$01?InputRange,2" ? range : "10");
-            }));
-            StatusStrip status = new StatusStrip();
-            status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            TreeView tree = new TreeView();
-            ArrayList list = new ArrayList { new AdamInformation() };
-            AdamSocket socket = new AdamSocket();
-            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            });
             using (Form form = new Form518EAISetting(ref status, ref tree, 0, ref list, ref socket, ref socket, Adam500Type.Adam518, new[] { 100, 100, 100, 60000 }, null))
             {
                 form.Show();
@@ -58,7 +54,6 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 Assert.Equal("685.0 C", form.Controls.OfType<ListView>().Single().Items[2].SubItems[1].Text);
             }
             socket.Disconnect();
-            listener.Stop();
         }
     }
 }

@@ -37,14 +37,10 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 SetFloat(regs, loop, PID_Addr.PV2_HighLabel, 100f);
                 SetFloat(regs, loop, PID_Addr.SP1_Value, 50f);
             }
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Task.Run(() => Adam200WindowsTests.ServeModbus(listener, regs, new bool[64],
-                line => "!01" + (line.Contains("?Configuration") ? "22" : line.Contains("?ChannelEnabled") ? "111111" : "1")));
             StatusStrip status = new StatusStrip();
             status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            AdamSocket socket = new AdamSocket();
-            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(regs, new bool[64],
+                line => "!01" + (line.Contains("?Configuration") ? "22" : line.Contains("?ChannelEnabled") ? "111111" : "1"));
             using (FormAdam6022 form = new FormAdam6022(ref status, ref socket, ref socket, Adam6000Type.Adam6022, new[] { 100, 100, 100, 60000 }))
             {
                 form.Show();
@@ -75,7 +71,6 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 Assert.Equal("70.000", sv.Text);
             }
             socket.Disconnect();
-            listener.Stop();
         }
     }
 }
