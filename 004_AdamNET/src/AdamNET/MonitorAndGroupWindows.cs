@@ -31,7 +31,7 @@ namespace AdamNET
         {
             foreach (AdamInformation info in adamList)
             {
-                string ip = string.Join(".", Array.ConvertAll(info.IP, b => b.ToString()));
+                string ip = new IPAddress(info.IP).ToString();
                 m_modules[ip] = ip + "-[" + info.DeviceName + "]";
             }
         }
@@ -222,12 +222,12 @@ namespace AdamNET
                 }
                 else
                 {
-                    com.Checksum = false;
-                    if (com.Configuration(address).GetModuleName(out name))
-                        return "OK (" + name + ")";
-                    com.Checksum = true;
-                    if (com.Configuration(address).GetModuleName(out name))
-                        return "OK (" + name + ")";
+                    foreach (bool checksum in new[] { false, true })
+                    {
+                        com.Checksum = checksum;
+                        if (com.Configuration(address).GetModuleName(out name))
+                            return "OK (" + name + ")";
+                    }
                 }
                 return "No answer at address " + address.ToString("X02") + "h";
             }
