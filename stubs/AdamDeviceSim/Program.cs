@@ -438,6 +438,9 @@ namespace AdamDeviceSim
                 case "EventTriggerMask": return Rep("0", 32);
                 case "DataStreamingInterval": return "1000";
                 case "DataStreamingMask": case "ChannelKeepLastValueEnabled": return "0";
+                case "StartupValue16Bit": case "SafetyValue16Bit": return "0";   // an analog output's startup and safety values (raw counts)
+                case "AIToAOMapperChannel": return "255";   // the output follows no input
+                case "AIToAOMapperAIBoundry": case "AIToAOMapperAOBoundry": return "0,10";   // volts, inside either default range
                 case "DataStreamingIP": case "SnmpTrapIP": return "0.0.0.0";
                 case "SnmpTrapMask": return "0";
                 case "AccessControl_Config": return AccessControlDefault();
