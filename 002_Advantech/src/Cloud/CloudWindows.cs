@@ -337,7 +337,7 @@ namespace Advantech.Cloud
             {
                 new string[] { "Name", m_deviceInfo.UserDefinedName }, new string[] { "Module", m_deviceInfo.DeviceName },
                 new string[] { "MAC", m_deviceInfo.MacId }, new string[] { "IP address", m_deviceInfo.IpAddress },
-                new string[] { "Firmware", fw.Length > 0 || profile == null ? fw : profile.FwVer },
+                new string[] { "Firmware", !string.IsNullOrEmpty(fw) || profile == null ? fw : profile.FwVer },
                 new string[] { "State", m_deviceInfo.Connected ? "Connected" : "Disconnected" },
                 new string[] { "Broker", m_deviceInfo.MqttClientConf != null ? m_deviceInfo.MqttClientConf.Host : "" },
                 new string[] { "Through", m_bEdgeHub ? "EdgeHub" : "User cloud" },
