@@ -11,7 +11,7 @@ namespace AdamNET.Tests.Part004
     public class Adam5550SlotWindowsTests
     {
         // The local controller's analog input slot (an ADAM-5017 in slot 0 of the backplane stand-in)
-        // shows a channel's range and sets another.
+        // shows a channel's range and sets another; an apply with no range chosen sets none.
         [Fact]
         public void AnalogInputSlotReadsAndSetsAChannelsRange()
         {
@@ -28,7 +28,12 @@ namespace AdamNET.Tests.Part004
                     Assert.Equal("+/- 10 V", range[1].Text);
                     range[0].SelectedIndex = 5;
                     range[1].SelectedItem = "0~20 mA";
-                    slot.Controls.OfType<Panel>().Single(p => p.Visible).Controls.OfType<Button>().Single().PerformClick();
+                    Button apply = slot.Controls.OfType<Panel>().Single(p => p.Visible).Controls.OfType<Button>().Single();
+                    apply.PerformClick();
+                    // with no range chosen nothing is written and the channel's range is read back
+                    range[1].SelectedIndex = -1;
+                    apply.PerformClick();
+                    Assert.Equal("0~20 mA", range[1].Text);
                 }
                 byte code;
                 AdamControl again = new AdamControl(AdamType.Adam5550);

@@ -3,7 +3,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
+using Advantech.Adam;
 using Advantech.AdamForm;
 using AdamNET;
 using Xunit;
@@ -46,8 +49,10 @@ namespace AdamNET.Tests.Part004
             }
         }
 
+        // The Super password applied on the Ethernet page is the one the password check then tries:
+        // a module (a 5000/TCP, its ASCII commands on port 502) taking it opens with no prompt.
         [Fact]
-        public void SuperPasswordAppliedOnTheEthernetPageReachesTheCallersPasswordList()
+        public void SuperPasswordAppliedOnTheEthernetPageOpensAModuleWithNoPrompt()
         {
             int[] timeout = { 1000, 1000, 1000, 250 };
             string[] superPwd = { string.Empty };
@@ -56,7 +61,34 @@ namespace AdamNET.Tests.Part004
                 page.Controls.OfType<TextBox>().Single().Text = "12345678";
                 typeof(FormTCPIP).GetMethod("btnApply_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { null, EventArgs.Empty });
             }
-            Assert.Equal("12345678", superPwd[0]);
+            TcpListener module = new TcpListener(IPAddress.Parse("127.0.0.76"), 502);
+            module.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    using (TcpClient client = module.AcceptTcpClient())
+                    {
+                        NetworkStream stream = client.GetStream();
+                        string cmd = "";
+                        for (int b; (b = stream.ReadByte()) > 0 && b != '\r';)
+                            cmd += (char)b;
+                        byte[] reply = Encoding.ASCII.GetBytes(cmd.StartsWith("$01=IsValidPasswordEx,12345678,") ? "!01\r" : "?01\r");
+                        stream.Write(reply, 0, reply.Length);
+                    }
+                }
+                catch (SocketException) { }
+            }) { IsBackground = true }.Start();
+            AdamInformation adam = new AdamInformation { PasswordMaxLength = 8 };
+            using (var cancel = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                // a prompt would mean the Super password was not tried: it is cancelled
+                cancel.Tick += delegate { foreach (FormPassword prompt in Application.OpenForms.OfType<FormPassword>().ToList()) prompt.DialogResult = DialogResult.Cancel; };
+                cancel.Start();
+                Assert.True(UtPasswordUtility.Tool_VerifyPassword(AdamType.Adam5000Tcp, "127.0.0.76", ref adam, superPwd));
+            }
+            module.Stop();
+            Assert.Equal("12345678", adam.PasswordCache);
         }
     }
 }

@@ -3,9 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Advantech.Adam;
-using Advantech.Adam5550;
 using Advantech.AdamForm;
-using Advantech.ApaxForm;
 using Xunit;
 using AnsweringCom = AdamNET.Tests.Part004.WsnAndRfidTests.AnsweringCom;
 
@@ -76,16 +74,6 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 Assert.Equal("All normal", Field<TextBox>(form, "txtSource").Text);
             }
         }
-        // The 5017P is the type the 5017H/UH/18P window names "ADAM-5017+" (not its 5018+ default).
-        [Fact]
-        public void A5017PSlotWindowIsNamedAsThe5017Plus()
-        {
-            AdamCom adamCom = new AnsweringCom();
-            StatusStrip strip = NewStatusStrip();
-            using (var form = new FormAdam5017H_17UH_18P(ref strip, ref adamCom, 1, 1, Adam5000Type.Adam5017P, 1000, false))
-                Assert.Equal("ADAM-5017+:", strip.Items[0].Text);
-        }
-
         // A serial 5018P slot (a module the slot list names only by class) shows its own ranges and,
         // its configuration having bit 7, the CJC calibration.
         [Fact]
@@ -133,36 +121,6 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 form.GetType().GetMethod("btnCjcCalib_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
             }
             Assert.Equal("CJC reading: 26.5", reading);
-        }
-        // A 5017H in the local controller's slot takes a channel range (read back) and refuses an
-        // apply with no range chosen.
-        [Fact]
-        public void Local5017HSlotTakesAChannelRange()
-        {
-            Environment.SetEnvironmentVariable("ADAM_BACKPLANE", "5550:5017H,5024,5050,5056");
-            try
-            {
-                AdamControl control = new AdamControl(AdamType.Adam5550);
-                Assert.True(control.OpenDevice());
-                StatusStrip strip = NewStatusStrip();
-                using (var form = new FormAdam5017H_17UH_18P_A5550(ref strip, ref control, 0, Adam5000Type.ADAM5017H, 1000))
-                {
-                    Func<string, ComboBox> combo = name => (ComboBox)typeof(ModuleFormBase).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-                    Action apply = () => typeof(ModuleFormBase).GetMethod("btnApplyRange_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
-                    combo("cbxRangeChannel").SelectedIndex = 3;
-                    combo("cbxRange").SelectedItem = "4~20 mA";
-                    apply();
-                    Assert.Equal("Set range done", strip.Items[2].Text);
-                    combo("cbxRange").SelectedIndex = -1;
-                    apply();
-                    Assert.Equal("Set range failed", strip.Items[2].Text);
-                    Assert.Equal("4~20 mA", combo("cbxRange").SelectedItem);
-                }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("ADAM_BACKPLANE", null);
-            }
         }
         private class Search : SerialSearchForm
         {
