@@ -4,8 +4,9 @@
 //   #AADL0000nnnnttc      the download's first packet: nnnn packets in all (this one counted),
 //                         firmware type tt, c 1 for a 51 chip: "!AA"
 //   #AADLpppp(hex)        packet pppp (1 to nnnn-1, in turn): up to 64 bytes of the file as hex,
-//                         "!AA"; after the last one the module leaves download mode and logs what
-//                         it received (it goes on with the firmware it has)
+//                         "!AA"; after the last one the module logs what it received (it goes on
+//                         with the firmware it has) and stays in download mode until "#AAOS"
+//                         (DownloadMode.cs) switches it back to normal
 //                         (Tools > Group Configuration on a COM port, GroupConfigRS485.GroupFwUpgradeAsync)
 //   #AATMyyyy-mm-ddThh:mm:ssZ  sets the module's clock (Group Configuration's Set Time), answered as
 //                         its other '#' settings; "$AA?SntpTime" gives that time from then on
@@ -61,6 +62,7 @@ namespace AdamDeviceSim
             {
                 m_download = new List<byte>();
                 m_downloadPackets = m_downloadNext = 0;
+                DownloadMode = true;   // DownloadMode.cs
                 return "!" + aa;
             }
             if (lead != '#' || !rest.StartsWith("DL"))
@@ -82,9 +84,8 @@ namespace AdamDeviceSim
             if (++m_downloadNext == m_downloadPackets)
             {
                 Program.Log("firmware download to " + aa + ": " + m_download.Count + " bytes in " + (m_downloadPackets - 1) +
-                    " packets, byte sum " + m_download.Sum(b => b).ToString("X", CultureInfo.InvariantCulture) + "; download mode left");
+                    " packets, byte sum " + m_download.Sum(b => b).ToString("X", CultureInfo.InvariantCulture));
                 m_download = null;
-                DownloadMode = false;   // DownloadMode.cs
             }
             return "!" + aa;
         }

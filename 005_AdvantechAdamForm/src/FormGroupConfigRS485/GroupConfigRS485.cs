@@ -71,7 +71,8 @@ namespace Advantech.AdamForm.FormGroupConfigRS485
         }
 
         /// <summary>
-        /// Puts each module into download mode ("$AAD") and sends it the file in 64-byte packets.
+        /// Puts each module into download mode ("$AAD"), sends it the file in 64-byte packets and
+        /// switches it back to normal mode ("#AAOS", as the download page's Switch to Normal).
         /// A failed module is marked Failed and the next one is tried.
         /// </summary>
         public Task GroupFwUpgradeAsync(List<DeviceInfo> devList, string fileName, CancellationToken ct)
@@ -87,10 +88,11 @@ namespace Advantech.AdamForm.FormGroupConfigRS485
                     bool ok;
                     lock (m_adamCom)
                     {
-                        string reply;
-                        ok = m_adamCom.AdamTransaction("$" + dev.Address.ToString("X02") + "D\r", out reply) &&
+                        string reply, aa = dev.Address.ToString("X02");
+                        ok = m_adamCom.AdamTransaction("$" + aa + "D\r", out reply) &&
                              FormDownload_41XX.SendFirmware(m_adamCom, (byte)dev.Address, file, packetTotal, 0, false,
-                                 packet => EvtUpdateProgressPercentage?.Invoke(packetTotal - 1, packet));
+                                 packet => EvtUpdateProgressPercentage?.Invoke(packetTotal - 1, packet)) &&
+                             m_adamCom.AdamTransaction("#" + aa + "OS\r", out reply) && reply.StartsWith("!" + aa);
                     }
                     dev.Status = ok ? DeviceStatus.Successed : DeviceStatus.Failed;
                     EvtUpdateDeviceStatus?.Invoke(dev.Address, dev.Status, ok ? "" : "Download failed");

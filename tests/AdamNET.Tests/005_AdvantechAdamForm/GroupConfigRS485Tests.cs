@@ -67,7 +67,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
             {
                 File.Delete(file);
             }
-            Assert.Equal(new[] { "$01D", "#01DL00000002000", "#01DL0001ABCD" }, ((ModulesOnTheLine)com).Sent.GetRange(4, 3));
+            Assert.Equal(new[] { "$01D", "#01DL00000002000", "#01DL0001ABCD", "#01OS" }, ((ModulesOnTheLine)com).Sent.GetRange(4, 4));
             Assert.Contains("#03DL0001ABCD", ((ModulesOnTheLine)com).Sent);
             Assert.Equal("Successed ", view.Status[1]);
             Assert.Equal("Successed ", view.Status[3]);
