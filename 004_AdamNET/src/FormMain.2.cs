@@ -16,7 +16,7 @@ namespace AdamNET
         /// Maps a saved ModuleType string to an Adam4000Type. The match is exact and
         /// case-sensitive, and any other name yields the enum value 0.
         /// </summary>
-        protected Adam4000Type Get4000ModuleType_Group(string i_szName)
+        internal static Adam4000Type Get4000ModuleType_Group(string i_szName)
         {
             Adam4000Type enumAdam4000Type;
 

@@ -148,6 +148,8 @@ namespace AdamDeviceSim
                 Regs[8] = (ushort)Enumerable.Range(0, model.Ai).Average(i => Regs[i]);
             byte[] fw = FirmwareBytes();
             Regs[212] = (ushort)((fw[0] << 8) | fw[1]);
+            if (serial && model.Number / 1000 == 4)   // a serial 4000 module's model at input register 211 ("4050" 0x4050)
+                Regs[210] = Convert.ToUInt16(model.Number.ToString(CultureInfo.InvariantCulture), 16);
         }
 
         /// <summary>"5.04" -> 0x05 0x04, each part read as hex digits ("A1.10" -> 0x01 0x10, "1.21 B12" -> 0x01 0x21).</summary>

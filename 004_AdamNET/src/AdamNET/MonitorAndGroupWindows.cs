@@ -7,6 +7,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Text;
 using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.AdamForm;
@@ -218,7 +219,13 @@ namespace AdamNET
                     byte[] regs;
                     com.Checksum = true;
                     if (Cell(row, "AdamType") == "Adam5000" ? com.Modbus(address).ReadHoldingRegs(10001, 2, out regs) : com.Modbus(address).ReadInputRegs(211, 2, out regs))
-                        return "OK (" + regs[0].ToString("X02") + regs[1].ToString("X02") + ")";
+                    {
+                        // a 4000 module's model letters follow in the next register, as Diagnose reads them
+                        name = regs[0].ToString("X02") + regs[1].ToString("X02");
+                        if (Cell(row, "AdamType") == "Adam4000" && regs[2] != 0)
+                            name += Encoding.ASCII.GetString(regs, 2, regs[3] == 0 ? 1 : 2);
+                        return Verdict(row, name, "5485", "500E");
+                    }
                 }
                 else
                 {
@@ -226,7 +233,7 @@ namespace AdamNET
                     {
                         com.Checksum = checksum;
                         if (com.Configuration(address).GetModuleName(out name))
-                            return "OK (" + name + ")";
+                            return Verdict(row, name, "5000E", "5000");
                     }
                 }
                 return "No answer at address " + address.ToString("X02") + "h";
@@ -235,6 +242,18 @@ namespace AdamNET
             {
                 com.CloseComPort();
             }
+        }
+
+        /// <summary>
+        /// "OK (model)" when the model that answered is the row's, as the main window's Diagnose compares them:
+        /// a 4000 row's module type, a 5000 row's model codes; else "Fail to connect correct module.".
+        /// </summary>
+        private static string Verdict(DataRow row, string model, params string[] adam5000)
+        {
+            string type = Cell(row, "AdamType");
+            bool correct = type == "Adam4000" ? "Adam" + model == FormMain.Get4000ModuleType_Group(Cell(row, "ModuleType")).ToString()
+                : type != "Adam5000" || Array.IndexOf(adam5000, model) >= 0;
+            return correct ? "OK (" + model + ")" : "Fail to connect correct module.";
         }
     }
 

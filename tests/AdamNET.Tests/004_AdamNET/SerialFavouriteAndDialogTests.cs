@@ -68,7 +68,7 @@ namespace AdamNET.Tests.Part004
         }
 
         [Fact]
-        public void GroupDiagnosisAsksEachSerialRowOnItsPort()
+        public void GroupDiagnosisAsksEachSerialRowOnItsPortForItsModel()
         {
             string dir = Path.Combine(Path.GetTempPath(), "diag-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -104,8 +104,9 @@ namespace AdamNET.Tests.Part004
                 DataTable table = new DataTable("Line A");
                 foreach (string column in new[] { "Title", "AdamType", "ModuleType", "IP", "ComPort", "Address", "Protocol" })
                     table.Columns.Add(column);
-                table.Rows.Add("answers", "Adam4000", "Adam4050", "0", "8", "1", "ADVANTECH");
-                table.Rows.Add("none there", "Adam4000", "Adam4050", "0", "8", "5", "ADVANTECH");
+                table.Rows.Add("answers", "Adam4000", "ADAM-4050", "0", "8", "1", "ADVANTECH");
+                table.Rows.Add("none there", "Adam4000", "ADAM-4050", "0", "8", "5", "ADVANTECH");
+                table.Rows.Add("another model", "Adam4000", "ADAM-4017", "0", "8", "1", "ADVANTECH");
                 TreeView tree = new TreeView();
                 using (FormGroupInfo group = new FormGroupInfo(ref table, ref tree))
                 {
@@ -113,6 +114,7 @@ namespace AdamNET.Tests.Part004
                     ListView list = group.Controls.OfType<ListView>().Single();
                     Assert.Equal("OK (4050)", list.Items[0].SubItems[4].Text);
                     Assert.Equal("No answer at address 05h", list.Items[1].SubItems[4].Text);
+                    Assert.Equal("Fail to connect correct module.", list.Items[2].SubItems[4].Text);
                 }
             }
             finally
