@@ -1989,6 +1989,10 @@ namespace Advantech.AdamForm
             timer1.Interval = m_iTimeout[3];
             RefreshChannelValue();
             RefreshAverageSetting();
+            // The current rows name the registers read from the AI value base, which the module's table
+            // may move (Form60XXAIDOSetting sets it after InitialConstructor made the rows): the average is the ninth.
+            for (int i = 0; i < listViewModbusCur.Items.Count; i++)
+                listViewModbusCur.Items[i].Text = (40000 + m_iAiValueStart + (i < m_iAiTotal ? i : 8)).ToString();
             // The calibration box starts disabled in the designer and is enabled only when
             // ClassBasicFcn reports the key.
             EnableCalibration(ClassBasicFcn.GetEnableCalibrationKey());
@@ -2403,7 +2407,7 @@ namespace Advantech.AdamForm
             int[] iAiValues;
             // Always reads nine registers from i_iStart, whatever m_iAiTotal is: 1..9 for the
             // current tab and 11..19 for the maximum tab. Index 8 is treated as the average only
-            // when i_iStart is 1.
+            // in the list that has an average row.
             if (adamModbus.Modbus().ReadInputRegs(i_iStart, 9, out iAiValues))
             {
                 for (i = 0; i < m_iAiTotal; i++)
@@ -2429,8 +2433,8 @@ namespace Advantech.AdamForm
                     }
                 }
                 // Only the current-value block has an average row. Here i equals m_iAiTotal, which
-                // is the row InitialConstructor added for 40009.
-                if (i_iStart == 1)
+                // is the row InitialConstructor added for 40009 (the ninth register from the AI value base).
+                if (i < listViewModbus.Items.Count)
                 {
                     strRange = AnalogInput.GetRangeName(m_Adam6000Type, m_byAveRange);
                     if (m_bAverage)

@@ -222,12 +222,13 @@ namespace AdamDeviceSim
             return ModbusTable ?? OwnModbusXml();
         }
 
-        /// <summary>The module's own address table: where it keeps each kind of I/O (ModbusMap.cs).</summary>
+        /// <summary>The module's own address table: where it keeps each kind of I/O (ModbusMap.cs); a 6015/6017/6018's
+        /// AI values end in their average (register 9), as its window reads them.</summary>
         private string OwnModbusXml()
         {
             return "<Modbus><ref0x><Name>DI status</Name><Length>" + Model.Di + "</Length><Base>1</Base></ref0x>" +
                 "<ref0x><Name>DO status</Name><Length>" + Model.Do + "</Length><Base>" + (DoStart + 1) + "</Base></ref0x>" +
-                (Model.Ai > 0 ? Ref4x("AI value", Model.Ai, 1) : Model.Di == 0 || Model.Ao > 0 ? "" : "<ref0x><Name>Counter switch</Name><Length>" +
+                (Model.Ai > 0 ? Ref4x("AI value", Model.Number / 100 == 60 && Model.Ao == 0 ? 9 : Model.Ai, 1) : Model.Di == 0 || Model.Ao > 0 ? "" : "<ref0x><Name>Counter switch</Name><Length>" +
                     4 * Model.Di + "</Length><Base>33</Base></ref0x>" + Ref4x("Counter frequency", 2 * Model.Di, 1) +
                     (Model.Do > 0 ? Ref4x("Set absolute pulse", 2 * Model.Do, 2 * Model.Di + 4 * Model.Do + 1) : "")) +   // the DO pulse counts, after the pulse widths a table-less module keeps
                 (Model.Ao > 0 ? Ref4x("AO value", Model.Ao, Model.Ai > 0 ? 11 : 1) : "") +

@@ -86,14 +86,23 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         [Fact]
-        public void Firmware5AnalogWindowSwitchesAnOutputAtTheTablesDoBase()
+        public void Firmware5AnalogWindowSwitchesAnOutputAndNamesItsModbusRowsAtTheTablesBases()
         {
             m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(m_regs, m_coils);
+            m_regs[108] = 1234;   // the ninth register from the AI value base: the average
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(m_regs, m_coils, line => "!01" + (line.Contains("ChannelEnabled") ? "11111111" : "1"));
             try
             {
                 using (Form60XXAIDOSetting form = new Form60XXAIDOSetting(ref m_status, ref m_tree, 0, ref m_list, ref socket, ref socket, Adam6000Type.Adam6017, m_timeouts, Table))
-                    typeof(FormAdam6015_17_18).GetMethod("btnCh0_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+                {
+                    form.Show();
+                    Func<string, MethodInfo> method = name => typeof(FormAdam6015_17_18).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                    method("btnCh0_Click").Invoke(form, new object[] { null, EventArgs.Empty });
+                    ((TabControl)form.Controls.Find("tabControlChannel", true)[0]).SelectedIndex = 2;   // Modbus (current)
+                    method("timer1_Tick").Invoke(form, new object[] { null, EventArgs.Empty });
+                    ListView current = (ListView)form.Controls.Find("listViewModbusCur", true)[0];
+                    Assert.Equal(new[] { "40101", "40108", "40109 1234" }, new[] { current.Items[0].Text, current.Items[7].Text, current.Items[8].Text + " " + current.Items[8].SubItems[2].Text });
+                }
                 Assert.True(m_coils[400]);
                 Assert.False(m_coils[16]);
             }
