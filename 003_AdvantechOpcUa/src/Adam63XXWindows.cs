@@ -1,14 +1,16 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.AdamForm;
+using Advantech.Library;
 
 namespace Advantech.OpcUa
 {
     /// <summary>
     /// ADAM-6300 (OPC UA) modules: the module's I/O as its tree lists it, with the library's counts:
-    /// DI from coil 1, relays (SSR on the 6360D) then DO from coil 17, counters as two input registers
+    /// DI from coil 1, relays (SSR on the 6360D) then DO from the module table's "DO value" coil (33), counters as two input registers
     /// a channel and AI values from input register 1, at the fixed addresses the channel windows read.
     /// </summary>
     public class FormAdam63XXDIO : EthernetModuleForm
@@ -25,6 +27,7 @@ namespace Advantech.OpcUa
             int relays = DigitalOutput.GetRelayChannelTotal(AdamType.ADAM_26300, m_type);
             m_iCnt = Counter.GetChannelTotal(m_type);
             m_iCntStart = Counter.GetChannelStart(m_type);
+            m_iCoilOutBase = Adam63XX.OutputCoil(m_type);
             // the tree lists AI only on the 6315 and 6317
             m_iAi = (m_type == Adam6000Type.ADAM_6317 || m_type == Adam6000Type.ADAM_6315) ? AnalogInput.GetChannelTotal(m_type) : 0;
             m_ranges = new byte[m_iAi];
@@ -89,12 +92,19 @@ namespace Advantech.OpcUa
             modbus = modbus ?? udp;
             return ref modbus;
         }
+
+        /// <summary>The first output coil: the "DO value" row of the module's coil table (Adam63XXModbusTable).</summary>
+        internal static int OutputCoil(Adam6000Type type)
+        {
+            string row = new Adam63XXModbusTable(type, null, null).GetModbusTable_0X().First(r => r.StartsWith("DO value,"));
+            return int.Parse(row.Substring(row.LastIndexOf(',') + 1));
+        }
     }
 
-    /// <summary>A DO channel of an ADAM-6300 module: the DO page (FormDOSetting) at the fixed addresses; without a Modbus socket the UDP socket serves the reads.</summary>
+    /// <summary>A DO channel of an ADAM-6300 module: the DO page (FormDOSetting), its output at the module table's DO coils; without a Modbus socket the UDP socket serves the reads.</summary>
     public class Form63XXDOSetting : FormDOSetting
     {
-        public Form63XXDOSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(ref statusBarMain, ref adamUDP, ref Adam63XX.OrUdp(ref adamModbus, adamUDP), i_iCh, i_Adam6000Type, i_iInterval) { }
+        public Form63XXDOSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(ref statusBarMain, ref adamUDP, ref Adam63XX.OrUdp(ref adamModbus, adamUDP), i_iCh, i_Adam6000Type, i_iInterval) { DoSignalBase = Adam63XX.OutputCoil(i_Adam6000Type); }
     }
 
     /// <summary>A DI or counter channel (200 + channel) of an ADAM-6300 module: the DI/counter page (FormDICounterSetting).</summary>

@@ -95,7 +95,7 @@ namespace Advantech.AdamForm
 		private int PulseOutputHighLevelIncreBase = 0;       
 		private int DoLowDelayWidthBase= 0;                  
 		private int DoHighDelayWidthBase= 0;                 
-		private int DoSignalBase= 0;                  
+		protected int DoSignalBase = 17;   // the first DO coil: an ADAM-6000's without an XML map, or a 4000's (InitAdam4kModbusAddress); a derived page sets its module's
         private int DoAbsPulseCountBase = 0;
 
         private Label lblHighSpeedModeNote;
@@ -1427,9 +1427,9 @@ namespace Advantech.AdamForm
 			}
 			else
 			{
-                // ADAM-6000 modules without an XML map have DO coils starting at 17. With an XML
-                // map, the address comes from it.
-                int StartAddress = 17;
+                // ADAM-6000 modules without an XML map have DO coils from DoSignalBase, where the
+                // output button writes them. With an XML map, the address comes from it.
+                int StartAddress = DoSignalBase;
                 if (m_NewAdam6000)
                 {
                     StartAddress = m_iDoStart;

@@ -15,7 +15,7 @@
 // #AA1c(00|01) one DO, #AA00(data) the DO byte, #AA[Cn](value) an AO value,
 // %AANNTTCCFF new address/type/baud/format, $AAPD / $AAUMBINIT / $AAUMBUPLD the Modbus address
 // table, and the library stand-in's generic "$AA?Name,args" / "$AA=Name,values" (ModuleObject.cs).
-// Modbus map, 1-based as the program numbers it: DI coils 1.., DO coils 17.., AI input registers
+// Modbus map, 1-based as the program numbers it: DI coils 1.., DO coils 17.. (a 6300's 33..), AI input registers
 // 1.. (raw 0..65535 over the channel's range), AO holding registers 1..; FC 1 and 2 read one bit
 // table, FC 3 and 4 one register table; FC 5, 6, 15, 16 write them.
 // A downloaded Modbus address table moves its rows' addresses (ModbusMap.cs).
@@ -107,8 +107,8 @@ namespace AdamDeviceSim
     partial class Module
     {
         // Outputs from coil 17; a module with more inputs than fit below it (the 16268's 18) keeps its outputs
-        // after them, as its table says; a 6300 keeps coil 17, where its pages read outputs (FormDOSetting without a table).
-        public int DoStart { get { return Model.Di > 16 && Model.Number / 100 != 63 ? Model.Di : 16; } }
+        // after them, as its table says; a 6300 keeps them at coil 33, its table's "DO value" (Adam63XXModbusTable).
+        public int DoStart { get { return Model.Number / 100 == 63 ? 32 : Model.Di > 16 ? Model.Di : 16; } }
         public readonly Model Model;
         public readonly bool Serial;
         public string Name, Description, Firmware, Password;

@@ -46,7 +46,7 @@ namespace AdamNET.Tests.OpcUa
         {
             TreeView tree = new TreeView();
             ArrayList list = new ArrayList { new AdamInformation() };
-            m_coils[17] = true;   // coil 18: relay 1
+            m_coils[33] = true;   // coil 34: relay 1, after the table's "DO value" coil 33
             Show(s => new FormAdam63XXDIO(ref m_status, ref tree, 0, ref list, ref s, ref s, Adam6000Type.ADAM_6366, new[] { 100, 100, 100, 60000 }), form =>
             {
                 string[] lines = form.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
@@ -56,16 +56,20 @@ namespace AdamNET.Tests.OpcUa
                 output.Controls.OfType<ComboBox>().Single().SelectedItem = "DO_00";
                 output.Controls.OfType<TextBox>().Single().Text = "on";
                 output.Controls.OfType<Button>().Single().PerformClick();
-                Assert.True(m_coils[22]);   // coil 23: after the six relays
+                Assert.True(m_coils[38]);   // coil 39: after the six relays
             });
         }
 
         [Fact]
-        public void DoChannelReadsItsCoilThroughTheUdpSocket()
+        public void DoChannelReadsAndSwitchesItsCoilThroughTheUdpSocket()
         {
-            m_coils[19] = true;   // coil 20: DO 3
-            Show(s => new Form63XXDOSetting(ref m_status, ref s, null, 103, Adam6000Type.ADAM_6350, 60000),
-                form => Assert.True(((AdamLight)form.Controls.Find("adamLight0", true)[0]).Value));
+            m_coils[35] = true;   // coil 36: DO 3, from the table's "DO value" coil 33
+            Show(s => new Form63XXDOSetting(ref m_status, ref s, null, 103, Adam6000Type.ADAM_6350, 60000), form =>
+            {
+                Assert.True(((AdamLight)form.Controls.Find("adamLight0", true)[0]).Value);
+                ((Button)form.Controls.Find("btnDo", true)[0]).PerformClick();
+                Assert.False(m_coils[35]);
+            });
         }
 
         [Fact]
