@@ -5,6 +5,8 @@
 //   "$AA?Status,n", "$AA=Status,n,(0|1)"   stopped or started (stopped until started)
 //   "$AA?Value,n"                          the count: one up at each poll while started
 //   "$AA=Clear,n"                          back to 0
+// An Ethernet module's DI/counter page reads the count over Modbus (input registers 2n+1, 2n+2):
+// each such read counts a started counter one up, as "$AA?Value,n" does.
 using System.Globalization;
 
 namespace AdamDeviceSim
@@ -33,6 +35,14 @@ namespace AdamDeviceSim
             Regs[2 * ch] = (ushort)count;
             Regs[2 * ch + 1] = (ushort)(count >> 16);
             return count.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A Modbus read of input registers from start (0-based): each started counter in it one up.</summary>
+        private void CountStarted(int start, int count)
+        {
+            for (int ch = start / 2; 2 * ch < start + count && ch < Model.Di && Model.Ao == 0; ch++)
+                if (Bits[32 + 4 * ch])
+                    CounterAnswer("Value", new[] { ch.ToString(CultureInfo.InvariantCulture) }, false);
         }
     }
 }

@@ -423,7 +423,8 @@ namespace AdamDeviceSim
                 case "ChannelEnabled": return Rep("1", last);
                 case "AverageChannelEnabled": return Rep("0", last);
                 case "DIChannelConfigInfo": return Rep("0000", last);   // two bytes a channel: flags, operation mode
-                case "IOConfig": return Model.Number == 6051 ? Rep("00", 12) + "0101" + Rep("00", Model.Do) : Rep("00", Model.Di + Model.Do);   // a 6051's inputs 12, 13 are its counters (rising edge)
+                case "IOConfig": return Model.Number == 6051 ? Rep("00", 12) + "0101" + Rep("00", Model.Do) : Model.Number / 100 == 63 ? Rep("01", Model.Di) + Rep("00", Model.Do)
+                    : Rep("00", Model.Di + Model.Do);   // a 6051's inputs 12, 13 are its counters (rising edge), a 6300's counters each of its inputs
                 case "InvertMask": case "CntTypeConfiguration": return Rep("0", Model.Di);
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
                 case "WDT": return "0,0";
@@ -541,6 +542,8 @@ namespace AdamDeviceSim
                             return new byte[] { (byte)(fc | 0x80), 3 };
                         UpdateAiRegisters();
                         SlotRangeRegisters();   // Adam5000.cs
+                        if (fc == 4)
+                            CountStarted(start, count);   // Counter4000.cs
                         byte[] regs = new byte[2 + 2 * count];
                         ushort[] table = fc == 4 && InputRegs != null ? InputRegs : Regs;
                         regs[0] = fc;
