@@ -1065,6 +1065,7 @@ namespace AdamNET
 			frmAdamRESTfulEmbedHtml = new Advantech.AdamForm.FormAdamRESTfulEmbedHtml(ref statusStripMain, ref treeView1, ref i_adamList, ref i_adamNetList, iIndex, bUnderFavoriteGroup);
 			// Network changes made from the web page trigger the same local rescan.
 			frmAdamRESTfulEmbedHtml.NetworkSettingChanged += new Advantech.AdamForm.FormAdamRESTfulEmbedHtml.EventHandler_NetworkSettingChanged(CallBack_AdamTCPLocal2_NetworkSettingChanged);	//For adding group(s)
+			frmAdamRESTfulEmbedHtml.SetTlsServer(ref m_tlsServer);
             SetActiveForm(frmAdamRESTfulEmbedHtml);
 		}
 		#endregion
@@ -1088,6 +1089,7 @@ namespace AdamNET
             {
                 frmAdamTCPOther3 = new Advantech.AdamForm.FormAdamTCPOther3();
                 frmAdamTCPOther3.NetworkSettingChanged += new Advantech.AdamForm.FormAdamTCPOther3.EventHandler_NetworkSettingChanged(CallBack_AdamTCPLocal2_NetworkSettingChanged);    //for Change Network Settings
+                frmAdamTCPOther3.SetTlsServer(ref m_tlsServer);
                 frmAdamTCPOther3.ReInitialize(ref statusStripMain, ref treeView1, TCPListIndex, ref m_adamList, ref m_adamUDP, m_iTimeout);
                 SetActiveForm(frmAdamTCPOther3);
             }
@@ -1100,6 +1102,7 @@ namespace AdamNET
             {
                 frmAdamTCPOther2 = new Advantech.AdamForm.FormAdamTCPOther2();
                 frmAdamTCPOther2.NetworkSettingChanged += new Advantech.AdamForm.FormAdamTCPOther2.EventHandler_NetworkSettingChanged(CallBack_AdamTCPLocal2_NetworkSettingChanged);    //for Change Network Settings
+                frmAdamTCPOther2.SetTlsServer(ref m_tlsServer);
                 frmAdamTCPOther2.ReInitialize(ref statusStripMain, ref treeView1, TCPListIndex, ref m_adamList, ref m_adamUDP, m_iTimeout);
                 SetActiveForm(frmAdamTCPOther2);
             }

@@ -27,6 +27,7 @@ namespace AdamNET
                 frmAdamTCPOther2 = new FormAdamTCPOther2();
 
                 frmAdamTCPOther2.NetworkSettingChanged += CallBack_AdamTCPLocal2_NetworkSettingChanged;
+                frmAdamTCPOther2.SetTlsServer(ref m_tlsServer);
 
                 // Devices with HTTP support are set up without the UDP object. The others are
                 // given m_adamUDP for configuration.
@@ -45,6 +46,7 @@ namespace AdamNET
             {
                 frmWiseUDPOther = new FormWiseUDPOther(ref statusStripMain, ref treeView1, iIndex, ref m_adamList, m_iTimeout);
                 frmWiseUDPOther.NetworkSettingChanged += CallBack_AdamTCPLocal2_NetworkSettingChanged;
+                frmWiseUDPOther.SetTlsServer(ref m_tlsServer);
 
                 SetActiveForm(frmWiseUDPOther);
             }

@@ -498,6 +498,7 @@ namespace AdamNET
 			
 				formAdamTCPLocalSimple = new FormAdamTCPLocalSimple();
 				formAdamTCPLocalSimple.NetworkSettingChanged += new FormAdamTCPLocalSimple.EventHandler_NetworkSettingChanged(CallBack_AdamTCPLocal2_NetworkSettingChanged);
+				formAdamTCPLocalSimple.SetTlsServer(ref m_tlsServer);
 			
 				formAdamTCPLocalSimple.ReInitialize(ref this.statusStripMain, 
 					ref this.treeView1, 

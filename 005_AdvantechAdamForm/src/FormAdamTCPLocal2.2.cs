@@ -773,7 +773,7 @@ namespace Advantech.AdamForm
         /// <summary>
         /// Allows digits, backspace, '.' and ','. All other keys are swallowed.
         /// </summary>
-        private void txtAddress_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
+        internal static void txtAddress_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
             if ((e.KeyChar >= '0') && (e.KeyChar <= '9'))
             {

@@ -145,34 +145,9 @@ namespace Advantech.AdamForm
             adamInfo2 = null;
         }
 
-        // Reload password alert appears when security mode is 'disabled' or ('enabled' & TlsServerA.IsStarted == true) 
         private bool VerifyPasswordRegardingToSecurityMode()
         {
-            // If the mode query fails, retVal is still passed to the password check as the query
-            // left it.
-            if (GetTlsSecurityModeEnable(ref adamUDP, out TlsSecurityMode retVal) == true)
-            {
-                // With security mode on and the TLS server not started, the method refuses before
-                // any password prompt.
-                if (retVal == TlsSecurityMode.Enable && m_tlsServerRef.IsStarted == false)
-                {   // Report error and return immediately when we are not at the first time using this utility when security mode is enabled
-                    MessageBox.Show("Because of security issues, security mode is only supported in the utility that is opened for the first time.", "Error");
-                    return false;
-                }
-            }
-
-            string pwd = "";
-            AdamInformation adamInfo = (AdamInformation)adamList[m_iIndex];
-            bool isPasswordGotten = UtPasswordUtility.ValidatePassword(ref m_tlsServerRef,
-                adamUDP.GetIP(), adamUDP.AdamSeriesType, retVal, ref pwd,
-                adamInfo.PasswordMaxLength, true);
-
-            // Password is not the same with the device now, or user presses cancel on the password dialog. 
-            if (!isPasswordGotten && !UtPasswordUtility.isCancelled())
-            {
-                MessageBox.Show($"{UtPasswordUtility.GetLastErrorMessage()}!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-            }
-            return isPasswordGotten;
+            return UtPasswordUtility.VerifyPasswordRegardingToSecurityMode(ref m_tlsServerRef, ref adamUDP, (AdamInformation)adamList[m_iIndex]);
         }
 
         private bool ApplyNetwork(string strIP, string strSubnet, string strGateway,

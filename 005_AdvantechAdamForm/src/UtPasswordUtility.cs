@@ -93,6 +93,36 @@ namespace Advantech.AdamForm
             return b;
         }
 
+        // Reload password alert appears when security mode is 'disabled' or ('enabled' & TlsServerA.IsStarted == true) 
+        // (the module's network page, FormAdamTCPLocal2, and the shared network section, NetworkDeviceForm, ask through it)
+        static public bool VerifyPasswordRegardingToSecurityMode(ref TlsServer tlsServer, ref AdamSocket adamUDP, AdamInformation adamInfo)
+        {
+            // If the mode query fails, retVal is still passed to the password check as the query
+            // left it.
+            if (GetTlsSecurityModeEnable(ref adamUDP, out TlsSecurityMode retVal) == true)
+            {
+                // With security mode on and the TLS server not started, the method refuses before
+                // any password prompt.
+                if (retVal == TlsSecurityMode.Enable && tlsServer.IsStarted == false)
+                {   // Report error and return immediately when we are not at the first time using this utility when security mode is enabled
+                    MessageBox.Show("Because of security issues, security mode is only supported in the utility that is opened for the first time.", "Error");
+                    return false;
+                }
+            }
+
+            string pwd = "";
+            bool isPasswordGotten = UtPasswordUtility.ValidatePassword(ref tlsServer,
+                adamUDP.GetIP(), adamUDP.AdamSeriesType, retVal, ref pwd,
+                adamInfo.PasswordMaxLength, true);
+
+            // Password is not the same with the device now, or user presses cancel on the password dialog. 
+            if (!isPasswordGotten && !UtPasswordUtility.isCancelled())
+            {
+                MessageBox.Show($"{UtPasswordUtility.GetLastErrorMessage()}!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+            return isPasswordGotten;
+        }
+
         /// <summary>
         /// Gets whether the TLS security mode is enabled.
         /// </summary>

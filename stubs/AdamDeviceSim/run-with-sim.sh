@@ -72,6 +72,12 @@ up() {
 }
 up "$NS_PROG" "$VETH_PROG" 10.77.0.1
 up "$NS_DEV" "$VETH_DEV" 10.77.0.2
+# a module reporting another address (SIM_ARGS="--ip 10.78.0.2") answers at it, and from it, as on the wire
+SIM_IP=$(printf ' %s ' "${SIM_ARGS:-}" | sed -n 's/.* --ip \([0-9.]*\) .*/\1/p')
+if [ -n "$SIM_IP" ]; then
+    ip -n "$NS_DEV" addr add "$SIM_IP/24" dev "$VETH_DEV"
+    ip -n "$NS_DEV" route replace 10.77.0.0/24 dev "$VETH_DEV" src "$SIM_IP"
+fi
 
 socat pty,raw,echo=0,link="$TMP/com-sim" pty,raw,echo=0,link="$TMP/com-prog" &
 SOCAT_PID=$!

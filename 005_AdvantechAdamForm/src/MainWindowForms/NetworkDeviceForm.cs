@@ -15,7 +15,8 @@ namespace Advantech.AdamForm
     /// firmware read from the device. A page made with its network settings (the pages the main
     /// window subscribes to NetworkSettingChanged) lets the user change the device's address mode,
     /// IP address, subnet mask and gateway through the search port, as the module's own network
-    /// page does; NetworkSettingChanged then tells the main window, with the device's MAC, to
+    /// page does (its boxes take the keys that page's take, and it asks the module's password
+    /// first); NetworkSettingChanged then tells the main window, with the device's MAC, to
     /// search again.
     /// </summary>
     public class NetworkDeviceForm : Form
@@ -27,6 +28,7 @@ namespace Advantech.AdamForm
         protected TreeView m_tree;
         protected ArrayList m_adamList;
         protected AdamSocket adamUDP;
+        private TlsServer m_tlsServerRef;
         protected int m_iIndex;
         protected int[] m_iTimeout;
         protected Label lblTitle;
@@ -86,9 +88,15 @@ namespace Advantech.AdamForm
             lbl.Text = label;
             TextBox box = new TextBox();
             box.SetBounds(124, top, 150, 24);
+            box.KeyPress += new KeyPressEventHandler(FormAdamTCPLocal2.txtAddress_KeyPress);
             group.Controls.AddRange(new Control[] { lbl, box });
             top += 28;
             return box;
+        }
+
+        public void SetTlsServer(ref TlsServer tlsServer)
+        {
+            m_tlsServerRef = tlsServer;
         }
 
         public void ReInitialize(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList adamList, ref AdamSocket i_adamUDP, int[] i_iTimeout)
@@ -154,9 +162,9 @@ namespace Advantech.AdamForm
         }
 
         /// <summary>
-        /// Checks the entries (in static mode), sends them with the device's MAC and password
-        /// through the search port, saves them on the device, waits for it to restart and has
-        /// the main window search again.
+        /// Checks the entries (in static mode), asks the module's password as its network page
+        /// does, sends them with the device's MAC and password through the search port, saves
+        /// them on the device, waits for it to restart and has the main window search again.
         /// </summary>
         private void btnApplyNetwork_Click(object sender, EventArgs e)
         {
@@ -184,6 +192,14 @@ namespace Advantech.AdamForm
                     return;
                 }
             }
+            if (adamUDP == null)
+            {
+                // a page given no socket of the module (a web page module, a coupler's tab) asks it at its address
+                adamUDP = new AdamSocket();
+                adamUDP.Connect(adamInfo.Type, new IPAddress(adamInfo.IP).ToString(), System.Net.Sockets.ProtocolType.Udp);
+            }
+            if (!UtPasswordUtility.VerifyPasswordRegardingToSecurityMode(ref m_tlsServerRef, ref adamUDP, adamInfo))
+                return;
             int iTimeout = m_iTimeout != null ? m_iTimeout[2] : 1000;
             Cursor.Current = Cursors.WaitCursor;
             if (!UtClass.SetAdamInformationEx(AdamInfoType.Network, iTimeout, adamInfo2))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -15,11 +16,11 @@ namespace AdamNET.Tests.AdvantechAdamForm
     public class NetworkDevicePageTests
     {
         [Fact]
-        public void NetworkSettingsAppliedOnAnotherDevicesPageReachTheDeviceAndAskForANewSearch()
+        public void NetworkSettingsAppliedOnAnotherDevicesPageWithItsPasswordReachTheDeviceAndAskForANewSearch()
         {
             AdamInformation info = new AdamInformation();
             info.Mac = new byte[] { 0x02, 0x00, 0x00, 0x7F, 0x00, 0x02 };
-            info.IP = new byte[] { 10, 78, 0, 2 };
+            info.IP = new byte[] { 127, 0, 0, 76 };
             info.Subnet = new byte[] { 255, 255, 255, 0 };
             info.Password = "00000000";
             ArrayList adamList = new ArrayList { info };
@@ -27,6 +28,23 @@ namespace AdamNET.Tests.AdvantechAdamForm
             StatusStrip status = null;
             byte[] setup = null, searchFor = null;
             string shown = null;
+            // the password dialog's answers: a wrong one (then Cancel), then the module's
+            Queue<string> passwords = new Queue<string>(new[] { "11111111", null, "00000000" });
+            TcpListener ascii = new TcpListener(IPAddress.Parse("127.0.0.76"), 502);
+            ascii.Start();
+            Thread check = new Thread(() =>
+            {
+                // the module's password check ($01=IsValidPasswordEx,password,length), one connection each
+                while (true)
+                    using (Socket client = ascii.AcceptSocket())
+                    {
+                        byte[] line = new byte[256];
+                        int n = client.Receive(line);
+                        client.Send(System.Text.Encoding.ASCII.GetBytes(System.Text.Encoding.ASCII.GetString(line, 0, n).Split(',')[1] == "00000000" ? "!01\r" : "?01\r"));
+                    }
+            });
+            check.IsBackground = true;
+            check.Start();
 
             // the device: takes the setup on the search port and answers it as done
             using (UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Broadcast, 5048)))
@@ -49,7 +67,10 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 page.NetworkSettingChanged += mac => searchFor = mac;
                 page.ReInitialize(ref status, ref tree, 0, ref adamList, new[] { 1000, 1000, 1000, 250 });
                 TextBox[] boxes = page.Controls.OfType<GroupBox>().Single().Controls.OfType<TextBox>().ToArray();
-                Assert.Equal("10.78.0.2", boxes[0].Text);
+                Assert.Equal("127.0.0.76", boxes[0].Text);
+                KeyPressEventArgs letter = new KeyPressEventArgs('a');
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(boxes[2], new object[] { letter });
+                Assert.True(letter.Handled);    // the box takes no letter
                 boxes[0].Text = "10.77.0.9";
                 boxes[2].Text = "10.77.0.254";
 
@@ -58,6 +79,17 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                     {
+                        if (f is FormPassword && f.Visible && f.DialogResult == DialogResult.None)
+                        {
+                            string password = passwords.Dequeue();
+                            if (password == null)
+                                f.DialogResult = DialogResult.Cancel;
+                            else
+                            {
+                                f.Controls.OfType<TextBox>().Single().Text = password;
+                                f.AcceptButton.PerformClick();
+                            }
+                        }
                         if (f is FormWait)
                             ((FormWait)f).StopFlag = true;
                         FieldInfo message = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -69,9 +101,14 @@ namespace AdamNET.Tests.AdvantechAdamForm
                     }
                 };
                 timer.Start();
-                typeof(NetworkDeviceForm).GetMethod("btnApplyNetwork_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { null, EventArgs.Empty });
+                MethodInfo apply = typeof(NetworkDeviceForm).GetMethod("btnApplyNetwork_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+                apply.Invoke(page, new object[] { null, EventArgs.Empty });
+                Assert.Null(setup);     // a wrong password, cancelled: nothing sent
+                Assert.Null(shown);
+                apply.Invoke(page, new object[] { null, EventArgs.Empty });
                 timer.Stop();
             }
+            ascii.Stop();
 
             Assert.Equal("Network settings updated!", shown);
             Assert.Equal((byte)AdamInfoType.Network, setup[53]);
@@ -79,7 +116,8 @@ namespace AdamNET.Tests.AdvantechAdamForm
             Assert.Equal(0, setup[66]);     // static
             Assert.Equal(new byte[] { 10, 77, 0, 9, 255, 255, 255, 0, 10, 77, 0, 254 }, setup.Skip(80).Take(12));
             Assert.Equal(info.Mac, searchFor);
-            Assert.Equal(new byte[] { 10, 78, 0, 2 }, info.IP);   // the search, not the page, brings the new address
+            Assert.Empty(passwords);
+            Assert.Equal(new byte[] { 127, 0, 0, 76 }, info.IP);   // the search, not the page, brings the new address
         }
     }
 }
