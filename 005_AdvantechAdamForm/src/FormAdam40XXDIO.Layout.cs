@@ -9,7 +9,7 @@ namespace Advantech.AdamForm
         /// <summary>
         /// Builds the window: the channel page (16 channel rows of lamp, button and watchdog and
         /// invert boxes, the watchdog setting and eight DI grouping rows) and the module page
-        /// (address, baud rate, protocol, checksum, firmware and configuration file).
+        /// (address, baud rate, protocol, checksum, firmware and configuration file, DO diagnostic).
         /// The InitAdam40XX methods later show the rows the module has.
         /// </summary>
         private void InitializeComponent()
@@ -218,7 +218,7 @@ namespace Advantech.AdamForm
             this.btnApplyGroup.Click += new System.EventHandler(this.btnApplyGroup_Click);
             this.tabPageDataArea.Controls.Add(this.btnApplyGroup);
 
-            this.gbxConfig = new GroupBox { Text = "Configuration", Location = new Point(8, 8), Size = new Size(420, 300) };
+            this.gbxConfig = new GroupBox { Text = "Configuration", Location = new Point(8, 8), Size = new Size(420, 276) };
             this.label1 = new Label { Text = "Address (hex)", Location = new Point(10, 25), AutoSize = true };
             this.txtAddrHex = new TextBox { ReadOnly = true };
             this.txtAddrHex.Location = new Point(150, 22);
@@ -263,29 +263,31 @@ namespace Advantech.AdamForm
             this.gbxConfig.Controls.Add(this.labelDoOperationMode);
             this.gbxConfig.Controls.Add(this.cbxDoOperationMode);
             this.chkboxChecksum = new CheckBox { Text = "Checksum", Location = new Point(150, 218), AutoSize = true, Enabled = false };
-            this.labelDiagnostic = new Label { Text = "Diagnostic", Location = new Point(10, 249), AutoSize = true };
-            this.pbxDiagnosticInfo = new PictureBox { Location = new Point(150, 246), Size = new Size(20, 20) };
-            this.btnApplyModule = new Button { Text = "Apply", Location = new Point(150, 274), Width = 80 };
+            this.btnApplyModule = new Button { Text = "Apply", Location = new Point(150, 246), Width = 80 };
             this.btnApplyModule.Click += new System.EventHandler(this.btnApplyModule_Click);
-            this.btnLocatModule = new Button { Text = "Locate", Location = new Point(236, 274), Width = 80, Visible = false };
+            this.btnLocatModule = new Button { Text = "Locate", Location = new Point(236, 246), Width = 80, Visible = false };
             this.btnLocatModule.Click += new System.EventHandler(this.btnLocatModule_Click);
-            this.gbxConfig.Controls.AddRange(new Control[] { this.chkboxChecksum, this.labelDiagnostic, this.pbxDiagnosticInfo, this.btnApplyModule, this.btnLocatModule });
+            this.gbxConfig.Controls.AddRange(new Control[] { this.chkboxChecksum, this.btnApplyModule, this.btnLocatModule });
             this.tabPageModule.Controls.Add(this.gbxConfig);
-            this.label5 = new Label { Text = "Firmware / configuration file", Location = new Point(8, 318), AutoSize = true };
-            this.panelSource = new Panel { Location = new Point(8, 338), Size = new Size(560, 30) };
-            this.txtSource = new TextBox { Location = new Point(0, 3), Width = 260 };
+            this.label5 = new Label { Text = "Firmware / configuration file", Location = new Point(8, 294), AutoSize = true };
             // shown by the code for the models and firmware that take it, enabled at address 0
-            this.btnFWUpdate = new Button { Text = "Update firmware", Location = new Point(8, 390), Width = 110, Visible = false, Enabled = false };
+            this.btnFWUpdate = new Button { Text = "Update firmware", Location = new Point(8, 312), Width = 110, Visible = false, Enabled = false };
             this.btnFWUpdate.Click += new System.EventHandler(this.btnFWUpdate_Click);
-            this.btnLoad = new Button { Text = "Load", Location = new Point(124, 390), Width = 80 };
+            this.btnLoad = new Button { Text = "Load", Location = new Point(124, 312), Width = 80 };
             this.btnLoad.Click += new System.EventHandler(this.btnLoad_Click);
-            this.btnSave = new Button { Text = "Save", Location = new Point(210, 390), Width = 80 };
+            this.btnSave = new Button { Text = "Save", Location = new Point(210, 312), Width = 80 };
             this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
-            this.panelSource.Controls.Add(this.txtSource);
             this.tabPageModule.Controls.Add(this.label5);
-            this.tabPageModule.Controls.Add(this.panelSource);
             this.tabPageModule.Controls.AddRange(new Control[] { this.btnFWUpdate, this.btnLoad, this.btnSave });
-            this.label6 = new Label { Visible = false };
+            // the DO diagnostic of the models that have it (shown by the code): its status, and below it the
+            // icon and label that carry the details, which the code shows by making the panel taller
+            this.panelSource = new Panel { Location = new Point(8, 346), Size = new Size(560, 32) };
+            this.label6 = new Label { Text = "DO diagnostic", Location = new Point(0, 6), AutoSize = true };
+            this.txtSource = new TextBox { Location = new Point(150, 3), Width = 260 };
+            this.pbxDiagnosticInfo = new PictureBox { Location = new Point(150, 27), Size = new Size(20, 20) };
+            this.labelDiagnostic = new Label { Text = "Diagnostic", Location = new Point(174, 30), AutoSize = true };
+            this.panelSource.Controls.AddRange(new Control[] { this.label6, this.txtSource, this.pbxDiagnosticInfo, this.labelDiagnostic });
+            this.tabPageModule.Controls.Add(this.panelSource);
             this.label7 = new Label { Visible = false };
             this.label8 = new Label { Visible = false };
             this.label9 = new Label { Visible = false };
