@@ -430,8 +430,8 @@ namespace AdamDeviceSim
                 case "WDT": return "0,0";
                 case "WDTMask": return "0,0," + Rep("0", WdtMaskBits);
                 case "WDTInfo": return "0," + Rep("0", Model.Di > 0 ? Model.Do : 16);   // a DO-only module reports 16 flags
-                case "DigitalFilterMiniSignalWidth":   // a 6051 keeps 16: its 14 inputs and its 2 counters; a 6300 an input's and a counter's each
-                    int widths = Model.Number == 6051 ? 16 : Model.Number / 100 == 63 ? 2 * Model.Di : Model.Di;
+                case "DigitalFilterMiniSignalWidth":   // a 6051 keeps 16: its 14 inputs and its 2 counters; a 6300, 62xx, AMAT and 25Z1 an input's and a counter's each
+                    int widths = Model.Number == 6051 ? 16 : Model.Number / 100 == 63 || Model.Number % 10000 / 100 == 62 || Model.Number == 2501 ? 2 * Model.Di : Model.Di;
                     return args.Length > 0 ? "1,1" : Items("1", widths) + "," + Items("1", widths);
                 case "StartupValue[]": return Items("0", Model.Do);
                 case "PulseOutputCount": return "0,0";
