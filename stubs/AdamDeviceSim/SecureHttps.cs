@@ -34,7 +34,7 @@ namespace AdamDeviceSim
     class HttpReply
     {
         public int Status = 200;
-        public string Body = "", SetCookie;
+        public string Body = "", SetCookie, Challenge;   // Challenge: WWW-Authenticate of a 401
     }
 
     /// <summary>A key pair with its certificate (DER), as the module makes and serves them.</summary>
@@ -151,6 +151,7 @@ namespace AdamDeviceSim
                 "Content-Type: " + (reply.Body.StartsWith("{") ? "application/json" : reply.Body.StartsWith("<") ? "text/html" : "text/plain") + "\r\n" +
                 "Content-Length: " + body.Length + "\r\n" +
                 (reply.SetCookie == null ? "" : "Set-Cookie: " + reply.SetCookie + "; Path=/; Secure; HttpOnly\r\n") +
+                (reply.Challenge == null ? "" : "WWW-Authenticate: " + reply.Challenge + "\r\n") +
                 "Connection: keep-alive\r\n\r\n";
             byte[] bytes = new byte[Encoding.ASCII.GetByteCount(head) + body.Length];
             Encoding.ASCII.GetBytes(head, 0, head.Length, bytes, 0);

@@ -1,7 +1,8 @@
 // Stand-in for an Ethernet module's web service on HTTP port 80 (every module not in secure mode,
 // not a coupler): HTTP/1.1 with kept-alive connections (SecureHttps.Read/Write). A WISE module's "/"
-// is its web page (Wise.cs); a request with Basic authorization must carry root and the module's
-// password (--password), else it gets 401 (the EdgeHub bind dialog's requests carry none):
+// is its web page (Wise.cs); a request must carry Basic authorization with root and the module's
+// password (--password), else it gets 401 with a Basic challenge, but for the EdgeHub binding's
+// requests, which the program sends with none (s_unchallenged):
 //   POST /file_xfer      a group configuration's file (FormGroupConfig.HttpUploadFileHelper), multipart
 //                        form data: "length" (the file's size), "type" (0 firmware, 1 or 10
 //                        configuration, 4 configuration with its IP settings, 2 HTML) and the
@@ -49,6 +50,9 @@ namespace AdamDeviceSim
         {
             { "0", "firmware" }, { "1", "configuration" }, { "10", "configuration" }, { "4", "configuration (with its IP settings)" }, { "2", "HTML file" },
         };
+        // The EdgeHub bind dialogs' certificate steps and the device page's key read: the program's own
+        // requests without credentials (FormEdgeHubCreateDevice, ConfigureX509Helper, FormMain's private key).
+        private static readonly Regex s_unchallenged = new Regex(@"^/(PKIinfo|SetCertProfile|GenKeyCSR|Gen_Status|GetCSR|SetCert|GetKey|AddB\d+TrustCert|SetB\d+URLAPI)$");
         private readonly Module m_module;
         private readonly SecureModule m_pki;   // its certificates, as a secure module keeps them
 
@@ -97,8 +101,8 @@ namespace AdamDeviceSim
             if (m_module.ApSsid != null && (r.Path == "/" || r.Path.StartsWith("/?do")))
                 return new HttpReply { Body = Program.WisePage(m_module, r.Path) };
             string expected = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("root:" + m_module.Password));
-            if (r.Authorization != null && r.Authorization != expected)
-                return new HttpReply { Status = 401, Body = "Unauthorized" };
+            if (r.Authorization == null ? !s_unchallenged.IsMatch(r.Path) : r.Authorization != expected)
+                return new HttpReply { Status = 401, Body = "Unauthorized", Challenge = "Basic realm=\"" + m_module.Name + "\"" };
             if (r.Path == "/file_xfer" && r.Method == "POST")
                 return FileTransfer(r);
             return m_pki.WebCertificates(r);
