@@ -175,6 +175,9 @@ namespace AdamDeviceSim
 
         /// <summary>Width of the fail-safe mask: 16 bits, 8 on a module with analog channels.</summary>
         private int WdtMaskBits { get { return Model.Ai + Model.Ao > 0 ? 8 : 16; } }
+
+        /// <summary>Number of WDT information flags: a DO-only module reports 16, whatever is written.</summary>
+        private int WdtInfoFlags { get { return Model.Di > 0 ? Model.Do : 16; } }
         private static string Rep(string s, int n) { return string.Concat(Enumerable.Repeat(s, Math.Max(0, n))); }
 
         private static string Items(string s, int n) { return string.Join(";", Enumerable.Repeat(s, Math.Max(0, n))); }
@@ -429,7 +432,7 @@ namespace AdamDeviceSim
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
                 case "WDT": return "0,0";
                 case "WDTMask": return "0,0," + Rep("0", WdtMaskBits);
-                case "WDTInfo": return "0," + Rep("0", Model.Di > 0 ? Model.Do : 16);   // a DO-only module reports 16 flags
+                case "WDTInfo": return "0," + Rep("0", WdtInfoFlags);
                 case "DigitalFilterMiniSignalWidth":   // a 6051 keeps 16: its 14 inputs and its 2 counters; a 6300, 62xx, AMAT and 25Z1 an input's and a counter's each
                     int widths = Model.Number == 6051 ? 16 : Model.Number / 100 == 63 || Model.Number % 10000 / 100 == 62 || Model.Number == 2501 ? 2 * Model.Di : Model.Di;
                     return args.Length > 0 ? "1,1" : Items("1", widths) + "," + Items("1", widths);
@@ -506,6 +509,10 @@ namespace AdamDeviceSim
                 case "WDTMask":   // a register of WdtMaskBits bits: the outputs not sent read 0
                     if (v.Length > 2)
                         v[2] = v[2].PadRight(WdtMaskBits, '0');
+                    break;
+                case "WDTInfo":   // the module keeps its own number of flags: those not sent read 0
+                    if (v.Length > 1)
+                        v[1] = v[1].PadRight(WdtInfoFlags, '0');
                     break;
             }
             for (int k = 0; k < v.Length || k == 0; k++)
