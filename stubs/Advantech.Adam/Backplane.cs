@@ -3,9 +3,9 @@
 // the environment variable ADAM_BACKPLANE names the controller this machine plays: "5550" (an
 // ADAM-5550 with an ADAM-5017, 5024, 5050 and 5056 in slots 0-3; "5550:5017H,5024,5050,5018P" puts
 // those modules in its slots) or "APAX" (an APAX-5000 system with an APAX-5017, 5028, 5040 and 5046); unset, the machine has no backplane and opening it
-// fails. Each slot holds its module's channel values (analog in engineering units, digital 0/1;
-// the analog outputs of the 5024 and 5028 in 0~10 V); a value or input range written to a channel
-// is kept for the rest of the run.
+// fails. Each slot holds its module's channel values (analog in engineering units, an input inside
+// its channel's range, digital 0/1; the analog outputs of the 5024 and 5028 in 0~10 V); a value or
+// input range written to a channel is kept for the rest of the run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,8 +35,20 @@ namespace Advantech.Adam
             for (int s = 0; s < slots.Length; s++)
             {
                 bool analogIn = slots[s].StartsWith("501"), digitalIn = slots[s] == "5040" || slots[s] == "5050";
-                m_values[s] = Enumerable.Range(0, channels[s]).Select(c => analogIn ? 1.25f * (c + 1) : digitalIn ? (c + 1) % 2 : 0f).ToArray();
+                m_values[s] = Enumerable.Range(0, channels[s]).Select(c => digitalIn ? (c + 1) % 2 : 0f).ToArray();
+                for (int c = 0; analogIn && c < channels[s]; c++)
+                    m_values[s][c] = InputValue(s, c);
             }
+        }
+
+        /// <summary>An analog input's value inside its channel's range: channel c of n at (c + 1) / (n + 1) of it.</summary>
+        private float InputValue(int slot, int channel)
+        {
+            byte code;
+            float high, low;
+            GetInputRange(slot, channel, out code);
+            AnalogInput.GetRangeHighLow(code, out high, out low);
+            return low + (high - low) * (channel + 1) / (m_values[slot].Length + 1);
         }
 
         /// <summary>The backplane of the controller of the given type that ADAM_BACKPLANE names, or null.</summary>
@@ -93,6 +105,7 @@ namespace Advantech.Adam
                 if (!GetInputRange(slot, channel, out old))
                     return false;
                 m_ranges[slot * 100 + channel] = code;
+                m_values[slot][channel] = InputValue(slot, channel);
                 return true;
             }
         }

@@ -74,7 +74,16 @@ namespace Advantech.ApaxForm
                 listViewChannel.Columns[1].Text = "Value";
                 SetChannels(ChannelNames("Ch", values.Length), SlotHasOutputs());
             }
-            return Array.ConvertAll(values, v => v.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            string[] texts = new string[values.Length];
+            for (int i = 0; i < values.Length; i++)
+                texts[i] = ValueText(i, values[i]);
+            return texts;
+        }
+
+        /// <summary>A channel's value as the slot window shows it (a local analog input slot adds its range's unit).</summary>
+        protected virtual string ValueText(int channel, float value)
+        {
+            return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

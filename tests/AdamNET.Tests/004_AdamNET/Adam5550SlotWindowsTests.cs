@@ -26,6 +26,7 @@ namespace AdamNET.Tests.Part004
                     slot.Show();
                     ComboBox[] range = slot.Controls.OfType<Panel>().Single(p => p.Visible).Controls.OfType<ComboBox>().ToArray();
                     Assert.Equal("+/- 10 V", range[1].Text);
+                    Assert.Equal("-7.778 V", slot.Controls.OfType<ListView>().Single().Items[0].SubItems[1].Text);
                     range[0].SelectedIndex = 5;
                     range[1].SelectedItem = "0~20 mA";
                     Button apply = slot.Controls.OfType<Panel>().Single(p => p.Visible).Controls.OfType<Button>().Single();
