@@ -16,9 +16,11 @@
 // bit 7 CJC on a 5018) and "?UnknownRangeSupport,s" (the range codes in hex).
 // Slot s has the coils from s x 16 + 1 and the registers from s x 8 + 1 of the Modbus map. On Modbus
 // the main unit also has its model ID 0x5485 (a 4-slot 5000) at register 10001, each slot's type code
-// at 10005-10008 (high byte first: slot 0, 1, ... 7; 0 for a model without a code of its own, whose
-// name the program would read where the codes are) and each slot's first and last register at
-// 10021 + 2 x slot, its channels' range codes from 10201 + 8 x slot (two a register, the odd channel's high).
+// at 10005-10008 (high byte first: slot 0, 1, ... 7; 56 for a model without a code of its own, 0 for
+// an empty slot) and each slot's first and last register at 10021 + 2 x slot, its channels' range
+// codes from 10201 + 8 x slot (two a register, the odd channel's high). Read through the ASCII
+// protocol instead ("$AA?AdvantechRegs,start,count", the registers' bytes in hex), 10001 + 4 x slot
+// holds the slot module's name ("5018P\r", 8 bytes) and 10065 + slot its analog input channels.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -53,7 +55,7 @@ namespace AdamDeviceSim
             Regs[10000] = 0x5485;
             for (int s = 0; s < Slots.Length; s++)
             {
-                int code = s_slotCodes.ContainsKey(Slots[s]) ? s_slotCodes[Slots[s]] : 0;
+                int code = s_slotCodes.ContainsKey(Slots[s]) ? s_slotCodes[Slots[s]] : Slots[s].Length > 0 ? 56 : 0;
                 Regs[10004 + s / 2] |= (ushort)(code << (s % 2 == 0 ? 8 : 0));
                 Regs[10020 + 2 * s] = (ushort)(40001 + s * 8);
                 Regs[10021 + 2 * s] = (ushort)(40008 + s * 8);
@@ -71,6 +73,19 @@ namespace AdamDeviceSim
             for (int s = 0; Model.Number == 5000 && s < Slots.Length; s++)
                 for (int k = 0; SlotModel(s) != null && SlotModel(s).Ai > 0 && k < 4; k++)
                     Regs[10200 + 8 * s + k] = (ushort)(SlotRange(s, 2 * k + 1) << 8 | SlotRange(s, 2 * k));
+        }
+
+        /// <summary>A register of the ASCII protocol's block: a slot module's name (10001 + 4 x slot) or its
+        /// analog input channels (10065 + slot).</summary>
+        private int AdvantechReg(int reg)
+        {
+            int slot = (reg - 10001) / 4;
+            if (reg >= 10001 && slot < Slots.Length)
+            {
+                string name = (Slots[slot] + "\r").PadRight(8, '\0');
+                return name[2 * ((reg - 10001) % 4)] << 8 | name[2 * ((reg - 10001) % 4) + 1];
+            }
+            return SlotModel(reg - 10065) != null ? SlotModel(reg - 10065).Ai : 0;
         }
 
         private Model SlotModel(int slot)
@@ -120,6 +135,8 @@ namespace AdamDeviceSim
             int slot = q.Length > 1 ? Int(q[1]) : rest.Length > 1 && rest[0] == 'S' && char.IsDigit(rest[1]) ? rest[1] - '0' : -1;
             Model m = slot >= 0 ? SlotModel(slot) : null;
             string sub = slot >= 0 && rest[0] == 'S' ? rest.Substring(2) : null;
+            if (lead == '$' && q.Length == 3 && q[0] == "AdvantechRegs")
+                return "!" + aa + string.Concat(Enumerable.Range(Int(q[1]), Int(q[2])).Select(r => AdvantechReg(r).ToString("X4")));
             if (lead == '$' && q.Length > 0)
             {
                 if (q[0] == "Values")

@@ -2,7 +2,8 @@
 // (AdamSocket) or Modbus RTU (AdamCom). Addresses are the 1-based numbers the callers use
 // (coil 1, register 1, 10001 ...); the request carries the number minus one.
 // Functions: 1 read coils, 2 read discrete inputs, 3 read holding registers, 4 read input
-// registers, 5 write single coil, 6 write single register, 16 write registers.
+// registers, 5 write single coil, 6 write single register, 16 write registers; ReadAdvantechRegs
+// asks through the ASCII protocol instead.
 using System;
 
 namespace Advantech.Adam
@@ -118,10 +119,24 @@ namespace Advantech.Adam
             return values != null;
         }
 
-        /// <summary>The vendor-specific register block, read as holding registers.</summary>
-        public bool ReadAdvantechRegs(int start, int count, out byte[] bytes) { return ReadHoldingRegs(start, count, out bytes); }
+        /// <summary>Registers read through the Advantech (ASCII) protocol, not the Modbus map:
+        /// "$AA?AdvantechRegs,start,count", answered with the registers' bytes in hex (an ADAM-5000's
+        /// slot module names and channel counts).</summary>
+        public bool ReadAdvantechRegs(int start, int count, out byte[] bytes)
+        {
+            string[] f;
+            bool ok = new ModuleObject(m_owner, m_address).Query("AdvantechRegs", out f, ModuleObject.Fmt(start), ModuleObject.Fmt(count));
+            LastError = m_owner.LastError;
+            bytes = ok ? ModuleObject.ParseHex(f, 0) : null;
+            return ok && bytes.Length == count * 2;
+        }
 
-        public bool ReadAdvantechRegs(int start, int count, out int[] values) { return ReadHoldingRegs(start, count, out values); }
+        public bool ReadAdvantechRegs(int start, int count, out int[] values)
+        {
+            byte[] b;
+            values = ReadAdvantechRegs(start, count, out b) ? Words(b) : null;
+            return values != null;
+        }
 
         public bool ForceSingleCoil(int address, bool on)
         {
