@@ -142,9 +142,10 @@ namespace AdamNET
             listViewDevice.View = View.Details;
             listViewDevice.FullRowSelect = true;
             listViewDevice.GridLines = true;
-            listViewDevice.SetBounds(12, 44, 620, 320);
+            listViewDevice.SetBounds(12, 44, 700, 320);
+            // the connection column holds the diagnosis' whole verdict ("Fail to connect correct module.")
             foreach (string column in new string[] { "Title", "Type", "Module", "Address", "Connection" })
-                listViewDevice.Columns.Add(column, 120);
+                listViewDevice.Columns.Add(column, column == "Connection" ? 200 : 120);
             Controls.AddRange(new Control[] { title, listViewDevice });
             foreach (DataRow row in table.Rows)
             {
