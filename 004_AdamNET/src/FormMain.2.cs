@@ -206,7 +206,7 @@ namespace AdamNET
         /// <summary>
         /// Only the two names below are recognised, and any other name yields the enum value 0.
         /// </summary>
-        protected Adam500Type Get500ModuleType_Group(string i_szName)
+        internal static Adam500Type Get500ModuleType_Group(string i_szName)
         {
             Adam500Type enumAdam500Type;
 

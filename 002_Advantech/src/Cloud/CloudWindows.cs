@@ -95,6 +95,12 @@ namespace Advantech.Cloud
 
         private void btnApply_Click(object sender, EventArgs e)
         {
+            // the host as the module's MQTT page takes it: a host name or address, before any ':'
+            if (Uri.CheckHostName(txtHost.Text.Trim().Split(':')[0]) == UriHostNameType.Unknown)
+            {
+                MessageBox.Show("The Host is not valid.");
+                return;
+            }
             MqttClientConfig config = CloudMqttSettings.Load();
             config.Host = txtHost.Text.Trim();
             config.Protocol = cbxProtocol.SelectedIndex;

@@ -157,8 +157,8 @@ namespace AdamNET
         public Databits m_Databits = Databits.Bits_8;
         public Stopbits m_Stopbits = Stopbits.OneBit;
 
-        private ComboBox cbxType, cbxProtocol, cbxBaud, cbxParity, cbxData, cbxStop;
-        private TextBox txtTitle, txtModule, txtIP, txtPassword;
+        private ComboBox cbxType, cbxModule, cbxProtocol, cbxBaud, cbxParity, cbxData, cbxStop;
+        private TextBox txtTitle, txtIP, txtPassword;
         private NumericUpDown numCom, numAddr, numTimeout, numScan;
 
         public FormNewDeviceAdam()
@@ -192,10 +192,17 @@ namespace AdamNET
         private void Build()
         {
             cbxType = AddField("Device type", EnumCombo(typeof(AdamType), m_AdamType));
+            cbxType.Items.Remove(AdamType.None);
+            if (cbxType.SelectedIndex < 0)
+                cbxType.SelectedIndex = 0;
             txtTitle = AddField("Title", new TextBox());
             txtTitle.Text = m_Title;
-            txtModule = AddField("Module", new TextBox());
-            txtModule.Text = m_ModuleType;
+            cbxModule = AddField("Module", new ComboBox());
+            cbxType.SelectedIndexChanged += delegate { ShowModuleNames(); };
+            ShowModuleNames();
+            cbxModule.SelectedItem = m_ModuleType;
+            if (cbxModule.DropDownStyle == ComboBoxStyle.DropDown)
+                cbxModule.Text = m_ModuleType;
             txtIP = AddField("IP address", new TextBox());
             txtIP.Text = m_IP;
             txtPassword = AddField("Password", new TextBox());
@@ -234,7 +241,7 @@ namespace AdamNET
             }
             m_AdamType = (AdamType)cbxType.SelectedItem;
             m_Title = txtTitle.Text.Trim();
-            m_ModuleType = txtModule.Text.Trim();
+            m_ModuleType = cbxModule.Text.Trim();
             m_IP = txtIP.Text.Trim();
             m_Password = txtPassword.Text;
             m_Protocol = cbxProtocol.Text;
@@ -248,6 +255,39 @@ namespace AdamNET
             m_Timeout3 = (int)numScan.Value;
             bAddDevice = true;
             return true;
+        }
+
+        /// <summary>
+        /// The module names the main window reads for the chosen type (a 4000's or a 500's model, as
+        /// Add Devices to Group writes them, "ADAM-4050", "ADAM-4017+"), one of them to choose; free
+        /// text for a type whose name it does not read.
+        /// </summary>
+        private void ShowModuleNames()
+        {
+            cbxModule.Items.Clear();
+            if ((AdamType)cbxType.SelectedItem == AdamType.Adam4000)
+                AddModuleNames(typeof(Adam4000Type), name => FormMain.Get4000ModuleType_Group(name));
+            else if ((AdamType)cbxType.SelectedItem == AdamType.Adam500)
+                AddModuleNames(typeof(Adam500Type), name => FormMain.Get500ModuleType_Group(name));
+            cbxModule.DropDownStyle = cbxModule.Items.Count > 0 ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
+            if (cbxModule.Items.Count > 0)
+                cbxModule.SelectedIndex = 0;
+        }
+
+        private void AddModuleNames(Type models, Func<string, object> read)
+        {
+            foreach (string model in Enum.GetNames(models))
+            {
+                int digit = model.IndexOfAny("0123456789".ToCharArray());
+                object value = Enum.Parse(models, model);
+                if (digit < 0 || Convert.ToInt32(value) == 0)     // 0: a name the reader does not know
+                    continue;
+                string name = "ADAM-" + model.Substring(digit);
+                if (name.EndsWith("P") && read(name.TrimEnd('P') + "+").Equals(value))
+                    name = name.TrimEnd('P') + "+";
+                if (read(name).Equals(value) && !cbxModule.Items.Contains(name))
+                    cbxModule.Items.Add(name);
+            }
         }
     }
 

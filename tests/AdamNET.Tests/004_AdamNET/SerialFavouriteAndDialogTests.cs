@@ -126,6 +126,22 @@ namespace AdamNET.Tests.Part004
         }
 
         [Fact]
+        public void NewDeviceOffersTheModuleNamesTheMainWindowReadsForTheChosenType()
+        {
+            using (FormNewDeviceAdam dialog = new FormNewDeviceAdam())
+            {
+                ComboBox type = Field<ComboBox>(dialog, "cbxType"), module = Field<ComboBox>(dialog, "cbxModule");
+                Assert.DoesNotContain(AdamType.None, type.Items.Cast<object>());
+                type.SelectedItem = AdamType.Adam4000;
+                Assert.Equal(ComboBoxStyle.DropDownList, module.DropDownStyle);
+                Assert.Contains("ADAM-4050", module.Items.Cast<string>());
+                Assert.Contains("ADAM-4017+", module.Items.Cast<string>());
+                type.SelectedItem = AdamType.Adam500;
+                Assert.Equal(new[] { "ADAM-518", "ADAM-518E" }, module.Items.Cast<string>());
+            }
+        }
+
+        [Fact]
         public void AboutShowsTheUtilityTitleAndVersion()
         {
             UtClass utility = new UtClass();

@@ -100,7 +100,13 @@ namespace Advantech.AdamForm.FormGroupConfigRS485
                 if (int.TryParse(Convert.ToString(row.Cells["Address"].Value), out address))
                     selected[address] = Convert.ToBoolean(row.Cells["Select"].Value);
             }
-            if (txtFile.Text.Trim().Length == 0 || !m_presenter.CheckSelectedModulesValid(selected, System.IO.Path.GetFileName(txtFile.Text.Trim()).ToUpperInvariant()))
+            ShowMessage(false, "");
+            if (txtFile.Text.Trim().Length == 0)
+            {
+                MessageBox.Show("Please select a file to setting!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            if (!m_presenter.CheckSelectedModulesValid(selected, System.IO.Path.GetFileName(txtFile.Text.Trim()).ToUpperInvariant()))
                 return;
             SetUIStatus(UIStatus.Upgrading);
             m_presenter.ApplyGroupFwUpgrade(selected, txtFile.Text.Trim());
