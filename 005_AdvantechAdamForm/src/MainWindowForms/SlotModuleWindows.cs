@@ -38,14 +38,29 @@ namespace Advantech.AdamForm
     }
 
     /// <summary>One analog channel of a slot (ADAM-5000) or of an Ethernet module: its value (in its
-    /// unit) and its alarm (slot 0 on an Ethernet module).</summary>
+    /// unit) and its alarm (slot 0 on an Ethernet module). An Ethernet module's Average node (tag 8)
+    /// shows the module's average instead, which has no alarm.</summary>
     public class FormAlarmSetting : SlotModuleForm
     {
+        /// <summary>The Average node's tag; the module keeps the average's range as this channel's and
+        /// its value in the input register after the eight channels (9), as its window reads them.</summary>
+        private const int AverageTag = 8;
         private int m_iCh;
+        private Adam6000Type m_Adam6000Type;
 
         public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamCom adamCom, int i_iAddr, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamCom, i_iAddr, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, false, i_iInterval) { SelectChannel(i_iCh); ShowAlarm(adamCom.Alarm(i_iAddr), i_iSlot, i_iCh); }
         public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iSlot, int i_iCh, Adam5000Type i_Adam5000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, i_iSlot, i_Adam5000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { m_iCh = i_iCh; SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), i_iSlot, i_iCh); }
-        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, 0, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { m_iCh = i_iCh; SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), 0, i_iCh); lblTitle.Text = m_szModel; }
+        public FormAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(statusBarMain, adamUDP, adamModbus, 0, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval)
+        {
+            m_iCh = i_iCh;
+            m_Adam6000Type = i_Adam6000Type;
+            SelectChannel(i_iCh);
+            if (i_iCh == AverageTag)
+                listViewChannel.Items[0].Text = "Average";
+            else
+                ShowAlarm(adamUDP.Alarm(), 0, i_iCh);
+            lblTitle.Text = m_szModel;
+        }
 
         /// <summary>On Ethernet the channel's value in its unit, as the module gives the slot's (or module's) values.</summary>
         protected override string[] ReadValues()
@@ -53,9 +68,27 @@ namespace Advantech.AdamForm
             float[] values;
             if (adamUDP == null)
                 return base.ReadValues();
+            if (alarmPanel == null)   // the Average node
+                return ReadAverage();
             if (!adamUDP.AnalogInput().GetValues(m_iSlot, m_iCh + 1, out values) || values == null || values.Length <= m_iCh)
                 return null;
             return new string[] { values[m_iCh].ToString("0.000", CultureInfo.InvariantCulture) };
+        }
+
+        /// <summary>The module's average in the average's range and unit, "*****" while no channel is averaged.</summary>
+        private string[] ReadAverage()
+        {
+            byte range;
+            bool[] averaged;
+            int[] regs;
+            if (!adamUDP.AnalogInput().GetInputRange(AverageTag, out range) || !adamUDP.AnalogInput().GetAverageChannelEnabled(AnalogInput.GetChannelTotal(m_Adam6000Type), out averaged) || averaged == null)
+                return null;
+            if (System.Array.IndexOf(averaged, true) < 0)
+                return new string[] { "*****" };
+            if (!adamModbus.Modbus().ReadInputRegs(AverageTag + 1, 1, out regs) || regs == null || regs.Length == 0)
+                return null;
+            float value = AnalogInput.GetScaledValue(m_Adam6000Type, range, regs[0]);
+            return new string[] { value.ToString(AnalogInput.GetFloatFormat(m_Adam6000Type, range), CultureInfo.InvariantCulture) + " " + AnalogInput.GetUnitName(m_Adam6000Type, range) };
         }
     }
 

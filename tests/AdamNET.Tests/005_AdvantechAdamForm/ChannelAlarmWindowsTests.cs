@@ -121,6 +121,21 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         [Fact]
+        public void Adam6017AverageNodeShowsTheModulesAverageWithoutAnAlarm()
+        {
+            string line = null;
+            m_kept["AverageChannelEnabled"] = "01000010";
+            m_regs[8] = 32768;
+            Show("0,0", s => new FormAlarmSetting(ref m_status, ref s, ref s, 8, Adam6000Type.Adam6017, 60000), f =>
+            {
+                line = Line(f);
+                Assert.Empty(f.Controls.OfType<ChannelAlarmPanel>());
+            });
+            Assert.Equal("Average 10.000 mA", line);
+            Assert.DoesNotContain(m_sent, l => l.StartsWith("$01?Status"));
+        }
+
+        [Fact]
         public void Adam6300ChannelReadsItsValueAndAlarmThroughItsOneSocket()
         {
             string line = null, state = null;
