@@ -7,8 +7,9 @@ namespace Advantech.AdamForm
 {
     /// <summary>
     /// Trend window of a module's analog channels. The owner keeps polling with its own timer and
-    /// passes each new set of values to RefreshWaveScanGraph; the check boxes switch channels in
-    /// the shared enable array on and off. Each channel is drawn within its own range.
+    /// passes each new set of values to RefreshWaveScanGraph; the check boxes (at first the channels
+    /// enabled in the owner's array) choose which channels are drawn, and leave that array as it
+    /// is. Each channel is drawn within its own range.
     /// </summary>
     public class FormWaveScan : Form
     {
@@ -34,7 +35,7 @@ namespace Advantech.AdamForm
             ref float[] i_fRange1, ref float[] i_fRange2, ref string[] i_szUnit, int i_iInterval)
         {
             m_timer = i_timer;
-            m_bChEnabled = i_bChEnabled;
+            m_bChEnabled = i_bChEnabled == null ? null : (bool[])i_bChEnabled.Clone();
             m_iChTotal = i_iChTotal;
             m_szUnit = i_szUnit;
             m_fLow = new float[i_iChTotal];

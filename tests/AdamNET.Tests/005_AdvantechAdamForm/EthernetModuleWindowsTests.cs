@@ -113,6 +113,19 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         [Fact]
+        public void TrendLogChannelBoxLeavesTheWindowsChannelOn()
+        {
+            Timer timer = new Timer();
+            bool[] enabled = { true, true };
+            float[] high = { 10, 10 }, low = { -10, -10 };
+            string[] units = { "V", "V" };
+            using (FormWaveScan form = new FormWaveScan("Adam6017", ref timer, ref enabled, 2, ref high, ref low, ref units, 60000))
+                form.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<CheckBox>().ElementAt(1).Checked = false;
+            timer.Dispose();
+            Assert.Equal(new[] { true, true }, enabled);
+        }
+
+        [Fact]
         public void Adam6224WindowShowsTheDiSettingsOfAChannel()
         {
             Show(s => new Form62XXAODISetting(ref m_status, ref m_tree, 0, ref m_list, ref s, ref s, Adam6000Type.Adam6224, m_timeouts, Table), f =>
