@@ -1505,7 +1505,7 @@ namespace Advantech.AdamForm
             // 
             this.trackBar1.LargeChange = 16;
             this.trackBar1.Location = new System.Drawing.Point(24, 2);
-            this.trackBar1.Maximum = 4096;
+            this.trackBar1.Maximum = 4095;
             this.trackBar1.Name = "trackBar1";
             this.trackBar1.Size = new System.Drawing.Size(289, 45);
             this.trackBar1.TabIndex = 11;
@@ -2464,14 +2464,14 @@ namespace Advantech.AdamForm
                 {
                     lblLow.Text = "0 mA";
                     lblHigh.Text = "20 mA";
-                    // Example at maximum 4096: 10 mA gives 10 x 4096 / 20 = 2048.
+                    // Example at maximum 4095: 10 mA gives 10 x 4095 / 20 = 2047.5, rounded to 2048.
                     trackBar1.Value = Convert.ToInt32((fScaledValue * trackBar1.Maximum / 20));
                 }
                 else if (enRange == Adam6024_OutputRange.V4_20mA)
                 {
                     lblLow.Text = "4 mA";
                     lblHigh.Text = "20 mA";
-                    // Example at maximum 4096: 12 mA gives (12 - 4) x 4096 / 16 = 2048; values
+                    // Example at maximum 4095: 12 mA gives (12 - 4) x 4095 / 16 = 2047.5, rounded to 2048; values
                     // below 4 mA give a negative position.
                     trackBar1.Value = Convert.ToInt32((((double)fScaledValue - 4) * trackBar1.Maximum / 16));
                 }
@@ -2897,7 +2897,7 @@ namespace Advantech.AdamForm
             }
             else if (enRange == Adam6024_OutputRange.V4_20mA)
             {
-                // Example at maximum 4096: position 2048 gives 4 + 2048 x 16 / 4096 = 12.000 mA.
+                // Example at maximum 4095: position 2048 gives 4 + 2048 x 16 / 4095 = 12.002 mA.
                 value = 4 + value * 16 / trackBar1.Maximum;
             }
             else
@@ -3278,7 +3278,7 @@ namespace Advantech.AdamForm
                 {
                     if (fValue > 20) fValue = 20;
                     else if (fValue < 4) fValue = 4;
-                    // Example at maximum 4096: 25 mA is clamped to 20 and lands on 4096; 2 mA is
+                    // Example at maximum 4095: 25 mA is clamped to 20 and lands on 4095; 2 mA is
                     // clamped to 4 and lands on 0.
                     fValue = (fValue - 4) * trackBar1.Maximum / 16;
                 }
@@ -3288,7 +3288,7 @@ namespace Advantech.AdamForm
                     else if (fValue < (float)0.0) fValue = (float)0.0;
                     fValue = fValue * trackBar1.Maximum / 10;
                 }
-                // The cast truncates: 12.001 mA at maximum 4096 gives 2048.256, stored as 2048.
+                // The cast truncates: 12.001 mA at maximum 4095 gives 2047.76, stored as 2047.
                 trackBar1.Value = (int)fValue;
             }
             catch
