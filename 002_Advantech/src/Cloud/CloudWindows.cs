@@ -158,6 +158,9 @@ namespace Advantech.Cloud
                 info.DeviceName = (string)json["name"] ?? info.DeviceName;
                 info.IpAddress = (string)json["ipaddr"];
                 string status = (string)json["status"];
+                JObject profile = json["profile"] as JObject;
+                if (profile != null)
+                    info.Profile = profile.ToObject<JsonProfile>();
                 info.Connected = status == null || status.IndexOf("disconnect", StringComparison.OrdinalIgnoreCase) < 0;
             }
             catch (Exception)
@@ -391,6 +394,8 @@ namespace Advantech.Cloud
         private void Apply()
         {
             string group = tabControlSetting.SelectedTab.Name;
+            if (group == "MQTT" && !CheckMqtt())
+                return;
             Cursor = Cursors.WaitCursor;
             bool done;
             if (group == "REST")
@@ -409,6 +414,22 @@ namespace Advantech.Cloud
                 Thread.Sleep(2000);
                 RefreshDeviceList();
             }
+        }
+
+        /// <summary>The module Cloud tab's limits: keep alive 5 to 600 s; the interval from 50 ms (60000 under
+        /// EdgeHub) to 60000 ms, or to 4294967295 where the module reads it, 0 where it may be disabled.</summary>
+        private bool CheckMqtt()
+        {
+            uint interval, min = (string)cboService.SelectedItem == ServiceEdgeHub ? 60000u : 50u;
+            string disable;
+            uint max = m_mqttConfig.GetPublishInterval(0, out interval) ? 0xFFFFFFFF : 60000u;
+            if (numKeepAlive.Value < 5 || numKeepAlive.Value > 600)
+                MessageBox.Show("The Heartbeat : Must be between 5 to 600.");
+            else if ((numInterval.Value < min || numInterval.Value > max) && !(numInterval.Value == 0 && m_mqttConfig.GetPublishIntervalSupportDisable(out disable)))
+                MessageBox.Show(string.Format("The Interval : Must be between {0} to {1}.", min, max));
+            else
+                return true;
+            return false;
         }
 
         /// <summary>The services not chosen off, then the chosen one on.</summary>

@@ -56,9 +56,12 @@ namespace AdamNET.Tests.Cloud
                     Assert.Equal("EdgeHub", tabs.TabPages[0].Controls.OfType<ComboBox>().Single().SelectedItem);
                     NumericUpDown keepAlive = tabs.TabPages[1].Controls.OfType<NumericUpDown>().First();
                     Assert.Equal(60, keepAlive.Value);
-                    keepAlive.Value = 30;
+                    keepAlive.Value = 30000;   // past the module Cloud tab's 5 to 600 s: refused, nothing written
                     tabs.SelectedIndex = 1;
                     timer.Start();
+                    typeof(FormCloudDeviceSetting).GetMethod("Apply", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
+                    Assert.Empty(sets);
+                    keepAlive.Value = 30;
                     typeof(FormCloudDeviceSetting).GetMethod("Apply", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
                     timer.Stop();
                 }
