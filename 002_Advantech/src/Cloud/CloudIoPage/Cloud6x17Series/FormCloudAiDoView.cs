@@ -69,6 +69,8 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
                 cbxChannel.SelectedIndex = 0;
             }
 
+            cbxChannel.SelectedIndexChanged += cbxChannel_SelectedIndexChanged;
+
             txtRange = new TextBox { Width = 70 };
             btnApplyRange = new Button { Text = "Apply range (hex code)", AutoSize = true };
             btnApplyRange.Click += btnApplyRange_Click;
@@ -120,6 +122,13 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
                 comboBox.Items.Add(attribute.Description);
             }
             comboBox.SelectedIndex = 0;
+        }
+
+        /// <summary>The range and enable of the channel chosen, as its last configuration gave them.</summary>
+        private void cbxChannel_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            txtRange.Text = m_presenter.GetChannelRange(cbxChannel.SelectedIndex).ToString("X4");
+            chkChannelEnable.Checked = m_presenter.GetChannelEnable(cbxChannel.SelectedIndex);
         }
 
         private void btnApplyRange_Click(object sender, EventArgs e)
