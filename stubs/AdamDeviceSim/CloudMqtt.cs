@@ -9,7 +9,11 @@
 // state), and publishes the state on ".../update/sensor/..." (retained): all of it when it connects, an
 // object after it is set, and the values every second. A channel's "ai_value" carries its alarms ("HiA",
 // "LoA": on while the value is past the limit its "ai_config" sets, as Alarms.cs evaluates them; a
-// latched one until a 0 is set).
+// latched one until a 0 is set), its enable as its "ai_config" sets it, and its maximum and minimum
+// (HVal, LVal) as the module keeps them in its registers ("ClrH"/"ClrL" 1 clears them); a DO whose
+// "do_config" maps it to a channel's alarm ("ACh", "AMd" 1 low, 2 high) follows that alarm; an AO value
+// set ("Eg", in mV) goes to the module's output register. "Advantech/<MAC>/cfg/UserDefMBAddr"
+// (retained) gives where the module's address table puts its I/O ({"0x_DIStatus": "0x0001", ...}).
 // A configuration file offered on "Advantech/<MAC>/set/ota" ({"url": ...}) is fetched and kept,
 // and the answer (with the same cfg_id) goes out on ".../ack/set/ota".
 using System;
@@ -112,6 +116,7 @@ namespace AdamDeviceSim
                 m_brokerKeepAlive = keepAlive;
                 broker.Subscribe(new[] { "Advantech/" + MacId + "/set/#" }, 5000);
                 broker.Publish(status, StatusJson("connect"), 0, true, 0);
+                broker.Publish("Advantech/" + MacId + "/cfg/UserDefMBAddr", ModbusAddressJson(), 0, true, 0);
                 CloudUpdate(null);
                 m_cloudTimer = new Timer(o => { foreach (string key in CloudKeys().Where(k => k.Contains("_value/"))) CloudUpdate(key); }, null, 1000, 1000);
             }
@@ -152,17 +157,51 @@ namespace AdamDeviceSim
             {
                 o["Val"] = Regs[ch];
                 o["Rng"] = m_cloud.ContainsKey("ai_config/ch_" + ch) ? m_cloud["ai_config/ch_" + ch]["Rng"] : RangeOf(ch);
+                if (UpdateAiRegisters())   // Module6000.cs
+                {
+                    o["HVal"] = Regs[10 + ch];
+                    o["LVal"] = Regs[20 + ch];
+                }
                 JObject cfg;
                 if (m_cloud.TryGetValue("ai_config/ch_" + ch, out cfg))
                 {
                     float value = Model.ToValue((int)o["Rng"], Regs[ch]);
+                    o["En"] = cfg["En"] ?? o["En"];
                     o["HiA"] = AlarmOn(m_cloudLatchedHigh, ch, CloudAlarmMode(cfg, "EnHA", "HAMd"), value > CloudLimit(cfg["HiA"])) ? 1 : 0;
                     o["LoA"] = AlarmOn(m_cloudLatchedLow, ch, CloudAlarmMode(cfg, "EnLA", "LAMd"), value < CloudLimit(cfg["LoA"])) ? 1 : 0;
+                    for (int d = 0; d < Model.Do; d++)
+                    {
+                        JObject map;
+                        if (m_cloud.TryGetValue("do_config/ch_" + d, out map) && (int?)map["ACh"] == ch && ((int?)map["AMd"] == 1 || (int?)map["AMd"] == 2))
+                            Bits[DoStart + d] = (int)o[(int)map["AMd"] == 2 ? "HiA" : "LoA"] == 1;
+                    }
                 }
             }
-            else if (kind == "ao_value" && m_cloud.ContainsKey("ao_config/ch_" + ch))
-                o["Rng"] = m_cloud["ao_config/ch_" + ch]["Rng"];
+            else if (kind == "ao_value")
+            {
+                if (m_cloud.ContainsKey("ao_config/ch_" + ch))
+                    o["Rng"] = m_cloud["ao_config/ch_" + ch]["Rng"];
+                o["Val"] = Regs[AoRegister(ch)];
+            }
             return o;
+        }
+
+        /// <summary>The holding register of an analog output: after the inputs' on a module with both ("AO value" in ModbusXml).</summary>
+        private int AoRegister(int ch)
+        {
+            return (Model.Ai > 0 ? 10 : 0) + ch;
+        }
+
+        /// <summary>"cfg/UserDefMBAddr": the first address of each kind of I/O in the module's address table.</summary>
+        private byte[] ModbusAddressJson()
+        {
+            var names = new Dictionary<string, string> { { "DI status", "0x_DIStatus" }, { "DO status", "0x_DOStatus" }, { "AI value", "4x_AIVal" }, { "AO value", "4x_AOVal" } };
+            JObject table = new JObject();
+            string name;
+            foreach (System.Text.RegularExpressions.Match row in s_row.Matches(ModbusXml()))
+                if (names.TryGetValue(row.Groups[2].Value, out name) && row.Groups[3].Value != "0")
+                    table[name] = name.Substring(0, 2) + int.Parse(row.Groups[4].Value).ToString("0000");
+            return Encoding.UTF8.GetBytes(table.ToString(Newtonsoft.Json.Formatting.None));
         }
 
         /// <summary>An alarm's mode as Alarms.cs takes it ("0" disabled, "1" momentary, "2" latch) from
@@ -251,8 +290,12 @@ namespace AdamDeviceSim
                     m_cloudLatchedHigh.Remove((int)state["Ch"]);
                 if (key.StartsWith("ai_value") && set["LoA"] != null)
                     m_cloudLatchedLow.Remove((int)state["Ch"]);
+                if (key.StartsWith("ai_value") && (int?)set["ClrH"] == 1)   // the reset coils of the maximum and minimum
+                    Bits[100 + (int)state["Ch"]] = true;
+                if (key.StartsWith("ai_value") && (int?)set["ClrL"] == 1)
+                    Bits[110 + (int)state["Ch"]] = true;
                 if (key.StartsWith("ao_value") && set["Eg"] != null)   // in mV for a range in V
-                    state["Val"] = Model.ToRaw((int)state["Rng"], (float)set["Eg"] / 1000f);
+                    Regs[AoRegister((int)state["Ch"])] = (ushort)Model.ToRaw((int)state["Rng"], (float)set["Eg"] / 1000f);
                 now = (JObject)CloudState(key).DeepClone();
             }
             CloudUpdate(key);

@@ -157,11 +157,11 @@ namespace AdamDeviceSim
         }
 
         /// <summary>Before a register read: the average of the channels chosen and each channel's
-        /// maximum and minimum since its reset coil was last written.</summary>
-        private void UpdateAiRegisters()
+        /// maximum and minimum since its reset coil was last written; false for a module without them.</summary>
+        private bool UpdateAiRegisters()
         {
             if (!Is6000 || Model.Ai == 0 || Model.Ai > 8 || Model.Ao > 0)
-                return;
+                return false;
             int[] channels = AverageChannels();
             Regs[8] = channels.Length == 0 ? (ushort)0 : (ushort)Model.ToRaw(AverageRange(), channels.Average(i => AiValue(i)));
             for (int i = 0; i < Model.Ai; i++)
@@ -175,6 +175,7 @@ namespace AdamDeviceSim
                 Regs[20 + i] = Math.Min(Regs[20 + i], Regs[i]);
             }
             m_maxMinKept = true;
+            return true;
         }
 
         /// <summary>An access control entry nobody has set: off, in the mode last set for all (index 255).</summary>
