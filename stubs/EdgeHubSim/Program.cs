@@ -141,6 +141,8 @@ namespace EdgeHubSim
                     {
                         if (!s_products.Any(n => n == product))
                             return Tuple.Create(400, error("unknown product"));
+                        if (string.IsNullOrWhiteSpace(name))
+                            return Tuple.Create(400, (JToken)new JObject { { "code", 4004 }, { "result", "Device name is empty" } });
                         if (s_devices.Any(d => (string)d["mac"] == mac))
                             return Tuple.Create(400, (JToken)new JObject { { "code", 4001 }, { "result", "MAC address repeated" } });
                         if (s_devices.Any(d => (string)d["name"] == name))

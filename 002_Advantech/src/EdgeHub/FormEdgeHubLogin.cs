@@ -92,6 +92,11 @@ namespace Advantech.EdgeHub
 
         private void btnLogin_Click(object sender, EventArgs e)
         {
+            if (txtHost.Text.Trim().Length == 0)
+            {
+                MessageBox.Show("Please enter the server address.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             string api = txtApi.Text.Trim().Length > 0 ? txtApi.Text.Trim() : txtHost.Text.Trim();
             Cursor = Cursors.WaitCursor;
             bool ok = m_edgeHubLib.HttpLogin(txtUser.Text.Trim(), txtPassword.Text, txtHost.Text.Trim(), api);
