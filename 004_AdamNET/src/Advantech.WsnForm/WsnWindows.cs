@@ -91,12 +91,17 @@ namespace Advantech.WsnForm
         protected void ListModules(TreeNode folder)
         {
             listViewModule.Items.Clear();
-            if (folder == null)
-                return;
+            if (folder != null)
+                AddModules(folder, "");
+        }
+
+        /// <summary>A row for each module of a folder, with the information given.</summary>
+        protected void AddModules(TreeNode folder, string information)
+        {
             foreach (TreeNode node in folder.Nodes)
             {
                 int id = WsnTree.IdOf(node.Text);
-                listViewModule.Items.Add(new ListViewItem(new string[] { node.Text, id >= 0 ? id.ToString("X2") + "h" : "", "" }));
+                listViewModule.Items.Add(new ListViewItem(new string[] { node.Text, id >= 0 ? id.ToString("X2") + "h" : "", information }));
             }
         }
     }
@@ -170,20 +175,31 @@ namespace Advantech.WsnForm
             }
         }
 
-        /// <summary>Reads the end devices from the coordinator into its folder, lists them and records the coordinator for group configuration.</summary>
+        /// <summary>Reads the end devices from the coordinator into its folder and records the coordinator for group configuration.</summary>
         public bool RefreshEndDeviceNode(string i_szCoordinatorId, ref ArrayList coorList)
         {
             if (!RefreshFolder(0, (int)ImageIdxMain.AdamEndDeviceModule))
                 return false;
             if (!coorList.Contains(i_szCoordinatorId))
                 coorList.Add(i_szCoordinatorId);
-            ListModules(CoordinatorNode.Nodes[0]);
             return true;
         }
 
+        /// <summary>Reads the routers into their folder, then lists the coordinator with its configuration
+        /// (firmware, baud rate, checksum), its end devices and its routers.</summary>
         public bool RefreshRouterNode(string i_szCoordinatorId)
         {
-            return RefreshFolder(1, (int)ImageIdxMain.AdamRouter);
+            if (!RefreshFolder(1, (int)ImageIdxMain.AdamRouter))
+                return false;
+            string fw;
+            Adam4000Config config;
+            string information = (adamCom.Configuration(m_iSlaveId).GetFirmwareVer(out fw) ? "Firmware " + fw : "")
+                + (adamCom.Configuration(m_iSlaveId).GetModuleConfig(out config) ? ", " + config.Baudrate + " bps, checksum " + config.Checksum : "");
+            listViewModule.Items.Clear();
+            listViewModule.Items.Add(new ListViewItem(new string[] { CoordinatorNode.Text, m_iSlaveId.ToString("X2") + "h", information }));
+            AddModules(CoordinatorNode.Nodes[0], WsnTree.FolderNames[0]);
+            AddModules(CoordinatorNode.Nodes[1], WsnTree.FolderNames[1]);
+            return true;
         }
 
         /// <summary>Puts the modules the coordinator reports for a folder (0 end devices, 1 routers) into it, each named as it answers.</summary>
@@ -229,10 +245,11 @@ namespace Advantech.WsnForm
         }
     }
 
-    /// <summary>One end device or router: its id, firmware and input values.</summary>
+    /// <summary>One end device or router: its id, firmware and input values, read again at the scan interval.</summary>
     public class FormAdamEndDevice : WsnFormBase
     {
         private int m_iId;
+        private readonly Timer m_timer = new Timer();
 
         public FormAdamEndDevice(ref StatusStrip statusBarMain, int i_iScanInterval, ref TreeView tree, int i_iCoordinatorTag, string i_szId, ref AdamCom i_adamCom, bool i_bInitialMode)
         {
@@ -241,6 +258,9 @@ namespace Advantech.WsnForm
             adamCom = i_adamCom;
             int.TryParse(i_szId, System.Globalization.NumberStyles.HexNumber, null, out m_iId);
             lblTitle.Text = (tree.SelectedNode != null ? tree.SelectedNode.Text : "Module") + (i_bInitialMode ? " (initial mode)" : "");
+            m_timer.Interval = i_iScanInterval;
+            m_timer.Tick += delegate { RefreshValues(); };
+            FormClosing += delegate { m_timer.Enabled = false; };
         }
 
         /// <summary>Reads the module's firmware and its input values (up to 8); false when it does not answer.</summary>
@@ -254,7 +274,24 @@ namespace Advantech.WsnForm
             if (adamCom.AnalogInput(m_iId).GetValues(0, 8, out values))
                 for (int i = 0; i < values.Length; i++)
                     listViewModule.Items.Add(new ListViewItem(new string[] { "AI " + i, m_iId.ToString("X2") + "h", values[i].ToString("0.000") }));
+            m_timer.Enabled = true;
             return true;
+        }
+
+        /// <summary>The input values read again into their rows (after the firmware's).</summary>
+        private void RefreshValues()
+        {
+            float[] values;
+            if (adamCom.AnalogInput(m_iId).GetValues(0, 8, out values))
+                for (int i = 0; i < values.Length && i + 1 < listViewModule.Items.Count; i++)
+                    listViewModule.Items[i + 1].SubItems[2].Text = values[i].ToString("0.000");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                m_timer.Dispose();
+            base.Dispose(disposing);
         }
     }
 

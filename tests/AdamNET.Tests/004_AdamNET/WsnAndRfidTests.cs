@@ -118,6 +118,8 @@ namespace AdamNET.Tests.Part004
             com.Answers["$03?ModuleName"] = "!034017\r";
             com.Answers["$02?FirmwareVer"] = "!021.05\r";
             com.Answers["$02?Values,0,8"] = "!0225.5;30\r";
+            com.Answers["$01?FirmwareVer"] = "!011.10\r";
+            com.Answers["$01?ModuleConfig"] = "!0101,9600,0,0\r";
             AdamCom adamCom = com;
             TreeView tree = new TreeView();
             tree.SelectedNode = tree.Nodes.Add("Coordinator(01h)");
@@ -129,6 +131,8 @@ namespace AdamNET.Tests.Part004
             Assert.True(coordinator.RefreshRouterNode("1"));
             Assert.Equal(new[] { "4015(02h)", "4017(03h)" }, new[] { tree.SelectedNode.Nodes[0].Nodes[0].Text, tree.SelectedNode.Nodes[0].Nodes[1].Text });
             Assert.Empty(tree.SelectedNode.Nodes[1].Nodes);
+            Assert.Equal(new[] { "Firmware 1.10, 9600 bps, checksum Disable", "End Device", "End Device" },
+                ((ListView)coordinator.Controls[1]).Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text));
             com.Answers.Remove("$01?NodeIds,1");
             Assert.False(coordinator.RefreshRouterNode("1"));
 
@@ -137,6 +141,9 @@ namespace AdamNET.Tests.Part004
             Assert.True(endDevice.InitialBeforeFormShow());
             ListView list = (ListView)endDevice.Controls[1];
             Assert.Equal(new[] { "Firmware 1.05", "25.500", "30.000" }, new[] { list.Items[0].SubItems[2].Text, list.Items[1].SubItems[2].Text, list.Items[2].SubItems[2].Text });
+            com.Answers["$02?Values,0,8"] = "!0226;30\r";   // read again at the scan interval
+            typeof(FormAdamEndDevice).GetMethod("RefreshValues", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(endDevice, null);
+            Assert.Equal("26.000", list.Items[1].SubItems[2].Text);
         }
 
         /// <summary>Runs act with the reader on COM9, a pseudo-terminal pair whose other end answers each
