@@ -11,12 +11,12 @@ namespace Advantech.OpcUa
     /// <summary>
     /// ADAM-6300 (OPC UA) modules: the module's I/O as its tree lists it, with the library's counts:
     /// DI from coil 1, relays (SSR on the 6360D) then DO from the module table's "DO value" coil (33), counters as two input registers
-    /// a channel and AI values from input register 1, at the fixed addresses the channel windows read.
+    /// a channel from its "DI counter value" register (33) and AI values from input register 1, at the addresses the channel windows read.
     /// </summary>
     public class FormAdam63XXDIO : EthernetModuleForm
     {
         private readonly Adam6000Type m_type;
-        private readonly int m_iDi, m_iDo, m_iCnt, m_iCntStart, m_iAi;
+        private readonly int m_iDi, m_iDo, m_iCnt, m_iCntStart, m_iCntRegBase, m_iAi;
         private readonly byte[] m_ranges;
 
         public FormAdam63XXDIO(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList i_adamList, ref AdamSocket adamUDP, ref AdamSocket adamModbus, Adam6000Type i_Adam6000Type, int[] i_iTimeout) : base(statusBarMain, tree, i_iIndex, i_adamList, adamUDP, adamModbus, i_Adam6000Type, ModuleIoKind.Info, 0, i_iTimeout)
@@ -28,6 +28,7 @@ namespace Advantech.OpcUa
             m_iCnt = Counter.GetChannelTotal(m_type);
             m_iCntStart = Counter.GetChannelStart(m_type);
             m_iCoilOutBase = Adam63XX.OutputCoil(m_type);
+            m_iCntRegBase = Adam63XX.TableAddress(m_type, false, "DI counter value");
             // the tree lists AI only on the 6315 and 6317
             m_iAi = (m_type == Adam6000Type.ADAM_6317 || m_type == Adam6000Type.ADAM_6315) ? AnalogInput.GetChannelTotal(m_type) : 0;
             m_ranges = new byte[m_iAi];
@@ -57,7 +58,7 @@ namespace Advantech.OpcUa
             int[] counts = new int[0], ai = new int[0];
             if ((m_iDi > 0 && !adamModbus.Modbus().ReadCoilStatus(m_iCoilBase, m_iDi, out di))
                 || (m_iDo > 0 && !adamModbus.Modbus().ReadCoilStatus(m_iCoilOutBase, m_iDo, out dout))
-                || (m_iCnt > 0 && !adamModbus.Modbus().ReadInputRegs(m_iRegBase + m_iCntStart * 2, m_iCnt * 2, out counts))
+                || (m_iCnt > 0 && !adamModbus.Modbus().ReadInputRegs(m_iCntRegBase + m_iCntStart * 2, m_iCnt * 2, out counts))
                 || (m_iAi > 0 && !adamModbus.Modbus().ReadInputRegs(m_iRegBase, m_iAi, out ai)))
                 return null;
             foreach (bool b in di)
@@ -96,7 +97,14 @@ namespace Advantech.OpcUa
         /// <summary>The first output coil: the "DO value" row of the module's coil table (Adam63XXModbusTable).</summary>
         internal static int OutputCoil(Adam6000Type type)
         {
-            string row = new Adam63XXModbusTable(type, null, null).GetModbusTable_0X().First(r => r.StartsWith("DO value,"));
+            return TableAddress(type, true, "DO value,");
+        }
+
+        /// <summary>The first address of the row of the module's coil (0X) or register (4X) table (Adam63XXModbusTable) that the description begins.</summary>
+        internal static int TableAddress(Adam6000Type type, bool coils, string description)
+        {
+            Adam63XXModbusTable table = new Adam63XXModbusTable(type, null, null);
+            string row = (coils ? table.GetModbusTable_0X() : table.GetModbusTable_4X()).First(r => r.StartsWith(description));
             return int.Parse(row.Substring(row.LastIndexOf(',') + 1));
         }
     }
@@ -107,10 +115,18 @@ namespace Advantech.OpcUa
         public Form63XXDOSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(ref statusBarMain, ref adamUDP, ref Adam63XX.OrUdp(ref adamModbus, adamUDP), i_iCh, i_Adam6000Type, i_iInterval) { DoSignalBase = Adam63XX.OutputCoil(i_Adam6000Type); }
     }
 
-    /// <summary>A DI or counter channel (200 + channel) of an ADAM-6300 module: the DI/counter page (FormDICounterSetting).</summary>
+    /// <summary>A DI or counter channel (200 + channel) of an ADAM-6300 module: the DI/counter page (FormDICounterSetting), its counter at
+    /// the module table's rows, one coil a channel: "DI start/stop counter" (65), "DI clear Counter" (73), "DI counter value" (33), "DI frequency value" (45).</summary>
     public class Form63XXDICounterSetting : FormDICounterSetting
     {
-        public Form63XXDICounterSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(ref statusBarMain, ref adamUDP, ref Adam63XX.OrUdp(ref adamModbus, adamUDP), i_iCh, i_Adam6000Type, i_iInterval) { }
+        public Form63XXDICounterSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(ref statusBarMain, ref adamUDP, ref Adam63XX.OrUdp(ref adamModbus, adamUDP), i_iCh, i_Adam6000Type, i_iInterval)
+        {
+            CounterStartCoil = Adam63XX.TableAddress(i_Adam6000Type, true, "DI start/stop counter");
+            CounterClearCoil = Adam63XX.TableAddress(i_Adam6000Type, true, "DI clear Counter");
+            CounterCoilStep = 1;
+            CounterValueReg = Adam63XX.TableAddress(i_Adam6000Type, false, "DI counter value");
+            FrequencyValueReg = Adam63XX.TableAddress(i_Adam6000Type, false, "DI frequency value");
+        }
 
         /// <summary>The counter channels of the tree (200 + channel) are the module's own.</summary>
         protected override bool HasCounterChannels

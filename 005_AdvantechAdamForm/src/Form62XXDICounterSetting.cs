@@ -15,6 +15,12 @@ namespace Advantech.AdamForm
         {
         }
 
+        /// <summary>The counter channels of the tree (200 + channel) are the module's own.</summary>
+        protected override bool HasCounterChannels
+        {
+            get { return true; }
+        }
+
         /// <summary>
         /// Sets the counter startup value and the reload-to-startup flag of one counter (index),
         /// or of every counter from cntStart on (applyTotal of them), in the cached arrays, then

@@ -114,6 +114,12 @@ namespace Advantech.AdamForm
 		/// Base addresses read from the XML content; they are used only when m_NewAdam6000 is true.
 		/// </summary>
 		private int m_iDiStart, m_iCounterSwStart, m_iCounterFreqStart;
+		/// <summary>
+		/// Fixed layout (no XML map): a counter's start/stop and clear coils, CounterCoilStep apart
+		/// from one channel to the next, and its count and frequency, two input registers a channel:
+		/// an ADAM-6000's four-coil block from 33; a derived page sets its module's.
+		/// </summary>
+		protected int CounterStartCoil = 33, CounterClearCoil = 34, CounterCoilStep = 4, CounterValueReg = 1, FrequencyValueReg = 1;
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.Panel panelApplyToAll;
 
@@ -1469,11 +1475,11 @@ namespace Advantech.AdamForm
 						addr = m_iCh*2+m_iCounterFreqStart;
 						configIdx = m_iCh*4+m_iCounterSwStart;
 					}else{
-						// Fixed layout: two input registers per channel from address 1, and a
-						// four-coil block per channel from 33. For channel 2 that means register 5
-						// and coil 41.
-						addr = m_iCh*2+1;
-						configIdx = 32+m_iCh*4+1;
+						// Fixed layout: two input registers per channel from CounterValueReg, and
+						// the start/stop coil CounterCoilStep apart from CounterStartCoil. For
+						// channel 2 of an ADAM-6000 that means register 5 and coil 41.
+						addr = m_iCh*2+CounterValueReg;
+						configIdx = CounterStartCoil+m_iCh*CounterCoilStep;
 					}
 					if (adamModbus.Modbus().ReadInputRegs(addr, 2, out data) && 
 						adamModbus.Modbus().ReadCoilStatus(configIdx, 1, out count)){
@@ -1497,8 +1503,8 @@ namespace Advantech.AdamForm
 						addr = m_iCounterFreqStart+(cntStart+m_iCh)*2;
 						configIdx = m_iCounterSwStart+(cntStart+m_iCh)*4;
 					}else{
-						addr = (cntStart+m_iCh)*2+1;
-						configIdx = 32+(cntStart+m_iCh)*4+1;
+						addr = (cntStart+m_iCh)*2+CounterValueReg;
+						configIdx = CounterStartCoil+(cntStart+m_iCh)*CounterCoilStep;
 					}
 					if (adamModbus.Modbus().ReadInputRegs(addr, 2, out data) && 
 						adamModbus.Modbus().ReadCoilStatus(configIdx, 1, out count)){
@@ -1586,7 +1592,7 @@ namespace Advantech.AdamForm
 					if (m_NewAdam6000){
 						addr = m_iCh*2+m_iCounterFreqStart;
 					}else{
-						addr = m_iCh*2+1;
+						addr = m_iCh*2+FrequencyValueReg;
 					}
 					if (adamModbus.Modbus().ReadInputRegs(addr, 2, out data)){
 						LBound = data[0];
@@ -1598,7 +1604,7 @@ namespace Advantech.AdamForm
 					}
 				}else{
 					cntStart = Counter.GetChannelStart(m_Adam6000Type);
-					addr = (cntStart+m_iCh)*2+1;
+					addr = (cntStart+m_iCh)*2+FrequencyValueReg;
 					if (adamModbus.Modbus().ReadInputRegs(addr, 2, out data)){
 						LBound = data[0];
 						HBound = data[1];
@@ -2091,16 +2097,16 @@ namespace Advantech.AdamForm
 					if (m_NewAdam6000){
 						address = m_iCh*4+m_iCounterSwStart;
 					}else{
-						// In the fixed layout the start/stop coil is the first of the four-coil
-						// block at 33 + channel * 4.
-						address = 32+m_iCh*4+1;
+						// In the fixed layout the start/stop coil is CounterStartCoil + channel *
+						// CounterCoilStep (an ADAM-6000's first of the four-coil block at 33 + channel * 4).
+						address = CounterStartCoil+m_iCh*CounterCoilStep;
 					}
 				}else{
 					cntStart = Counter.GetChannelStart(m_Adam6000Type);
 					if (m_NewAdam6000){
 						address = m_iCounterSwStart+(cntStart+m_iCh)*4;
 					}else{
-						address = 32+(cntStart+m_iCh)*4+1;
+						address = CounterStartCoil+(cntStart+m_iCh)*CounterCoilStep;
 					}
 				}
 				if (adamModbus.Modbus().ForceSingleCoil(address, value)){
@@ -2144,14 +2150,14 @@ namespace Advantech.AdamForm
 						// The clear coil is the second coil of the channel's block.
 						address = m_iCh*4+m_iCounterSwStart+1;
 					}else{
-						address = 32+m_iCh*4+2;
+						address = CounterClearCoil+m_iCh*CounterCoilStep;
 					}
 				}else{
 					cntStart = Counter.GetChannelStart(m_Adam6000Type);
 					if (m_NewAdam6000){
 						address = m_iCounterSwStart+(cntStart+m_iCh)*4+1;
 					}else{
-						address = 32+(cntStart+m_iCh)*4+2;
+						address = CounterClearCoil+(cntStart+m_iCh)*CounterCoilStep;
 					}
 				}
 				if (adamModbus.Modbus().ForceSingleCoil(address, value)){

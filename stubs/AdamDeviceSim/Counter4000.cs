@@ -6,7 +6,10 @@
 //   "$AA?Value,n"                          the count: one up at each poll while started
 //   "$AA=Clear,n"                          back to 0
 // An Ethernet module's DI/counter page reads the count over Modbus (input registers 2n+1, 2n+2):
-// each such read counts a started counter one up, as "$AA?Value,n" does.
+// each such read counts a started counter one up, as "$AA?Value,n" does; a 1 written to its clear
+// coil (34 + 4n) sets it to 0. A 6300 keeps its six counters where its table (Adam63XXModbusTable)
+// has them, one coil a channel: start at coil 65 + n, clear at 73 + n, the count at input registers
+// 33 + 2n, 34 + 2n.
 using System.Globalization;
 
 namespace AdamDeviceSim
@@ -19,30 +22,46 @@ namespace AdamDeviceSim
             int ch;
             if ((set ? name != "Status" && name != "Clear" : name != "Status" && name != "Value")
                 || Model.Di == 0 || Model.Ai > 0 || args.Length != (set && name == "Status" ? 2 : 1)
-                || !int.TryParse(args[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out ch) || ch < 0 || ch >= Model.Di)
+                || !int.TryParse(args[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out ch) || ch < 0 || ch >= CounterChannels)
                 return null;
-            uint count = (uint)(Regs[2 * ch + 1] << 16 | Regs[2 * ch]);
+            int at = CounterRegister(ch);
+            uint count = (uint)(Regs[at + 1] << 16 | Regs[at]);
             if (name == "Status")
             {
                 if (set)
-                    Bits[32 + 4 * ch] = args[1] == "1";
-                return Bits[32 + 4 * ch] ? "1" : "0";
+                    Bits[CounterStartBit(ch)] = args[1] == "1";
+                return Bits[CounterStartBit(ch)] ? "1" : "0";
             }
             if (name == "Clear")
                 count = 0;
-            else if (Bits[32 + 4 * ch])
+            else if (Bits[CounterStartBit(ch)])
                 count++;
-            Regs[2 * ch] = (ushort)count;
-            Regs[2 * ch + 1] = (ushort)(count >> 16);
+            Regs[at] = (ushort)count;
+            Regs[at + 1] = (ushort)(count >> 16);
             return count.ToString(CultureInfo.InvariantCulture);
         }
+
+        private bool Is6300 { get { return Model.Number / 100 == 63; } }
+        private int CounterChannels { get { return Is6300 ? System.Math.Min(6, Model.Di) : Model.Di; } }
+        // 0-based: a counter's start/stop coil, its clear coil and its first (low) register
+        private int CounterStartBit(int ch) { return Is6300 ? 64 + ch : 32 + 4 * ch; }
+        private int CounterClearBit(int ch) { return Is6300 ? 72 + ch : 33 + 4 * ch; }
+        private int CounterRegister(int ch) { return Is6300 ? 32 + 2 * ch : 2 * ch; }
 
         /// <summary>A Modbus read of input registers from start (0-based): each started counter in it one up.</summary>
         private void CountStarted(int start, int count)
         {
-            for (int ch = start / 2; 2 * ch < start + count && ch < Model.Di && Model.Ao == 0; ch++)
-                if (Bits[32 + 4 * ch])
+            for (int ch = 0; ch < CounterChannels && Model.Ao == 0; ch++)
+                if (CounterRegister(ch) + 1 >= start && CounterRegister(ch) < start + count && Bits[CounterStartBit(ch)])
                     CounterAnswer("Value", new[] { ch.ToString(CultureInfo.InvariantCulture) }, false);
+        }
+
+        /// <summary>A 1 written to a coil (0-based): on a counter's clear coil, its count back to 0.</summary>
+        private void ClearCounterAt(int bit)
+        {
+            for (int ch = 0; ch < CounterChannels && Model.Ao == 0; ch++)
+                if (bit == CounterClearBit(ch))
+                    CounterAnswer("Clear", new[] { ch.ToString(CultureInfo.InvariantCulture) }, true);
         }
     }
 }

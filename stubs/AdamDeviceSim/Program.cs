@@ -426,8 +426,8 @@ namespace AdamDeviceSim
                 case "ChannelEnabled": return Rep("1", last);
                 case "AverageChannelEnabled": return Rep("0", last);
                 case "DIChannelConfigInfo": return Rep("0000", last);   // two bytes a channel: flags, operation mode
-                case "IOConfig": return Model.Number == 6051 ? Rep("00", 12) + "0101" + Rep("00", Model.Do) : Model.Number / 100 == 63 ? Rep("01", Model.Di) + Rep("00", Model.Do)
-                    : Rep("00", Model.Di + Model.Do);   // a 6051's inputs 12, 13 are its counters (rising edge), a 6300's counters each of its inputs
+                case "IOConfig": return Model.Number == 6051 ? Rep("00", 12) + "0101" + Rep("00", Model.Do) : Model.Number / 100 == 63 || Model.Number % 10000 / 100 == 62 || Model.Number == 2501
+                    ? Rep("01", Model.Di) + Rep("00", Model.Do) : Rep("00", Model.Di + Model.Do);   // a 6051's inputs 12, 13 are its counters (rising edge), a 6300's, 62xx's, AMAT's and 25Z1's counters each of its inputs
                 case "InvertMask": case "CntTypeConfiguration": return Rep("0", Model.Di);
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
                 case "WDT": return "0,0";
@@ -564,6 +564,8 @@ namespace AdamDeviceSim
                         return regs;
                     case 5:
                         Bits[Mapped(true, start)] = count == 0xFF00;
+                        if (count == 0xFF00)
+                            ClearCounterAt(Mapped(true, start));   // Counter4000.cs
                         return pdu.Take(5).ToArray();
                     case 6:
                         Regs[Mapped(false, start)] = (ushort)count;

@@ -42,16 +42,18 @@ namespace AdamNET.Tests.OpcUa
         }
 
         [Fact]
-        public void Adam6366WindowListsItsRelaysAndSwitchesOne()
+        public void Adam6366WindowListsItsRelaysAndCountersAndSwitchesOne()
         {
             TreeView tree = new TreeView();
             ArrayList list = new ArrayList { new AdamInformation() };
             m_coils[33] = true;   // coil 34: relay 1, after the table's "DO value" coil 33
+            m_regs[32] = 7;   // input register 33: counter 0, the table's "DI counter value"
             Show(s => new FormAdam63XXDIO(ref m_status, ref tree, 0, ref list, ref s, ref s, Adam6000Type.ADAM_6366, new[] { 100, 100, 100, 60000 }), form =>
             {
                 string[] lines = form.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
                 Assert.Equal(new[] { "Relay_00 0", "Relay_01 1" }, lines.Skip(18).Take(2));
                 Assert.Equal("DO_05 0", lines[29]);
+                Assert.Equal("Cnt_00 7", lines[30]);
                 Panel output = form.Controls.OfType<Panel>().Single();
                 output.Controls.OfType<ComboBox>().Single().SelectedItem = "DO_00";
                 output.Controls.OfType<TextBox>().Single().Text = "on";
@@ -73,10 +75,18 @@ namespace AdamNET.Tests.OpcUa
         }
 
         [Fact]
-        public void CounterChannelShowsItsCounterMode()
+        public void CounterChannelShowsItsCountAndStartsAndClearsItAtTheTableCoils()
         {
-            Show(s => new Form63XXDICounterSetting(ref m_status, ref s, null, 203, Adam6000Type.ADAM_6350, 60000),
-                form => Assert.Equal("Counter", ((ComboBox)form.Controls.Find("cbxDiMode", true)[0]).Text));
+            m_regs[38] = 5;   // input register 39: counter 3, from the table's "DI counter value" 33
+            Show(s => new Form63XXDICounterSetting(ref m_status, ref s, null, 203, Adam6000Type.ADAM_6350, 60000), form =>
+            {
+                Assert.Equal("Counter", ((ComboBox)form.Controls.Find("cbxDiMode", true)[0]).Text);
+                Assert.Equal("5", ((TextBox)form.Controls.Find("txtCntValue", true)[0]).Text.Trim());
+                ((Button)form.Controls.Find("btnCounterStart", true)[0]).PerformClick();
+                ((Button)form.Controls.Find("btnCounterClear", true)[0]).PerformClick();
+                Assert.True(m_coils[67] && m_coils[75]);   // coils 68 and 76: "DI start/stop counter" 65 and "DI clear Counter" 73, one a channel
+                Assert.DoesNotContain(true, m_coils.Take(64));   // no output (from coil 33) switched
+            });
         }
     }
 }

@@ -109,5 +109,22 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 udp.Disconnect();
             }
         }
+
+        [Fact]
+        public void Adam6250CounterPagePollsItsCounter()
+        {
+            ushort[] regs = new ushort[256];
+            regs[2] = 9;   // input register 3: counter 1, from the table's "Counter frequency" 1
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(regs, new bool[256], line => line.Contains("?IOConfig") ? "!010101010101010101" + new string('0', 14) : "?01");
+            StatusStrip status = NewStatusStrip();
+            string xml = "<Modbus><ref0x><Name>DI status</Name><Length>8</Length><Base>1</Base></ref0x><ref0x><Name>Counter switch</Name><Length>32</Length><Base>33</Base></ref0x>"
+                + "<ref4x><Name>Counter frequency</Name><Length>16</Length><Base>1</Base></ref4x></Modbus>";
+            using (Form62XXDICounterSetting form = new Form62XXDICounterSetting(ref status, ref socket, ref socket, 201, Adam6000Type.Adam6250, 60000, xml))
+            {
+                form.Show();
+                Assert.Equal("9", ((TextBox)form.Controls.Find("txtCntValue", true)[0]).Text.Trim());
+            }
+            socket.Disconnect();
+        }
     }
 }
