@@ -76,6 +76,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
             // reassigning either one later is not seen by the other.
             m_tabModuleInfoPres = new TabModuleInfoPres(m_tabModuleInfo, ref m_statusBarMain, m_iIndex, ref m_adamList, m_deviceSessionManager, macAddress);
             tabPageModuleInfo.Controls.Add(m_tabModuleInfo);
+            m_tabModuleInfo.Dock = DockStyle.Fill;
 
             m_tabUserAccountView = new TabUserAccountView();
             m_tabUserAccountPres = new TabUserAccountPres(m_tabUserAccountView, ref m_statusBarMain, m_deviceSessionManager, macAddress);
@@ -100,6 +101,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
             // The timeout array is passed only to the Modbus presenter.
             m_tabModbusPres = new TabModbusPres(m_tabModbusView, m_deviceSessionManager, macAddress, m_iTimeout);
             tabPageModbusAddr.Controls.Add(m_tabModbusView);
+            m_tabModbusView.Dock = DockStyle.Fill;
 
             m_tabEventLogView = new SecureMode.TabEventLog.TabEventLogView();
             m_tabEventLogPres = new SecureMode.TabEventLog.TabEventLogPres(m_tabEventLogView, m_deviceSessionManager, macAddress);
@@ -240,6 +242,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
             this.tabControl1.Name = "tabControl1";
             this.tabControl1.SelectedIndex = 0;
             this.tabControl1.Size = new Size(677, 567);
+            this.tabControl1.Dock = DockStyle.Fill;
             this.tabControl1.TabIndex = 0;
             this.tabControl1.SelectedIndexChanged += new EventHandler(this.tabControl1_SelectedIndexChanged);
             // 

@@ -246,6 +246,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
             tableLayoutPanel1.Controls.Add(tblyPanelModuleInfo, 0, 0);
             tableLayoutPanel1.Controls.Add(tabControlInfo, 0, 1);
             tableLayoutPanel1.Location = new Point(8, 8);
+            tableLayoutPanel1.Dock = DockStyle.Fill;
             tableLayoutPanel1.Name = "tableLayoutPanel1";
             tableLayoutPanel1.RowCount = 3;
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 51.41388F));
