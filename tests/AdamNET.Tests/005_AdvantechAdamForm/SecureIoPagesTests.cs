@@ -93,6 +93,22 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         [Fact]
+        public void DiChannelPageKeepsAnAppliedInversionWhenTheModeIsAppliedNext()
+        {
+            var http = new RecordingHttpClient { BodyFor = Module };
+            StatusStrip status = NewStatusStrip();
+            using (var view = new FormCloudDiCntChView(Adam6000Type.Adam6050, ref status, 0))
+            {
+                var pres = new SecureDiCntChPres(Adam6000Type.Adam6050, view, Sessions(http), Mac, Profile, 0);
+                Func<string, object[], object> call = (name, args) => typeof(SecureDiCntChPres).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pres, args);
+
+                Assert.True((bool)call("SetDiSetting", new object[] { true, false, false, 0u, 0u }));
+                call("SetDiMode", new object[] { 0 });
+                Assert.Contains("\"Inv\":1", http.Requests.Last(r => r.StartsWith("POST")));
+            }
+        }
+
+        [Fact]
         public void DoChannelPageShowsTheDelaySettingAndSetsTheOutput()
         {
             var http = new RecordingHttpClient { BodyFor = Module };

@@ -481,8 +481,6 @@ namespace Advantech.AdamForm.SecureMode.IoSettingPage
 
         private bool SetDiSetting(bool bInvert, bool bRecordLast, bool bDigitalFilter, uint lowSignalWidth, uint highSignalWidth)
         {
-            // Only the current channel is written and the cache is not refreshed, so the cache
-            // still holds the old values.
             var jsonCfg = AdamMqttJsonCopyHelper.CopyJsonDiChCfg(m_cloudIoCfg.DiChCfg[m_iCh]);
             jsonCfg.InvertSignal = bInvert ? 1 : 0;
             jsonCfg.KeepCounterValueWhenPoweroff = bRecordLast ? 1 : 0;
@@ -492,6 +490,8 @@ namespace Advantech.AdamForm.SecureMode.IoSettingPage
             jsonCfg.MinHighSignalWidth = highSignalWidth;
 
             var result = ExecuteApiSafe(client => client.Sensor.SetDiConfig(jsonCfg));
+            if (result.Success)
+                m_cloudIoCfg.DiChCfg[m_iCh] = jsonCfg;
 
             return result.Success;
         }
