@@ -149,10 +149,8 @@ namespace AdamDeviceSim
                     o.Merge(new JObject { { "WDT", 0 }, { "HI", 0 } });
                 m_cloud[key] = o;
             }
-            if (kind == "di_value")
-                o["Val"] = o["Stat"] = Bits[ch] ? 1 : 0;
-            else if (kind == "do_value")
-                o["Val"] = o["Stat"] = Bits[DoStart + ch] ? 1 : 0;
+            if (kind == "di_value" || kind == "do_value")
+                DioState(o, kind, ch);   // SecureIo.cs: inversion, counter, pulses
             else if (kind == "ai_value")
             {
                 o["Val"] = Regs[ch];
@@ -284,8 +282,7 @@ namespace AdamDeviceSim
                 JObject state = CloudState(key);
                 foreach (JProperty p in set.Properties().Where(p => p.Name != "cfg_id" && p.Name != "Ch"))
                     state[p.Name] = p.Value;
-                if (key.StartsWith("do_value") && set["Val"] != null)
-                    Bits[DoStart + (int)state["Ch"]] = (int)set["Val"] != 0;
+                DioSet(key, state, set);   // SecureIo.cs
                 if (key.StartsWith("ai_value") && set["HiA"] != null)   // a latched alarm cleared
                     m_cloudLatchedHigh.Remove((int)state["Ch"]);
                 if (key.StartsWith("ai_value") && set["LoA"] != null)
@@ -308,7 +305,10 @@ namespace AdamDeviceSim
             if (!CloudKeys().Contains(key))
                 return null;
             lock (this)
+            {
+                DioStep(key);   // SecureIo.cs
                 return (JObject)CloudState(key).DeepClone();
+            }
         }
 
         private void CloudFetch(string topic, JObject set)

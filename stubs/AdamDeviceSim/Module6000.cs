@@ -1,6 +1,6 @@
 // Stand-in for an I/O module: the part of an Ethernet ADAM-6000/6200 module's answers that the
 // 6000/6200 windows ask beyond the shared core in Program.cs:
-//   #AAFQ1 / #AAFQ0        locate on / off, ">AA"
+//   #AAFQ1 / #AAFQ0        locate on / off, ">AA" (any Ethernet module: the 200 series, 63xx too)
 //   $AAVRnn                GCL rule nn: ">AA" + the rule's bytes as hex (zeros until written)
 //   #AAVRnn(hex)           writes rule nn, ">AA"
 //   $AAVD / #AAVDss        logic status: ">AA" + two hex digits / sets it
@@ -54,13 +54,13 @@ namespace AdamDeviceSim
         /// <summary>The 6000/6200 answers the core does not give; null leaves the line to the core.</summary>
         private string Answer6000(char lead, string aa, string rest)
         {
-            if (!Is6000 && !(Model.Number == 5000 && !Serial && rest.StartsWith("V")))   // a 5000/TCP has the logic rules
-                return null;
-            if (lead == '#' && (rest == "FQ1" || rest == "FQ0"))
+            if (!Serial && lead == '#' && (rest == "FQ1" || rest == "FQ0"))   // every Ethernet module locates itself
             {
                 Program.Log("locate " + (rest == "FQ1" ? "on" : "off"));
                 return ">" + aa;
             }
+            if (!Is6000 && !(Model.Number == 5000 && !Serial && rest.StartsWith("V")))   // a 5000/TCP has the logic rules
+                return null;
             if (rest.StartsWith("VR") && rest.Length >= 4 && IsHex(rest.Substring(2, 2)))
             {
                 int index = Convert.ToInt32(rest.Substring(2, 2), 16);

@@ -395,9 +395,15 @@ namespace AdamDeviceSim
             {
                 byte[][] fields = { m.Ip, m.Subnet, m.Gateway };
                 string[] keys = { "ipaddr", "subnet", "gateway" };
+                IPAddress address;
+                string bad = keys.FirstOrDefault(k => body[k] != null && !IPAddress.TryParse((string)body[k], out address));
+                if (bad != null)   // a value that is no address is refused, and nothing is applied
+                {
+                    Program.Log("secure: network setting refused, " + bad + " " + body[bad]);
+                    return new HttpReply { Status = 400, Body = "{\"status\":1}" };
+                }
                 for (int i = 0; i < 3; i++)
                 {
-                    IPAddress address;
                     if (body[keys[i]] == null || !IPAddress.TryParse((string)body[keys[i]], out address))
                         continue;
                     byte[] value = address.GetAddressBytes();
@@ -523,12 +529,22 @@ namespace AdamDeviceSim
                 case "/GetCert/rsa_sha256":
                     return Text(Identity.CertificatePem);
                 case "/AddTrustCert":
-                    // a certificate file in base64: DER, or PEM whose own base64 is taken
-                    byte[] der = Convert.FromBase64String(text.Trim());
-                    string pem = Encoding.ASCII.GetString(der);
-                    if (pem.StartsWith("-----BEGIN"))
-                        der = Convert.FromBase64String(string.Concat(pem.Split('\n').Where(l => !l.StartsWith("-----")).Select(l => l.Trim())));
-                    string name = X509CertificateStructure.GetInstance(der).Subject.GetValueList(X509Name.CN).FirstOrDefault() ?? "certificate";
+                    // a certificate file in base64: DER, or PEM whose own base64 is taken; any other file is refused
+                    byte[] der;
+                    string name;
+                    try
+                    {
+                        der = Convert.FromBase64String(text.Trim());
+                        string pem = Encoding.ASCII.GetString(der);
+                        if (pem.StartsWith("-----BEGIN"))
+                            der = Convert.FromBase64String(string.Concat(pem.Split('\n').Where(l => !l.StartsWith("-----")).Select(l => l.Trim())));
+                        name = X509CertificateStructure.GetInstance(der).Subject.GetValueList(X509Name.CN).FirstOrDefault() ?? "certificate";
+                    }
+                    catch (Exception e)
+                    {
+                        Program.Log("secure: add certificate refused, not a certificate (" + e.GetType().Name + ")");
+                        return new HttpReply { Status = 400, Body = "Failed" };
+                    }
                     m_certs[1][name + ".der"] = der;
                     Program.Log("secure: certificate " + name + ".der added to the trusted list");
                     return Text("Done");
