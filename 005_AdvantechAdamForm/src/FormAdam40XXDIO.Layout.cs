@@ -30,7 +30,7 @@ namespace Advantech.AdamForm
             this.btnCh0 = new Button { Text = "Ch0", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh0.Click += new System.EventHandler(this.btnCh0_Click);
             this.cbxWDT0 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert0 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert0 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh0.Controls.AddRange(new Control[] { this.adamLight0, this.btnCh0, this.cbxWDT0, this.cbxInvert0 });
             this.tabPageDataArea.Controls.Add(this.panelCh0);
             this.panelCh1 = new Panel { Location = new Point(8, 38), Size = new Size(300, 28), Visible = false };
@@ -38,7 +38,7 @@ namespace Advantech.AdamForm
             this.btnCh1 = new Button { Text = "Ch1", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh1.Click += new System.EventHandler(this.btnCh1_Click);
             this.cbxWDT1 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert1 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert1 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh1.Controls.AddRange(new Control[] { this.adamLight1, this.btnCh1, this.cbxWDT1, this.cbxInvert1 });
             this.tabPageDataArea.Controls.Add(this.panelCh1);
             this.panelCh2 = new Panel { Location = new Point(8, 68), Size = new Size(300, 28), Visible = false };
@@ -46,7 +46,7 @@ namespace Advantech.AdamForm
             this.btnCh2 = new Button { Text = "Ch2", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh2.Click += new System.EventHandler(this.btnCh2_Click);
             this.cbxWDT2 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert2 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert2 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh2.Controls.AddRange(new Control[] { this.adamLight2, this.btnCh2, this.cbxWDT2, this.cbxInvert2 });
             this.tabPageDataArea.Controls.Add(this.panelCh2);
             this.panelCh3 = new Panel { Location = new Point(8, 98), Size = new Size(300, 28), Visible = false };
@@ -54,7 +54,7 @@ namespace Advantech.AdamForm
             this.btnCh3 = new Button { Text = "Ch3", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh3.Click += new System.EventHandler(this.btnCh3_Click);
             this.cbxWDT3 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert3 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert3 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh3.Controls.AddRange(new Control[] { this.adamLight3, this.btnCh3, this.cbxWDT3, this.cbxInvert3 });
             this.tabPageDataArea.Controls.Add(this.panelCh3);
             this.panelCh4 = new Panel { Location = new Point(8, 128), Size = new Size(300, 28), Visible = false };
@@ -62,7 +62,7 @@ namespace Advantech.AdamForm
             this.btnCh4 = new Button { Text = "Ch4", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh4.Click += new System.EventHandler(this.btnCh4_Click);
             this.cbxWDT4 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert4 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert4 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh4.Controls.AddRange(new Control[] { this.adamLight4, this.btnCh4, this.cbxWDT4, this.cbxInvert4 });
             this.tabPageDataArea.Controls.Add(this.panelCh4);
             this.panelCh5 = new Panel { Location = new Point(8, 158), Size = new Size(300, 28), Visible = false };
@@ -70,7 +70,7 @@ namespace Advantech.AdamForm
             this.btnCh5 = new Button { Text = "Ch5", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh5.Click += new System.EventHandler(this.btnCh5_Click);
             this.cbxWDT5 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert5 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert5 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh5.Controls.AddRange(new Control[] { this.adamLight5, this.btnCh5, this.cbxWDT5, this.cbxInvert5 });
             this.tabPageDataArea.Controls.Add(this.panelCh5);
             this.panelCh6 = new Panel { Location = new Point(8, 188), Size = new Size(300, 28), Visible = false };
@@ -78,7 +78,7 @@ namespace Advantech.AdamForm
             this.btnCh6 = new Button { Text = "Ch6", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh6.Click += new System.EventHandler(this.btnCh6_Click);
             this.cbxWDT6 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert6 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert6 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh6.Controls.AddRange(new Control[] { this.adamLight6, this.btnCh6, this.cbxWDT6, this.cbxInvert6 });
             this.tabPageDataArea.Controls.Add(this.panelCh6);
             this.panelCh7 = new Panel { Location = new Point(8, 218), Size = new Size(300, 28), Visible = false };
@@ -86,7 +86,7 @@ namespace Advantech.AdamForm
             this.btnCh7 = new Button { Text = "Ch7", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh7.Click += new System.EventHandler(this.btnCh7_Click);
             this.cbxWDT7 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert7 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert7 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh7.Controls.AddRange(new Control[] { this.adamLight7, this.btnCh7, this.cbxWDT7, this.cbxInvert7 });
             this.tabPageDataArea.Controls.Add(this.panelCh7);
             this.panelCh8 = new Panel { Location = new Point(318, 8), Size = new Size(300, 28), Visible = false };
@@ -94,7 +94,7 @@ namespace Advantech.AdamForm
             this.btnCh8 = new Button { Text = "Ch8", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh8.Click += new System.EventHandler(this.btnCh8_Click);
             this.cbxWDT8 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert8 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert8 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh8.Controls.AddRange(new Control[] { this.adamLight8, this.btnCh8, this.cbxWDT8, this.cbxInvert8 });
             this.tabPageDataArea.Controls.Add(this.panelCh8);
             this.panelCh9 = new Panel { Location = new Point(318, 38), Size = new Size(300, 28), Visible = false };
@@ -102,7 +102,7 @@ namespace Advantech.AdamForm
             this.btnCh9 = new Button { Text = "Ch9", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh9.Click += new System.EventHandler(this.btnCh9_Click);
             this.cbxWDT9 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert9 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert9 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh9.Controls.AddRange(new Control[] { this.adamLight9, this.btnCh9, this.cbxWDT9, this.cbxInvert9 });
             this.tabPageDataArea.Controls.Add(this.panelCh9);
             this.panelCh10 = new Panel { Location = new Point(318, 68), Size = new Size(300, 28), Visible = false };
@@ -110,7 +110,7 @@ namespace Advantech.AdamForm
             this.btnCh10 = new Button { Text = "Ch10", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh10.Click += new System.EventHandler(this.btnCh10_Click);
             this.cbxWDT10 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert10 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert10 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh10.Controls.AddRange(new Control[] { this.adamLight10, this.btnCh10, this.cbxWDT10, this.cbxInvert10 });
             this.tabPageDataArea.Controls.Add(this.panelCh10);
             this.panelCh11 = new Panel { Location = new Point(318, 98), Size = new Size(300, 28), Visible = false };
@@ -118,7 +118,7 @@ namespace Advantech.AdamForm
             this.btnCh11 = new Button { Text = "Ch11", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh11.Click += new System.EventHandler(this.btnCh11_Click);
             this.cbxWDT11 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert11 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert11 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh11.Controls.AddRange(new Control[] { this.adamLight11, this.btnCh11, this.cbxWDT11, this.cbxInvert11 });
             this.tabPageDataArea.Controls.Add(this.panelCh11);
             this.panelCh12 = new Panel { Location = new Point(318, 128), Size = new Size(300, 28), Visible = false };
@@ -126,7 +126,7 @@ namespace Advantech.AdamForm
             this.btnCh12 = new Button { Text = "Ch12", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh12.Click += new System.EventHandler(this.btnCh12_Click);
             this.cbxWDT12 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert12 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert12 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh12.Controls.AddRange(new Control[] { this.adamLight12, this.btnCh12, this.cbxWDT12, this.cbxInvert12 });
             this.tabPageDataArea.Controls.Add(this.panelCh12);
             this.panelCh13 = new Panel { Location = new Point(318, 158), Size = new Size(300, 28), Visible = false };
@@ -134,7 +134,7 @@ namespace Advantech.AdamForm
             this.btnCh13 = new Button { Text = "Ch13", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh13.Click += new System.EventHandler(this.btnCh13_Click);
             this.cbxWDT13 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert13 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert13 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh13.Controls.AddRange(new Control[] { this.adamLight13, this.btnCh13, this.cbxWDT13, this.cbxInvert13 });
             this.tabPageDataArea.Controls.Add(this.panelCh13);
             this.panelCh14 = new Panel { Location = new Point(318, 188), Size = new Size(300, 28), Visible = false };
@@ -142,7 +142,7 @@ namespace Advantech.AdamForm
             this.btnCh14 = new Button { Text = "Ch14", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh14.Click += new System.EventHandler(this.btnCh14_Click);
             this.cbxWDT14 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert14 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert14 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh14.Controls.AddRange(new Control[] { this.adamLight14, this.btnCh14, this.cbxWDT14, this.cbxInvert14 });
             this.tabPageDataArea.Controls.Add(this.panelCh14);
             this.panelCh15 = new Panel { Location = new Point(318, 218), Size = new Size(300, 28), Visible = false };
@@ -150,7 +150,7 @@ namespace Advantech.AdamForm
             this.btnCh15 = new Button { Text = "Ch15", Location = new Point(26, 2), Size = new Size(80, 24) };
             this.btnCh15.Click += new System.EventHandler(this.btnCh15_Click);
             this.cbxWDT15 = new CheckBox { Text = "WDT", Location = new Point(112, 4), Size = new Size(70, 20) };
-            this.cbxInvert15 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20) };
+            this.cbxInvert15 = new CheckBox { Text = "Invert", Location = new Point(186, 4), Size = new Size(80, 20), Visible = false };
             this.panelCh15.Controls.AddRange(new Control[] { this.adamLight15, this.btnCh15, this.cbxWDT15, this.cbxInvert15 });
             this.tabPageDataArea.Controls.Add(this.panelCh15);
 
@@ -162,7 +162,7 @@ namespace Advantech.AdamForm
             this.btnApplyWDT.Click += new System.EventHandler(this.btnApplyWDT_Click);
             this.btnApplyInvert = new Button { Text = "Apply invert", Location = new Point(324, 2), Width = 90, Visible = false };
             this.btnApplyInvert.Click += new System.EventHandler(this.btnApplyInvert_Click);
-            this.btnApplyKLV = new Button { Text = "Apply KLV", Location = new Point(420, 2), Width = 90 };
+            this.btnApplyKLV = new Button { Text = "Apply KLV", Location = new Point(420, 2), Width = 90, Visible = false };
             this.btnApplyKLV.Click += new System.EventHandler(this.btnApplyKLV_Click);
             this.panelWDT.Controls.AddRange(new Control[] { this.labelWDT, this.txtWDT, this.btnApplyWDT, this.btnApplyInvert, this.btnApplyKLV });
             this.tabPageDataArea.Controls.Add(this.panelWDT);
@@ -249,8 +249,8 @@ namespace Advantech.AdamForm
             this.txtVersion.Width = 160;
             this.gbxConfig.Controls.Add(this.label4);
             this.gbxConfig.Controls.Add(this.txtVersion);
-            this.labelCOMSetting = new Label { Text = "COM setting", Location = new Point(10, 165), AutoSize = true };
-            this.cbxCOMSetting = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Enabled = false };
+            this.labelCOMSetting = new Label { Text = "COM setting", Location = new Point(10, 165), AutoSize = true, Visible = false };
+            this.cbxCOMSetting = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Visible = false, Enabled = false };
             this.cbxCOMSetting.Location = new Point(150, 162);
             this.cbxCOMSetting.Width = 160;
             this.cbxCOMSetting.Items.AddRange(new object[] { "None parity, 1 stop bit", "Even parity, 1 stop bit", "Odd parity, 1 stop bit", "None parity, 2 stop bits" });
@@ -265,7 +265,7 @@ namespace Advantech.AdamForm
             this.chkboxChecksum = new CheckBox { Text = "Checksum", Location = new Point(150, 218), AutoSize = true, Enabled = false };
             this.btnApplyModule = new Button { Text = "Apply", Location = new Point(150, 246), Width = 80 };
             this.btnApplyModule.Click += new System.EventHandler(this.btnApplyModule_Click);
-            this.btnLocatModule = new Button { Text = "Locate", Location = new Point(236, 246), Width = 80, Visible = false };
+            this.btnLocatModule = new Button { Text = "Locate Module", Location = new Point(236, 246), Width = 110, Visible = false };
             this.btnLocatModule.Click += new System.EventHandler(this.btnLocatModule_Click);
             this.gbxConfig.Controls.AddRange(new Control[] { this.chkboxChecksum, this.btnApplyModule, this.btnLocatModule });
             this.tabPageModule.Controls.Add(this.gbxConfig);

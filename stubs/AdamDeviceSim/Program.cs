@@ -117,6 +117,8 @@ namespace AdamDeviceSim
         // Baud rate by the code "$AA2" and "%AANNTTCCFF" carry; the library's ModuleConfig carries the rate.
         private static readonly int[] s_baudRates = { 0, 300, 600, 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200 };
         public bool ChecksumOn;
+        public bool InitState;   // started at address 00: answers there, whatever address is set, until started again
+        public int AnswersAt { get { return InitState ? 0 : Address; } }
         public byte[] Mac, Ip, Subnet = { 255, 255, 255, 0 }, Gateway = { 0, 0, 0, 0 };
         public byte EthernetMode;
         public byte[] HardwareType = { 0x4D, 0x42 };   // search reply bytes 60-61: "MB" for 6000/6200 models
@@ -258,7 +260,7 @@ namespace AdamDeviceSim
             int address;
             if (body.Length < 3 || !int.TryParse(body.Substring(1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out address))
                 return null;
-            if (Serial && address != Address)
+            if (Serial && address != AnswersAt)
                 return Joined == null ? null : Joined.Select(m => m.Ascii(line)).FirstOrDefault(r => r != null);
             string reply;
             lock (this)
@@ -936,7 +938,7 @@ namespace AdamDeviceSim
                         ushort crc = Crc16(frame, frame.Length - 2);
                         if (frame[frame.Length - 2] != (byte)crc || frame[frame.Length - 1] != (byte)(crc >> 8))
                             Log("serial: modbus frame with a bad CRC dropped");
-                        else if (frame[0] == module.Address)
+                        else if (frame[0] == module.AnswersAt)
                         {
                             byte[] pdu = frame.Skip(1).Take(frame.Length - 3).ToArray();
                             byte[] answer = module.Modbus(pdu);
@@ -1036,6 +1038,7 @@ namespace AdamDeviceSim
                     {
                         Module com = new Module(Model.Of(serialType), true, get("serial-fw", "1.05"));
                         com.Address = address;
+                        com.InitState = address == 0;
                         // "--address 01,03": more modules of the type on the line, each answering its own address (Wsn.cs)
                         com.Joined = addresses.Skip(1).Select(a => Joined(serialType, Convert.ToInt32(a, 16), get("serial-fw", "1.05"))).ToArray();
                         com.InitSlots(get("slots", Module.DefaultSlots), true);
