@@ -352,6 +352,11 @@ namespace Advantech.Adam
             return IoTables.Format(range);
         }
 
+        public static string GetFloatFormat(Adam4000Type type, byte range)
+        {
+            return IoTables.Format(range);
+        }
+
         public static string GetFloatFormat(byte range)
         {
             return IoTables.Format(range);
@@ -488,6 +493,11 @@ namespace Advantech.Adam
         }
 
         public static string GetUnitName(Adam6000Type type, byte range)
+        {
+            return IoTables.Unit(range);
+        }
+
+        public static string GetUnitName(Adam4000Type type, byte range)
         {
             return IoTables.Unit(range);
         }

@@ -160,12 +160,22 @@ namespace Advantech.Adam
             return IoTables.Format(range);
         }
 
+        public static string GetFloatFormat(Adam4000Type type, byte range)
+        {
+            return IoTables.Format(range);
+        }
+
         public static byte GetRangeCode(Adam5000Type type, int index)
         {
             return IoTables.CodeAt(IoTables.Of(type).AoRanges, index);
         }
 
         public static byte GetRangeCode(Adam6000Type type, int index)
+        {
+            return IoTables.CodeAt(IoTables.Of(type).AoRanges, index);
+        }
+
+        public static byte GetRangeCode(Adam4000Type type, int index)
         {
             return IoTables.CodeAt(IoTables.Of(type).AoRanges, index);
         }
@@ -191,6 +201,11 @@ namespace Advantech.Adam
         }
 
         public static int GetRangeTotal(Adam6000Type type)
+        {
+            return IoTables.Of(type).AoRanges.Length;
+        }
+
+        public static int GetRangeTotal(Adam4000Type type)
         {
             return IoTables.Of(type).AoRanges.Length;
         }
@@ -226,6 +241,11 @@ namespace Advantech.Adam
         }
 
         public static string GetUnitName(Adam6000Type type, byte range)
+        {
+            return IoTables.Unit(range);
+        }
+
+        public static string GetUnitName(Adam4000Type type, byte range)
         {
             return IoTables.Unit(range);
         }

@@ -111,9 +111,9 @@ namespace Advantech.AdamForm
             switch (m_kind)
             {
                 case ModuleIoKind.AnalogInput:
-                    return m_bModbus ? ReadRegs(true, m_iChTotal) : ReadAsciiAnalog();
+                    return m_bModbus ? ReadRegs(true, m_iChTotal) : WithUnits(ReadAsciiAnalog());
                 case ModuleIoKind.AnalogOutput:
-                    return m_bModbus ? ReadRegs(false, m_iChTotal) : ReadAsciiOutputs();
+                    return m_bModbus ? ReadRegs(false, m_iChTotal) : WithUnits(ReadAsciiOutputs());
                 case ModuleIoKind.DigitalIO:
                     return m_bModbus ? ReadCoils() : ReadAsciiBits();
                 case ModuleIoKind.Counter:

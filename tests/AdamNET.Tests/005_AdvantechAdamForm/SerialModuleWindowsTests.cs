@@ -42,6 +42,7 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 Control[][] panels = form.Controls.OfType<Panel>().Where(p => p.Visible).Select(p => p.Controls.Cast<Control>().Where(c => !(c is Label)).ToArray()).ToArray();
                 Control[] settings = panels[0], range = panels[1];
                 Assert.Equal("9600", settings[1].Text);
+                Assert.Equal("1.000 V", form.Controls.OfType<ListView>().Single().Items[0].SubItems[1].Text);
                 ((NumericUpDown)settings[0]).Value = 26;
                 ((ComboBox)settings[1]).SelectedItem = "19200";
                 ((CheckBox)settings[2]).Checked = true;
@@ -53,6 +54,25 @@ namespace AdamNET.Tests.AdvantechAdamForm
             Assert.Contains("$01=ModuleConfig,26,19200,1,0", module.Sent);
             Assert.Equal("4017(1Ah)", tree.SelectedNode.Text);
             Assert.Contains("$1A=InputRange,2,6", module.Sent);
+        }
+
+        [Fact]
+        public void Adam4024WindowSetsAChannelsOutputRange()
+        {
+            StatusStrip bar = new StatusStrip();
+            TreeView tree = new TreeView();
+            SerialModule module = new SerialModule();
+            AdamCom com = module;
+            using (FormAdam4024 form = new FormAdam4024(ref bar, ref tree, ref com, 1, Adam4000Type.Adam4024, 60000))
+            {
+                form.Show();
+                Control[] range = form.Controls.OfType<Panel>().Last().Controls.Cast<Control>().Where(c => !(c is Label)).ToArray();
+                Assert.Equal("0~10 V", range[1].Text);
+                ((ComboBox)range[0]).SelectedIndex = 2;
+                ((ComboBox)range[1]).SelectedItem = "4~20 mA";
+                ((Button)range[2]).PerformClick();
+            }
+            Assert.Contains("$01=Configuration,2,21", module.Sent);
         }
 
         [Fact]
