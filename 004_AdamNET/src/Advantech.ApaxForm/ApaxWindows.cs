@@ -20,8 +20,6 @@ namespace Advantech.ApaxForm
     public class ApaxFormBase : ModuleFormBase
     {
         public const int SlotRegisters = 32;
-        // Modules with outputs (analog or digital), by model number.
-        private static readonly string[] s_outputModules = { "5024", "5028", "5045", "5046", "5050", "5055", "5056", "5060", "5068", "5069" };
         protected AdamSocket adamModbus;
         protected AdamControl adamCtl;
         protected string[] m_szSlots;
@@ -59,7 +57,7 @@ namespace Advantech.ApaxForm
 
         private bool SlotHasOutputs()
         {
-            return Array.IndexOf(s_outputModules, SlotModel()) >= 0;
+            return SlotModuleForm.HasOutputs(SlotModel());
         }
 
         private string[] ReadSlot()

@@ -125,6 +125,8 @@ namespace Advantech.AdamForm
         protected AdamSocket adamUDP;
         protected AdamSocket adamModbus;
         protected int m_iSlot;
+        // Modules with outputs (analog or digital), by model number.
+        private static readonly string[] s_outputModules = { "5024", "5028", "5045", "5046", "5050", "5055", "5056", "5060", "5068", "5069" };
 
         public SlotModuleForm()
         {
@@ -135,6 +137,7 @@ namespace Advantech.AdamForm
         {
             SetSlot(slot);
             ShowOutputRanges(moduleType);
+            HideOutputsOfInputSlot();
         }
 
         protected SlotModuleForm(StatusStrip statusBar, AdamSocket udp, AdamSocket modbus, int slot, object moduleType, ModuleIoKind kind, int chTotal, int interval)
@@ -144,6 +147,7 @@ namespace Advantech.AdamForm
             adamModbus = modbus;
             SetSlot(slot);
             ShowOutputRanges(moduleType);
+            HideOutputsOfInputSlot();
         }
 
         private void SetSlot(int slot)
@@ -154,6 +158,19 @@ namespace Advantech.AdamForm
             m_iCoilBase = slot * 16 + 1;
             m_iCoilOutBase = slot * 16 + 1;
             lblTitle.Text = m_szModel + " (Slot " + slot.ToString() + ")";
+        }
+
+        /// <summary>Whether a slot module ("5056", "5017H") has outputs.</summary>
+        public static bool HasOutputs(string model)
+        {
+            return Array.IndexOf(s_outputModules, model.Length > 4 ? model.Substring(0, 4) : model) >= 0;
+        }
+
+        /// <summary>A digital slot without outputs (a 5051, 16 inputs) offers no output editor.</summary>
+        private void HideOutputsOfInputSlot()
+        {
+            if (m_kind == ModuleIoKind.DigitalIO && !HasOutputs(m_szModel.Substring(m_szModel.IndexOf('-') + 1)))
+                SetChannels(ChannelNames("Bit", m_iChTotal), false);
         }
 
         /// <summary>An analog output slot (5024) offers each channel's output range.</summary>

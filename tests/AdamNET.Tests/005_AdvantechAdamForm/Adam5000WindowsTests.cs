@@ -97,6 +97,16 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         // A value that is neither on nor off is refused in a 5000 slot window: nothing is written.
+        // An input-only slot (a 5051) offers no output editor.
+        [Fact]
+        public void InputOnlySlotOffersNoOutputs()
+        {
+            StatusStrip strip = NewStatusStrip();
+            AdamCom com = null;
+            using (var form = new FormAdam50XXDIO(ref strip, ref com, 1, 0, Adam5000Type.Adam5051, 1000, false))
+                Assert.False((bool)typeof(ModuleFormBase).GetField("m_bOutput", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+        }
+
         [Fact]
         public void SlotWindowRefusesAValueNeitherOnNorOff()
         {
