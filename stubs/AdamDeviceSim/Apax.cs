@@ -3,6 +3,7 @@
 //   search     device id 0x50 0x70 and hardware type "BE" (bytes 60-61): the program's image 54.
 //   ASCII      (on TCP 502) "$01?SlotInfo" -> the slots' modules "5017;5028;5040;5046";
 //              "$01=RefreshIOInfo" acknowledged; "$01?Values,slot,n" -> the slot's channels;
+//              "$01?InputRange,slot,ch" -> an APAX-5017 channel's range (as set with "$01=InputRange", else 1: +/- 10 V);
 //              "$01DS<slot>" readies the download of a slot module's firmware on TCP 5050 (GroupConfig.cs).
 //   Modbus/TCP holding registers from slot x 32 + 1 hold the slot's channels (analog raw counts,
 //              digital 0/1); writes are kept, so a value written to an output reads back.
@@ -46,8 +47,11 @@ namespace AdamDeviceSim
             if (name == "SlotInfo")
                 return string.Join(";", Slots);
             int slot;
-            if (name != "Values" || args.Length != 2 || !int.TryParse(args[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out slot) || slot < 0 || slot >= Slots.Length)
+            string kept;
+            if ((name != "Values" && name != "InputRange") || args.Length != 2 || !int.TryParse(args[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out slot) || slot < 0 || slot >= Slots.Length)
                 return null;
+            if (name == "InputRange")
+                return Slots[slot] != "5017" ? null : m_settings.TryGetValue("InputRange," + slot + "," + args[1], out kept) ? kept : "1";
             int count = Math.Min(s_slotChannels[Slots[slot]], Int(args[1]));
             return string.Join(";", Enumerable.Range(slot * SlotRegs, count).Select(i => Regs[i].ToString(CultureInfo.InvariantCulture)).ToArray());
         }

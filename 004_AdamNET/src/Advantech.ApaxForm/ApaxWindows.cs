@@ -42,14 +42,14 @@ namespace Advantech.ApaxForm
             return info == null || info.IP == null || info.IP.Length < 4 ? string.Empty : string.Format("{0:D}.{1:D}.{2:D}.{3:D}", info.IP[0], info.IP[1], info.IP[2], info.IP[3]);
         }
 
-        protected void ShowSlots(string[] slots)
+        protected virtual void ShowSlots(string[] slots)
         {
             m_szSlots = slots;
             if (slots != null && m_iSlot < 0)
                 SetChannels(ChannelNames("Slot ", slots.Length), false);
         }
 
-        private string SlotModel()
+        protected string SlotModel()
         {
             string module = m_szSlots != null && m_iSlot < m_szSlots.Length ? m_szSlots[m_iSlot] : string.Empty;
             return module.Length > 4 ? module.Substring(0, 4) : module;
@@ -220,14 +220,60 @@ namespace Advantech.ApaxForm
         }
     }
 
+    /// <summary>
+    /// One slot of an APAX coupler or local system, named after its module once the slot list is
+    /// read ("APAX-5017 slot 0"); an analog input module's channels are shown in their range's
+    /// format and unit (the coupler gives raw counts, scaled over the range; the local controller
+    /// its values).
+    /// </summary>
+    public class ApaxSlotForm : ApaxFormBase
+    {
+        // Analog input modules, by model number.
+        private static readonly string[] s_analogInputModules = { "5013", "5017", "5018" };
+
+        public ApaxSlotForm()
+        {
+        }
+
+        protected ApaxSlotForm(StatusStrip statusBar, string model, int slot, int interval)
+            : base(statusBar, model, interval)
+        {
+            m_iSlot = slot;
+        }
+
+        protected override void ShowSlots(string[] slots)
+        {
+            base.ShowSlots(slots);
+            if (slots == null || m_iSlot >= slots.Length || string.IsNullOrEmpty(slots[m_iSlot]))
+                return;
+            m_szModel = Text = lblTitle.Text = "APAX-" + slots[m_iSlot] + " slot " + m_iSlot.ToString();
+            if (m_statusBarMain != null && m_statusBarMain.Items.Count > 0)
+                m_statusBarMain.Items[0].Text = m_szModel + ":";
+        }
+
+        protected override string ValueText(int channel, float value)
+        {
+            byte code;
+            if (Array.IndexOf(s_analogInputModules, SlotModel()) < 0 || !ReadRange(channel, out code))
+                return base.ValueText(channel, value);
+            if (adamModbus != null)
+                value = AnalogInput.GetScaledValue(code, (ushort)value);
+            return value.ToString(AnalogInput.GetFloatFormat(code), System.Globalization.CultureInfo.InvariantCulture) + " " + AnalogInput.GetUnitName(code);
+        }
+
+        protected override bool ReadRange(int channel, out byte code)
+        {
+            return adamModbus != null ? adamModbus.AnalogInput().GetInputRange(m_iSlot, channel, out code) : adamCtl.GetInputRange(m_iSlot, channel, out code);
+        }
+    }
+
     /// <summary>One I/O module behind a coupler (slot) read through the coupler's socket.</summary>
-    public class FormApax5070IOModule : ApaxFormBase
+    public class FormApax5070IOModule : ApaxSlotForm
     {
         public FormApax5070IOModule(ref StatusStrip statusBarMain, ref AdamInformation adamInfo, ref AdamSocket adamSocket, byte i_bySlot, ref DataSet dsInfo, AdamType i_AdamType, int[] i_iTimeout)
-            : base(statusBarMain, SerialModuleForm.ModelName(i_AdamType) + " slot " + i_bySlot.ToString(), SocketModuleForm.ScanInterval(i_iTimeout))
+            : base(statusBarMain, SerialModuleForm.ModelName(i_AdamType) + " slot " + i_bySlot.ToString(), i_bySlot, SocketModuleForm.ScanInterval(i_iTimeout))
         {
             adamModbus = adamSocket;
-            m_iSlot = i_bySlot;
             m_szIP = IpOf(adamInfo);
         }
     }
@@ -243,13 +289,12 @@ namespace Advantech.ApaxForm
         }
     }
 
-    public class FormApaxIOModule : ApaxFormBase
+    public class FormApaxIOModule : ApaxSlotForm
     {
         public FormApaxIOModule(ref StatusStrip statusBarMain, int i_iInterval, ref AdamControl adamControl, byte i_bySlot, ref DataSet dsInfo)
-            : base(statusBarMain, "APAX I/O slot " + i_bySlot.ToString(), i_iInterval)
+            : base(statusBarMain, "APAX I/O slot " + i_bySlot.ToString(), i_bySlot, i_iInterval)
         {
             adamCtl = adamControl;
-            m_iSlot = i_bySlot;
         }
     }
 

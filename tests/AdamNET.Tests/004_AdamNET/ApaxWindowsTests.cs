@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -68,6 +69,29 @@ namespace AdamNET.Tests.Part004
                 string[] values = (string[])typeof(FormApaxMonitor).GetMethod("ReadValues", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(monitor, null);
                 Assert.Equal(new[] { "30000 12", "1 0" }, values);
                 Assert.Equal("Slot 1: 5040", monitor.Controls.OfType<ListView>().Single().Items[1].Text);
+            }
+            socket.Disconnect();
+            listener.Stop();
+        }
+
+        // A coupler's slot window is named after its slot's module and shows an analog input's raw
+        // counts in its channel's range and unit.
+        [Fact]
+        public void CouplerSlotWindowNamesItsModuleAndShowsValuesInTheirRange()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task coupler = Serve(listener, line => line.Contains("?SlotInfo") ? "5017;5040" : line.Contains("?Values,0,") ? "24576" : line.Contains("?InputRange,0,0") ? "1" : "");
+            AdamSocket socket = new AdamSocket(AdamType.Apax5070);
+            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            StatusStrip bar = new StatusStrip();
+            AdamInformation info = null;
+            DataSet ds = null;
+            using (FormApax5070IOModule slot = new FormApax5070IOModule(ref bar, ref info, ref socket, 0, ref ds, AdamType.ApaxDPCI5070, null))
+            {
+                Assert.True(slot.RefreshConfiguration(true));
+                Assert.Equal("APAX-5017 slot 0", slot.Text);
+                Assert.Equal(new[] { "-2.500 V" }, (string[])typeof(FormApax5070IOModule).GetMethod("ReadValues", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(slot, null));
             }
             socket.Disconnect();
             listener.Stop();
