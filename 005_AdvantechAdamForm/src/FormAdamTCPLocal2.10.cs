@@ -192,14 +192,11 @@ namespace Advantech.AdamForm
 
         private void picBoxQrCodeImg_Click(object sender, System.EventArgs e)
         {
-            Process p = new Process();
             try
             {
-                p.StartInfo.UseShellExecute = true;
-                // Tag holds the target opened through the shell. A null Tag or a failed start is
-                // caught and ignored.
-                p.StartInfo.FileName = picBoxQrCodeImg.Tag.ToString();
-                p.Start();
+                // Tag holds the module's page, opened in the desktop's browser. A null Tag or a
+                // failed start is caught and ignored.
+                Tool.OpenPage(picBoxQrCodeImg.Tag.ToString());
             }
             catch (Exception)
             {

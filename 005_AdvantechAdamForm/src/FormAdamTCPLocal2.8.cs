@@ -557,7 +557,7 @@ namespace Advantech.AdamForm
                                     strLabel = strInfo.Substring(strInfo.IndexOf("@CH#" + i.ToString()), (strInfo.IndexOf("@CH#" + (i + 1).ToString()) - strInfo.IndexOf("@CH#" + i.ToString())));
                                 }
                                 listViewP2P_Adv.Items.Add(i.ToString());
-                                if (strLabel.IndexOf("\tCS#On") != -1)
+                                if (strLabel.IndexOf("\tCS#Yes") != -1)
                                 {
                                     listViewP2P_Adv.Items[i].SubItems.Add("Yes");
                                 }

@@ -907,7 +907,7 @@ namespace Advantech.AdamForm
             this.label37.Size = new System.Drawing.Size(97, 20);
             this.label37.AutoSize = false;
             this.label36.Name = "label36";
-            this.label36.Text = "Hours 0-23,";
+            this.label36.Text = "Hours 0-10,";
             this.label36.Location = new System.Drawing.Point(4, 32);
             this.label36.Size = new System.Drawing.Size(83, 20);
             this.label36.AutoSize = false;

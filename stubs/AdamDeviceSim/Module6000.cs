@@ -15,7 +15,8 @@
 //                          (total length), DOWNLOAD_UPDATE (a chunk) and DOWNLOAD_FINAL (the byte
 //                          sum) get ACK, or NACK when the sum or length is wrong or no download
 //                          was readied; a table received is the one "$AAUMBUPLD" gives from then
-//                          on, any other file is kept as what it is
+//                          on, any other file is kept as what it is; after "$AAUGC" the module
+//                          sends instead (ModulePage.cs)
 // and the 6015/6017/6018 registers that follow the channels: the average (register 9) of the
 // channels chosen, the maximum (11-18) and minimum (21-28) of each channel, reset by coils
 // 101-108 and 111-118.
@@ -27,6 +28,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 
 namespace AdamDeviceSim
 {
@@ -229,6 +231,12 @@ namespace AdamDeviceSim
 
         private static void RomMonitorTransfer(Module module, Socket client)
         {
+            byte[] upload = Interlocked.Exchange(ref module.Upload, null);
+            if (upload != null)   // readied by "$AAUGC" (ModulePage.cs): the module sends
+            {
+                RomMonitorSend(client, upload);
+                return;
+            }
             byte[] head = new byte[13];
             List<byte> table = new List<byte>();
             uint total = 0;

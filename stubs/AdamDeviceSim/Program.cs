@@ -273,8 +273,8 @@ namespace AdamDeviceSim
             string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) ?? SlotOutputAnswer(lead, aa, rest) : null;   // Adam5000.cs, Adam5000Outputs.cs
             if (slotReply != null)
                 return slotReply;
-            string own = Answer6000(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest) ?? DioGroupAnswer(lead, aa, rest)
-                ?? FeatureAnswer(lead, aa, rest);   // DownloadMode.cs, GroupConfig.cs, Adam4150.cs, ModuleFeatures.cs
+            string own = Answer6000(lead, aa, rest) ?? PageAnswer(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest) ?? DioGroupAnswer(lead, aa, rest)
+                ?? FeatureAnswer(lead, aa, rest);   // ModulePage.cs, DownloadMode.cs, GroupConfig.cs, Adam4150.cs, ModuleFeatures.cs
             if (own != null)
                 return own;
             if (lead == '$')
@@ -443,7 +443,7 @@ namespace AdamDeviceSim
                 case "PulseOutputWidthAndDelayTime": return "1,1,1,1";
                 case "ModuleCOMConfig": return "8,0,1";
                 case "SntpTime": return (DateTime.UtcNow + ClockOffset).ToString("s", CultureInfo.InvariantCulture) + "Z";
-                case "VerifyAccessControl": return "1";
+                case "VerifyAccessControl": return AccessAllowed() ? "1" : "0";   // ModulePage.cs
                 case "EventTriggerMask": return Rep("0", 32);
                 case "DataStreamingInterval": return "1000";
                 case "DataStreamingMask": case "ChannelKeepLastValueEnabled": return "0";
@@ -515,6 +515,10 @@ namespace AdamDeviceSim
                 case "WDTInfo":   // the module keeps its own number of flags: those not sent read 0
                     if (v.Length > 1)
                         v[1] = v[1].PadRight(WdtInfoFlags, '0');
+                    break;
+                case "AccessControl_Config":   // the mode for all (index 255) is every kept entry's too (ModulePage.cs)
+                    if (v.Length > 2 && v[0] == "255")
+                        AccessControlMode(aa, v[2]);
                     break;
             }
             for (int k = 0; k < v.Length || k == 0; k++)
@@ -614,9 +618,7 @@ namespace AdamDeviceSim
             Array.Copy(Encoding.ASCII.GetBytes("MADA"), p, 4);
             p[7] = 0x83;
             p[8] = 0x01;
-            int n = m.Model.Number;
-            p[10] = m.DeviceId != null ? m.DeviceId[0] : (byte)((n / 1000 % 10) << 4 | n / 100 % 10);
-            p[11] = m.DeviceId != null ? m.DeviceId[1] : (byte)((n / 10 % 10) << 4 | n % 10);
+            m.SearchDeviceId.CopyTo(p, 10);
             p[13] = m.Mac[0];
             p[14] = m.Mac[1];
             p[15] = m.Mac[2];
@@ -822,6 +824,8 @@ namespace AdamDeviceSim
                 string line = Latin1.GetString(buf, 0, n);
                 if (line.EndsWith("\r"))
                     line = line.Substring(0, line.Length - 1);
+                if (module != null)
+                    module.Asker = ((IPEndPoint)from).Address;   // ModulePage.cs
                 string reply = answer(line);
                 Log("udp 1025 from " + from + ": " + Show(line) + " -> " + Show(reply));
                 if (reply != null)
@@ -1007,6 +1011,7 @@ namespace AdamDeviceSim
                     eth.InitSlots(get("slots", Module.DefaultSlots), opt.ContainsKey("fw"));
                     Log("ethernet: ADAM-" + eth.Model.Number + " ip " + new IPAddress(eth.Ip) + " mac " + BitConverter.ToString(eth.Mac) + " firmware " + eth.Firmware
                         + " (DI " + eth.Model.Di + ", DO " + eth.Model.Do + ", AI " + eth.Model.Ai + ", AO " + eth.Model.Ao + "); udp 5048, udp 1025, tcp 502");
+                    eth.KeepFactoryDefaults();   // ModulePage.cs
                     if (get("lan", "on") != "off")
                     {
                         Start("udp 5048", new ConfigService(eth).Run);
