@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -82,12 +81,8 @@ namespace AdamNET.Tests.Part004
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Task coupler = Serve(listener, line => line.Contains("?SlotInfo") ? "5017;5040" : line.Contains("?Values,0,") ? "24576" : line.Contains("?InputRange,0,0") ? "1" : "");
-            AdamSocket socket = new AdamSocket(AdamType.Apax5070);
-            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
-            StatusStrip bar = new StatusStrip();
-            AdamInformation info = null;
-            DataSet ds = null;
-            using (FormApax5070IOModule slot = new FormApax5070IOModule(ref bar, ref info, ref socket, 0, ref ds, AdamType.ApaxDPCI5070, null))
+            AdamSocket socket;
+            using (FormApax5070IOModule slot = LocalSystemAndCouplerTests.OpenCouplerSlot(listener, 0, out socket))
             {
                 Assert.True(slot.RefreshConfiguration(true));
                 Assert.Equal("APAX-5017 slot 0", slot.Text);

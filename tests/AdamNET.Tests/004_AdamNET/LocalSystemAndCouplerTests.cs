@@ -63,6 +63,17 @@ namespace AdamNET.Tests.Part004
             }
         }
 
+        /// <summary>The window of a slot of the coupler listening on the given listener.</summary>
+        internal static FormApax5070IOModule OpenCouplerSlot(TcpListener listener, byte slot, out AdamSocket socket)
+        {
+            socket = new AdamSocket(AdamType.Apax5070);
+            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
+            StatusStrip bar = new StatusStrip();
+            AdamInformation info = null;
+            DataSet ds = null;
+            return new FormApax5070IOModule(ref bar, ref info, ref socket, slot, ref ds, AdamType.ApaxDPCI5070, null);
+        }
+
         [Fact]
         public void CouplerSlotWindowReadsItsSlotAndSetsTheSlotsRegister()
         {
@@ -82,12 +93,8 @@ namespace AdamNET.Tests.Part004
                     s.Send(buf, n, SocketFlags.None);
                 }
             });
-            AdamSocket socket = new AdamSocket(AdamType.Apax5070);
-            Assert.True(socket.Connect("127.0.0.1", ProtocolType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port));
-            StatusStrip bar = new StatusStrip();
-            AdamInformation info = null;
-            DataSet ds = null;
-            using (FormApax5070IOModule slot = new FormApax5070IOModule(ref bar, ref info, ref socket, 1, ref ds, AdamType.ApaxDPCI5070, null))
+            AdamSocket socket;
+            using (FormApax5070IOModule slot = OpenCouplerSlot(listener, 1, out socket))
             {
                 Assert.Equal(new[] { "30000", "1" }, (string[])Call(slot, "ReadValues"));
                 Assert.False((bool)Call(slot, "WriteValue", 1, "5"));
