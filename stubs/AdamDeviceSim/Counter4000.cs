@@ -10,6 +10,11 @@
 // coil (34 + 4n) sets it to 0. A 6300 keeps its six counters where its table (Adam63XXModbusTable)
 // has them, one coil a channel: start at coil 65 + n, clear at 73 + n, the count at input registers
 // 33 + 2n, 34 + 2n.
+// An input in frequency mode (mode 4 in its byte of "$AA=IOConfig") gives instead, started or not,
+// the frequency of the steady signal the stand-in puts on input n, (n + 1) x 10 Hz, in 0.1 Hz:
+//   "$AACFPX"                              each input's frequency resolution, "0" (0.1 Hz) or
+//                                          "1" (0.01 Hz) an input: "0" on every input
+using System;
 using System.Globalization;
 
 namespace AdamDeviceSim
@@ -34,6 +39,8 @@ namespace AdamDeviceSim
             }
             if (name == "Clear")
                 count = 0;
+            else if (IoMode(ch) == 4)
+                count = (uint)(ch + 1) * 100;
             else if (Bits[CounterStartBit(ch)])
                 count++;
             Regs[at] = (ushort)count;
@@ -52,7 +59,7 @@ namespace AdamDeviceSim
         private void CountStarted(int start, int count)
         {
             for (int ch = 0; ch < CounterChannels && Model.Ao == 0; ch++)
-                if (CounterRegister(ch) + 1 >= start && CounterRegister(ch) < start + count && Bits[CounterStartBit(ch)])
+                if (CounterRegister(ch) + 1 >= start && CounterRegister(ch) < start + count && (Bits[CounterStartBit(ch)] || IoMode(ch) == 4))
                     CounterAnswer("Value", new[] { ch.ToString(CultureInfo.InvariantCulture) }, false);
         }
 
@@ -62,6 +69,21 @@ namespace AdamDeviceSim
             for (int ch = 0; ch < CounterChannels && Model.Ao == 0; ch++)
                 if (bit == CounterClearBit(ch))
                     CounterAnswer("Clear", new[] { ch.ToString(CultureInfo.InvariantCulture) }, true);
+        }
+
+        /// <summary>The mode of I/O channel n: the low four bits of its byte in "$AA=IOConfig" (inputs, then outputs).</summary>
+        private int IoMode(int index)
+        {
+            string config;
+            if (!m_settings.TryGetValue("IOConfig", out config))
+                config = Default("IOConfig", new string[0], 0) ?? "";
+            return config.Length >= 2 * index + 2 ? Convert.ToInt32(config.Substring(2 * index + 1, 1), 16) : 0;
+        }
+
+        /// <summary>"$AACFPX": the frequencies come in 0.1 Hz on every input.</summary>
+        private string FrequencyResolutions(string aa)
+        {
+            return Model.Di > 0 && Model.Ai == 0 ? "!" + aa + Rep("0", Model.Di) : "?" + aa;
         }
     }
 }

@@ -289,6 +289,8 @@ namespace AdamDeviceSim
                         return "!" + aa + ModelName;
                     case "F":
                         return "!" + aa + Firmware;
+                    case "CFPX":
+                        return FrequencyResolutions(aa);   // Counter4000.cs
                     case "2":
                         return "!" + aa + TypeCode.ToString("X2") + BaudCode.ToString("X2") + (ChecksumOn ? "40" : "00");
                     case "PD":
@@ -536,6 +538,7 @@ namespace AdamDeviceSim
             lock (this)
             {
                 FamilyRegisters();
+                PulseOutputs(pdu);   // PulseOutput.cs
                 switch (fc)
                 {
                     case 1:
