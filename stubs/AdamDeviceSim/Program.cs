@@ -237,6 +237,7 @@ namespace AdamDeviceSim
                     4 * Model.Di + "</Length><Base>33</Base></ref0x>" + Ref4x("Counter frequency", 2 * Model.Di, 1) +
                     (Model.Do > 0 ? Ref4x("Set absolute pulse", 2 * Model.Do, 2 * Model.Di + 4 * Model.Do + 1) : "")) +   // the DO pulse counts, after the pulse widths a table-less module keeps
                 (Model.Ao > 0 ? Ref4x("AO value", Model.Ao, Model.Ai > 0 ? 11 : 1) : "") +
+                (Model.Ai > 0 && Model.Ao > 0 ? Ref4x("AO value 16bits", Model.Ao, 11) : "") +   // where a 6024-D's window writes its outputs
                 (Model.Ai > 0 && Model.Ao > 0 ? Ref4x("AI status", Model.Ai, 21) : "") + "</Modbus>";   // 0: normal
         }
 
