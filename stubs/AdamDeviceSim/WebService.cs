@@ -1,8 +1,9 @@
 // Stand-in for an Ethernet module's web service on HTTP port 80 (every module not in secure mode,
 // not a coupler): HTTP/1.1 with kept-alive connections (SecureHttps.Read/Write). A WISE module's "/"
-// is its web page (Wise.cs); a request must carry Basic authorization with root and the module's
-// password (--password), else it gets 401 with a Basic challenge, but for the EdgeHub binding's
-// requests, which the program sends with none (s_unchallenged):
+// is its web page (Wise.cs); another module's "/" is its page, as the Firmware tab's Edit (HTML) reads it
+// without credentials: the HTML file last uploaded to it, else a page of its own. A request must carry
+// Basic authorization with root and the module's password (--password), else it gets 401 with a Basic
+// challenge, but for the EdgeHub binding's requests, which the program sends with none (s_unchallenged):
 //   POST /file_xfer      a group configuration's file (FormGroupConfig.HttpUploadFileHelper), multipart
 //                        form data: "length" (the file's size), "type" (0 firmware, 1 or 10
 //                        configuration, 4 configuration with its IP settings, 2 HTML) and the
@@ -100,12 +101,25 @@ namespace AdamDeviceSim
         {
             if (m_module.ApSsid != null && (r.Path == "/" || r.Path.StartsWith("/?do")))
                 return new HttpReply { Body = Program.WisePage(m_module, r.Path) };
+            if (r.Path == "/" && r.Method == "GET")
+                return new HttpReply { Body = Page() };
             string expected = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("root:" + m_module.Password));
             if (r.Authorization == null ? !s_unchallenged.IsMatch(r.Path) : r.Authorization != expected)
                 return new HttpReply { Status = 401, Body = "Unauthorized", Challenge = "Basic realm=\"" + m_module.Name + "\"" };
             if (r.Path == "/file_xfer" && r.Method == "POST")
                 return FileTransfer(r);
             return m_pki.WebCertificates(r);
+        }
+
+        /// <summary>The module's web page: the HTML file last uploaded, else its own.</summary>
+        private string Page()
+        {
+            byte[] html;
+            lock (m_module)
+                if (m_module.Downloads.TryGetValue("HTML file", out html))
+                    return Encoding.UTF8.GetString(html);
+            return "<html>\n<head><title>" + m_module.Name + "</title></head>\n<body>\n<h1>" + m_module.Name + "</h1>\n<p>" + m_module.Description
+                + "</p>\n<p>Firmware " + m_module.Firmware + "</p>\n</body>\n</html>\n";
         }
 
         private HttpReply FileTransfer(HttpRequest r)
