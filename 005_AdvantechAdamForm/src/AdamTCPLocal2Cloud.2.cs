@@ -302,7 +302,7 @@ namespace Advantech.AdamForm
         private void btnCredFromClipboard_Click(object sender, EventArgs e)
         {
             IDataObject iData = Clipboard.GetDataObject();
-            if (iData.GetDataPresent(DataFormats.Text))
+            if (iData != null && iData.GetDataPresent(DataFormats.Text))   // Mono gives null for an empty clipboard
             {
                 string jsonData = (string)iData.GetData(DataFormats.Text);
                 try
@@ -352,7 +352,9 @@ namespace Advantech.AdamForm
             SetMqttWdtFsvVisible(false);
             SetMqttPublishModeVisible(false, false);
             // Setting Parent to null removes the basic tab from the tab control; the control is
-            // shown only if any pages are left.
+            // shown only if any pages are left. It is hidden around the move, as the ADAM MQTT
+            // path does, or Mono leaves the page that stays blank.
+            tabControlMqtt.Visible = false;
             tabPageMqttBasic.Parent = null;
 
             tabControlMqtt.Visible = tabControlMqtt.TabPages.Count > 0;

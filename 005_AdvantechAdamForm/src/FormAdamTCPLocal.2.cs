@@ -24,6 +24,9 @@ namespace Advantech.AdamForm
 
 			if (MessageBox.Show(this, szPromptTitle, szTitle, mbButtons, MessageBoxIcon.Question) == DialogResult.Yes) {
 				
+				if (UpgradeDownloadFile()) {
+					return;
+				}
 				AdamInformation	adamInfo	= (AdamInformation)adamList[m_iIndex];
 				// The first DeviceID byte selects the family. 0x50 uses the 5000 TCP path, which
 				// requires firmware support at version 1.422.

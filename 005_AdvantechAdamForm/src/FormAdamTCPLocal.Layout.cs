@@ -42,11 +42,12 @@ namespace Advantech.AdamForm
         // network
         private Label labModuleInfo;
         private CheckBox chkboxChecksum;
+        private NetworkSettingsGroup networkSettings;
 
         // firmware
         private ComboBox cbxUploadType;
         private TextBox txtFirmware, txtFirmware2;
-        private Button btnLoadFirmware, btnUpgrade;
+        private Button btnLoadFirmware, btnLoadFile, btnUpgrade;
         private Panel panelHtmlJar;
         private TextBox txtHtml, txtJar;
         private Button btnLoadHtml, btnEditHtml, btnLoadJar;
@@ -120,6 +121,8 @@ namespace Advantech.AdamForm
             // ---- Network
             labModuleInfo = Put(tabPageNetwork, new Label(), 16, 16, 500, 110, "");
             chkboxChecksum = Put(tabPageNetwork, new CheckBox(), 16, 136, 300, 22, "RS-485 RTU checksum enabled");
+            chkboxChecksum.Enabled = false;   // shows what the module reports; this page does not set it
+            networkSettings = Put(tabPageNetwork, new NetworkSettingsGroup(), 16, 170, 480, 140, null);
 
             // ---- Firmware
             Caption(tabPageFirmware, 16, 16, 110, "Download type:");
@@ -130,6 +133,7 @@ namespace Advantech.AdamForm
             btnLoadFirmware = Put(tabPageFirmware, new Button(), 516, 47, 80, 24, "Browse...");
             Caption(tabPageFirmware, 16, 80, 110, "Download file:");
             txtFirmware2 = Put(tabPageFirmware, new TextBox(), 130, 80, 380, 22, null);
+            btnLoadFile = Put(tabPageFirmware, new Button(), 516, 79, 80, 24, "Browse...");
             panelHtmlJar = Put(tabPageFirmware, new Panel(), 8, 110, 600, 70, null);
             Caption(panelHtmlJar, 8, 4, 110, "HTML file:");
             txtHtml = Put(panelHtmlJar, new TextBox(), 122, 4, 380, 22, null);
@@ -196,6 +200,7 @@ namespace Advantech.AdamForm
             Caption(gbxPeriodTimeInfo, 8, 16, 400, "The period time of the module is disabled.");
             chbxEnableUpperHelfValue = Put(tabP2P, new CheckBox(), 440, 396, 140, 22, "Upper half value");
             btnApplyUpperHalfValue = Put(tabP2P, new Button(), 584, 394, 84, 26, "Apply");
+            chbxEnableUpperHelfValue.Visible = btnApplyUpperHalfValue.Visible = false;   // RefreshP2PInfo shows them where supported
 
             gbxP2P_Basic = Put(panelConfigP2P, new GroupBox(), 0, 0, 660, 330, "Basic");
             Caption(gbxP2P_Basic, 12, 22, 90, "From IP:");
@@ -256,6 +261,7 @@ namespace Advantech.AdamForm
             btnApplyPassword.Click += new System.EventHandler(btnApplyPassword_Click);
             btnEditHtml.Click += new System.EventHandler(btnEditHtml_Click);
             btnLoadFirmware.Click += new System.EventHandler(btnLoadFirmware_Click);
+            btnLoadFile.Click += new System.EventHandler(btnLoadFile_Click);
             btnLoadHtml.Click += new System.EventHandler(btnLoadHtml_Click);
             btnLoadJar.Click += new System.EventHandler(btnLoadJar_Click);
             btnP2PApplyAdv.Click += new System.EventHandler(btnP2PApplyAdv_Click);

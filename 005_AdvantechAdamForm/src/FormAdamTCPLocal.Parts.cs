@@ -32,6 +32,7 @@ namespace Advantech.AdamForm
             m_AdamEnhancedPswd = new AdamEnhancedPswd(adamUDP);
             bool bEnabled;
             m_bIsSupportEnhancedPswd = info.DeviceID[0] != 0x50 && m_AdamEnhancedPswd.GetEnhancedPswdEnabled(out bEnabled);
+            gbxEnhancedPswd.Visible = m_bIsSupportEnhancedPswd;
             // ADAM-5000/TCP has neither event trigger masks nor peer to peer.
             if (info.DeviceID[0] == 0x50)
             {
@@ -50,7 +51,7 @@ namespace Advantech.AdamForm
 
         public void DisableButtonsOnNetworkTab()
         {
-            foreach (Control ctl in tabPageNetwork.Controls)
+            foreach (Control ctl in networkSettings.Controls)
             {
                 if (ctl is ButtonBase)
                     ctl.Enabled = false;
@@ -76,6 +77,7 @@ namespace Advantech.AdamForm
                     "MAC: " + BitConverter.ToString(info.Mac) + "\r\n" +
                     "Firmware: " + NetworkDeviceForm.VersionText(info.FwVer);
                 RefreshRs485RtuCheckSum();
+                networkSettings.ShowSettings(adamList, m_iIndex, adamUDP, m_iTimeout);
             }
             else if (page == tabPageFirmware)
                 RefreshFirmware();
@@ -219,6 +221,32 @@ namespace Advantech.AdamForm
                     return false;
                 }
             }
+            return true;
+        }
+
+        /// <summary>The "Download file" of the download type chosen, with that type's filter.</summary>
+        private void btnLoadFile_Click(object sender, EventArgs e)
+        {
+            openFileDialog1 = new OpenFileDialog();
+            openFileDialog1.Filter = ((ComboItem)cbxUploadType.SelectedItem).GetFileFilter();
+            openFileDialog1.RestoreDirectory = true;
+            if (openFileDialog1.ShowDialog() == DialogResult.OK)
+                txtFirmware2.Text = openFileDialog1.FileName;
+        }
+
+        /// <summary>
+        /// A download type other than firmware (JAR, HTML, module information) sends the "Download
+        /// file" with that type's command; false leaves Update to the firmware paths.
+        /// </summary>
+        private bool UpgradeDownloadFile()
+        {
+            ComboItem item = (ComboItem)cbxUploadType.SelectedItem;
+            if (item.GetDownloadType() == DownloadType.Firmware)
+                return false;
+            if (txtFirmware2.Text.Length == 0)
+                MessageBox.Show("Please select a file to download!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            else
+                Upgrade6000_6200TCPFirmware(item.GetCommand(), item.GetResetMilliSecond());
             return true;
         }
 

@@ -352,9 +352,10 @@ namespace Advantech.AdamForm
         static public bool Tool_VerifyPassword(AdamType i_aType, string i_szIP, ref AdamInformation i_adamObject, string[] szSuperPwd)
         {
             m_isCancelled = false;
-            // Enhanced devices try the enhanced protocol first. A null result means the enhanced
-            // mode is off or unreachable and the legacy flow below runs.
-            if (i_aType == AdamType.Adam6000_Enhanced)
+            // Enhanced devices try the enhanced protocol first, and so do the 6000 modules (the main
+            // window connects them all as Adam6000). A null result means the enhanced mode is off
+            // or unreachable and the legacy flow below runs.
+            if (i_aType == AdamType.Adam6000_Enhanced || i_aType == AdamType.Adam6000)
             {
                 var enhancedPassword = i_adamObject.PasswordCache;
                 var enhancedResult = TryVerifyWithEnhancedPassword(i_szIP, ref enhancedPassword, true);
@@ -422,7 +423,7 @@ namespace Advantech.AdamForm
         static bool Tool_VerifyPasswordHelper(AdamType i_aType, string i_szIP, ref string i_szPassword, int iMaxLength, bool isInputBoxShown)
         {
             m_isCancelled = false;
-            if (i_aType == AdamType.Adam6000_Enhanced)
+            if (i_aType == AdamType.Adam6000_Enhanced || i_aType == AdamType.Adam6000)
             {
                 var enhancedResult = TryVerifyWithEnhancedPassword(i_szIP, ref i_szPassword, isInputBoxShown);
                 if (enhancedResult.HasValue)

@@ -12,7 +12,8 @@
 //                         its other '#' settings; "$AA?SntpTime" gives that time from then on
 // A download packet out of turn, or outside download mode, gets "?AA".
 // An Ethernet module (UDP 1025) readies a download on TCP 5050 (Module6000.cs) with "$AAD" and a
-// suffix that says what comes: firmware ("", and the ADAM-500 path's "C"; "B2" in boot mode), I/O
+// suffix that says what comes: firmware ("", the W modules' "0" and the ADAM-500 path's "C"; "B2" in
+// boot mode; a 5000/TCP first asks "#AAGD1" for the larger buffer: ">AA"), I/O
 // firmware ("A", "A1"), HTML ("2"), JavaScript ("JS"), JAR ("1"), module information ("I"), X.509 CA
 // ("X"), configuration ("GC0"; "GC1" applies its IP settings too) or the Modbus address table
 // ("MB"): "!AA". What comes is kept as what it is; only the table replaces the module's own.
@@ -30,7 +31,7 @@ namespace AdamDeviceSim
         private int m_downloadPackets, m_downloadNext;
         private static readonly Dictionary<string, string> s_downloadKinds = new Dictionary<string, string>
         {
-            { "", "firmware" }, { "C", "firmware" }, { "B2", "boot-mode firmware" }, { "A", "I/O firmware" }, { "A1", "I/O firmware" },
+            { "", "firmware" }, { "0", "firmware" }, { "C", "firmware" }, { "B2", "boot-mode firmware" }, { "A", "I/O firmware" }, { "A1", "I/O firmware" },
             { "2", "HTML file" }, { "JS", "JavaScript file" }, { "1", "JAR file" }, { "I", "module information" },
             { "X", "X.509 CA certificate" }, { "GC0", "configuration" }, { "GC1", "configuration (with its IP settings)" },
             { "MB", "Modbus address table" },
@@ -49,6 +50,11 @@ namespace AdamDeviceSim
                 ClockOffset = time - DateTime.UtcNow;
                 Program.Log("clock set to " + time.ToString("s", CultureInfo.InvariantCulture) + "Z");
                 return Serial ? ">" : ">" + aa;
+            }
+            if (!Serial && Model.Number == 5000 && lead == '#' && rest == "GD1")
+            {
+                Program.Log("download buffer enlarged");
+                return ">" + aa;
             }
             if (!Serial && lead == '$' && rest.StartsWith("D") && s_downloadKinds.ContainsKey(rest.Substring(1)))
             {

@@ -154,13 +154,14 @@ namespace AdamDeviceSim
                 Regs[210] = Convert.ToUInt16(model.Number.ToString(CultureInfo.InvariantCulture), 16);
         }
 
-        /// <summary>"5.04" -> 0x05 0x04, each part read as hex digits ("A1.10" -> 0x01 0x10, "1.21 B12" -> 0x01 0x21).</summary>
+        /// <summary>"5.04" -> 0x05 0x04, each part read as hex digits ("A1.10" -> 0x01 0x10, "1.21 B12" -> 0x01 0x21);
+        /// a minor part of three digits gives its first two ("V1.450", a 5000/TCP's, -> 0x01 0x45: 1.45).</summary>
         public byte[] FirmwareBytes()
         {
             string[] parts = new string(Firmware.Split(' ')[0].Where(c => char.IsDigit(c) || c == '.').ToArray()).Split('.');
             byte major, minor;
             byte.TryParse(parts[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out major);
-            byte.TryParse(parts.Length > 1 ? parts[1] : "0", NumberStyles.HexNumber, CultureInfo.InvariantCulture, out minor);
+            byte.TryParse(parts.Length > 1 ? parts[1].Substring(0, Math.Min(2, parts[1].Length)) : "0", NumberStyles.HexNumber, CultureInfo.InvariantCulture, out minor);
             return new[] { major, minor };
         }
 

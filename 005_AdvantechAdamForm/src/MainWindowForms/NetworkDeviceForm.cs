@@ -28,13 +28,11 @@ namespace Advantech.AdamForm
         protected TreeView m_tree;
         protected ArrayList m_adamList;
         protected AdamSocket adamUDP;
-        private TlsServer m_tlsServerRef;
         protected int m_iIndex;
         protected int[] m_iTimeout;
         protected Label lblTitle;
         protected ListView listViewInfo;
-        private RadioButton rdobtStatic, rdobtDhcp;
-        private TextBox txtIPAddress, txtSubnetAddress, txtDefaultGateway;
+        private NetworkSettingsGroup m_networkSettings;
 
         public NetworkDeviceForm()
         {
@@ -56,47 +54,17 @@ namespace Advantech.AdamForm
         /// <summary>Lets the user of this page change the device's network settings (before ReInitialize fills them).</summary>
         protected void AddNetworkSettings()
         {
-            GroupBox grpNetwork = new GroupBox();
-            grpNetwork.Text = "Network";
-            grpNetwork.SetBounds(12, 344, 480, 140);
-            rdobtStatic = new RadioButton();
-            rdobtStatic.Text = "Static IP";
-            rdobtStatic.SetBounds(10, 18, 100, 24);
-            rdobtDhcp = new RadioButton();
-            rdobtDhcp.Text = "DHCP";
-            rdobtDhcp.SetBounds(124, 18, 100, 24);
-            rdobtStatic.CheckedChanged += delegate { txtIPAddress.Enabled = txtSubnetAddress.Enabled = txtDefaultGateway.Enabled = rdobtStatic.Checked; };
-            grpNetwork.Controls.AddRange(new Control[] { rdobtStatic, rdobtDhcp });
-            int top = 48;
-            txtIPAddress = AddNetworkField(grpNetwork, "IP address", ref top);
-            txtSubnetAddress = AddNetworkField(grpNetwork, "Subnet mask", ref top);
-            txtDefaultGateway = AddNetworkField(grpNetwork, "Default gateway", ref top);
-            rdobtStatic.Checked = true;
-            Button btnApplyNetwork = new Button();
-            btnApplyNetwork.Text = "Apply";
-            btnApplyNetwork.SetBounds(370, 100, 100, 28);
-            btnApplyNetwork.Click += new EventHandler(btnApplyNetwork_Click);
-            grpNetwork.Controls.Add(btnApplyNetwork);
-            Controls.Add(grpNetwork);
+            m_networkSettings = new NetworkSettingsGroup();
+            m_networkSettings.SetBounds(12, 344, 480, 140);
+            m_networkSettings.NetworkSettingChanged += new EventHandler_NetworkSettingChanged(OnNetworkSettingChanged);
+            Controls.Add(m_networkSettings);
             ClientSize = new Size(640, 500);
-        }
-
-        private static TextBox AddNetworkField(GroupBox group, string label, ref int top)
-        {
-            Label lbl = new Label();
-            lbl.SetBounds(10, top + 3, 110, 20);
-            lbl.Text = label;
-            TextBox box = new TextBox();
-            box.SetBounds(124, top, 150, 24);
-            box.KeyPress += new KeyPressEventHandler(FormAdamTCPLocal2.txtAddress_KeyPress);
-            group.Controls.AddRange(new Control[] { lbl, box });
-            top += 28;
-            return box;
         }
 
         public void SetTlsServer(ref TlsServer tlsServer)
         {
-            m_tlsServerRef = tlsServer;
+            if (m_networkSettings != null)
+                m_networkSettings.SetTlsServer(ref tlsServer);
         }
 
         public void ReInitialize(ref StatusStrip statusBarMain, ref TreeView tree, int i_iIndex, ref ArrayList adamList, ref AdamSocket i_adamUDP, int[] i_iTimeout)
@@ -128,15 +96,8 @@ namespace Advantech.AdamForm
                 AddRow("Firmware", VersionText(info.FwVer));
                 AddRow("Type", info.Type.ToString());
                 lblTitle.Text = Convert.ToString(info.DeviceName);
-                if (txtIPAddress != null)
-                {
-                    // the module's mode codes: 0 static, 1 DHCP (2 AutoIP shows as static)
-                    rdobtDhcp.Checked = info.EthernetMode == 1;
-                    rdobtStatic.Checked = info.EthernetMode != 1;
-                    txtIPAddress.Text = new IPAddress(info.IP).ToString();
-                    txtSubnetAddress.Text = new IPAddress(info.Subnet).ToString();
-                    txtDefaultGateway.Text = new IPAddress(info.Gateway).ToString();
-                }
+                if (m_networkSettings != null)
+                    m_networkSettings.ShowSettings(m_adamList, m_iIndex, adamUDP, m_iTimeout);
             }
             string value;
             if (adamUDP != null && adamUDP.Configuration().GetModuleName(out value))
@@ -161,10 +122,93 @@ namespace Advantech.AdamForm
             listViewInfo.Items.Add(new ListViewItem(new string[] { item, value }));
         }
 
+        /// <summary>Tells the main window the device's network settings changed.</summary>
+        protected void OnNetworkSettingChanged(byte[] byMac)
+        {
+            if (NetworkSettingChanged != null)
+                NetworkSettingChanged(byMac);
+        }
+    }
+
+    /// <summary>
+    /// A device's network settings (address mode, IP address, subnet mask, gateway) with their
+    /// Apply, as the device pages have them: the boxes take the keys the module's network page's
+    /// take, and Apply asks the module's password first. NetworkSettingChanged gives the device's
+    /// MAC once the device took them.
+    /// </summary>
+    public class NetworkSettingsGroup : GroupBox
+    {
+        public event NetworkDeviceForm.EventHandler_NetworkSettingChanged NetworkSettingChanged;
+
+        private ArrayList m_adamList;
+        private int m_iIndex;
+        private AdamSocket adamUDP;
+        private TlsServer m_tlsServerRef;
+        private int[] m_iTimeout;
+        private RadioButton rdobtStatic, rdobtDhcp;
+        private TextBox txtIPAddress, txtSubnetAddress, txtDefaultGateway;
+
+        public NetworkSettingsGroup()
+        {
+            Text = "Network";
+            rdobtStatic = new RadioButton();
+            rdobtStatic.Text = "Static IP";
+            rdobtStatic.SetBounds(10, 18, 100, 24);
+            rdobtDhcp = new RadioButton();
+            rdobtDhcp.Text = "DHCP";
+            rdobtDhcp.SetBounds(124, 18, 100, 24);
+            rdobtStatic.CheckedChanged += delegate { txtIPAddress.Enabled = txtSubnetAddress.Enabled = txtDefaultGateway.Enabled = rdobtStatic.Checked; };
+            Controls.AddRange(new Control[] { rdobtStatic, rdobtDhcp });
+            int top = 48;
+            txtIPAddress = AddNetworkField("IP address", ref top);
+            txtSubnetAddress = AddNetworkField("Subnet mask", ref top);
+            txtDefaultGateway = AddNetworkField("Default gateway", ref top);
+            rdobtStatic.Checked = true;
+            Button btnApplyNetwork = new Button();
+            btnApplyNetwork.Text = "Apply";
+            btnApplyNetwork.SetBounds(370, 100, 100, 28);
+            btnApplyNetwork.Click += new EventHandler(btnApplyNetwork_Click);
+            Controls.Add(btnApplyNetwork);
+        }
+
+        private TextBox AddNetworkField(string label, ref int top)
+        {
+            Label lbl = new Label();
+            lbl.SetBounds(10, top + 3, 110, 20);
+            lbl.Text = label;
+            TextBox box = new TextBox();
+            box.SetBounds(124, top, 150, 24);
+            box.KeyPress += new KeyPressEventHandler(FormAdamTCPLocal2.txtAddress_KeyPress);
+            Controls.AddRange(new Control[] { lbl, box });
+            top += 28;
+            return box;
+        }
+
+        public void SetTlsServer(ref TlsServer tlsServer)
+        {
+            m_tlsServerRef = tlsServer;
+        }
+
+        /// <summary>Shows the settings the search found for adamList[i_iIndex]; i_adamUDP (null: none) is the page's socket of it.</summary>
+        public void ShowSettings(ArrayList adamList, int i_iIndex, AdamSocket i_adamUDP, int[] i_iTimeout)
+        {
+            m_adamList = adamList;
+            m_iIndex = i_iIndex;
+            adamUDP = i_adamUDP;
+            m_iTimeout = i_iTimeout;
+            AdamInformation info = (AdamInformation)adamList[i_iIndex];
+            // the module's mode codes: 0 static, 1 DHCP (2 AutoIP shows as static)
+            rdobtDhcp.Checked = info.EthernetMode == 1;
+            rdobtStatic.Checked = info.EthernetMode != 1;
+            txtIPAddress.Text = new IPAddress(info.IP).ToString();
+            txtSubnetAddress.Text = new IPAddress(info.Subnet).ToString();
+            txtDefaultGateway.Text = new IPAddress(info.Gateway).ToString();
+        }
+
         /// <summary>
         /// Checks the entries (in static mode), asks the module's password as its network page
         /// does, sends them with the device's MAC and password through the search port, saves
-        /// them on the device, waits for it to restart and has the main window search again.
+        /// them on the device, waits for it to restart and has the main window search again (through NetworkSettingChanged).
         /// </summary>
         private void btnApplyNetwork_Click(object sender, EventArgs e)
         {
@@ -215,15 +259,10 @@ namespace Advantech.AdamForm
             MessageBox.Show("Network settings updated!", "Information");
             byte[] newMac = new byte[6];
             Array.Copy(adamInfo.Mac, newMac, 6);
-            OnNetworkSettingChanged(newMac);
+            if (NetworkSettingChanged != null)
+                NetworkSettingChanged(newMac);
         }
 
-        /// <summary>Tells the main window the device's network settings changed.</summary>
-        protected void OnNetworkSettingChanged(byte[] byMac)
-        {
-            if (NetworkSettingChanged != null)
-                NetworkSettingChanged(byMac);
-        }
     }
 
     public class FormAdamTCPOther : NetworkDeviceForm

@@ -66,7 +66,8 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 answer.Start();
                 page.NetworkSettingChanged += mac => searchFor = mac;
                 page.ReInitialize(ref status, ref tree, 0, ref adamList, new[] { 1000, 1000, 1000, 250 });
-                TextBox[] boxes = page.Controls.OfType<GroupBox>().Single().Controls.OfType<TextBox>().ToArray();
+                NetworkSettingsGroup settings = page.Controls.OfType<NetworkSettingsGroup>().Single();
+                TextBox[] boxes = settings.Controls.OfType<TextBox>().ToArray();
                 Assert.Equal("127.0.0.76", boxes[0].Text);
                 KeyPressEventArgs letter = new KeyPressEventArgs('a');
                 typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(boxes[2], new object[] { letter });
@@ -101,11 +102,11 @@ namespace AdamNET.Tests.AdvantechAdamForm
                     }
                 };
                 timer.Start();
-                MethodInfo apply = typeof(NetworkDeviceForm).GetMethod("btnApplyNetwork_Click", BindingFlags.Instance | BindingFlags.NonPublic);
-                apply.Invoke(page, new object[] { null, EventArgs.Empty });
+                MethodInfo apply = typeof(NetworkSettingsGroup).GetMethod("btnApplyNetwork_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+                apply.Invoke(settings, new object[] { null, EventArgs.Empty });
                 Assert.Null(setup);     // a wrong password, cancelled: nothing sent
                 Assert.Null(shown);
-                apply.Invoke(page, new object[] { null, EventArgs.Empty });
+                apply.Invoke(settings, new object[] { null, EventArgs.Empty });
                 timer.Stop();
             }
             ascii.Stop();
