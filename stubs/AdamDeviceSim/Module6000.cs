@@ -4,8 +4,8 @@
 //   $AAVRnn                GCL rule nn: ">AA" + the rule's bytes as hex (zeros until written)
 //   #AAVRnn(hex)           writes rule nn, ">AA"
 //   $AAVD / #AAVDss        logic status: ">AA" + two hex digits / sets it
-//   $AAVP / $AAVe          logic monitor: 16 rules' status and change counts; 16 flags, 16
-//                          timers and 8 counters (all zero: the stand-in runs no rules)
+//   $AAVP / $AAVe          logic monitor: 16 rules' status and change counts (Gcl.cs: from the
+//                          rules kept while the logic runs); 16 flags, 16 timers and 8 counters (all zero)
 //   %01GETxxx / %01SETxxx  cloud (MQTT) and security settings: a SET is kept and answers the GET
 //                          of the same name ("!" + value), else the module's default is given
 //   $AADMB                 readies the Modbus address table download (GroupConfig.cs: $AAD and
@@ -83,7 +83,7 @@ namespace AdamDeviceSim
                 return ">" + aa;
             }
             if (lead == '$' && rest == "VP")
-                return ">" + aa + (char)16 + new string('\0', 32);
+                return LogicProgress(aa);   // Gcl.cs
             if (lead == '$' && rest == "Ve")
             {
                 char[] monitor = new char[108];
