@@ -9,7 +9,7 @@
 // each such read counts a started counter one up, as "$AA?Value,n" does; a 1 written to its clear
 // coil (34 + 4n) sets it to 0. A 6300 keeps its six counters where its table (Adam63XXModbusTable)
 // has them, one coil a channel: start at coil 65 + n, clear at 73 + n, the count at input registers
-// 33 + 2n, 34 + 2n.
+// 33 + 2n, 34 + 2n (in frequency mode, the frequency at 45 + 2n, 46 + 2n).
 // An input in frequency mode (mode 4 in its byte of "$AA=IOConfig") gives instead, started or not,
 // the frequency of the steady signal the stand-in puts on input n, (n + 1) x 10 Hz, in 0.1 Hz:
 //   "$AACFPX"                              each input's frequency resolution, "0" (0.1 Hz) or
@@ -53,7 +53,7 @@ namespace AdamDeviceSim
         // 0-based: a counter's start/stop coil, its clear coil and its first (low) register
         private int CounterStartBit(int ch) { return Is6300 ? 64 + ch : 32 + 4 * ch; }
         private int CounterClearBit(int ch) { return Is6300 ? 72 + ch : 33 + 4 * ch; }
-        private int CounterRegister(int ch) { return Is6300 ? 32 + 2 * ch : 2 * ch; }
+        private int CounterRegister(int ch) { return Is6300 ? (IoMode(ch) == 4 ? 44 : 32) + 2 * ch : 2 * ch; }
 
         /// <summary>A Modbus read of input registers from start (0-based): each started counter in it one up.</summary>
         private void CountStarted(int start, int count)
