@@ -67,6 +67,9 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
             pnlDiag = new FlowLayoutPanel { Location = new Point(8, y), Size = new Size(330, 90), FlowDirection = FlowDirection.TopDown, AutoScroll = true };
             btnDiag = MakeButton("Apply", 344, y, (s, e) => ApplyDiagnosticsSettingClick?.Invoke(GetDiagnosticMask(), chkApplyAll.Checked));
             y += 96;
+            // the calibration buttons stand right of the range and output rows, where the panel shows them
+            btnAiZero = MakeButton("AI zero cal.", 440, y, (s, e) => ApplyAiCalibrationClick?.Invoke(1));
+            btnAiSpan = MakeButton("AI span cal.", 532, y, (s, e) => ApplyAiCalibrationClick?.Invoke(2));
             cbxRange = AddCombo("Range", ref y, out btnRange, (s, e) =>
             {
                 if (m_mode == (int)AioOperationMode.AoMode)
@@ -83,15 +86,12 @@ namespace Advantech.AdamForm.Adam200.Adam217PN
             Controls.Add(new Label { Text = "AO output (raw)", Location = new Point(8, y + 3), AutoSize = true });
             numAoRaw = new NumericUpDown { Location = new Point(150, y), Width = 188, Minimum = 0, Maximum = 65535 };
             btnOutput = MakeButton("Output", 344, y, (s, e) => ApplyAoOutputValue?.Invoke((int)numAoRaw.Value, chkApplyAll.Checked));
-            y += 34;
-            btnAiZero = MakeButton("AI zero cal.", 8, y, (s, e) => ApplyAiCalibrationClick?.Invoke(1));
-            btnAiSpan = MakeButton("AI span cal.", 100, y, (s, e) => ApplyAiCalibrationClick?.Invoke(2));
-            btnAoZero = MakeButton("AO zero cal.", 192, y, (s, e) => ApplyAoCalibrationClick?.Invoke(1));
-            btnAoSpan = MakeButton("AO span cal.", 284, y, (s, e) => ApplyAoCalibrationClick?.Invoke(2));
+            btnAoZero = MakeButton("AO zero cal.", 440, y, (s, e) => ApplyAoCalibrationClick?.Invoke(1));
+            btnAoSpan = MakeButton("AO span cal.", 532, y, (s, e) => ApplyAoCalibrationClick?.Invoke(2));
 
             Controls.AddRange(new Control[] { lblChannel, chkApplyAll, pnlDiag, btnDiag, txtFsv, numAoRaw, btnOpMode, btnRange, btnFreq,
                 btnFsm, btnSetAsSafety, btnOutput, btnAiZero, btnAiSpan, btnAoZero, btnAoSpan });
-            Size = new Size(440, y + 36);
+            Size = new Size(628, y + 36);
         }
 
         private ComboBox AddCombo(string caption, ref int y, out Button apply, EventHandler onApply)
