@@ -1,11 +1,12 @@
 // Stand-in for a module's OPC UA server: answers the OPC UA stand-in's line-per-message JSON
-// protocol (see stubs/Opc.Ua/Channel.cs) over TCP. It keeps a small node tree (digital inputs and
-// outputs, analog inputs, a clock) whose values it updates itself every half second, and serves
+// protocol (see stubs/Opc.Ua/Channel.cs) over TCP. It keeps a small node tree (the module's name, its
+// digital inputs DI_nn and outputs DO_nn, a clock) whose values it takes from the module every half
+// second (ModuleLink.cs: the device stand-in at --module, by default the server's own address), and serves
 // GetEndpoints, sessions (anonymous on the plain endpoint, user name and password on the "secured"
 // one, which is neither signed nor encrypted), Browse, Read, subscriptions and Publish.
 //
 // Usage: OpcUaServerSim [--address 127.0.0.1] [--port 4840] [--user root] [--password password]
-//                       [--max-sessions 10]
+//                       [--max-sessions 10] [--module 127.0.0.1]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -64,33 +65,32 @@ namespace OpcUaServerSim
     {
         private readonly object m_lock = new object();
         private readonly Dictionary<string, SimNode> m_nodes = new Dictionary<string, SimNode>();
-        private readonly Random m_random = new Random();
-        private long m_ticks;
+        private readonly ModuleLink m_module;
+        private readonly SimNode m_device;
 
-        public AddressSpace()
+        public AddressSpace(ModuleLink module)
         {
+            m_module = module;
             SimNode objects = Add(null, "i=85", "Object", "Objects", "Objects", "The objects folder");
             SimNode server = Add(objects, "i=2253", "Object", "Server", "Server", "The server object");
             Add(server, "i=2258", "Variable", "CurrentTime", "CurrentTime", "The server's clock (UTC)", DateTime.UtcNow.ToString("o"));
+            m_device = Add(objects, "ns=2;s=Device", "Object", "2:Device", "Device", "The module");
+        }
 
-            SimNode device = Add(objects, "ns=2;s=Device", "Object", "2:Device", "Device", "The module");
-            Add(device, "ns=2;s=Device/ModuleName", "Variable", "2:ModuleName", "ModuleName", "Module name", "ADAM-6300 stand-in");
-            SimNode di = Add(device, "ns=2;s=Device/DI", "Object", "2:DI", "DI", "Digital inputs");
-            for (int ch = 0; ch < 6; ch++)
+        /// <summary>The module's own channels, once it has told what it is.</summary>
+        private void AddChannels()
+        {
+            Add(m_device, "ns=2;s=Device/ModuleName", "Variable", "2:ModuleName", "ModuleName", "Module name", m_module.Name);
+            SimNode di = Add(m_device, "ns=2;s=Device/DI", "Object", "2:DI", "DI", "Digital inputs");
+            for (int ch = 0; ch < m_module.DiCount; ch++)
             {
-                Add(di, "ns=2;s=Device/DI/DI" + ch, "Variable", "2:DI" + ch, "DI" + ch, "Digital input channel " + ch, false);
+                Add(di, "ns=2;s=Device/DI/DI_" + ch.ToString("00"), "Variable", "2:DI_" + ch.ToString("00"), "DI_" + ch.ToString("00"), "Digital input channel " + ch, false);
             }
-            SimNode dout = Add(device, "ns=2;s=Device/DO", "Object", "2:DO", "DO", "Digital outputs");
-            for (int ch = 0; ch < 6; ch++)
+            SimNode dout = Add(m_device, "ns=2;s=Device/DO", "Object", "2:DO", "DO", "Digital outputs");
+            for (int ch = 0; ch < m_module.DoCount; ch++)
             {
-                Add(dout, "ns=2;s=Device/DO/DO" + ch, "Variable", "2:DO" + ch, "DO" + ch, "Digital output channel " + ch, false);
+                Add(dout, "ns=2;s=Device/DO/DO_" + ch.ToString("00"), "Variable", "2:DO_" + ch.ToString("00"), "DO_" + ch.ToString("00"), "Digital output channel " + ch, false);
             }
-            SimNode ai = Add(device, "ns=2;s=Device/AI", "Object", "2:AI", "AI", "Analog inputs");
-            for (int ch = 0; ch < 4; ch++)
-            {
-                Add(ai, "ns=2;s=Device/AI/AI" + ch, "Variable", "2:AI" + ch, "AI" + ch, "Analog input channel " + ch + " (V)", 0.0);
-            }
-            Add(device, "ns=2;s=Device/DI0Counter", "Variable", "2:DI0Counter", "DI0Counter", "Rising edges counted on DI0", 0);
         }
 
         private SimNode Add(SimNode parent, string nodeId, string nodeClass, string browseName, string displayName, string description, object value = null)
@@ -113,32 +113,32 @@ namespace OpcUaServerSim
             return node;
         }
 
-        /// <summary>Moves the simulated signals on by one tick (half a second).</summary>
+        /// <summary>Takes the module's channels as they are now (every half second).</summary>
         public void Tick()
         {
+            bool[] di = null, dout = null;
+            bool described;
+            lock (m_module)   // one tick at a time asks the module
+            {
+                described = m_module.Name != null || m_module.Describe();
+                di = described ? m_module.ReadCoils(m_module.DiStart, m_module.DiCount) : null;
+                dout = described ? m_module.ReadCoils(m_module.DoStart, m_module.DoCount) : null;
+            }
             lock (m_lock)
             {
-                m_ticks++;
                 DateTime now = DateTime.UtcNow;
                 Set("i=2258", now.ToString("o"), now);
-                for (int ch = 0; ch < 4; ch++)
+                if (described && m_device.Children.Count == 0)
                 {
-                    double volts = Math.Round(5.0 + 4.0 * Math.Sin((m_ticks + ch * 5) / 10.0) + (m_random.NextDouble() - 0.5) * 0.02, 3);
-                    Set("ns=2;s=Device/AI/AI" + ch, volts, now);
+                    AddChannels();
                 }
-                // DI0 toggles every 2 s, DI1 every 5 s; the counter counts DI0's rising edges.
-                if (m_ticks % 4 == 0)
+                for (int ch = 0; di != null && ch < di.Length; ch++)
                 {
-                    bool di0 = !(bool)m_nodes["ns=2;s=Device/DI/DI0"].Value;
-                    Set("ns=2;s=Device/DI/DI0", di0, now);
-                    if (di0)
-                    {
-                        Set("ns=2;s=Device/DI0Counter", (int)m_nodes["ns=2;s=Device/DI0Counter"].Value + 1, now);
-                    }
+                    Set("ns=2;s=Device/DI/DI_" + ch.ToString("00"), di[ch], now);
                 }
-                if (m_ticks % 10 == 0)
+                for (int ch = 0; dout != null && ch < dout.Length; ch++)
                 {
-                    Set("ns=2;s=Device/DI/DI1", !(bool)m_nodes["ns=2;s=Device/DI/DI1"].Value, now);
+                    Set("ns=2;s=Device/DO/DO_" + ch.ToString("00"), dout[ch], now);
                 }
             }
         }
@@ -146,6 +146,10 @@ namespace OpcUaServerSim
         private void Set(string nodeId, object value, DateTime now)
         {
             SimNode node = m_nodes[nodeId];
+            if (Equals(node.Value, value) && node.Version > 0)
+            {
+                return;
+            }
             node.Value = value;
             node.SourceTimestamp = now;
             node.Version++;
@@ -189,6 +193,7 @@ namespace OpcUaServerSim
         public string User = "root";
         public string Password = "password";
         public int MaxSessions = 10;
+        public string Module;   // the module stand-in's address; the server's own by default
     }
 
     internal class MonitoredItem
@@ -431,7 +436,7 @@ namespace OpcUaServerSim
         public Server(Options options)
         {
             Options = options;
-            Space = new AddressSpace();
+            Space = new AddressSpace(new ModuleLink(options.Module ?? options.Address));
         }
 
         public Options Options { get; }
@@ -480,6 +485,7 @@ namespace OpcUaServerSim
                     case "--user": options.User = args[i + 1]; break;
                     case "--password": options.Password = args[i + 1]; break;
                     case "--max-sessions": options.MaxSessions = int.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
+                    case "--module": options.Module = args[i + 1]; break;
                     default:
                         Console.Error.WriteLine("Unknown option " + args[i]);
                         return 2;
