@@ -391,6 +391,106 @@ namespace Advantech.OpcUa
             {
                 return m_Name;
             }
+
+            public string GetFileFilter()
+            {
+                return m_FileFilter;
+            }
+
+            public int GetResetMilliSecond()
+            {
+                return m_ResetMilliSecond;
+            }
+        }
+
+        // Module information, password and firmware: the module page's own (FormAdamTCPLocal2).
+
+        private void btnEnableLocate_Click(object sender, EventArgs e)
+        {
+            FormAdamTCPLocal2.LocateModule(m_adamUDP, btnEnableLocate);
+        }
+
+        private void btnApplyPassword_Click(object sender, EventArgs e)
+        {
+            if (!FormAdamTCPLocal2.IsPasswordInputValid(txtOldPassword, txtNewPassword, txtVerifyPassword))
+            {
+                return;
+            }
+            Cursor.Current = Cursors.WaitCursor;
+            FormAdamTCPLocal2.ChangePasswordProcedure(m_adamUDP, (AdamInformation)m_adamList[m_iIndex], txtOldPassword, txtNewPassword);
+            Cursor.Current = Cursors.Default;
+        }
+
+        private void btnResetPassword_Click(object sender, EventArgs e)
+        {
+            FormAdamTCPLocal2.ResetModulePassword(m_adamUDP);
+        }
+
+        private void btnLoadFirmware_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = ((ComboItem)cbxUploadType.SelectedItem).GetFileFilter();
+                dialog.RestoreDirectory = true;
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    txtFirmware.Text = dialog.FileName;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sends the chosen file, of a type the listed item names, to the module's ROM monitor
+        /// (the OPC UA module's firmware item has no init command), after the password; then
+        /// waits the item's reset time and has the module found again, as the module page's
+        /// upload does after firmware.
+        /// </summary>
+        private void btnUpgrade_Click(object sender, EventArgs e)
+        {
+            ComboItem item = (ComboItem)cbxUploadType.SelectedItem;
+            string[] filter = item.GetFileFilter().Split('|');
+            string extension = Path.GetExtension(txtFirmware.Text);
+            bool listed = false;
+            for (int i = 1; i < filter.Length; i += 2)
+            {
+                foreach (string pattern in filter[i].Split(';'))
+                {
+                    listed |= extension.Length > 0 && pattern.EndsWith(extension, StringComparison.OrdinalIgnoreCase);
+                }
+            }
+            if (!File.Exists(txtFirmware.Text) || !listed)
+            {
+                MessageBox.Show("Please select a file to download (" + item.GetFileFilter().Split('|')[0] + ")!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            if (MessageBox.Show(this, "Download file(s)?", "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            {
+                return;
+            }
+            string password = "";
+            if (!UtPasswordUtility.Tool_VerifyPassword(m_adamUDP.AdamSeriesType, m_adamUDP.GetIP(), ref password))
+            {
+                if (!UtPasswordUtility.isCancelled())
+                {
+                    MessageBox.Show(UtPasswordUtility.GetLastErrorMessage(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                return;
+            }
+            using (FormDownload2 download = new FormDownload2(txtFirmware.Text, m_adamUDP.GetIP(), true, 0))
+            {
+                download.ShowDialog();
+                if (!download.Succeed)
+                {
+                    return;
+                }
+            }
+            using (FormWait wait = new FormWait(item.GetResetMilliSecond()))
+            {
+                wait.ShowDialog();
+            }
+            byte[] mac = new byte[6];
+            Array.Copy(((AdamInformation)m_adamList[m_iIndex]).Mac, mac, 6);
+            NetworkSettingChanged?.Invoke(mac);
         }
 
         private void rdobtEthernetMode_CheckedChanged(object sender, EventArgs e)

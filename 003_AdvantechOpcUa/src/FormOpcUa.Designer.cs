@@ -85,10 +85,15 @@ namespace Advantech.OpcUa
         private Label label16;
         private TextBox txtVerifyPassword;
         private Button btnResetPassword;
+        private Button btnApplyPassword;
 
         // Firmware
         private Label label17;
         private ComboBox cbxUploadType;
+        private Label labelFirmwareFile;
+        private TextBox txtFirmware;
+        private Button btnLoadFirmware;
+        private Button btnUpgrade;
 
         // Modbus table
         private Label label18;
@@ -178,8 +183,13 @@ namespace Advantech.OpcUa
             this.label16 = new Label();
             this.txtVerifyPassword = new TextBox();
             this.btnResetPassword = new Button();
+            this.btnApplyPassword = new Button();
             this.label17 = new Label();
             this.cbxUploadType = new ComboBox();
+            this.labelFirmwareFile = new Label();
+            this.txtFirmware = new TextBox();
+            this.btnLoadFirmware = new Button();
+            this.btnUpgrade = new Button();
             this.label18 = new Label();
             this.dataGridView0X = new DataGridView();
             this.label19 = new Label();
@@ -248,6 +258,7 @@ namespace Advantech.OpcUa
             this.btnEnableLocate.Text = "Enable";
             this.btnEnableLocate.Location = new Point(160, 210);
             this.btnEnableLocate.Size = new Size(80, 24);
+            this.btnEnableLocate.Click += new System.EventHandler(this.btnEnableLocate_Click);
             this.labelSupport5kModule.Text = "Supported modules:";
             this.labelSupport5kModule.Location = new Point(10, 245);
             this.labelSupport5kModule.AutoSize = true;
@@ -440,12 +451,17 @@ namespace Advantech.OpcUa
             this.txtVerifyPassword.Location = new Point(160, 64);
             this.txtVerifyPassword.Size = new Size(200, 20);
             this.txtVerifyPassword.PasswordChar = '*';
+            this.btnApplyPassword.Text = "Apply";
+            this.btnApplyPassword.Location = new Point(160, 94);
+            this.btnApplyPassword.Size = new Size(80, 24);
+            this.btnApplyPassword.Click += new System.EventHandler(this.btnApplyPassword_Click);
             this.btnResetPassword.Text = "Reset password";
-            this.btnResetPassword.Location = new Point(160, 94);
+            this.btnResetPassword.Location = new Point(250, 94);
             this.btnResetPassword.Size = new Size(120, 24);
+            this.btnResetPassword.Click += new System.EventHandler(this.btnResetPassword_Click);
             this.tabPagePassword.Controls.AddRange(new Control[] {
                 this.label14, this.txtOldPassword, this.label15, this.txtNewPassword,
-                this.label16, this.txtVerifyPassword, this.btnResetPassword });
+                this.label16, this.txtVerifyPassword, this.btnApplyPassword, this.btnResetPassword });
             //
             // tabPageFirmware
             //
@@ -455,7 +471,22 @@ namespace Advantech.OpcUa
             this.cbxUploadType.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbxUploadType.Location = new Point(160, 10);
             this.cbxUploadType.Size = new Size(250, 21);
-            this.tabPageFirmware.Controls.AddRange(new Control[] { this.label17, this.cbxUploadType });
+            this.labelFirmwareFile.Text = "File:";
+            this.labelFirmwareFile.AutoSize = true;
+            this.labelFirmwareFile.Location = new Point(10, 43);
+            this.txtFirmware.Location = new Point(160, 40);
+            this.txtFirmware.Size = new Size(250, 20);
+            this.txtFirmware.ReadOnly = true;
+            this.btnLoadFirmware.Text = "Browse...";
+            this.btnLoadFirmware.Location = new Point(420, 38);
+            this.btnLoadFirmware.Size = new Size(80, 24);
+            this.btnLoadFirmware.Click += new System.EventHandler(this.btnLoadFirmware_Click);
+            this.btnUpgrade.Text = "Upload";
+            this.btnUpgrade.Location = new Point(160, 70);
+            this.btnUpgrade.Size = new Size(80, 24);
+            this.btnUpgrade.Click += new System.EventHandler(this.btnUpgrade_Click);
+            this.tabPageFirmware.Controls.AddRange(new Control[] { this.label17, this.cbxUploadType, this.labelFirmwareFile, this.txtFirmware,
+                this.btnLoadFirmware, this.btnUpgrade });
             //
             // tabPageModbusTable
             //

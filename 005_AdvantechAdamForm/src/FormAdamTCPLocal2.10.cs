@@ -49,6 +49,13 @@ namespace Advantech.AdamForm
 
         private void btnEnableLocate_Click(object sender, System.EventArgs e)
         {
+            LocateModule(adamUDP, btnEnableLocate);
+        }
+
+        /// <summary>Turns the module's locate on or off as the button's caption says; the OPC UA
+        /// window's Locate button does the same.</summary>
+        public static void LocateModule(AdamSocket adamUDP, Button btnEnableLocate)
+        {
             string stCommnad;
             string stResponse;
             stCommnad = "#" + adamUDP.Modbus().Address.ToString("X02") + "FQ";

@@ -131,23 +131,36 @@ namespace Advantech.AdamForm
 
         private void btnApplyPassword_Click(object sender, EventArgs e)
         {
+            if (!IsPasswordInputValid(txtOldPassword, txtNewPassword, txtVerifyPassword))
+                return;
+            ApplyPassword();
+        }
+
+        /// <summary>Old and new password given, the new one verified; else says what is wrong.
+        /// The OPC UA window's password page checks its boxes the same way.</summary>
+        public static bool IsPasswordInputValid(TextBox txtOldPassword, TextBox txtNewPassword, TextBox txtVerifyPassword)
+        {
             //Check user input
             if (txtOldPassword.Text.Length == 0)
             {
                 MessageBox.Show("The old password cannot be empty!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
-                return;
+                return false;
             }
             if (txtNewPassword.Text.Length == 0)
             {
                 MessageBox.Show("The new password cannot be empty!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
-                return;
+                return false;
             }
             if (txtNewPassword.Text != txtVerifyPassword.Text)
             {
                 MessageBox.Show("The verify password is different from new password!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
-                return;
+                return false;
             }
+            return true;
+        }
 
+        private void ApplyPassword()
+        {
             // Change Password
             System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
 
@@ -161,12 +174,12 @@ namespace Advantech.AdamForm
                 }
                 else
                 {
-                    ChangePasswordProcedure();
+                    ChangePasswordProcedure(adamUDP, (AdamInformation)adamList[m_iIndex], txtOldPassword, txtNewPassword);
                 }
             }
             else
             {
-                ChangePasswordProcedure();
+                ChangePasswordProcedure(adamUDP, (AdamInformation)adamList[m_iIndex], txtOldPassword, txtNewPassword);
             }
 
             System.Windows.Forms.Cursor.Current = Cursors.Default;
@@ -216,12 +229,12 @@ namespace Advantech.AdamForm
         /// <summary>
         /// Logs in with the old password and changes it over a direct socket. The password is
         /// verified first, so a wrong old password is reported apart from a failed change.
+        /// The OPC UA window's password page changes the password through it too.
         /// </summary>
-        private void ChangePasswordProcedure()
+        public static void ChangePasswordProcedure(AdamSocket adamUDP, AdamInformation adamInfo, TextBox txtOldPassword, TextBox txtNewPassword)
         {
             //Login with old password and change the new one.
             AdamSocket adam_Socket;
-            AdamInformation adamInfo = (AdamInformation)adamList[m_iIndex];
 
             int iModbusTcpPort = 0;
             ProtocolType type;
@@ -285,6 +298,13 @@ namespace Advantech.AdamForm
         }
 
         private void btnResetPassword_Click(object sender, EventArgs e)
+        {
+            ResetModulePassword(adamUDP);
+        }
+
+        /// <summary>Resets the module's password (the module then wants a power cycle); the OPC UA
+        /// window's Reset password does the same.</summary>
+        public static void ResetModulePassword(AdamSocket adamUDP)
         {
             Cursor.Current = Cursors.WaitCursor;
 

@@ -14,9 +14,9 @@
 //                          length, payload; little-endian): HELLO_A gets HELLO_B; DOWNLOAD_INIT
 //                          (total length), DOWNLOAD_UPDATE (a chunk) and DOWNLOAD_FINAL (the byte
 //                          sum) get ACK, or NACK when the sum or length is wrong or no download
-//                          was readied; a table received is the one "$AAUMBUPLD" gives from then
-//                          on, any other file is kept as what it is; after "$AAUGC" the module
-//                          sends instead (ModulePage.cs)
+//                          was readied (a 63xx takes firmware unreadied); a table received is the one
+//                          "$AAUMBUPLD" gives from then on, any other file is kept as what it is;
+//                          after "$AAUGC" the module sends instead (ModulePage.cs)
 // and the 6015/6017/6018 registers that follow the channels: the average (register 9) of the
 // channels chosen, the maximum (11-18) and minimum (21-28) of each channel, reset by coils
 // 101-108 and 111-118.
@@ -247,6 +247,8 @@ namespace AdamDeviceSim
                 if (!ReadFully(client, msg, length))
                     break;
                 int answer = 4;   // NACK
+                if (command == 8 && module.DownloadKind == null && module.Model.Number / 100 == 63)
+                    module.DownloadKind = "firmware";   // a 63xx's firmware download comes without an init command (its OPC UA window has none)
                 if (command == 1)
                     answer = 2;   // HELLO_A -> HELLO_B
                 else if (command == 8 && length == 4 && module.DownloadKind != null)
