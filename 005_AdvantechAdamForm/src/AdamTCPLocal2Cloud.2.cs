@@ -352,10 +352,15 @@ namespace Advantech.AdamForm
             SetMqttWdtFsvVisible(false);
             SetMqttPublishModeVisible(false, false);
             // Setting Parent to null removes the basic tab from the tab control; the control is
-            // shown only if any pages are left. It is hidden around the move, as the ADAM MQTT
-            // path does, or Mono leaves the page that stays blank.
+            // shown only if any pages are left. As the ADAM MQTT path does, the control is hidden
+            // and the page that stays is put back around the move, or Mono leaves it blank.
             tabControlMqtt.Visible = false;
             tabPageMqttBasic.Parent = null;
+            if (tabControlMqtt.TabPages.IndexOf(tabPageMqttAdv) != -1)
+            {
+                tabPageMqttAdv.Parent = null;
+                tabPageMqttAdv.Parent = tabControlMqtt;
+            }
 
             tabControlMqtt.Visible = tabControlMqtt.TabPages.Count > 0;
 
