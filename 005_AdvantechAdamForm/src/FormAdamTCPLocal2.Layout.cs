@@ -1828,6 +1828,7 @@ namespace Advantech.AdamForm
             this.gbxPeriodTimeInfo.Name = "gbxPeriodTimeInfo";
             this.gbxPeriodTimeInfo.Text = "Period time";
             this.gbxPeriodTimeInfo.Size = new System.Drawing.Size(392, 55);
+            this.gbxPeriodTimeInfo.Visible = false;
             this.label64.Name = "label64";
             this.label64.Text = "Host idle turned off the P2P period time.";
             this.label64.Location = new System.Drawing.Point(8, 20);
