@@ -198,6 +198,7 @@ namespace Advantech.AdamForm
             panelConfigP2P = Put(tabP2P, new Panel(), 8, 56, 660, 330, null);
             gbxPeriodTimeInfo = Put(tabP2P, new GroupBox(), 8, 390, 420, 44, "Period time");
             Caption(gbxPeriodTimeInfo, 8, 16, 400, "The period time of the module is disabled.");
+            gbxPeriodTimeInfo.Visible = false;   // RefreshP2PInfo shows it where the module's period time is off
             chbxEnableUpperHelfValue = Put(tabP2P, new CheckBox(), 440, 396, 140, 22, "Upper half value");
             btnApplyUpperHalfValue = Put(tabP2P, new Button(), 584, 394, 84, 26, "Apply");
             chbxEnableUpperHelfValue.Visible = btnApplyUpperHalfValue.Visible = false;   // RefreshP2PInfo shows them where supported
