@@ -258,7 +258,7 @@ namespace Advantech.WsnForm
             adamCom = i_adamCom;
             int.TryParse(i_szId, System.Globalization.NumberStyles.HexNumber, null, out m_iId);
             lblTitle.Text = (tree.SelectedNode != null ? tree.SelectedNode.Text : "Module") + (i_bInitialMode ? " (initial mode)" : "");
-            m_timer.Interval = i_iScanInterval;
+            m_timer.Interval = i_iScanInterval > 0 ? i_iScanInterval : 1000;
             m_timer.Tick += delegate { RefreshValues(); };
             FormClosing += delegate { m_timer.Enabled = false; };
         }

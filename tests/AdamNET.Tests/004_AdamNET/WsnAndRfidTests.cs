@@ -146,6 +146,16 @@ namespace AdamNET.Tests.Part004
             Assert.Equal("26.000", list.Items[1].SubItems[2].Text);
         }
 
+        [Fact]
+        public void EndDeviceAtScanIntervalZeroReadsAgainEachSecond()
+        {
+            AdamCom com = Network();
+            TreeView tree = new TreeView();
+            StatusStrip bar = new StatusStrip();
+            using (FormAdamEndDevice endDevice = new FormAdamEndDevice(ref bar, 0, ref tree, 1, "02", ref com, false))
+                Assert.Equal(1000, ((Timer)typeof(FormAdamEndDevice).GetField("m_timer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(endDevice)).Interval);
+        }
+
         /// <summary>Runs act with the reader on COM9, a pseudo-terminal pair whose other end answers each
         /// line with answer's reply; gives the lines the reader got.</summary>
         private static List<string> WithReader(Func<string, string> answer, Action<RFIDReaderObj> act)
