@@ -142,7 +142,7 @@ namespace Advantech.AdamForm.Adam200.Adam250PN
                 m_value[ch] = (word & (1 << ch)) != 0;
                 bool err = false, maintain = false;
                 string diagText = string.Join(", ", A250PnMbAddr.GetDiagnosticStatusDetail(diagInfo[ch], ref err, ref maintain));
-                m_infoDataView.UpdateColumnTreeViewNode(ch, 1, ColValue, m_value[ch] ? "ON" : "OFF");
+                m_infoDataView.UpdateColumnTreeViewNodeMainData(ch, 1, ColValue, m_value[ch] ? "ON" : "OFF");
                 m_infoDataView.UpdateColumnTreeViewNode(ch, 1, ColDiagnostic, diagText.Length > 0 ? diagText : "No Fault");
             }
             int sel = m_infoDataView.SelectedRootNodeIndex;
