@@ -5,20 +5,15 @@ namespace Advantech.AdamForm
 {
     /// <summary>
     /// DI/counter channel page of the ADAM-62XX modules: the same page as FormDICounterSetting,
-    /// opened for a 62XX module, plus the startup-value writing both pages share.
+    /// opened for a 62XX module, plus the startup-value writing both pages share. A 62XX counter
+    /// is its input in counter mode, so a counter node's tag, 200 + n, opens DI n, as on a serial module.
     /// </summary>
     public class Form62XXDICounterSetting : FormDICounterSetting
     {
         public Form62XXDICounterSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus,
             int i_iTag, Adam6000Type i_Adam6000Type, int i_iScanInterval, string i_szXmlContent)
-            : base(ref statusBarMain, ref adamUDP, ref adamModbus, i_iTag, i_Adam6000Type, i_iScanInterval, i_szXmlContent)
+            : base(ref statusBarMain, ref adamUDP, ref adamModbus, i_iTag < 100 ? i_iTag : i_iTag - 200, i_Adam6000Type, i_iScanInterval, i_szXmlContent)
         {
-        }
-
-        /// <summary>The counter channels of the tree (200 + channel) are the module's own.</summary>
-        protected override bool HasCounterChannels
-        {
-            get { return true; }
         }
 
         /// <summary>

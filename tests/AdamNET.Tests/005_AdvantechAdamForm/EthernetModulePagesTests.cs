@@ -111,18 +111,19 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         [Fact]
-        public void Adam6250CounterPagePollsItsCounter()
+        public void Adam6250CounterPageIsItsInputsPage()
         {
-            ushort[] regs = new ushort[256];
-            regs[2] = 9;   // input register 3: counter 1, from the table's "Counter frequency" 1
-            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(regs, new bool[256], line => line.Contains("?IOConfig") ? "!010101010101010101" + new string('0', 14) : "?01");
+            bool[] coils = new bool[256];
+            coils[1] = true;   // coil 2: input 1, from the table's "DI status" 1
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(new ushort[256], coils, line => line.Contains("?IOConfig") ? "!01" + "0100" + "010101010101" + new string('0', 14) : "?01");
             StatusStrip status = NewStatusStrip();
             string xml = "<Modbus><ref0x><Name>DI status</Name><Length>8</Length><Base>1</Base></ref0x><ref0x><Name>Counter switch</Name><Length>32</Length><Base>33</Base></ref0x>"
                 + "<ref4x><Name>Counter frequency</Name><Length>16</Length><Base>1</Base></ref4x></Modbus>";
             using (Form62XXDICounterSetting form = new Form62XXDICounterSetting(ref status, ref socket, ref socket, 201, Adam6000Type.Adam6250, 60000, xml))
             {
                 form.Show();
-                Assert.Equal("9", ((TextBox)form.Controls.Find("txtCntValue", true)[0]).Text.Trim());
+                Assert.Equal("DI", ((ComboBox)form.Controls.Find("cbxDiMode", true)[0]).Text);   // input 1 in DI mode
+                Assert.True(((Advantech.Graph.AdamLight)form.Controls.Find("adamLightDi", true)[0]).Value);
             }
             socket.Disconnect();
         }
