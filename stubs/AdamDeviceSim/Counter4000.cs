@@ -11,16 +11,20 @@
 // has them, one coil a channel: start at coil 65 + n, clear at 73 + n, the count at input registers
 // 33 + 2n, 34 + 2n (in frequency mode, the frequency at 45 + 2n, 46 + 2n).
 // An input in frequency mode (mode 4 in its byte of "$AA=IOConfig") gives instead, started or not,
-// the frequency of the steady signal the stand-in puts on input n, (n + 1) x 10 Hz, in 0.1 Hz:
+// the frequency of the steady signal the stand-in puts on input n, (n + 1) x 10 Hz, in 0.1 Hz (the count
+// is kept meanwhile and goes on back in counter mode):
 //   "$AACFPX"                              each input's frequency resolution, "0" (0.1 Hz) or
 //                                          "1" (0.01 Hz) an input: "0" on every input
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace AdamDeviceSim
 {
     partial class Module
     {
+        private readonly Dictionary<int, uint> m_countUnderFrequency = new Dictionary<int, uint>();   // a count while frequency mode shows the frequency in its registers
+
         /// <summary>The answer to a counter query or command, or null when it is none.</summary>
         private string CounterAnswer(string name, string[] args, bool set)
         {
@@ -30,7 +34,9 @@ namespace AdamDeviceSim
                 || !int.TryParse(args[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out ch) || ch < 0 || ch >= CounterChannels)
                 return null;
             int at = CounterRegister(ch);
-            uint count = (uint)(Regs[at + 1] << 16 | Regs[at]);
+            uint count = (uint)(Regs[at + 1] << 16 | Regs[at]), kept;
+            if (m_countUnderFrequency.TryGetValue(ch, out kept))   // its registers show the frequency
+                count = kept;
             if (name == "Status")
             {
                 if (set)
@@ -39,13 +45,15 @@ namespace AdamDeviceSim
             }
             if (name == "Clear")
                 count = 0;
-            else if (IoMode(ch) == 4)
-                count = (uint)(ch + 1) * 100;
-            else if (Bits[CounterStartBit(ch)])
+            else if (IoMode(ch) != 4 && Bits[CounterStartBit(ch)])
                 count++;
-            Regs[at] = (ushort)count;
-            Regs[at + 1] = (ushort)(count >> 16);
-            return count.ToString(CultureInfo.InvariantCulture);
+            m_countUnderFrequency.Remove(ch);
+            if (IoMode(ch) == 4 && !Is6300)
+                m_countUnderFrequency[ch] = count;
+            uint shown = IoMode(ch) == 4 ? (uint)(ch + 1) * 100 : count;
+            Regs[at] = (ushort)shown;
+            Regs[at + 1] = (ushort)(shown >> 16);
+            return shown.ToString(CultureInfo.InvariantCulture);
         }
 
         private bool Is6300 { get { return Model.Number / 100 == 63; } }
@@ -59,7 +67,7 @@ namespace AdamDeviceSim
         private void CountStarted(int start, int count)
         {
             for (int ch = 0; ch < CounterChannels && Model.Ao == 0; ch++)
-                if (CounterRegister(ch) + 1 >= start && CounterRegister(ch) < start + count && (Bits[CounterStartBit(ch)] || IoMode(ch) == 4))
+                if (CounterRegister(ch) + 1 >= start && CounterRegister(ch) < start + count && (Bits[CounterStartBit(ch)] || IoMode(ch) == 4 || m_countUnderFrequency.ContainsKey(ch)))
                     CounterAnswer("Value", new[] { ch.ToString(CultureInfo.InvariantCulture) }, false);
         }
 
