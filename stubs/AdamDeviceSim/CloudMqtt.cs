@@ -12,7 +12,7 @@
 // latched one until a 0 is set), its enable as its "ai_config" sets it, and its maximum and minimum
 // (HVal, LVal) as the module keeps them in its registers ("ClrH"/"ClrL" 1 clears them); a DO whose
 // "do_config" maps it to a channel's alarm ("ACh", "AMd" 1 low, 2 high) follows that alarm; an AO value
-// set ("Eg", in mV) goes to the module's output register. "Advantech/<MAC>/cfg/UserDefMBAddr"
+// set ("Eg", in mV) goes to the module's output register and is read back from it. "Advantech/<MAC>/cfg/UserDefMBAddr"
 // (retained) gives where the module's address table puts its I/O ({"0x_DIStatus": "0x0001", ...}).
 // A configuration file offered on "Advantech/<MAC>/set/ota" ({"url": ...}) is fetched and kept,
 // and the answer (with the same cfg_id) goes out on ".../ack/set/ota".
@@ -180,6 +180,7 @@ namespace AdamDeviceSim
                 if (m_cloud.ContainsKey("ao_config/ch_" + ch))
                     o["Rng"] = m_cloud["ao_config/ch_" + ch]["Rng"];
                 o["Val"] = Regs[AoRegister(ch)];
+                o["Eg"] = Model.ToValue((int)o["Rng"], Regs[AoRegister(ch)]) * 1000f;   // in mV, as set
             }
             return o;
         }
