@@ -433,14 +433,14 @@ namespace AdamDeviceSim
                 case "AverageChannelEnabled": return Rep("0", last);
                 case "DIChannelConfigInfo": return Rep("0000", last);   // two bytes a channel: flags, operation mode
                 case "IOConfig": return Model.Number == 6051 ? Rep("00", 12) + "0101" + Rep("00", Model.Do) : Model.Number / 100 == 63 || Model.Number % 10000 / 100 == 62 || Model.Number == 2501
-                    ? Rep("01", Model.Di) + Rep("00", Model.Do) : Rep("00", Model.Di + Model.Do);   // a 6051's inputs 12, 13 are its counters (rising edge), a 6300's, 62xx's, AMAT's and 25Z1's counters each of its inputs
+                    ? Rep("01", CounterChannels) + Rep("00", Model.Di - CounterChannels + Model.Do) : Rep("00", Model.Di + Model.Do);   // a 6051's inputs 12, 13 are its counters (rising edge), a 6300's its first six inputs, 62xx's, AMAT's and 25Z1's counters each of its inputs
                 case "InvertMask": case "CntTypeConfiguration": return Rep("0", Model.Di);
                 case "KLVMask": return Rep("0", args.Length > 0 ? last : Model.Do);
                 case "WDT": return "0,0";
                 case "WDTMask": return "0,0," + Rep("0", WdtMaskBits);
                 case "WDTInfo": return "0," + Rep("0", WdtInfoFlags);
                 case "DigitalFilterMiniSignalWidth":   // a 6051 keeps 16: its 14 inputs and its 2 counters; a 6300, 62xx, AMAT and 25Z1 an input's and a counter's each
-                    int widths = Model.Number == 6051 ? 16 : Model.Number / 100 == 63 || Model.Number % 10000 / 100 == 62 || Model.Number == 2501 ? 2 * Model.Di : Model.Di;
+                    int widths = Model.Number == 6051 ? 16 : Model.Number / 100 == 63 || Model.Number % 10000 / 100 == 62 || Model.Number == 2501 ? Model.Di + CounterChannels : Model.Di;
                     return args.Length > 0 ? "1,1" : Items("1", widths) + "," + Items("1", widths);
                 case "StartupValue[]": return Items("0", Model.Do);
                 case "PulseOutputCount": return "0,0";

@@ -104,7 +104,8 @@ namespace Advantech.Adam
         }
 
         // The 6050/6052/6060/6066 count on their digital inputs (DI counter mode); only the 6051 has
-        // counter channels of their own.
+        // counter channels of their own. A 6300 has the six counters of its Modbus table (Adam63XXModbusTable: coils 65, 73,
+        // registers 33); the I/O board's rows come only with advanced DIO firmware (a 6350's I/O firmware 2.01 B003).
         private static readonly Dictionary<int, IoModel> s_6000 = new Dictionary<int, IoModel>
         {
             { 6015, M(7, s_rtd, 0, 0, 0) },
@@ -136,10 +137,10 @@ namespace Advantech.Adam
             { 16268, M(0, null, 0, 18, 18, 18) },
             { 2501, M(0, null, 0, 9, 0) },
             { 6315, M(8, s_voltCurrent, 0, 6, 8) },
-            { 6317, M(8, s_voltCurrent, 0, 11, 10) },
-            { 6350, M(0, null, 0, 18, 18) },
-            { 16360, M(0, null, 0, 14, 14, 8) },
-            { 6366, M(0, null, 0, 18, 12, 6) },
+            { 6317, M(8, s_voltCurrent, 0, 11, 10, 0, 6) },
+            { 6350, M(0, null, 0, 18, 18, 0, 6) },
+            { 16360, M(0, null, 0, 14, 14, 8, 6) },
+            { 6366, M(0, null, 0, 18, 12, 6, 6) },
         };
 
         // Slot modules of the 5000 series, by the model number in the type's name.
