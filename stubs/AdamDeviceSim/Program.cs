@@ -318,7 +318,7 @@ namespace AdamDeviceSim
                 {
                     if (Model.Ao > 0 && Model.Di + Model.Do == 0 || rest.Length == 3)
                         return "!" + aa + Num(AoValue(rest.Length == 3 ? Int(rest.Substring(2)) : 0));
-                    int di = BitWord(0, Model.Di), dout = BitWord(DoStart, Model.Do);
+                    int di = InputWord(), dout = BitWord(DoStart, Model.Do);   // InvertMask.cs
                     string status = Model.Di > 8 || Model.Do > 8 ? (Model.Di > 0 ? di : dout).ToString("X4") : dout.ToString("X2") + di.ToString("X2");
                     return "!" + status + "00";
                 }
@@ -395,7 +395,7 @@ namespace AdamDeviceSim
                     if (args.Length == 2 && Model.Ai > 0)
                         value = string.Join(";", Enumerable.Range(0, Math.Min(last, Model.Ai)).Select(i => AiValue(i).ToString("R", CultureInfo.InvariantCulture)).ToArray());
                     else if (args.Length == 2)
-                        value = BitString(0, Int(args[0])) + "," + BitString(DoStart, last);
+                        value = InputString(Int(args[0])) + "," + BitString(DoStart, last);   // InvertMask.cs
                     break;
                 case "InputRange":
                     if (args.Length == 1 && last == 8 && Is6000 && Model.Ai > 0 && Model.Ai <= 8 && Model.Ao == 0)

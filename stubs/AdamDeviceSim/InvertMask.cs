@@ -1,0 +1,35 @@
+// Stand-in for the input inversion of a serial DI module (ADAM-4051, 4050, ...), another part of
+// Module, as the program's DI/DO window (FormAdam40XXDIO, Apply invert) sets it: the mask of
+// "$AA=InvertMask,bits" ('1' a channel inverted, channel 0 first) is kept, and an input whose bit is
+// 1 reads inverted where the module reports its inputs ("$AA?Values", "$AA6").
+using System;
+using System.Linq;
+
+namespace AdamDeviceSim
+{
+    partial class Module
+    {
+        /// <summary>Whether the kept invert mask inverts input n.</summary>
+        private bool Inverted(int n)
+        {
+            string mask;
+            return m_settings.TryGetValue("InvertMask", out mask) && n < mask.Length && mask[n] == '1';
+        }
+
+        /// <summary>The first count inputs as reported, '1' or '0' each.</summary>
+        private string InputString(int count)
+        {
+            return new string(Enumerable.Range(0, Math.Max(0, count)).Select(i => Bits[i] != Inverted(i) ? '1' : '0').ToArray());
+        }
+
+        /// <summary>The inputs as reported, input n at bit n.</summary>
+        private int InputWord()
+        {
+            int v = BitWord(0, Model.Di);
+            for (int i = 0; i < Model.Di && i < 16; i++)
+                if (Inverted(i))
+                    v ^= 1 << i;
+            return v;
+        }
+    }
+}
