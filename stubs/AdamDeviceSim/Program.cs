@@ -266,7 +266,10 @@ namespace AdamDeviceSim
                 return Joined == null ? null : Joined.Select(m => m.Ascii(line)).FirstOrDefault(r => r != null);
             string reply;
             lock (this)
+            {
+                SerialPulseOutputs(body.Substring(3));   // PulseOutput.cs
                 reply = Answer(body[0], body.Substring(1, 2), body.Substring(3));
+            }
             return reply != null && withChecksum ? reply + Checksum(reply) : reply;
         }
 
@@ -405,7 +408,7 @@ namespace AdamDeviceSim
                     value = string.Join(";", Enumerable.Range(0, Math.Min(last, Math.Max(Model.Ai, Model.Ao))).Select(i => Regs[i].ToString(CultureInfo.InvariantCulture)).ToArray());
                     break;
             }
-            value = SlotQuery(name, args) ?? AlarmQuery(name, args) ?? CounterAnswer(name, args, false) ?? value;   // Alarms.cs, Counter4000.cs
+            value = SlotQuery(name, args) ?? AlarmQuery(name, args) ?? CounterAnswer(name, args, false) ?? PulseCountAnswer(name, args) ?? value;   // Alarms.cs, Counter4000.cs, PulseOutput.cs
             if (value == null)
             {
                 string key = string.Join(",", new[] { name }.Concat(s_countArg.Contains(name) ? args.Take(args.Length - 1) : args).ToArray());

@@ -6,6 +6,9 @@
 // pulses. Each pulse is high for the channel's high width and low for its low width
 // ("$AA=PulseOutputWidthAndDelayTime,ch,high,low,...", in 0.1 ms). While the train runs the
 // output follows it and the registers hold the pulses still to come; at 0 the output stays off.
+// A serial DI/DO module (ADAM-4055, ...) starts the train on "$AA=PulseOutputCount,ch,continue,total"
+// (its window's Start; continue 1 writes total 0), keeping the count in the same registers, and
+// "$AA?PulseOutputCount,ch" answers the continue flag set and the pulses still to come.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,6 +50,39 @@ namespace AdamDeviceSim
                 if (Mapped(false, start + i) >= PulseCountStart && ch < Model.Do && IoMode(Model.Di + ch) == 1)   // Counter4000.cs
                     m_pulseTrains[ch] = new PulseTrain { Start = now, Total = -1 };
             }
+        }
+
+        /// <summary>Before an ASCII command of a serial DI/DO module: each running train brought up to
+        /// now; a pulse output's "=PulseOutputCount" starts its train.</summary>
+        private void SerialPulseOutputs(string rest)
+        {
+            if (!Serial || Model.Ai + Model.Ao > 0 || Model.Di == 0 || Model.Do == 0)
+                return;
+            DateTime now = DateTime.UtcNow;
+            foreach (KeyValuePair<int, PulseTrain> train in m_pulseTrains.ToArray())
+                RunPulses(train.Key, train.Value, now);
+            string[] f = rest.Split(',');
+            int ch;
+            uint total;
+            if (f.Length != 4 || f[0] != "=PulseOutputCount" || !int.TryParse(f[1], out ch) || ch < 0 || ch >= Model.Do
+                || IoMode(Model.Di + ch) != 1 || !uint.TryParse(f[3], out total))   // Counter4000.cs
+                return;
+            Regs[PulseCountStart + 2 * ch] = (ushort)total;
+            Regs[PulseCountStart + 2 * ch + 1] = (ushort)(total >> 16);
+            m_pulseTrains[ch] = new PulseTrain { Start = now, Total = -1 };
+        }
+
+        /// <summary>"?PulseOutputCount,ch" of a serial DI/DO module: the continue flag set, the pulses
+        /// still to come; null when it is none.</summary>
+        private string PulseCountAnswer(string name, string[] args)
+        {
+            int ch;
+            string kept;
+            if (name != "PulseOutputCount" || !Serial || Model.Ai + Model.Ao > 0 || Model.Di == 0 || args.Length != 1
+                || !int.TryParse(args[0], out ch) || ch < 0 || ch >= Model.Do)
+                return null;
+            int at = PulseCountStart + 2 * ch;
+            return (m_settings.TryGetValue("PulseOutputCount," + ch, out kept) ? kept.Split(',')[0] : "0") + "," + ((long)Regs[at + 1] << 16 | Regs[at]);
         }
 
         /// <summary>Where a train is now: the pulses still to come in its registers, the output high
