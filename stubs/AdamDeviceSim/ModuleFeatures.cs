@@ -6,7 +6,8 @@
 //                           server or the interval was last set
 //   $AA?SntpServerAddr, ?SntpPollInterval (s), ?AutoDns, ?DnsIP, ?DnsSecondaryIP, ?SnmpTrapDeadband:
 //                           kept by the core when set; the module's defaults below until then
-//   $AAPWE / $AAPWE0|1      enhanced password: "!AAPWE" + 0 or 1 (off until switched on) / switches it
+//   $AAPWE / $AAPWE0|1      enhanced password: "!AAPWE" + 0 or 1 (off until switched on) / switches it;
+//                           switched off, the password keeps its first 8 characters
 //   $AAPWF / $AAPWF(10 digits)  its format: the minimum length, upper case, lower case, digits and
 //                           special characters, 2 digits each: "!AAPWF" + the 10 digits / sets them
 //   $AAPW2(len)(password)   verifies the password; $AAPW3(len)(old)(len)(new) changes it; the
@@ -73,6 +74,8 @@ namespace AdamDeviceSim
                     if (arg != "0" && arg != "1")
                         return "?" + aa;
                     m_enhancedPassword = arg == "1";
+                    if (!m_enhancedPassword && Password.Length > 8)   // the ordinary password's 8 characters
+                        Password = Password.Substring(0, 8);
                     Program.Log("enhanced password " + (m_enhancedPassword ? "on" : "off"));
                     return "!" + aa;
                 case "PWF":
