@@ -260,6 +260,7 @@ namespace Advantech.AdamForm
             btnApplyEvent.Click += new System.EventHandler(btnApplyEvent_Click);
             btnApplyP2PMode.Click += new System.EventHandler(btnApplyP2PMode_Click);
             btnApplyPassword.Click += new System.EventHandler(btnApplyPassword_Click);
+            btnApplyUpperHalfValue.Click += new System.EventHandler(btnApplyUpperHalfValue_Click);
             btnEditHtml.Click += new System.EventHandler(btnEditHtml_Click);
             btnLoadFirmware.Click += new System.EventHandler(btnLoadFirmware_Click);
             btnLoadFile.Click += new System.EventHandler(btnLoadFile_Click);

@@ -144,6 +144,25 @@ namespace Advantech.AdamForm
                 m_statusBarMain.Items[2].Text += "GetP2PValueStatus() failed! ";
         }
 
+        /// <summary>Sets the 6017's P2P upper half value as checked and reads it back (shown only for a 6017).</summary>
+        private void btnApplyUpperHalfValue_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (adamUDP.Configuration().SetP2PValueStatus(chbxEnableUpperHelfValue.Checked))
+                {
+                    MessageBox.Show("Set P2P upper helf value valid enable done!", "Information");
+                    RefreshUpperHalfValue();
+                }
+                else
+                    MessageBox.Show("SetP2PValueStatus() failed! Support version: V4.05", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+            }
+            catch
+            {
+                MessageBox.Show("SetP2PValueStatus(Exception) failed!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+            }
+        }
+
         private byte[] ReadFirmwareFile(string i_szPath)
         {
             using (FileStream fs = new FileStream(i_szPath, FileMode.Open, FileAccess.Read))
