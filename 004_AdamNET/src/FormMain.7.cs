@@ -133,6 +133,7 @@ namespace AdamNET
                 treeView1.EndUpdate();
 
                 frmAdamTCPLocal = new FormAdamTCPLocal();
+                frmAdamTCPLocal.NetworkSettingChanged += CallBack_AdamTCPLocal2_NetworkSettingChanged;
                 frmAdamTCPLocal.b5000TCPmanual = false;
                 frmAdamTCPLocal.ReInitialize(ref statusStripMain, ref treeView1, iIndex, ref i_adamList, ref m_adamUDP, iTimeOutParameters);
 

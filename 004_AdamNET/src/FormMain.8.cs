@@ -143,6 +143,7 @@ namespace AdamNET
 				this.treeView1.EndUpdate();
 
 				frmAdamTCPLocal = new FormAdamTCPLocal();
+				frmAdamTCPLocal.NetworkSettingChanged += new NetworkDeviceForm.EventHandler_NetworkSettingChanged(CallBack_AdamTCPLocal2_NetworkSettingChanged);
 				frmAdamTCPLocal.ReInitialize(ref this.statusStripMain, 
 										ref this.treeView1, 
 										iIndex, 

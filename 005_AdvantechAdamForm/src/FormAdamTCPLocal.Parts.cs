@@ -44,6 +44,13 @@ namespace Advantech.AdamForm
             Cursor.Current = Cursors.Default;
         }
 
+        /// <summary>The Network tab's Apply changed the module's network settings (its MAC given): the main window searches again.</summary>
+        public event NetworkDeviceForm.EventHandler_NetworkSettingChanged NetworkSettingChanged
+        {
+            add { networkSettings.NetworkSettingChanged += value; }
+            remove { networkSettings.NetworkSettingChanged -= value; }
+        }
+
         public void SetAccessControlTabPage()
         {
             tabControlMain.SelectedTab = tabPagePassword;

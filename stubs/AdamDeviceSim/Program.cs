@@ -718,6 +718,10 @@ namespace AdamDeviceSim
                     if (n >= 94)
                         m.HostIdleMs = (b[92] << 8) | b[93];
                     Program.Log("config: network now " + new IPAddress(m.Ip) + "/" + new IPAddress(m.Subnet) + " gw " + new IPAddress(m.Gateway) + " mode " + m.EthernetMode + " (kept in memory)");
+                    string dev = Environment.GetEnvironmentVariable("SIM_DEV");   // run-with-sim.sh's veth: the module answers at its new address, and from it
+                    if (dev != null)
+                        System.Diagnostics.Process.Start("sh", "-c \"ip addr add " + new IPAddress(m.Ip) + "/" + m.Subnet.Sum(x => Convert.ToString(x, 2).Count(c => c == '1')) + " dev " + dev +
+                            "; ip -4 route show dev " + dev + " | while read d r; do ip route replace $d dev " + dev + " src " + new IPAddress(m.Ip) + "; done\"").WaitForExit();
                     break;
                 case 180: case 183:
                     if (n < 88 || 88 + b[75] + b[83] > n)

@@ -89,7 +89,7 @@ export SIM_AIR="$TMP/air"
 mkdir -p "$SIM_AIR"
 command -v nmcli > /dev/null || { mkdir -p "$TMP/bin"; ln -s "$ROOT/stubs/AdamDeviceSim/nmcli" "$TMP/bin/nmcli"; export PATH="$TMP/bin:$PATH"; }
 mkfifo "$TMP/sim-stdin"
-ip netns exec "$NS_DEV" mono "$SIM_EXE" --type "${SIM_TYPE:-6050}" --ip 10.77.0.2 \
+SIM_DEV="$VETH_DEV" ip netns exec "$NS_DEV" mono "$SIM_EXE" --type "${SIM_TYPE:-6050}" --ip 10.77.0.2 \
     --serial "$TMP/com-sim" --address "${SIM_ADDRESS:-01}" --serial-type "${SIM_SERIAL_TYPE:-4050}" \
     ${SIM_SECURE:+--secure "$SIM_SECURE"} ${SIM_ARGS:-} < "$TMP/sim-stdin" > "$SIM_LOG" 2>&1 &
 SIM_PID=$!
