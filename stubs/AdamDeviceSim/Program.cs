@@ -155,14 +155,18 @@ namespace AdamDeviceSim
         }
 
         /// <summary>"5.04" -> 0x05 0x04, each part read as hex digits ("A1.10" -> 0x01 0x10, "1.21 B12" -> 0x01 0x21);
-        /// a minor part of three digits gives its first two ("V1.450", a 5000/TCP's, -> 0x01 0x45: 1.45).</summary>
+        /// a minor part of three digits gives its first two ("V1.450", a 5000/TCP's, -> 0x01 0x45: 1.45);
+        /// then the build number after a "B", also in hex digits ("D6.04B10" -> 0x00 0x10, none 0x00 0x00).</summary>
         public byte[] FirmwareBytes()
         {
             string[] parts = new string(Firmware.Split(' ')[0].Where(c => char.IsDigit(c) || c == '.').ToArray()).Split('.');
             byte major, minor;
             byte.TryParse(parts[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out major);
             byte.TryParse(parts.Length > 1 ? parts[1].Substring(0, Math.Min(2, parts[1].Length)) : "0", NumberStyles.HexNumber, CultureInfo.InvariantCulture, out minor);
-            return new[] { major, minor };
+            ushort build;
+            int b = Firmware.LastIndexOf('B');
+            ushort.TryParse(b < 0 ? "" : new string(Firmware.Substring(b + 1).TakeWhile(char.IsDigit).ToArray()), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out build);
+            return new[] { major, minor, (byte)(build >> 8), (byte)build };
         }
 
         private static string Checksum(string text)
@@ -665,6 +669,8 @@ namespace AdamDeviceSim
                     byte[] fw = m.FirmwareBytes();
                     p[56] = fw[1];   // the program reads byte [1] as the major version
                     p[57] = fw[0];
+                    p[58] = fw[2];   // build number
+                    p[59] = fw[3];
                     Array.Copy(m.HardwareType, 0, p, 60, 2);
                     Array.Copy(m.ModuleStatus, 0, p, 70, 2);
                     p[75] = (byte)name.Length;

@@ -20,7 +20,7 @@ namespace Advantech.Adam
         public byte[] Subnet = new byte[4];
         public byte[] Gateway = new byte[4];
         public byte[] ClientIP = new byte[4];
-        public byte[] FwVer = new byte[2];
+        public byte[] FwVer = new byte[4];
         public byte[] HardwareType = new byte[2];
         public byte[] ModuleStatus = new byte[2];
         public string Password = string.Empty;
@@ -124,7 +124,7 @@ namespace Advantech.Adam
         public void SetPasswordMaxLength(byte[] buf, int offset) { PasswordMaxLength = Word(buf, offset); }
         public void SetPasswordEx(byte[] buf, int offset, int length) { Password = Text(buf, offset, length); }
         public void SetAdamNetPacketSize(byte[] buf, int offset) { AdamNetPacketSize = Word(buf, offset); }
-        public void SetFwVer(byte[] buf, int offset) { FwVer = Bytes(buf, offset, 2); }
+        public void SetFwVer(byte[] buf, int offset) { FwVer = Bytes(buf, offset, 4); }
         public void SetHardwareType(byte[] buf, int offset) { HardwareType = Bytes(buf, offset, 2); }
         public void SetEthernetMode(byte[] buf, int offset) { EthernetMode = buf[offset]; }
         public void SetModuleStatus(byte[] buf, int offset) { ModuleStatus = Bytes(buf, offset, 2); }

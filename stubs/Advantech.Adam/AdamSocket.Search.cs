@@ -20,7 +20,7 @@
 //   network (16/6), at least 92 bytes: 66 Ethernet mode (0 static, 1 DHCP, 2 auto IP),
 //     74-75 host idle time s (0 = off), 76 bit 0 web page over HTTP (then 78-79 its port),
 //     80-83 IP, 84-87 subnet mask, 88-91 gateway, 92-93 host idle ms part (IDs 0x60/0x62/0x63)
-//   module (0/5), at least 88 bytes: 56-57 firmware version (major, minor), 60-61 hardware
+//   module (0/5), at least 88 bytes: 56-59 firmware version (minor, major, build), 60-61 hardware
 //     type (61: 0x02 = wireless), 70-71 module status, 75 name length, 83 description length,
 //     88- name then description; protocol >= 01 01: 280-281 password length, 282- password
 //   serial (32), at least 104 bytes: 72-73 data bits, 74-75 parity, 76-77 stop bits, 78-79 flow
