@@ -54,10 +54,10 @@ namespace AdamDeviceSim
             { 16266, new[] { 0, 0, 0, 6, 6 } }, { 2501, new[] { 0, 0, 0, 9, 0 } }, { 518, new[] { 8, 10, 0, 0, 0 } },
             { 4015, new[] { 6, 13, 0, 0, 0 } }, { 4017, new[] { 8, 1, 0, 0, 0 } }, { 4018, new[] { 8, 10, 0, 0, 0 } },
             { 4117, new[] { 8, 1, 0, 0, 0 } }, { 4118, new[] { 8, 10, 0, 0, 0 } },
-            { 4024, new[] { 0, 0, 4, 4, 0 } }, { 4050, new[] { 0, 0, 0, 7, 8 } }, { 4051, new[] { 0, 0, 0, 16, 0 } },
+            { 4021, new[] { 0, 0, 1, 0, 0 } }, { 4024, new[] { 0, 0, 4, 4, 0 } }, { 4050, new[] { 0, 0, 0, 7, 8 } }, { 4051, new[] { 0, 0, 0, 16, 0 } },
             { 4052, new[] { 0, 0, 0, 8, 0 } }, { 4053, new[] { 0, 0, 0, 16, 0 } }, { 4055, new[] { 0, 0, 0, 8, 8 } },
             { 4056, new[] { 0, 0, 0, 0, 12 } }, { 4060, new[] { 0, 0, 0, 0, 4 } }, { 4068, new[] { 0, 0, 0, 0, 8 } },
-            { 4069, new[] { 0, 0, 0, 0, 8 } }, { 4150, new[] { 0, 0, 0, 7, 8 } }, { 4168, new[] { 0, 0, 0, 0, 8 } },
+            { 4069, new[] { 0, 0, 0, 0, 8 } }, { 4080, new[] { 0, 0, 0, 0, 0 } }, { 4150, new[] { 0, 0, 0, 7, 8 } }, { 4168, new[] { 0, 0, 0, 0, 8 } },
             { 6350, new[] { 0, 0, 0, 18, 18 } }, { 217, new[] { 8, 0, 0, 0, 0 } },
             { 250, new[] { 0, 0, 0, 8, 8 } }, { 5070, new[] { 0, 0, 0, 0, 0 } }, { 5072, new[] { 0, 0, 0, 0, 0 } },
             { 5000, new[] { 0, 0, 0, 0, 0 } }, { 5017, new[] { 8, 1, 0, 0, 0 } }, { 5018, new[] { 7, 10, 0, 0, 0 } }, { 5051, new[] { 0, 0, 0, 16, 0 } }, { 5024, new[] { 0, 0, 4, 0, 0 } },
@@ -272,6 +272,7 @@ namespace AdamDeviceSim
             lock (this)
             {
                 SerialPulseOutputs(body.Substring(3));   // PulseOutput.cs
+                CountInputs4080();   // Adam4080.cs
                 reply = Answer(body[0], body.Substring(1, 2), body.Substring(3));
             }
             return reply != null && withChecksum ? reply + Checksum(reply) : reply;
@@ -547,6 +548,7 @@ namespace AdamDeviceSim
             lock (this)
             {
                 FamilyRegisters();
+                CountInputs4080();   // Adam4080.cs
                 PulseOutputs(pdu);   // PulseOutput.cs
                 switch (fc)
                 {
