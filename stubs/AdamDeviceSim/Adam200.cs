@@ -29,6 +29,8 @@ namespace AdamDeviceSim
                 Registers250();
             else if (Model.Number == 6022)
                 RunLoops();   // Adam6022.cs
+            else if (Model.Number == 6317)
+                Registers6317();   // Module6317.cs
         }
 
         private void Registers217()

@@ -30,7 +30,7 @@ namespace AdamDeviceSim
         {
             int ch;
             if ((set ? name != "Status" && name != "Clear" : name != "Status" && name != "Value")
-                || Model.Di == 0 || Model.Ai > 0 || args.Length != (set && name == "Status" ? 2 : 1)
+                || Model.Di == 0 || Model.Ai > 0 && !Is6300 || args.Length != (set && name == "Status" ? 2 : 1)
                 || !int.TryParse(args[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out ch) || ch < 0 || ch >= CounterChannels)
                 return null;
             int at = CounterRegister(ch);
@@ -91,7 +91,7 @@ namespace AdamDeviceSim
         /// <summary>"$AACFPX": the frequencies come in 0.1 Hz on every input.</summary>
         private string FrequencyResolutions(string aa)
         {
-            return Model.Di > 0 && Model.Ai == 0 ? "!" + aa + Rep("0", Model.Di) : "?" + aa;
+            return Model.Di > 0 && (Model.Ai == 0 || Is6300) ? "!" + aa + Rep("0", Model.Di) : "?" + aa;
         }
     }
 }

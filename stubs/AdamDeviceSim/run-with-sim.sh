@@ -13,7 +13,7 @@
 #   (5000 as SIM_TYPE: a 5000/TCP, as SIM_SERIAL_TYPE: a serial ADAM-5000, with slot modules
 #   5051, 5056, 5017; other slots with SIM_ARGS="--slots 5051,5017,0,0")
 #   SIM_ARGS (more stand-in options, e.g. "--fw 5.10"), SIM_EXE (the stand-in's exe),
-#   SIM_LOG (its log, /tmp/adam-device-sim.log). A 63xx (SIM_TYPE=6350) gets the OPC UA server
+#   SIM_LOG (its log, /tmp/adam-device-sim.log). A 63xx (SIM_TYPE=6350, 6317) gets the OPC UA server
 #   stand-in (stubs/OpcUaServerSim) beside it at 10.77.0.2:4840, logging to SIM_LOG less .log
 #   plus -opcua.log.
 #   SIM_TYPE=AMAX-5070 (or AMAX-5072) is the EtherCAT coupler, with Debian's pure-ftpd as its FTP side at

@@ -139,9 +139,9 @@ namespace AdamNET.Tests.AdvantechAdamForm
         public void Adam6300ChannelReadsItsValueAndAlarmThroughItsOneSocket()
         {
             string line = null, state = null;
-            AdamSocket none = null;
+            AdamSocket unconnected = new AdamSocket();   // the main window's Modbus socket, never connected for a 6300 channel
             m_regs[2] = 1234;
-            Show("1,1", s => new Advantech.OpcUa.Form63XXAlarmSetting(ref m_status, ref s, ref none, 2, Adam6000Type.ADAM6317, 60000, null), f =>
+            Show("1,1", s => new Advantech.OpcUa.Form63XXAlarmSetting(ref m_status, ref s, ref unconnected, 2, Adam6000Type.ADAM6317, 60000, null), f =>
             {
                 line = Line(f);
                 state = Alarm<Label>(f)[1].Text;
