@@ -105,6 +105,8 @@ namespace AdamDeviceSim
 
         private float[] SlotValues(int slot)
         {
+            if (SlotCounters(slot) > 0)
+                return SlotCounts(slot);   // a counter slot's counts (Adam5000Counters.cs), as its channels' alarms compare them
             Model m = SlotModel(slot);
             return Enumerable.Range(0, m == null ? 0 : m.Ai).Select(ch => Model.ToValue(SlotRange(slot, ch), Regs[slot * 8 + ch])).ToArray();
         }

@@ -61,7 +61,7 @@ namespace AdamDeviceSim
             { 6350, new[] { 0, 0, 0, 18, 18 } }, { 6317, new[] { 8, 1, 0, 11, 10 } }, { 217, new[] { 8, 0, 0, 0, 0 } },
             { 250, new[] { 0, 0, 0, 8, 8 } }, { 5070, new[] { 0, 0, 0, 0, 0 } }, { 5072, new[] { 0, 0, 0, 0, 0 } },
             { 5000, new[] { 0, 0, 0, 0, 0 } }, { 5017, new[] { 8, 1, 0, 0, 0 } }, { 5018, new[] { 7, 10, 0, 0, 0 } }, { 5051, new[] { 0, 0, 0, 16, 0 } }, { 5024, new[] { 0, 0, 4, 0, 0 } },
-            { 5056, new[] { 0, 0, 0, 0, 16 } },
+            { 5056, new[] { 0, 0, 0, 0, 16 } }, { 5013, new[] { 3, 13, 0, 0, 0 } }, { 5080, new[] { 0, 0, 0, 0, 0 } }, { 5081, new[] { 0, 0, 0, 0, 4 } },   // counters: Adam5000Counters.cs
         };
 
         // Low and high end of each range code (1-14 inputs, 20-23 outputs, 323-386 the 217PN's).
@@ -280,7 +280,7 @@ namespace AdamDeviceSim
 
         private string Answer(char lead, string aa, string rest)
         {
-            string slotReply = Model.Number == 5000 ? SlotAnswer(lead, aa, rest) ?? SlotOutputAnswer(lead, aa, rest) : null;   // Adam5000.cs, Adam5000Outputs.cs
+            string slotReply = Model.Number == 5000 ? SlotCounterAnswer(lead, aa, rest) ?? SlotAnswer(lead, aa, rest) ?? SlotOutputAnswer(lead, aa, rest) : null;   // Adam5000Counters.cs, Adam5000.cs, Adam5000Outputs.cs
             if (slotReply != null)
                 return slotReply;
             string own = Answer6000(lead, aa, rest) ?? PageAnswer(lead, aa, rest) ?? DownloadModeAnswer(lead, aa, rest) ?? GroupAnswer(lead, aa, rest) ?? DioGroupAnswer(lead, aa, rest)
@@ -569,6 +569,7 @@ namespace AdamDeviceSim
                             return new byte[] { (byte)(fc | 0x80), 3 };
                         UpdateAiRegisters();
                         SlotRangeRegisters();   // Adam5000.cs
+                        SlotCounterRegisters();   // Adam5000Counters.cs
                         if (fc == 4)
                             CountStarted(start, count);   // Counter4000.cs
                         byte[] regs = new byte[2 + 2 * count];

@@ -5,7 +5,9 @@
 // those modules in its slots) or "APAX" (an APAX-5000 system with an APAX-5017, 5028, 5040 and 5046); unset, the machine has no backplane and opening it
 // fails. Each slot holds its module's channel values (analog in engineering units, an input inside
 // its channel's range, digital 0/1; the analog outputs of the 5024 and 5028 in 0~10 V); a value or
-// input range written to a channel is kept for the rest of the run.
+// input range written to a channel is kept for the rest of the run. A 5081 has its four digital
+// outputs as channels 0-3 (its DO pages' channels), then its eight counters: counter n counts a steady
+// (n + 1) Hz signal from the backplane's opening, brought up to date at each read of the slot.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,8 +27,9 @@ namespace Advantech.Adam
         // Channels of the ADAM-5000 modules an ADAM_BACKPLANE slot list may name.
         private static readonly Dictionary<string, int> s_channels = new Dictionary<string, int>
         {
-            { "5017", 8 }, { "5017H", 8 }, { "5017UH", 8 }, { "5018", 7 }, { "5018P", 7 }, { "5024", 4 }, { "5050", 16 }, { "5051", 16 }, { "5056", 16 },
+            { "5017", 8 }, { "5017H", 8 }, { "5017UH", 8 }, { "5018", 7 }, { "5018P", 7 }, { "5024", 4 }, { "5050", 16 }, { "5051", 16 }, { "5056", 16 }, { "5081", 12 },
         };
+        private DateTime m_countedAt = DateTime.UtcNow;   // a 5081's counters: pulses up to then are in their values
 
         private Backplane(string[] slots, int[] channels)
         {
@@ -74,7 +77,14 @@ namespace Advantech.Adam
         public float[] GetValues(int slot)
         {
             lock (this)
-                return slot >= 0 && slot < Slots.Length ? (float[])m_values[slot].Clone() : null;
+            {
+                double seconds = (DateTime.UtcNow - m_countedAt).TotalSeconds;
+                m_countedAt = DateTime.UtcNow;
+                for (int s = 0; s < Slots.Length; s++)
+                    for (int n = 0; Slots[s] == "5081" && n < 8; n++)
+                        m_values[s][4 + n] += (float)(seconds * (n + 1));
+                return slot >= 0 && slot < Slots.Length ? m_values[slot].Select((v, c) => Slots[slot] == "5081" && c >= 4 ? (float)Math.Floor(v) : v).ToArray() : null;
+            }
         }
 
         /// <summary>The range of an analog output channel (0~10 V); false for any other channel.</summary>

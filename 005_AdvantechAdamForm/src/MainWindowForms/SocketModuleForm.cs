@@ -126,7 +126,7 @@ namespace Advantech.AdamForm
         protected AdamSocket adamModbus;
         protected int m_iSlot;
         // Modules with outputs (analog or digital), by model number.
-        private static readonly string[] s_outputModules = { "5024", "5028", "5045", "5046", "5050", "5055", "5056", "5060", "5068", "5069" };
+        private static readonly string[] s_outputModules = { "5024", "5028", "5045", "5046", "5050", "5055", "5056", "5060", "5068", "5069", "5081" };
 
         public SlotModuleForm()
         {

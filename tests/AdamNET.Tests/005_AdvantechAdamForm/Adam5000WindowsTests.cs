@@ -107,6 +107,16 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 Assert.False((bool)typeof(ModuleFormBase).GetField("m_bOutput", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
         }
 
+        // A 5081's DO page (here of a local controller's slot) offers its output editor.
+        [Fact]
+        public void Slot5081DoPageOffersItsOutput()
+        {
+            StatusStrip strip = NewStatusStrip();
+            var control = new Advantech.ApaxForm.AdamControl(AdamType.Adam5550);
+            using (var form = new FormDOAlarmSetting(ref strip, ref control, 1, 2, Adam5000Type.Adam5081, 1000))
+                Assert.True((bool)typeof(ModuleFormBase).GetField("m_bOutput", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+        }
+
         [Fact]
         public void SlotWindowRefusesAValueNeitherOnNorOff()
         {
