@@ -3,8 +3,8 @@
 //   ":INV"           the tags in range: "!EPC,module;EPC,module"
 //   "EPC:command"    an ASCII command for the module the tag is attached to, answered by that module
 //                    ("E200...01:$01M" -> "!014117"); an unknown tag gets no answer.
-// The reader holds two tags: one on an ADAM-4117 (8 analog inputs), one on an ADAM-4150 (digital I/O),
-// each module at address 01.
+// The reader holds three tags: one on an ADAM-4117 (8 analog inputs), one on an ADAM-4150 (digital I/O)
+// and one on an ADAM-4051 (16 DI), a type without an I/O page in the program's RFID node, each module at address 01.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -20,6 +20,7 @@ namespace AdamDeviceSim
             {
                 { "E20034120000000000000001", Tagged(new Model { Number = 4117, Ai = 8, Range = 1 }) },
                 { "E20034120000000000000002", Tagged(new Model { Number = 4150, Di = 7, Do = 8 }) },
+                { "E20034120000000000000003", Tagged(new Model { Number = 4051, Di = 16 }) },
             };
             Log("serial " + path + ": RFID reader with the tags " + string.Join(", ", tags.Select(t => t.Key + " (" + t.Value.Model.Number + ")")));
             using (FileStream input = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))

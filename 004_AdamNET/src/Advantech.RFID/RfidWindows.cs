@@ -56,6 +56,7 @@ namespace Advantech.RFID
             ClientSize = new Size(560, 360);
             lblTitle = new Label();
             lblTitle.SetBounds(12, 8, 520, 24);
+            lblTitle.AutoSize = true;
             lblTitle.Text = title;
             txtCommand = new TextBox();
             txtCommand.SetBounds(12, 40, 300, 24);
