@@ -1036,6 +1036,8 @@ namespace AdamDeviceSim
                     if (get("lan", "on") != "off")
                     {
                         Start("udp 5048", new ConfigService(eth).Run);
+                        if (opt.ContainsKey("twin"))
+                            StartTwin(eth, opt["twin"]);   // Twin.cs: a second module at the same address
                         if (amax)
                             StartCoupler(eth, get("slots", null));
                         else
