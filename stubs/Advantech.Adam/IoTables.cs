@@ -103,7 +103,7 @@ namespace Advantech.Adam
             };
         }
 
-        // The 6050/6052/6060/6066 count on their digital inputs (DI counter mode); only the 6051 has
+        // The 6050/6052/6055/6060/6066 count on their digital inputs (DI counter mode); only the 6051 has
         // counter channels of their own. A 6300 has the six counters of its Modbus table (Adam63XXModbusTable: coils 65, 73,
         // registers 33); the I/O board's rows come only with advanced DIO firmware (a 6350's I/O firmware 2.01 B003).
         private static readonly Dictionary<int, IoModel> s_6000 = new Dictionary<int, IoModel>
@@ -120,7 +120,7 @@ namespace Advantech.Adam
             { 6051, M(0, null, 0, 14, 2, 0, 2, 12) },
             { 26051, M(0, null, 0, 14, 2, 0, 2, 12) },
             { 6052, M(0, null, 0, 8, 8, 0, 0) },
-            { 6055, M(0, null, 0, 18, 0) },
+            { 6055, M(0, null, 0, 18, 0, 0, 0) },
             { 6060, M(0, null, 0, 6, 6, 6, 0) },
             { 26060, M(0, null, 0, 6, 6, 6, 0) },
             { 6066, M(0, null, 0, 6, 6, 6, 0) },
