@@ -27,11 +27,12 @@ namespace AdamDeviceSim
             { "5017", 12 }, { "5028", 8 }, { "5040", 24 }, { "5046", 24 },
         };
 
-        /// <summary>Plugs the coupler's modules and sets their inputs.</summary>
-        public void PlugSlots(params string[] modules)
+        /// <summary>Plugs the coupler's modules and sets their inputs; its hardware type is "BE" unless --hwtype gave one.</summary>
+        public void PlugSlots(bool hardwareTypeGiven, params string[] modules)
         {
             Slots = modules;
-            HardwareType = new byte[] { 0x42, 0x45 };
+            if (!hardwareTypeGiven)
+                HardwareType = new byte[] { 0x42, 0x45 };
             for (int s = 0; s < modules.Length; s++)
                 s_downloadKinds["S" + s] = "slot " + s + " (" + modules[s] + ") firmware";   // "$01DS<slot>", the group configuration's
             for (int s = 0; s < modules.Length; s++)

@@ -763,6 +763,8 @@ namespace AdamDeviceSim
                         s.SendTo(answer, from);
                     continue;
                 }
+                if (Program.SlotRequest(m_module, s, buf, n, from))   // a coupler's slots asked here (ApaxUdp.cs)
+                    continue;
                 if (n < 56 || Encoding.ASCII.GetString(buf, 0, 4) != "MADA" || buf[52] != 0)
                 {
                     Program.Log("udp 5048 from " + from + ": " + n + " bytes, not a plain request, ignored");
@@ -1028,7 +1030,7 @@ namespace AdamDeviceSim
                         eth.DeviceId = ParseHex(opt["devid"]);
                     bool amax = get("type", "").StartsWith("amax", StringComparison.OrdinalIgnoreCase);
                     if (eth.Model.Number == 5070 && !amax)
-                        eth.PlugSlots("5017", "5028", "5040", "5046");
+                        eth.PlugSlots(opt.ContainsKey("hwtype"), get("slots", "5017,5028,5040,5046").Split(','));
                     eth.InitSlots(get("slots", Module.DefaultSlots), opt.ContainsKey("fw"));
                     Log("ethernet: ADAM-" + eth.Model.Number + " ip " + new IPAddress(eth.Ip) + " mac " + BitConverter.ToString(eth.Mac) + " firmware " + eth.Firmware
                         + " (DI " + eth.Model.Di + ", DO " + eth.Model.Do + ", AI " + eth.Model.Ai + ", AO " + eth.Model.Ao + "); udp 5048, udp 1025, tcp 502");
