@@ -149,7 +149,9 @@ namespace AdamDeviceSim
             if (model.Ai > 0 && model.Ai <= 8)
                 Regs[8] = (ushort)Enumerable.Range(0, model.Ai).Average(i => Regs[i]);
             byte[] fw = FirmwareBytes();
-            Regs[212] = (ushort)((fw[0] << 8) | fw[1]);
+            // input register 213: the firmware as hex digits with its letter ("A4.01" 0xA4 0x01), read from its second character
+            int letter = Firmware.Length > 0 && Uri.IsHexDigit(Firmware[0]) && !char.IsDigit(Firmware[0]) ? Convert.ToInt32(Firmware.Substring(0, 1), 16) : 0;
+            Regs[212] = (ushort)((letter << 12) | (fw[0] << 8) | fw[1]);
             if (serial && model.Number / 1000 == 4)   // a serial 4000 module's model at input register 211 ("4050" 0x4050)
                 Regs[210] = Convert.ToUInt16(model.Number.ToString(CultureInfo.InvariantCulture), 16);
         }

@@ -157,6 +157,6 @@ namespace Advantech.Adam
 
     public enum AdamRegister : ushort
     {
-        ADR_FIRMWARE_VERION = 0,
+        ADR_FIRMWARE_VERION = 213,   // a serial module's firmware, input register 213, as the program reads it itself
     }
 }
