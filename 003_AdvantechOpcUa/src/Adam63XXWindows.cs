@@ -118,22 +118,17 @@ namespace Advantech.OpcUa
     }
 
     /// <summary>A DI or counter channel (200 + channel) of an ADAM-6300 module: the DI/counter page (FormDICounterSetting), its counter at
-    /// the module table's rows, one coil a channel: "DI start/stop counter" (65), "DI clear Counter" (73), "DI counter value" (33), "DI frequency value" (45).</summary>
+    /// the module table's rows, one coil a channel: "DI start/stop counter" (65), "DI clear Counter" (73), "DI counter value" (33), "DI frequency value" (45).
+    /// A 6300 counter is its input in counter mode, so a counter node's tag, 200 + n, opens DI n.</summary>
     public class Form63XXDICounterSetting : FormDICounterSetting
     {
-        public Form63XXDICounterSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(ref statusBarMain, ref adamUDP, ref Adam63XX.OrUdp(ref adamModbus, adamUDP), i_iCh, i_Adam6000Type, i_iInterval)
+        public Form63XXDICounterSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval) : base(ref statusBarMain, ref adamUDP, ref Adam63XX.OrUdp(ref adamModbus, adamUDP), i_iCh < 100 ? i_iCh : i_iCh - 200, i_Adam6000Type, i_iInterval)
         {
             CounterStartCoil = Adam63XX.TableAddress(i_Adam6000Type, true, "DI start/stop counter");
             CounterClearCoil = Adam63XX.TableAddress(i_Adam6000Type, true, "DI clear Counter");
             CounterCoilStep = 1;
             CounterValueReg = Adam63XX.TableAddress(i_Adam6000Type, false, "DI counter value");
             FrequencyValueReg = Adam63XX.TableAddress(i_Adam6000Type, false, "DI frequency value");
-        }
-
-        /// <summary>The counter channels of the tree (200 + channel) are the module's own.</summary>
-        protected override bool HasCounterChannels
-        {
-            get { return true; }
         }
     }
 }

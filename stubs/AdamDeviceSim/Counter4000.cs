@@ -9,7 +9,8 @@
 // each such read counts a started counter one up, as "$AA?Value,n" does; a 1 written to its clear
 // coil (34 + 4n) sets it to 0. A 6300 keeps its six counters where its table (Adam63XXModbusTable)
 // has them, one coil a channel: start at coil 65 + n, clear at 73 + n, the count at input registers
-// 33 + 2n, 34 + 2n (in frequency mode, the frequency at 45 + 2n, 46 + 2n).
+// 33 + 2n, 34 + 2n (in frequency mode, the frequency at 45 + 2n, 46 + 2n); its other inputs have no
+// counter, so a "$AA=IOConfig" that puts one of them in counter or frequency mode (1, 4) is refused.
 // An input in frequency mode (mode 4 in its byte of "$AA=IOConfig") gives instead, started or not,
 // the frequency of the steady signal the stand-in puts on input n, (n + 1) x 10 Hz, in 0.1 Hz (the count
 // is kept meanwhile and goes on back in counter mode):
@@ -86,6 +87,15 @@ namespace AdamDeviceSim
             if (!m_settings.TryGetValue("IOConfig", out config))
                 config = Default("IOConfig", new string[0], 0) ?? "";
             return config.Length >= 2 * index + 2 ? Convert.ToInt32(config.Substring(2 * index + 1, 1), 16) : 0;
+        }
+
+        /// <summary>Whether a "$AA=IOConfig" value puts counter or frequency mode (1, 4) only on inputs with a counter.</summary>
+        private bool CounterModesFit(string config)
+        {
+            for (int ch = CounterChannels; ch < Model.Di && config.Length >= 2 * ch + 2; ch++)
+                if (config[2 * ch + 1] == '1' || config[2 * ch + 1] == '4')
+                    return false;
+            return true;
         }
 
         /// <summary>"$AACFPX": the frequencies come in 0.1 Hz on every input.</summary>

@@ -530,6 +530,10 @@ namespace AdamDeviceSim
                     if (v.Length > 1)
                         v[1] = v[1].PadRight(WdtInfoFlags, '0');
                     break;
+                case "IOConfig":   // a 6300 input without a counter takes neither counter nor frequency mode (Counter4000.cs)
+                    if (v.Length > 0 && !CounterModesFit(v[0]))
+                        return "?" + aa;
+                    break;
                 case "AccessControl_Config":   // the mode for all (index 255) is every kept entry's too (ModulePage.cs)
                     if (v.Length > 2 && v[0] == "255")
                         AccessControlMode(aa, v[2]);

@@ -21,11 +21,11 @@ namespace AdamNET.Tests.OpcUa
         private StatusStrip m_status = new StatusStrip();
 
         /// <summary>Shows the form on a module answering Modbus, its firmware, pulse widths and, for "$01?IOConfig", 18 inputs in
-        /// mode 1 (counter) and 18 outputs in mode 0 (DO).</summary>
-        private void Show(Func<AdamSocket, Form> open, Action<Form> check)
+        /// inputMode (mode 1, counter, unless given) and 18 outputs in mode 0 (DO).</summary>
+        private void Show(Func<AdamSocket, Form> open, Action<Form> check, string inputMode = "01")
         {
             m_status.Items.AddRange(new ToolStripItem[] { new ToolStripStatusLabel(), new ToolStripStatusLabel(), new ToolStripStatusLabel() });
-            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(m_regs, m_coils, line => "!01" + (line.Contains("?IOConfig") ? string.Concat(Enumerable.Repeat("01", 18)) + new string('0', 36)
+            AdamSocket socket = Adam200WindowsTests.ModuleOnLoopback(m_regs, m_coils, line => "!01" + (line.Contains("?IOConfig") ? string.Concat(Enumerable.Repeat(inputMode, 18)) + new string('0', 36)
                 : line.Contains("?FirmwareVer") ? "1.21 B12" : line.Contains("?PulseOutputWidthAndDelayTime") ? "1,1,1,1" : ""));
             try
             {
@@ -81,12 +81,23 @@ namespace AdamNET.Tests.OpcUa
             Show(s => new Form63XXDICounterSetting(ref m_status, ref s, null, 203, Adam6000Type.ADAM_6350, 60000), form =>
             {
                 Assert.Equal("Counter", ((ComboBox)form.Controls.Find("cbxDiMode", true)[0]).Text);
-                Assert.Equal("5", ((TextBox)form.Controls.Find("txtCntValue", true)[0]).Text.Trim());
+                Assert.Equal("5 times", ((TextBox)form.Controls.Find("txtCntValue", true)[0]).Text.Trim());
                 ((Button)form.Controls.Find("btnCounterStart", true)[0]).PerformClick();
                 ((Button)form.Controls.Find("btnCounterClear", true)[0]).PerformClick();
                 Assert.True(m_coils[67] && m_coils[75]);   // coils 68 and 76: "DI start/stop counter" 65 and "DI clear Counter" 73, one a channel
                 Assert.DoesNotContain(true, m_coils.Take(64));   // no output (from coil 33) switched
             });
+        }
+
+        [Fact]
+        public void CounterChannelOfAnInputInDiModeShowsThatInput()
+        {
+            m_coils[2] = true;   // coil 3: input 2
+            Show(s => new Form63XXDICounterSetting(ref m_status, ref s, null, 202, Adam6000Type.ADAM_6350, 60000), form =>
+            {
+                Assert.Equal("DI", ((ComboBox)form.Controls.Find("cbxDiMode", true)[0]).Text);
+                Assert.True(((AdamLight)form.Controls.Find("adamLightDi", true)[0]).Value);
+            }, "00");
         }
     }
 }
