@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Advantech.Adam;
@@ -24,7 +25,8 @@ namespace Advantech.AdamForm
     /// with the ASCII command set or, for the Modbus variants, with Modbus RTU:
     /// analog inputs "#AA" / input registers from 1, analog outputs "$AA6" (per channel
     /// "$AA6Cn") / holding registers from 1 and set with "#AA(data)" ("#AACn(data)") / register
-    /// writes, digital I/O "$AA6" / coils from 1 and set with "#AA1c(00|01)" / coil 17 + channel,
+    /// writes, digital I/O "$AA6" / coils from 1 (a 4000 module's DI from coil 1, DO from coil 17)
+    /// and set with "#AA1c(00|01)" / coil 17 + channel,
     /// counters "#AAn" / two input registers per channel.
     /// </summary>
     public partial class SerialModuleForm : ModuleFormBase
@@ -40,6 +42,8 @@ namespace Advantech.AdamForm
         protected int m_iRegBase = 1;
         protected int m_iCoilBase = 1;
         protected int m_iCoilOutBase = 17;
+        /// <summary>Inputs listed before the outputs (SplitInputsOutputs); -1: the bits from coil 1.</summary>
+        protected int m_iDiTotal = -1;
 
         public SerialModuleForm()
         {
@@ -70,6 +74,20 @@ namespace Advantech.AdamForm
             m_iCoilBase += channel;
             m_iCoilOutBase += channel;
             SetChannels(new string[] { "Ch" + channel.ToString() }, m_bOutput);
+        }
+
+        /// <summary>A 4000 digital module over Modbus RTU: its inputs (DI, from coil 1) and outputs (DO,
+        /// from coil 17) apart, by the model's channel counts as its ASCII window shows them; only the
+        /// outputs are offered for setting.</summary>
+        protected void SplitInputsOutputs(Adam4000Type type)
+        {
+            m_iDiTotal = DigitalInput.GetChannelTotal(type);
+            string[] outputs = ChannelNames("DO", DigitalOutput.GetChannelTotal(type));
+            SetChannels(ChannelNames("DI", m_iDiTotal).Concat(outputs).ToArray(), outputs.Length > 0);
+            cbxChannel.Items.Clear();
+            cbxChannel.Items.AddRange(outputs);
+            if (outputs.Length > 0)
+                cbxChannel.SelectedIndex = 0;
         }
 
         /// <summary>"Adam4017P", "ADam4050" or "Adam_4024" become "ADAM-4017P", "ADAM-4050", "ADAM-4024".</summary>
@@ -232,10 +250,12 @@ namespace Advantech.AdamForm
 
         private string[] ReadCoils()
         {
-            bool[] coils;
-            if (!adamCom.Modbus(m_iAddr).ReadCoilStatus(m_iCoilBase, m_iChTotal, out coils) || coils == null)
+            bool[] coils = new bool[0], outputs = new bool[0];
+            int inputs = m_iDiTotal < 0 ? m_iChTotal : m_iDiTotal;
+            if ((inputs > 0 && !adamCom.Modbus(m_iAddr).ReadCoilStatus(m_iCoilBase, inputs, out coils))
+                || (m_iChTotal > inputs && !adamCom.Modbus(m_iAddr).ReadCoilStatus(m_iCoilOutBase, m_iChTotal - inputs, out outputs)))
                 return null;
-            return Array.ConvertAll(coils, c => c ? "1" : "0");
+            return Array.ConvertAll(coils.Concat(outputs).ToArray(), c => c ? "1" : "0");
         }
 
         private string[] ReadCounterRegs()

@@ -57,6 +57,22 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         [Fact]
+        public void Adam40XXModbusWindowListsTheModelsInputsAndOutputsAndOffersOnlyTheOutputs()
+        {
+            StatusStrip bar = new StatusStrip();
+            TreeView tree = new TreeView();
+            AdamCom com = new SerialModule();
+            using (FormAdam40XXDIOMod form4150 = new FormAdam40XXDIOMod(ref bar, ref tree, ref com, 1, Adam4000Type.Adam4150, 9600, 60000, true))
+            using (FormAdam40XXDIOMod form4053 = new FormAdam40XXDIOMod(ref bar, ref tree, ref com, 1, Adam4000Type.Adam4053, 9600, 60000))
+            {
+                Assert.Equal("DI0 DI1 DI2 DI3 DI4 DI5 DI6 DO0 DO1 DO2 DO3 DO4 DO5 DO6 DO7", string.Join(" ", form4150.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text)));
+                Assert.Equal(8, form4150.Controls.OfType<Panel>().Single().Controls.OfType<ComboBox>().Single().Items.Count);
+                Assert.Equal(16, form4053.Controls.OfType<ListView>().Single().Items.Count);
+                Assert.Empty(form4053.Controls.OfType<Panel>().Single().Controls.OfType<ComboBox>().Single().Items);
+            }
+        }
+
+        [Fact]
         public void Adam4024WindowSetsAChannelsOutputRange()
         {
             StatusStrip bar = new StatusStrip();
