@@ -6,7 +6,8 @@
 //   "$AA?Value,n"                          the count: one up at each poll while started
 //   "$AA=Clear,n"                          back to 0
 // An Ethernet module's DI/counter page reads the count over Modbus (input registers 2n+1, 2n+2):
-// each such read counts a started counter one up, as "$AA?Value,n" does; a 1 written to its clear
+// each such read counts a started counter one up, as "$AA?Value,n" does (a serial module's page over
+// Modbus RTU reads them as holding registers, which count the same); a 1 written to its clear
 // coil (34 + 4n) sets it to 0. A 6300 keeps its six counters where its table (Adam63XXModbusTable)
 // has them, one coil a channel: start at coil 65 + n, clear at 73 + n, the count at input registers
 // 33 + 2n, 34 + 2n (in frequency mode, the frequency at 45 + 2n, 46 + 2n); its other inputs have no
@@ -64,7 +65,7 @@ namespace AdamDeviceSim
         private int CounterClearBit(int ch) { return Is6300 ? 72 + ch : 33 + 4 * ch; }
         private int CounterRegister(int ch) { return Is6300 ? (IoMode(ch) == 4 ? 44 : 32) + 2 * ch : 2 * ch; }
 
-        /// <summary>A Modbus read of input registers from start (0-based): each started counter in it one up.</summary>
+        /// <summary>A Modbus read of input registers (a serial module's registers) from start (0-based): each started counter in it one up.</summary>
         private void CountStarted(int start, int count)
         {
             for (int ch = 0; ch < CounterChannels && Model.Ao == 0; ch++)

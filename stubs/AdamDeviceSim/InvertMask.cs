@@ -1,7 +1,8 @@
 // Stand-in for the input inversion of a serial DI module (ADAM-4051, 4050, ...), another part of
 // Module, as the program's DI/DO window (FormAdam40XXDIO, Apply invert) sets it: the mask of
 // "$AA=InvertMask,bits" ('1' a channel inverted, channel 0 first) is kept, and an input whose bit is
-// 1 reads inverted where the module reports its inputs ("$AA?Values", "$AA6").
+// 1 reads inverted where the module reports its inputs ("$AA?Values", "$AA6", and its input coils
+// over Modbus, function 1 or 2).
 using System;
 using System.Linq;
 

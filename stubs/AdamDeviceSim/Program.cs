@@ -555,6 +555,7 @@ namespace AdamDeviceSim
             {
                 FamilyRegisters();
                 CountInputs4080();   // Adam4080.cs
+                SerialModbusMap(false);   // Modbus4000.cs
                 PulseOutputs(pdu);   // PulseOutput.cs
                 switch (fc)
                 {
@@ -566,7 +567,7 @@ namespace AdamDeviceSim
                         bits[0] = fc;
                         bits[1] = (byte)((count + 7) / 8);
                         for (int i = 0; i < count; i++)
-                            if (Bits[Mapped(true, start + i)])
+                            if (Bits[Mapped(true, start + i)] != (Mapped(true, start + i) < Model.Di && Inverted(Mapped(true, start + i))))   // InvertMask.cs
                                 bits[2 + i / 8] |= (byte)(1 << (i % 8));
                         return bits;
                     case 3:
@@ -576,7 +577,7 @@ namespace AdamDeviceSim
                         UpdateAiRegisters();
                         SlotRangeRegisters();   // Adam5000.cs
                         SlotCounterRegisters();   // Adam5000Counters.cs
-                        if (fc == 4)
+                        if (fc == 4 || Serial)
                             CountStarted(start, count);   // Counter4000.cs
                         byte[] regs = new byte[2 + 2 * count];
                         ushort[] table = fc == 4 && InputRegs != null ? InputRegs : Regs;
@@ -596,6 +597,7 @@ namespace AdamDeviceSim
                         return pdu.Take(5).ToArray();
                     case 6:
                         Regs[Mapped(false, start)] = (ushort)count;
+                        SerialModbusMap(true);   // Modbus4000.cs
                         return pdu.Take(5).ToArray();
                     case 15:
                     case 16:
@@ -608,6 +610,7 @@ namespace AdamDeviceSim
                             else
                                 Regs[Mapped(false, start + i)] = (ushort)((pdu[6 + 2 * i] << 8) | pdu[7 + 2 * i]);
                         }
+                        SerialModbusMap(true);   // Modbus4000.cs
                         return pdu.Take(5).ToArray();
                 }
             }

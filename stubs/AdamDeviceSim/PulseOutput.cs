@@ -8,7 +8,9 @@
 // output follows it and the registers hold the pulses still to come; at 0 the output stays off.
 // A serial DI/DO module (ADAM-4055, ...) starts the train on "$AA=PulseOutputCount,ch,continue,total"
 // (its window's Start; continue 1 writes total 0), keeping the count in the same registers, and
-// "$AA?PulseOutputCount,ch" answers the continue flag set and the pulses still to come.
+// "$AA?PulseOutputCount,ch" answers the continue flag set and the pulses still to come. Over Modbus RTU
+// (a 4150, 4168, 4055) its DO page writes the count to the same registers, as an Ethernet module's
+// page does, with the mode and widths where Modbus4000.cs keeps them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +38,7 @@ namespace AdamDeviceSim
         /// a pulse output's count starts its train (its count read once written).</summary>
         private void PulseOutputs(byte[] pdu)
         {
-            if (!Is6000 || Model.Ai + Model.Ao > 0 || Model.Di == 0 || Model.Do == 0)
+            if (!(Serial || Is6000 && Model.Di > 0) || Model.Ai + Model.Ao > 0 || Model.Do == 0)
                 return;
             DateTime now = DateTime.UtcNow;
             foreach (KeyValuePair<int, PulseTrain> train in m_pulseTrains.ToArray())
