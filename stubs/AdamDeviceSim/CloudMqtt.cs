@@ -7,12 +7,13 @@
 // with its profile, answers each "Advantech/<MAC>/set/sensor/<kind>/slot_0[/ch_n]" on
 // ".../ack/set/..." with the same cfg_id, keeps what was set (digital outputs in the module's own
 // state), and publishes the state on ".../update/sensor/..." (retained): all of it when it connects, an
-// object after it is set, and the values every second. A channel's "ai_value" carries its alarms ("HiA",
+// object after it is set, the values every second (and an AO's "ao_config" once its range is set on the module). A channel's "ai_value" carries its alarms ("HiA",
 // "LoA": on while the value is past the limit its "ai_config" sets, as Alarms.cs evaluates them; a
 // latched one until a 0 is set), its enable as its "ai_config" sets it, and its maximum and minimum
 // (HVal, LVal) as the module keeps them in its registers ("ClrH"/"ClrL" 1 clears them); a DO whose
 // "do_config" maps it to a channel's alarm ("ACh", "AMd" 1 low, 2 high) follows that alarm; an AO value
-// set ("Eg", in mV) goes to the module's output register and is read back from it. "Advantech/<MAC>/cfg/UserDefMBAddr"
+// set ("Eg", in mV) goes to the module's output register and is read back from it, by the AO's range ("Rng"),
+// which is the module's output range ("$AA?Configuration,n", as its window reads it). "Advantech/<MAC>/cfg/UserDefMBAddr"
 // (retained) gives where the module's address table puts its I/O ({"0x_DIStatus": "0x0001", ...}).
 // A configuration file offered on "Advantech/<MAC>/set/ota" ({"url": ...}) is fetched and kept,
 // and the answer (with the same cfg_id) goes out on ".../ack/set/ota".
@@ -118,7 +119,7 @@ namespace AdamDeviceSim
                 broker.Publish(status, StatusJson("connect"), 0, true, 0);
                 broker.Publish("Advantech/" + MacId + "/cfg/UserDefMBAddr", ModbusAddressJson(), 0, true, 0);
                 CloudUpdate(null);
-                m_cloudTimer = new Timer(o => { foreach (string key in CloudKeys().Where(k => k.Contains("_value/"))) CloudUpdate(key); }, null, 1000, 1000);
+                m_cloudTimer = new Timer(o => { foreach (string key in CloudKeys().Where(k => k.Contains("_value/") || AoRangeMoved(k))) CloudUpdate(key); }, null, 1000, 1000);
             }
         }
 
@@ -144,7 +145,7 @@ namespace AdamDeviceSim
                 if (kind.StartsWith("ai"))
                     o.Merge(new JObject { { "Rng", RangeOf(ch) }, { "EnLA", 0 }, { "EnHA", 0 }, { "LoA", 0 }, { "HiA", 65535 }, { "Evt", 0 }, { "HVal", 65535 }, { "LVal", 0 } });
                 if (kind.StartsWith("ao"))
-                    o.Merge(new JObject { { "Rng", 22 }, { "AoIV", 0 }, { "SV", 0 }, { "SR", 0 }, { "Val", 0 }, { "Eg", 0 }, { "Uni", "V" }, { "Res", 0 }, { "EnSV", 0 } });
+                    o.Merge(new JObject { { "Rng", AoRangeOf(ch) }, { "AoIV", 0 }, { "SV", 0 }, { "SR", 0 }, { "Val", 0 }, { "Eg", 0 }, { "Uni", "V" }, { "Res", 0 }, { "EnSV", 0 } });
                 if (kind == "do_genconfig")
                     o.Merge(new JObject { { "WDT", 0 }, { "HI", 0 } });
                 m_cloud[key] = o;
@@ -175,14 +176,22 @@ namespace AdamDeviceSim
                     }
                 }
             }
-            else if (kind == "ao_value")
+            if (kind.StartsWith("ao"))
+                o["Rng"] = AoRangeOf(ch);   // the module's output range, as its window reads it (Program.cs)
+            if (kind == "ao_value")
             {
-                if (m_cloud.ContainsKey("ao_config/ch_" + ch))
-                    o["Rng"] = m_cloud["ao_config/ch_" + ch]["Rng"];
                 o["Val"] = Regs[AoRegister(ch)];
                 o["Eg"] = Model.ToValue((int)o["Rng"], Regs[AoRegister(ch)]) * 1000f;   // in mV, as set
             }
             return o;
+        }
+
+        /// <summary>Whether an AO's "ao_config" as last published has another range than the module's output range, set on the module since.</summary>
+        private bool AoRangeMoved(string key)
+        {
+            JObject o;
+            lock (this)
+                return key.StartsWith("ao_config/") && m_cloud.TryGetValue(key, out o) && (int)o["Rng"] != AoRangeOf(Int(key.Substring(key.IndexOf("/ch_") + 4)));
         }
 
         /// <summary>The holding register of an analog output: after the inputs' on a module with both ("AO value" in ModbusXml).</summary>
@@ -292,6 +301,8 @@ namespace AdamDeviceSim
                     Bits[100 + (int)state["Ch"]] = true;
                 if (key.StartsWith("ai_value") && (int?)set["ClrL"] == 1)
                     Bits[110 + (int)state["Ch"]] = true;
+                if (key.StartsWith("ao_config") && set["Rng"] != null)   // the module's output range ("$AA=Configuration,n,code")
+                    m_settings["Configuration," + (int)state["Ch"]] = ((int)set["Rng"]).ToString(CultureInfo.InvariantCulture);
                 if (key.StartsWith("ao_value") && set["Eg"] != null)   // in mV for a range in V
                     Regs[AoRegister((int)state["Ch"])] = (ushort)Model.ToRaw((int)state["Rng"], (float)set["Eg"] / 1000f);
                 now = (JObject)CloudState(key).DeepClone();
