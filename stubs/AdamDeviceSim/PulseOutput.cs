@@ -58,7 +58,7 @@ namespace AdamDeviceSim
         /// now; a pulse output's "=PulseOutputCount" starts its train.</summary>
         private void SerialPulseOutputs(string rest)
         {
-            if (!Serial || Model.Ai + Model.Ao > 0 || Model.Di == 0 || Model.Do == 0)
+            if (!Serial || Model.Ai + Model.Ao > 0 || Model.Do == 0)
                 return;
             DateTime now = DateTime.UtcNow;
             foreach (KeyValuePair<int, PulseTrain> train in m_pulseTrains.ToArray())
@@ -80,7 +80,7 @@ namespace AdamDeviceSim
         {
             int ch;
             string kept;
-            if (name != "PulseOutputCount" || !Serial || Model.Ai + Model.Ao > 0 || Model.Di == 0 || args.Length != 1
+            if (name != "PulseOutputCount" || !Serial || Model.Ai + Model.Ao > 0 || args.Length != 1
                 || !int.TryParse(args[0], out ch) || ch < 0 || ch >= Model.Do)
                 return null;
             int at = PulseCountStart + 2 * ch;
