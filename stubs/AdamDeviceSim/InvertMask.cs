@@ -17,6 +17,12 @@ namespace AdamDeviceSim
             return m_settings.TryGetValue("InvertMask", out mask) && n < mask.Length && mask[n] == '1';
         }
 
+        /// <summary>A bit as reported over Modbus: an input's through the invert mask.</summary>
+        private bool ReportedBit(int bit)
+        {
+            return Bits[bit] != (bit < Model.Di && Inverted(bit));
+        }
+
         /// <summary>The first count inputs as reported, '1' or '0' each.</summary>
         private string InputString(int count)
         {

@@ -567,7 +567,7 @@ namespace AdamDeviceSim
                         bits[0] = fc;
                         bits[1] = (byte)((count + 7) / 8);
                         for (int i = 0; i < count; i++)
-                            if (Bits[Mapped(true, start + i)] != (Mapped(true, start + i) < Model.Di && Inverted(Mapped(true, start + i))))   // InvertMask.cs
+                            if (ReportedBit(Mapped(true, start + i)))   // InvertMask.cs
                                 bits[2 + i / 8] |= (byte)(1 << (i % 8));
                         return bits;
                     case 3:
