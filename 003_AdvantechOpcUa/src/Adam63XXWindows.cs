@@ -80,11 +80,11 @@ namespace Advantech.OpcUa
         }
     }
 
-    /// <summary>An AI channel of an ADAM-6300 module: its value and alarm, read through the UDP socket, as the other 6300 channel pages (the main
-    /// window's Modbus socket is never connected for a 6300 channel).</summary>
-    public class Form63XXAlarmSetting : SocketModuleForm
+    /// <summary>An AI channel of an ADAM-6300 module: its value in its range's unit (as the 6200 channel page, at input register 1 + channel) and alarm,
+    /// read through the UDP socket, as the other 6300 channel pages (the main window's Modbus socket is never connected for a 6300 channel).</summary>
+    public class Form63XXAlarmSetting : ModbusTableModuleForm
     {
-        public Form63XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, adamUDP, adamUDP, i_Adam6000Type, ModuleIoKind.AnalogInput, 1, i_iInterval) { SelectChannel(i_iCh); ShowAlarm(adamUDP.Alarm(), 0, i_iCh); }
+        public Form63XXAlarmSetting(ref StatusStrip statusBarMain, ref AdamSocket adamUDP, ref AdamSocket adamModbus, int i_iCh, Adam6000Type i_Adam6000Type, int i_iInterval, string i_szModbusXml) : base(statusBarMain, null, 0, null, adamUDP, adamUDP, i_Adam6000Type, i_iInterval, null, i_iCh) { ShowAlarm(adamUDP.Alarm(), 0, i_iCh); }
     }
 
     public static class Adam63XX

@@ -39,16 +39,6 @@ namespace Advantech.AdamForm
             SetChannels(ChannelNames(kind == ModuleIoKind.DigitalIO ? "Bit" : "Ch", chTotal), kind == ModuleIoKind.AnalogOutput || kind == ModuleIoKind.DigitalIO);
         }
 
-        /// <summary>Narrows the window to one channel; output channels come as 100 + channel.</summary>
-        protected void SelectChannel(int channel)
-        {
-            channel = channel % 100;
-            m_iRegBase += channel;
-            m_iCoilBase += channel;
-            m_iCoilOutBase += channel;
-            SetChannels(new string[] { "Ch" + channel.ToString() }, m_bOutput);
-        }
-
         /// <summary>The scan interval kept in the last of the timeouts (connect, send, receive, scan).</summary>
         public static int ScanInterval(int[] timeouts)
         {

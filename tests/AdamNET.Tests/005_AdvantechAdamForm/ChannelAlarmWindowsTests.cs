@@ -140,13 +140,13 @@ namespace AdamNET.Tests.AdvantechAdamForm
         {
             string line = null, state = null;
             AdamSocket unconnected = new AdamSocket();   // the main window's Modbus socket, never connected for a 6300 channel
-            m_regs[2] = 1234;
+            m_regs[2] = 32768;
             Show("1,1", s => new Advantech.OpcUa.Form63XXAlarmSetting(ref m_status, ref s, ref unconnected, 2, Adam6000Type.ADAM6317, 60000, null), f =>
             {
                 line = Line(f);
                 state = Alarm<Label>(f)[1].Text;
             });
-            Assert.Equal("Ch2 1234", line);
+            Assert.Equal("Ch2 10.000 mA", line);   // in its range's unit (0-20 mA), as the 6317 window shows it
             Assert.Equal("HighOn & LowOn", state);
         }
 
