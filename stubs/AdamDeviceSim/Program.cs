@@ -629,6 +629,7 @@ namespace AdamDeviceSim
     partial class ConfigService
     {
         private readonly Module m_module;
+        public Action Moved;   // a twin's own services at its new address (Twin.cs)
 
         public ConfigService(Module module)
         {
@@ -738,8 +739,10 @@ namespace AdamDeviceSim
                     Program.Log("config: network now " + new IPAddress(m.Ip) + "/" + new IPAddress(m.Subnet) + " gw " + new IPAddress(m.Gateway) + " mode " + m.EthernetMode + " (kept in memory)");
                     string dev = Environment.GetEnvironmentVariable("SIM_DEV");   // run-with-sim.sh's veth: the module answers at its new address, and from it
                     if (dev != null)
-                        System.Diagnostics.Process.Start("sh", "-c \"ip addr add " + new IPAddress(m.Ip) + "/" + m.Subnet.Sum(x => Convert.ToString(x, 2).Count(c => c == '1')) + " dev " + dev +
-                            "; ip -4 route show dev " + dev + " | while read d r; do ip route replace $d dev " + dev + " src " + new IPAddress(m.Ip) + "; done\"").WaitForExit();
+                        System.Diagnostics.Process.Start("sh", "-c \"ip addr add " + new IPAddress(m.Ip) + "/" + m.Subnet.Sum(x => Convert.ToString(x, 2).Count(c => c == '1')) + " dev " + dev + (Moved != null ? "" :
+                            "; ip -4 route show dev " + dev + " | while read d r; do ip route replace $d dev " + dev + " src " + new IPAddress(m.Ip) + "; done") + "\"").WaitForExit();
+                    if (dev != null && Moved != null)
+                        Moved();   // a twin: the first module's services go on answering from the first address
                     break;
                 case 180: case 183:
                     if (n < 88 || 88 + b[75] + b[83] > n)
@@ -838,10 +841,11 @@ namespace AdamDeviceSim
         }
 
         /// <summary>Commands on UDP 1025, one datagram each way; the answer is given the command without its closing '\r'.</summary>
-        private static void AsciiUdp(Func<string, string> answer, Module module = null)
+        private static void AsciiUdp(Func<string, string> answer, Module module = null, IPAddress at = null)
         {
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            s.Bind(new IPEndPoint(IPAddress.Any, AsciiPort));
+            s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);   // a moved twin binds its own address beside this (Twin.cs)
+            s.Bind(new IPEndPoint(at ?? IPAddress.Any, AsciiPort));
             byte[] buf = new byte[4096];
             while (true)
             {
@@ -865,9 +869,10 @@ namespace AdamDeviceSim
             }
         }
 
-        private static void ModbusTcp(Module module)
+        private static void ModbusTcp(Module module, IPAddress at = null)
         {
-            TcpListener listener = new TcpListener(IPAddress.Any, ModbusPort);
+            TcpListener listener = new TcpListener(at ?? IPAddress.Any, ModbusPort);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);   // as AsciiUdp
             listener.Start();
             while (true)
             {

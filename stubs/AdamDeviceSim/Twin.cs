@@ -2,7 +2,9 @@
 // it has a MAC of its own (the first module's with the last byte one higher) and answers the search
 // on UDP 5048 with its own information and the first module's address, as two modules given one
 // address on the same network do. It keeps its own settings (ConfigService: a setup for its MAC);
-// commands sent to the address itself (ASCII, Modbus) reach the first module.
+// commands sent to the address itself (ASCII, Modbus) reach the first module. Once its network
+// page moves it to an address of its own, it answers the commands sent there itself, from its own
+// state and address (UDP 1025, TCP 502).
 namespace AdamDeviceSim
 {
     static partial class Program
@@ -15,7 +17,15 @@ namespace AdamDeviceSim
             twin.Mac[5]++;
             twin.Name = twin.ModelName = type.ToUpperInvariant();
             Log("ethernet: twin ADAM-" + twin.Model.Number + " at the same ip, mac " + System.BitConverter.ToString(twin.Mac) + "; udp 5048");
-            Start("udp 5048 twin", new ConfigService(twin).Run);
+            ConfigService config = new ConfigService(twin);
+            config.Moved = () =>
+            {
+                System.Net.IPAddress at = new System.Net.IPAddress(twin.Ip);
+                Log("ethernet: twin now at " + at + ", its own udp 1025, tcp 502 there");
+                Start("udp 1025 twin", () => AsciiUdp(twin.Ascii, twin, at));
+                Start("tcp 502 twin", () => ModbusTcp(twin, at));
+            };
+            Start("udp 5048 twin", config.Run);
         }
     }
 }
