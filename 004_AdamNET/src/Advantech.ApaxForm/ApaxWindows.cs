@@ -24,6 +24,7 @@ namespace Advantech.ApaxForm
         protected AdamControl adamCtl;
         protected string[] m_szSlots;
         protected string m_szIP = string.Empty;
+        protected string m_szDspFw;
         protected int m_iSlot = -1;
 
         public ApaxFormBase()
@@ -122,7 +123,8 @@ namespace Advantech.ApaxForm
 
         protected override string ReadInfo()
         {
-            return m_szIP.Length > 0 ? "IP: " + m_szIP : (adamCtl != null ? "Local system" : string.Empty);
+            return (m_szIP.Length > 0 ? "IP: " + m_szIP : (adamCtl != null ? "Local system" : string.Empty))
+                + (string.IsNullOrEmpty(m_szDspFw) ? "" : ", DSP firmware: " + m_szDspFw);
         }
 
         protected override string[] ReadValues()
@@ -152,13 +154,6 @@ namespace Advantech.ApaxForm
             ModuleSlotInfo = slotInfo;
             ShowSlots(slotInfo);
             m_szDspFw = i_szDspFw;
-        }
-
-        private string m_szDspFw;
-
-        protected override string ReadInfo()
-        {
-            return base.ReadInfo() + (string.IsNullOrEmpty(m_szDspFw) ? "" : ", DSP firmware: " + m_szDspFw);
         }
 
         public FormApax5070(ref StatusStrip statusBarMain, ref AdamInformation adamInfo, ref TreeNode node, ref TreeView tree)
@@ -210,12 +205,18 @@ namespace Advantech.ApaxForm
         }
     }
 
+    /// <summary>
+    /// An APAX-5071/5072 coupler or an ADAM EtherNet/IP ("ADAM-6150EI") or PROFINET ("ADAM-6150PN")
+    /// device, named from its device ID and hardware type as the search tree tells them apart.
+    /// </summary>
     public class FormApax5072 : ApaxFormBase
     {
         public FormApax5072(string i_szDspFw, ref StatusStrip statusBarMain, ref AdamInformation adamInfo, ref TreeNode node, ref string[] slotInfo, ref TreeView tree, int[] i_iTimeout)
-            : base(statusBarMain, "APAX-5072", SocketModuleForm.ScanInterval(i_iTimeout))
+            : base(statusBarMain, (adamInfo.DeviceID[0] == 0x50 ? "APAX-" : "ADAM-") + adamInfo.DeviceID[0].ToString("X02") + adamInfo.DeviceID[1].ToString("X02")
+                + (adamInfo.DeviceID[0] == 0x50 ? "" : adamInfo.HardwareType[0] == 0x45 && adamInfo.HardwareType[1] == 0x49 ? "EI" : "PN"), SocketModuleForm.ScanInterval(i_iTimeout))
         {
             m_szIP = IpOf(adamInfo);
+            m_szDspFw = i_szDspFw;
             ShowSlots(slotInfo);
         }
     }

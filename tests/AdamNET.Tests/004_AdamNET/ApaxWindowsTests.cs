@@ -54,6 +54,22 @@ namespace AdamNET.Tests.Part004
             }
         }
 
+        // The page an ADAM EtherNet/IP device shares with the APAX-5071/5072 is named after the device and shows its DSP firmware.
+        [Fact]
+        public void EtherNetIpDevicePageIsNamedAfterItAndShowsItsDspFirmware()
+        {
+            StatusStrip bar = null;
+            AdamInformation info = new AdamInformation { DeviceID = new byte[] { 0x61, 0x50 }, HardwareType = new byte[] { 0x45, 0x49 }, IP = new byte[] { 10, 0, 0, 2 } };
+            TreeNode node = null;
+            TreeView tree = new TreeView();
+            string[] slots = { "5046" };
+            using (FormApax5072 form = new FormApax5072("5.04", ref bar, ref info, ref node, ref slots, ref tree, null))
+            {
+                Assert.Equal("ADAM-6150EI", form.Text);
+                Assert.Equal("IP: 10.0.0.2, DSP firmware: 5.04", typeof(FormApax5072).GetMethod("ReadInfo", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null));
+            }
+        }
+
         [Fact]
         public void MonitorShowsTheValuesOfEachSlot()
         {
