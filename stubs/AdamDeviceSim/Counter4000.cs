@@ -81,14 +81,18 @@ namespace AdamDeviceSim
                     CounterAnswer("Clear", new[] { ch.ToString(CultureInfo.InvariantCulture) }, true);
         }
 
-        /// <summary>The mode of I/O channel n: the low four bits of its byte in "$AA=IOConfig" (inputs, then outputs).</summary>
-        private int IoMode(int index)
+        /// <summary>The byte of I/O channel n in "$AA=IOConfig" (inputs, then outputs): its mode in the low
+        /// four bits, an input's invert flag 0x40 (InvertMask.cs).</summary>
+        private int IoConfig(int index)
         {
             string config;
             if (!m_settings.TryGetValue("IOConfig", out config))
                 config = Default("IOConfig", new string[0], 0) ?? "";
-            return config.Length >= 2 * index + 2 ? Convert.ToInt32(config.Substring(2 * index + 1, 1), 16) : 0;
+            return config.Length >= 2 * index + 2 ? Convert.ToInt32(config.Substring(2 * index, 2), 16) : 0;
         }
+
+        /// <summary>The mode of I/O channel n: the low four bits of its IOConfig byte.</summary>
+        private int IoMode(int index) { return IoConfig(index) & 0x0F; }
 
         /// <summary>Whether a "$AA=IOConfig" value puts counter or frequency mode (1, 4) only on inputs with a counter.</summary>
         private bool CounterModesFit(string config)

@@ -1,8 +1,9 @@
-// Stand-in for the input inversion of a serial DI module (ADAM-4051, 4050, ...), another part of
+// Stand-in for the input inversion of a DI module (ADAM-4051, 4050, 4150, 6050, ...), another part of
 // Module, as the program's DI/DO window (FormAdam40XXDIO, Apply invert) sets it: the mask of
 // "$AA=InvertMask,bits" ('1' a channel inverted, channel 0 first) is kept, and an input whose bit is
-// 1 reads inverted where the module reports its inputs ("$AA?Values", "$AA6", and its input coils
-// over Modbus, function 1 or 2).
+// 1, or whose byte in "$AA=IOConfig" has the invert flag 0x40 (the DI page, FormDICounterSetting, on
+// a 4150 or an Ethernet module), reads inverted where the module reports its inputs ("$AA?Values",
+// "$AA6", and its input coils over Modbus, function 1 or 2).
 using System;
 using System.Linq;
 
@@ -10,11 +11,11 @@ namespace AdamDeviceSim
 {
     partial class Module
     {
-        /// <summary>Whether the kept invert mask inverts input n.</summary>
+        /// <summary>Whether the kept invert mask, or the invert flag of its "$AA=IOConfig" byte, inverts input n.</summary>
         private bool Inverted(int n)
         {
             string mask;
-            return m_settings.TryGetValue("InvertMask", out mask) && n < mask.Length && mask[n] == '1';
+            return m_settings.TryGetValue("InvertMask", out mask) && n < mask.Length && mask[n] == '1' || (IoConfig(n) & 0x40) != 0;   // Counter4000.cs
         }
 
         /// <summary>A bit as reported over Modbus: an input's through the invert mask.</summary>
