@@ -629,7 +629,7 @@ namespace AdamDeviceSim
     partial class ConfigService
     {
         private readonly Module m_module;
-        public Action Moved;   // a twin's own services at its new address (Twin.cs)
+        public Action Moved;   // with a twin, each module's own services at its own address (Twin.cs)
 
         public ConfigService(Module module)
         {
@@ -742,7 +742,7 @@ namespace AdamDeviceSim
                         System.Diagnostics.Process.Start("sh", "-c \"ip addr add " + new IPAddress(m.Ip) + "/" + m.Subnet.Sum(x => Convert.ToString(x, 2).Count(c => c == '1')) + " dev " + dev + (Moved != null ? "" :
                             "; ip -4 route show dev " + dev + " | while read d r; do ip route replace $d dev " + dev + " src " + new IPAddress(m.Ip) + "; done") + "\"").WaitForExit();
                     if (dev != null && Moved != null)
-                        Moved();   // a twin: the first module's services go on answering from the first address
+                        Moved();   // two modules at one address (Twin.cs): the other goes on answering from the first address
                     break;
                 case 180: case 183:
                     if (n < 88 || 88 + b[75] + b[83] > n)
@@ -844,7 +844,7 @@ namespace AdamDeviceSim
         private static void AsciiUdp(Func<string, string> answer, Module module = null, IPAddress at = null)
         {
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);   // a moved twin binds its own address beside this (Twin.cs)
+            s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);   // with a twin, each module binds its own address beside this (Twin.cs)
             s.Bind(new IPEndPoint(at ?? IPAddress.Any, AsciiPort));
             byte[] buf = new byte[4096];
             while (true)
@@ -1051,9 +1051,10 @@ namespace AdamDeviceSim
                     eth.KeepFactoryDefaults();   // ModulePage.cs
                     if (get("lan", "on") != "off")
                     {
-                        Start("udp 5048", new ConfigService(eth).Run);
+                        ConfigService config = new ConfigService(eth);
+                        Start("udp 5048", config.Run);
                         if (opt.ContainsKey("twin"))
-                            StartTwin(eth, opt["twin"]);   // Twin.cs: a second module at the same address
+                            StartTwin(eth, opt["twin"], config);   // Twin.cs: a second module at the same address
                         if (amax)
                             StartCoupler(eth, get("slots", null));
                         else
