@@ -4,7 +4,7 @@
 // 5168); every interval the module sends its I/O values by UDP to each host checked, in the format
 // the program's data stream monitor (FormDataStream) reads: for DI, DO, AI and AO in turn, when the
 // module has them, a kind byte (0-3), the channel count and each channel's 16-bit value (DI/DO 0 or
-// 1, AI/AO the raw register), high byte first.
+// 1, an input as reported, InvertMask.cs; AI/AO the raw register), high byte first.
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
@@ -27,7 +27,7 @@ namespace AdamDeviceSim
                 data.Add((byte)counts[kind]);
                 for (int ch = 0; ch < counts[kind]; ch++)
                 {
-                    int v = kind == 0 ? (Bits[ch] ? 1 : 0) : kind == 1 ? (Bits[DoStart + ch] ? 1 : 0) : kind == 2 ? Regs[ch] : Regs[(Model.Ai > 0 ? 10 : 0) + ch];
+                    int v = kind == 0 ? (ReportedBit(ch) ? 1 : 0) : kind == 1 ? (Bits[DoStart + ch] ? 1 : 0) : kind == 2 ? Regs[ch] : Regs[(Model.Ai > 0 ? 10 : 0) + ch];
                     data.Add((byte)(v >> 8));
                     data.Add((byte)v);
                 }

@@ -5,7 +5,7 @@
 //   hold, condition met, outputs 1-3 act, next rule ("To Rule" condition met). A rule is enabled
 //   when its time unit (bytes 0-1) is not 0; input j's type is byte 3 + j (1 DI, 8 DO, 4 AI raw
 //   value, 2 DI counter, 10 counter; others never hold) and its channel byte 6 + j (a 5000/TCP's
-//   slot byte 93 + j); a digital input holds when on, or off with post operation 5 (= False); a
+//   slot byte 93 + j); a digital input holds when on (a DI as reported), or off with post operation 5 (= False); a
 //   value is compared with the detail's value (bytes 26-29 of detail j at 24 + 23 j) by its post
 //   operation (byte 25: 1 >=, 2 <=, 3 =, 4 not =, 5 = 0); the logic (byte 9: 0 AND, 1 OR, 4 NAND,
 //   5 NOR) of the inputs used is the condition, and the outputs used (bytes 15-17 not 0) act when it
@@ -78,7 +78,7 @@ namespace AdamDeviceSim
             long now;
             switch (type)
             {
-                case 1: return Bits[fiveK ? slot * 16 + channel : channel] != (operation == 5);
+                case 1: return ReportedBit(fiveK ? slot * 16 + channel : channel) != (operation == 5);   // InvertMask.cs
                 case 8: return Bits[fiveK ? slot * 16 + channel : DoStart + channel] != (operation == 5);
                 case 4: now = Regs[fiveK ? slot * 8 + channel : channel]; break;
                 case 2: case 10: now = (uint)(Regs[2 * channel + 1] << 16 | Regs[2 * channel]); break;

@@ -3,7 +3,7 @@
 // "$AA=InvertMask,bits" ('1' a channel inverted, channel 0 first) is kept, and an input whose bit is
 // 1, or whose byte in "$AA=IOConfig" has the invert flag 0x40 (the DI page, FormDICounterSetting, on
 // a 4150 or an Ethernet module), reads inverted where the module reports its inputs ("$AA?Values",
-// "$AA6", and its input coils over Modbus, function 1 or 2).
+// "$AA6", its input coils over Modbus, function 1 or 2, its data stream and its GCL rules' inputs).
 using System;
 using System.Linq;
 
