@@ -3,7 +3,7 @@
 // (DO 0-1, 2-3, 4-5, 6-7), a grouped pair is switched as one:
 //   "$AAPD", "#AAPDgggg"   which of the four pairs are grouped (1) ("!AAgggg"; "!AA")
 //   "$AAPC", "#AAPCvvvv"   the pairs' values, 0, 1 or 2 for a pair whose outputs differ ("!vvvv",
-//                          on a 4150 followed by its inputs' pairs DI 0-1, 2-3, 4-5, 6); the
+//                          on a 4150 followed by its inputs' pairs DI 0-1, 2-3, 4-5, 6, as reported); the
 //                          values set are driven onto the grouped pairs ("!AA")
 //   "$AA7"                 each output's diagnostic flag (1: abnormal), all normal here
 using System.Linq;
@@ -16,7 +16,7 @@ namespace AdamDeviceSim
 
         private string PairValues(int start, int count)
         {
-            return string.Concat(Enumerable.Range(0, 4).Select(p => Bits[start + 2 * p] == Bits[start + System.Math.Min(2 * p + 1, count - 1)] ? (Bits[start + 2 * p] ? "1" : "0") : "2"));
+            return string.Concat(Enumerable.Range(0, 4).Select(p => ReportedBit(start + 2 * p) == ReportedBit(start + System.Math.Min(2 * p + 1, count - 1)) ? (ReportedBit(start + 2 * p) ? "1" : "0") : "2"));   // InvertMask.cs
         }
 
         /// <summary>The reply to a grouping command of a 4150/4168, or null for the module's other answers.</summary>
