@@ -8,7 +8,7 @@
 //   POST /ctl/sensor/<the same>                   keeps the keys the body carries (an output's Val drives it)
 // A channel or object the module lacks gets 404.
 // Each channel applies what its configuration keeps (here and on the cloud side alike):
-//   di_config Inv 1    the input reads inverted
+//   di_config Inv 1    the input reads inverted (from the input as the module reports it, InvertMask.cs)
 //   di_config Md 1     a counter: di_value Val is its count (where Modbus has it, Counter4000.cs),
 //                      one up at each read of its di_value while started (Cnting 1); ClrCnt 1 clears it
 //   do_config Md       shown as the do_value's Md; in mode 1 (pulse output) a do_value Val is the
@@ -72,7 +72,7 @@ namespace AdamDeviceSim
             o["Md"] = (int?)cfg["Md"] ?? 0;
             if (kind == "di_value")
             {
-                o["Stat"] = Bits[ch] != ((int?)cfg["Inv"] == 1) ? 1 : 0;
+                o["Stat"] = ReportedBit(ch) != ((int?)cfg["Inv"] == 1) ? 1 : 0;   // InvertMask.cs
                 o["Cnting"] = Bits[32 + 4 * ch] ? 1 : 0;
                 o["Val"] = (int)o["Md"] == 1 ? (Regs[2 * ch + 1] << 16 | Regs[2 * ch]) : (int)o["Stat"];
                 return;
