@@ -943,7 +943,9 @@ namespace AdamNET
 			//2. Segment for UI thread locate areas
 			//   2a. Close active pages within the control
             this.SetActiveForm(null);
-			//   2b. Clear out nodes under selected node.
+			//   2b. Clear out nodes under selected node: select the device's adapter first, since the
+			//       search removes the device nodes and one left selected would read the emptied list.
+			treeView1.SelectedNode = treeView1.SelectedNode.Parent;
 			m_adamList.Clear();
 			m_adamNetList.Clear();//20130130, add net-adams also
 			//    2b. ReSearch and reload
@@ -979,7 +981,8 @@ namespace AdamNET
 			//2. Segment for UI thread locate areas
 			//   2a. Close active pages within the control
 			this.SetActiveForm(null);
-			//   2b. Clear out nodes under selected node.
+			//   2b. Clear out nodes under selected node: as above, the device's root is selected first.
+			treeView1.SelectedNode = treeView1.SelectedNode.Parent;
 			m_adamCloudList.Clear();
 			//    2b. ReSearch and reload
 			FormCloudSearch frmSearch = new FormCloudSearch(ref treeView1, ref m_adamCloudList, m_iTimeout[(int)TimeoutType.Search]);
