@@ -944,8 +944,10 @@ namespace AdamNET
 			//   2a. Close active pages within the control
             this.SetActiveForm(null);
 			//   2b. Clear out nodes under selected node: select the device's adapter first, since the
-			//       search removes the device nodes and one left selected would read the emptied list.
-			treeView1.SelectedNode = treeView1.SelectedNode.Parent;
+			//       search removes the device nodes and one left selected would read the emptied list
+			//       (a page that rebuilt the tree itself may have left a root selected: it stays).
+			if (treeView1.SelectedNode.Parent != null)
+				treeView1.SelectedNode = treeView1.SelectedNode.Parent;
 			m_adamList.Clear();
 			m_adamNetList.Clear();//20130130, add net-adams also
 			//    2b. ReSearch and reload
