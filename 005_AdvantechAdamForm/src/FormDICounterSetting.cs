@@ -410,12 +410,6 @@ namespace Advantech.AdamForm
 				cboKeepLastValue.Items.Add(GetEnumDescription(startupStatus));
 			}
 		}
-		/// <summary>Modules whose counter channels are channels of their own (configuration byte at the counter
-		/// start plus the channel): the ADAM-6051 variants; a derived page adds its family.</summary>
-		protected virtual bool HasCounterChannels
-		{
-			get { return m_Adam6000Type == Adam6000Type.Adam6051 || m_Adam6000Type == Adam6000Type.Adam26051; }
-		}
 		private string GetModuleName(Adam6000Type i_Adam6000Type)
 		{
 			string szName = "Unknown";
@@ -1079,9 +1073,10 @@ namespace Advantech.AdamForm
 					if (m_iType == 0){//DI
 						DigitalInput.ParseIOConfig(m_byConfig[m_iCh], out m_byMode, out m_bRecordLast, out m_bDigitalFilter, out m_bInvert);
 					}else{//counter
-						// Only modules with counter channels of their own are parsed here. For any other
+						// Only ADAM-6051 variants have counter channels parsed here. For any other
 						// module a counter form keeps m_byMode at its initial value.
-						if (HasCounterChannels){
+						if (m_Adam6000Type == Adam6000Type.Adam6051 || 
+							m_Adam6000Type == Adam6000Type.Adam26051){
 							cntStart = Counter.GetChannelStart(m_Adam6000Type);
 							Counter.ParseIOConfig(m_byConfig[cntStart+m_iCh], out m_byMode, 
 												out m_bRecordLast, out m_bDigitalFilter, out m_bInvert);
@@ -1135,7 +1130,8 @@ namespace Advantech.AdamForm
 				}else if (m_byMode == 0x04){//low freq meter
 					cbxDiMode.SelectedIndex = 4;
 				}
-			}else if (HasCounterChannels){
+			}else if (m_Adam6000Type == Adam6000Type.Adam6051 || 
+						m_Adam6000Type == Adam6000Type.Adam26051){
 				if (m_byMode == 0x01){//counter
 					cbxDiMode.SelectedIndex = 0;
 				}else{//low freq meter
@@ -1211,7 +1207,8 @@ namespace Advantech.AdamForm
 					panelFreqVal.Visible = true;
 				}
 			}else{//Counter
-				if (HasCounterChannels){
+				if (m_Adam6000Type == Adam6000Type.Adam6051 ||
+					m_Adam6000Type == Adam6000Type.Adam26051){
 					if (m_byMode == 0x01){//counter
 						panelSetting.Visible = true;
 						panelCntSetting.Visible = true;
@@ -1363,7 +1360,8 @@ namespace Advantech.AdamForm
 					}
 				}
 			}else{
-				if (HasCounterChannels){
+				if (m_Adam6000Type == Adam6000Type.Adam6051 ||
+					m_Adam6000Type == Adam6000Type.Adam26051){
 					if (m_byMode == 0x01){//counter
 						cntStart = Counter.GetChannelStart(m_Adam6000Type);
 						bFwVerChk = UtClass.ChkFwSup(ref adamUDP, 2.04f) == 1;
@@ -1636,7 +1634,8 @@ namespace Advantech.AdamForm
 					bRes = RefreshFrequencyValue();
 				}
 			}else{//Counter
-				if (HasCounterChannels){
+				if (m_Adam6000Type == Adam6000Type.Adam6051 ||
+					m_Adam6000Type == Adam6000Type.Adam26051){
 					if (m_byMode == 0x01){//counter
 						bRes = RefreshCounterValue();						
 					}else if (m_byMode == 0x04){//frequency
@@ -1775,7 +1774,8 @@ namespace Advantech.AdamForm
 							MessageBox.Show("Change DI mode failed!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 						}					
 					}else{//Counter
-						if (HasCounterChannels){
+						if (m_Adam6000Type == Adam6000Type.Adam6051 || 
+							m_Adam6000Type == Adam6000Type.Adam26051){
 							// Combo index 0 maps to counter mode 1, and index 1 to frequency mode
 							// 4.
 							if (cbxDiMode.SelectedIndex == 0){//counter
