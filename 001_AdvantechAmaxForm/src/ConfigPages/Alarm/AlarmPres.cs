@@ -254,7 +254,8 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
 
                 //step.3 read config from file and show config release to view
                 ReadAlarmSettingsFromConfigFile(dir + fileName, out List<AlarmSettingInfo> settings);
-                this.m_view.UpdateAlarmTable(settings);
+                if (settings != null)
+                    this.m_view.UpdateAlarmTable(settings);
             }
             else
             {
@@ -314,7 +315,7 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
 
         /// <summary>
         /// Parses the "IORelateList" object back into rows. Any exception stops parsing and is
-        /// swallowed, so the caller gets the rows read so far, possibly none, and no message. That
+        /// swallowed, and settings comes back null so the caller can treat the read as failed. That
         /// includes a rule whose group and slot are not in the live module lists, because FindIndex
         /// returns -1.
         /// </summary>
@@ -427,6 +428,7 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
             catch (Exception ex)
             {
                 var dumyMsg = ex.Message;
+                settings = null;
             }
         }
 
@@ -631,9 +633,11 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
             // Waits one second after enabling FTP before the first transfer, reusing the polling
             // interval value.
             Thread.Sleep(m_timerInterval);
+            bool transferred = true;
             if (!FtpHelper.CreateRemoteFolder(this.m_ecatSys.IpAddress, AlarmConfigRemotePath))
             {
                 this.m_view.ShowMessage(true, $"Failed to Create folder in Device");
+                transferred = false;
             }
             else
             if (!FtpHelper.TransferConfigFileToDevice(this.m_ecatSys.IpAddress, LocalFilePath, ConfigFileName,
@@ -641,16 +645,19 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                     ConfigFileName))
             {
                 this.m_view.ShowMessage(true, $"Failed to Transfer Config File to Device");
+                transferred = false;
             }
 
-            // FTP is turned off even when folder creation or upload failed. In that case only the
-            // error message shows, then execution still reaches the notify call and the Matched
+            // FTP is turned off even when folder creation or upload failed. In that case the
+            // error message shows and the method returns without the notify call or the Matched
             // status.
             if (!this.m_ecatSys.SetFtpState(false))
             {
                 this.m_view.ShowMessage(true, "Failed to SetFtpState to disable");
                 return;
             }
+            if (!transferred)
+                return;
 
             this.m_ecatSys.NotifyCheckAlarmConfig();
             this.m_view.ShowMessage(false, "Apply Config Successfully");
@@ -714,10 +721,12 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
             }
             Thread.Sleep(m_timerInterval);
             // A file that does not exist is not treated as a failure.
+            bool cleared = true;
             if (FtpHelper.CheckFileExisted(this.m_ecatSys.IpAddress, ConfigFileName, AlarmConfigRemotePath) &&
                 !FtpHelper.DeleteFileFromDevice(this.m_ecatSys.IpAddress, ConfigFileName, AlarmConfigRemotePath))
             {
                 this.m_view.ShowMessage(true, "Failed to Clear config file");
+                cleared = false;
             }
 
             if (!this.m_ecatSys.SetFtpState(false))
@@ -725,6 +734,8 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                 this.m_view.ShowMessage(true, "Failed to Set Ftp State to disable");
                 return;
             }
+            if (!cleared)
+                return;
 
             this.m_ecatSys.NotifyCheckAlarmConfig();
 
@@ -772,6 +783,11 @@ namespace Advantech.AmaxForm.ConfigPages.Alarm
                 if (CompareDeviceInfoWithFile(FileName, out List<FmDeviceInfo> deviceListNow) == true)
                 {
                     ReadAlarmSettingsFromConfigFile(FileName, out var settings);
+                    if (settings == null)
+                    {
+                        this.m_view.ShowMessage(true, "Failed to read alarm config from file");
+                        return;
+                    }
                     this.m_view.UpdateAlarmTable(settings);
                     this.m_view.ShowMessage(false, "Load config Successfully");
                 }
