@@ -176,7 +176,7 @@ namespace Advantech.AmaxForm.ConfigPages
                     
                     // A zero interval means the instances are packed in one object. For bit data,
                     // 10 instances give 2 indexes (10/8 = 1, remainder 2 adds one), a sub-index
-                    // end of start+1, and 10 bits total, stored as 10/8 = 1 byte.
+                    // end of start+1, and 10 bits total, rounded up to 2 bytes.
                     if (newEntry.paraInterval == 0)
                     {
                         if (entry.BitSize == 1)
@@ -198,7 +198,7 @@ namespace Advantech.AmaxForm.ConfigPages
                             // Instances are folded into one entry here, so the count is reset to 1
                             // after the size is computed.
                             newEntry.instantCount = 1;
-                            newEntry.totalDataSize = newEntry.instantDataSize / 8;
+                            newEntry.totalDataSize = (newEntry.instantDataSize + 7) / 8;
                         }
                         else
                         {
@@ -257,14 +257,12 @@ namespace Advantech.AmaxForm.ConfigPages
 	                    newEntry.indexEnd = newEntry.indexStart;
 	                    newEntry.indexSubEnd = newEntry.indexSubStart + (uint)function.auxiliaryKeyList.Count - 1;
                     }
-                    // Bit keys always add one byte, even when the bit count is already a multiple
-                    // of 8: 8 keys give 8/8 + 1 = 2 bytes.
+                    // Bit keys are rounded up to whole bytes: 8 keys give 1 byte, 9 keys 2 bytes.
                     if (entry.BitSize == 1)
                     {
                         newEntry.dataSizePerKey = (uint)entry.BitSize;
                         uint totalsize = (uint)((long)(newEntry.dataSizePerKey) * deviceViewFunc.auxiliaryKeyList.LongCount());
-                        uint dataBytes = ((uint)(totalsize)) / 8;
-                        dataBytes++;
+                        uint dataBytes = ((uint)(totalsize) + 7) / 8;
                         newEntry.instantDataSize = dataBytes * 8;
                         newEntry.totalDataSize = (newEntry.instantDataSize / 8) *  newEntry.instantCount;
                     }
