@@ -232,11 +232,11 @@ namespace Advantech.AmaxForm.ConfigPages
                                         if (matchedFunction.functionType == FunctionType.EightBitAlignedKey)
                                         {
                                             // For eight-bit aligned keys the keys are packed and
-                                            // then padded to bytes. The +1 is added even when the
-                                            // bits already fill whole bytes: for example 8 keys of
-                                            // 1 bit gives 8/8 + 1 = 2 bytes, so instantDataSize is
+                                            // then rounded up to whole bytes: for example 8 keys
+                                            // of 1 bit gives 1 byte, so instantDataSize is 8, and
+                                            // 9 keys of 1 bit gives 2 bytes, so instantDataSize is
                                             // 16.
-                                            uint tempInstantDataSize = ((flexKey.dataSizePerKey * (uint)matchedFunction.auxiliaryKeyList.Count) / 8) + 1;
+                                            uint tempInstantDataSize = ((flexKey.dataSizePerKey * (uint)matchedFunction.auxiliaryKeyList.Count) + 7) / 8;
                                             flexKey.instantDataSize = tempInstantDataSize * 8;
                                         }
                                         else
