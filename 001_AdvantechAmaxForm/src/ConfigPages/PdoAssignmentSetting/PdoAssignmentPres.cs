@@ -269,13 +269,16 @@ namespace Advantech.AmaxForm.ConfigPages.PdoAssignmentSetting
 				m_view.ShowMessage("Failed to SetFtpState to enable", true);
 				return false;
 			}
+			bool uploaded = true;
 			if (!FtpHelper.CreateRemoteFolder(m_ecatSys.IpAddress, "/ENI"))
 			{
 				m_view.ShowMessage("Failed to Create folder in Device", true);
+				uploaded = false;
 			}
 			else if (!FtpHelper.TransferConfigFileToDevice(m_ecatSys.IpAddress, filePath,fileName, "/ENI", fileName))
 			{
 				m_view.ShowMessage("Failed to Transfer Config File to Device", true);
+				uploaded = false;
 			}
 			// Runs after the upload attempt and before FTP is switched off again.
 			m_ecatSys.SyncSystemMemory();
@@ -284,6 +287,8 @@ namespace Advantech.AmaxForm.ConfigPages.PdoAssignmentSetting
 				m_view.ShowMessage("Failed to SetFtpState to disable", true);
 				return false;
 			}
+			if (!uploaded)
+				return false;
 			m_view.ShowMessage("Update Succesfully", false);
 			// The Modbus table is cleared and the rescan raised only on this path, after FTP is
 			// disabled.
