@@ -255,15 +255,18 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
             // Pause for one second after enabling FTP, before the first FTP request is sent.
             System.Threading.Thread.Sleep(1000);
 
-            // A failed folder creation skips the upload. Either failure is only reported, and the
-            // steps below still run.
+            // A failed folder creation skips the upload. Either failure is reported, FTP is still
+            // disabled, and the group is not marked Matched.
+            bool uploaded = true;
             if (FtpHelper.CreateRemoteFolder(m_ecatSys.IpAddress, FsvConfigRemotePath) == false)
             {
                 m_view.ShowMessage(true, "Failed to Create folder in Device");
+                uploaded = false;
             }
             else if (FtpHelper.TransferConfigFileToDevice(m_ecatSys.IpAddress, tempPath, localFileName, FsvConfigRemotePath, localFileName) == false)
             {
                 m_view.ShowMessage(true, "Failed to Transfer Config File to Device");
+                uploaded = false;
             }
             // SyncSystemMemory runs while FTP is still enabled, whether or not the upload
             // succeeded.
@@ -273,9 +276,13 @@ namespace Advantech.AmaxForm.ConfigPages.TcpWatchDogFsv
                 m_view.ShowMessage(true, "Failed to SetFtpState to disable");
                 return;
             }
+            if (!uploaded)
+            {
+                return;
+            }
             
-            // Reached only if FTP was disabled successfully. Only then is the group marked Matched
-            // and the pending-changes state reset.
+            // Reached only if the upload succeeded and FTP was disabled successfully. Only then is
+            // the group marked Matched and the pending-changes state reset.
             FsvApplyConfig(groupId);
             m_view.UpdateTopologyStatus(TcpWatchDogFsvState.Matched.ToString());
             m_view.ResetFsvModificationState();
