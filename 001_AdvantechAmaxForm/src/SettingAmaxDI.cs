@@ -87,7 +87,7 @@ namespace Advantech.AmaxForm
         {
             gbxDigitalFilter.Visible = bVisible;
             // The module group holds only the filter group, so it is shown or hidden with it.
-            gbxModuleSetting.Visible = gbxDigitalFilter.Visible;
+            gbxModuleSetting.Visible = bVisible;
         }
 
         /// <summary>
