@@ -396,6 +396,8 @@ namespace Advantech.AmaxForm
             if (strVal.Length == 0)
             {
                 ShowErrorMessage(true, "Error", "Illegal value!");
+                if (SetTimerEnable != null)
+                    SetTimerEnable(true);
                 return;
             }
             try
@@ -406,6 +408,8 @@ namespace Advantech.AmaxForm
                 if (fUpperRange - fLowerRange == 0)
                 {
                     ShowErrorMessage(true, "Error", "GetRangeHighLow() failed!");
+                    if (SetTimerEnable != null)
+                        SetTimerEnable(true);
                     return;
                 }
 
@@ -418,6 +422,8 @@ namespace Advantech.AmaxForm
                                                      + " ~ "
                                                      + fUpperRange
                                                      + "."));
+                    if (SetTimerEnable != null)
+                        SetTimerEnable(true);
                     return;
                 }
 
@@ -434,6 +440,8 @@ namespace Advantech.AmaxForm
                     string msg = AmaxHelper.BuildErrorMessage("Change current value", err);
                     ShowErrorMessage(true, "Error", msg);
 
+                    if (SetTimerEnable != null)
+                        SetTimerEnable(true);
                     return;
                 }
 
@@ -441,6 +449,8 @@ namespace Advantech.AmaxForm
             catch (Exception err)
             {
                 ShowErrorMessage(true, "Exception", err.ToString());
+                if (SetTimerEnable != null)
+                    SetTimerEnable(true);
                 return;
             }
 
