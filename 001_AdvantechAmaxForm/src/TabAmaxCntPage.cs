@@ -147,11 +147,13 @@ namespace Advantech.AmaxForm
         /// </summary>
         int[] m_iCntMode = null;
         /// <summary>
-        /// This array is written by both RefreshDigitalFilter and RefreshFreqInputSetting.
-        /// Whichever ran last decides what the filter combo, the frequency input combo and the
-        /// saved Filter and FrequencyInput values show.
+        /// Frequency input source per channel, written by RefreshFreqInputSetting.
         /// </summary>
         int[] m_iFreqInput = null;
+        /// <summary>
+        /// Digital filter per channel, written by RefreshDigitalFilter.
+        /// </summary>
+        int[] m_iFilter = null;
 
         int[] m_iCntZpinPolarity = null;
         int[] m_iCntLpinPolarity = null;
@@ -284,6 +286,7 @@ namespace Advantech.AmaxForm
             UInt32 count = CounterModule.GetChannelCount();
             m_iCntMode = new int[count];
             m_iFreqInput = new int[count];
+            m_iFilter = new int[count];
 
             m_bCntZpinEnable = new bool[count];
             m_bCntLpinEnable = new bool[count];
@@ -410,8 +413,9 @@ namespace Advantech.AmaxForm
                 m_fieldIndexMap.Add((int)FieldDefine.COMPARE_OFFSET_DONE, colIndex++);
                 m_fieldIndexMap.Add((int)FieldDefine.COMPARE_ENABLE_DONE, colIndex++);
                 // ENABLE_PULSE_TRAIN_OUTPUT is also added by the pulse-train block. If both
-                // features are supported, this Add throws ArgumentException on a duplicate key.
-                m_fieldIndexMap.Add((int)FieldDefine.ENABLE_PULSE_TRAIN_OUTPUT, colIndex++);
+                // features are supported, the column added there is shared.
+                if (!m_isPulseTrainOutputSupported)
+                    m_fieldIndexMap.Add((int)FieldDefine.ENABLE_PULSE_TRAIN_OUTPUT, colIndex++);
             }
             if (m_isReversionOfRotationSupported)
             {
@@ -1298,9 +1302,8 @@ namespace Advantech.AmaxForm
             if (ret == AmaxErr.AmaxSuccess)
             {
                 RefreshCntZPinSetting();
-                // Uses the selected channel even after an apply-all. With no selection the index
-                // is -1 and indexing the cache throws.
-                int curChannel = m_infoDataView.SelectedRootNodeIndex;
+                // Uses the selected channel, or channel 0 after an apply-all with no selection.
+                int curChannel = Math.Max(m_infoDataView.SelectedRootNodeIndex, 0);
                 int curComboboxIdx = Array.IndexOf(polarity, m_iCntZpinPolarity[curChannel]);
                 bool bCurZpinEnable = m_bCntZpinEnable[curChannel];
                 string szZFunction = m_CntZpinFunction[curChannel].ToString();
@@ -1355,7 +1358,7 @@ namespace Advantech.AmaxForm
             if (ret == AmaxErr.AmaxSuccess)
             {
                 RefreshCntLPinSetting();
-                int curChannel = m_infoDataView.SelectedRootNodeIndex;
+                int curChannel = Math.Max(m_infoDataView.SelectedRootNodeIndex, 0);
                 int curComboboxIdx = Array.IndexOf(polarity, m_iCntLpinPolarity[curChannel]);
                 bool bCurLpinEnable = m_bCntLpinEnable[curChannel];
                 string szLPinFunction = m_CntLpinFunction[curChannel].ToString();
@@ -2163,7 +2166,7 @@ namespace Advantech.AmaxForm
                 uint count = m_amaxCntModule.GetChannelCount();
                 for (int i = 0; i < count; i++)
                 {
-                    ret = m_amaxCntModule.GetInputFilter(i, ref m_iFreqInput[i]);
+                    ret = m_amaxCntModule.GetInputFilter(i, ref m_iFilter[i]);
                     if (ret != AmaxErr.AmaxSuccess)
                         break;
                 }
@@ -2186,7 +2189,7 @@ namespace Advantech.AmaxForm
                     for (int i = 0; i < val.Length; i++)
                     {
                         //get combobox idx from polarity value.
-                        int iCurIdx = Array.IndexOf(mode, m_iFreqInput[i]);
+                        int iCurIdx = Array.IndexOf(mode, m_iFilter[i]);
                         if (iCurIdx == -1)
                         {
                             ShowMesageByMessageBox(true, "Error", "The value of GetInputFilter is incorrect");
@@ -2378,7 +2381,7 @@ namespace Advantech.AmaxForm
 
             //Filter Selection
             CounterModule.GetInputFilterEnum(out enumString, out enumValue);
-            int iFilterCombIdx = Array.IndexOf(enumValue, m_iFreqInput[channel]);
+            int iFilterCombIdx = Array.IndexOf(enumValue, m_iFilter[channel]);
 
             //Get Z Pin Polarity
             CounterModule.GetZPinPolarityEnum(out enumString, out zPinPolarityValue);
@@ -2814,9 +2817,8 @@ namespace Advantech.AmaxForm
                 moduleIOConfig.Cnt.ChannelStatus[i] = new CntChannelStatus();
                 moduleIOConfig.Cnt.ChannelStatus[i].ChannelNum = i;
                 moduleIOConfig.Cnt.ChannelStatus[i].Mode = m_iCntMode[i];
-                // Filter is copied from the cache shared with the frequency input, so it holds
-                // whichever of the two was read last. Here RefreshDigitalFilter runs last.
-                moduleIOConfig.Cnt.ChannelStatus[i].Filter = m_iFreqInput[i];
+                // Filter is copied from the digital filter cache.
+                moduleIOConfig.Cnt.ChannelStatus[i].Filter = m_iFilter[i];
                 moduleIOConfig.Cnt.ChannelStatus[i].SetValue = m_uiCntSetValue[i];
                 if (m_isCntBoundarySupported)
                 {
