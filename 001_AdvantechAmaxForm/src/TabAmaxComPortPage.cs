@@ -226,9 +226,9 @@ namespace Advantech.AmaxForm
         }
 
         /// <summary>
-        /// Maps the three combo box texts back to a data frame. The return value is the position in
-        /// the enum string array, not the paired value from valueArray, so SetDataFrame receives a
-        /// list index. Returns -1 when no entry matches or the enum cannot be read.
+        /// Maps the three combo box texts back to a data frame. The return value is the paired
+        /// value from valueArray for the matching enum string, which SetDataFrame expects.
+        /// Returns -1 when no entry matches or the enum cannot be read.
         /// </summary>
         private int GetDataFrameId(string dataBitsStr, string stopBitsStr, string parityStr)
         {
@@ -242,7 +242,7 @@ namespace Advantech.AmaxForm
                     {
                         if (dataBits == dataBitsStr && stopBits == stopBitsStr && parity == parityStr)
                         {
-                            return i;
+                            return valueArray[i];
                         }
                     }
                 }
