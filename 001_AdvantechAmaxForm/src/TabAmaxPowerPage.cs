@@ -400,18 +400,26 @@ namespace Advantech.AmaxForm
                     EcatSubDevice subDevice = m_eCatSys.GetEcatSubDevice(m_slaveId);
 
                     int pdoStartIdx = 0;
-                    // Same offset rule as InitFieldForAmax5072Module: the local input block plus
-                    // the input sizes of lower-numbered sub-devices.
-                    pdoStartIdx += System.Runtime.InteropServices.Marshal.SizeOf(typeof(Amax5072HelperFunc.Amax5072LocalInput));
-                    for (int idx = 0; idx < m_slaveId; idx++)
+                    List<EcatOdEntry> amax5072EcatOdEntryList = null;
+                    if (m_slaveId == LocalSlaveId)
                     {
-                        pdoStartIdx += m_eCatSys.GetEcatSubDevice(idx).Pdo.GetInputSize();
+                        Amax5072HelperFunc.GenerateAmax5072LocalIOPdoList(AmaxHelper.DataSourceType.PdoInput, out amax5072EcatOdEntryList);
+                    }
+                    else
+                    {
+                        // Same offset rule as InitFieldForAmax5072Module: the local input block plus
+                        // the input sizes of lower-numbered sub-devices.
+                        pdoStartIdx += System.Runtime.InteropServices.Marshal.SizeOf(typeof(Amax5072HelperFunc.Amax5072LocalInput));
+                        for (int idx = 0; idx < m_slaveId; idx++)
+                        {
+                            pdoStartIdx += m_eCatSys.GetEcatSubDevice(idx).Pdo.GetInputSize();
+                        }
                     }
 
                     string fieldNameStr = diRootName;
                     EcatOdEntry entry;
 
-                    entry = subDevice.Pdo.GetInPdoOdEntry(fieldNameStr);
+                    entry = (m_slaveId == LocalSlaveId) ? GetAmax5072LocalIoEcatOdEntry(amax5072EcatOdEntryList, fieldNameStr) : subDevice.Pdo.GetInPdoOdEntry(fieldNameStr);
 
                     if (entry != null)
                     {
@@ -643,6 +651,7 @@ namespace Advantech.AmaxForm
                 uint channelCount = m_pwrInterface.GetChannelCount();
 
                 this.m_infoDataView.DataListTreeView.BeginUpdate();
+                try
                 {
                     UpdateCurrentData(m_settingPwrView, ref powerInputData);
                     UpdateVoltage1Data(m_settingPwrView, ref powerInputData);
@@ -654,7 +663,10 @@ namespace Advantech.AmaxForm
                         UpdateDiData(m_settingPwrView, ref powerInputData);
                     }
                 }
-                this.m_infoDataView.DataListTreeView.EndUpdate();
+                finally
+                {
+                    this.m_infoDataView.DataListTreeView.EndUpdate();
+                }
 
                 return true;
             }
