@@ -64,7 +64,7 @@ namespace Advantech.Cloud.CommonConfigForm.TabFirmware
         private void btnApply_Click(object sender, EventArgs e)
         {
             // The path box is read-only and filled only by Browse, so this check also ensures
-            // openFileDialog1 exists before FilePath reads it.
+            // a file was chosen before FilePath reads it.
             if (string.IsNullOrEmpty(txtFilePath.Text))
             {
                 MessageBox.Show("Please select a file first.", "Infomation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -93,7 +93,7 @@ namespace Advantech.Cloud.CommonConfigForm.TabFirmware
 
             this.FileName = txtFileName.Text;
             this.Description = txbDescription.Text;
-            this.FilePath = openFileDialog1.FileName;
+            this.FilePath = txtFilePath.Text;
             this.Close();
         }
     }
