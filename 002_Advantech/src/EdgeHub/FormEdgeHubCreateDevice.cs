@@ -69,7 +69,7 @@ namespace Advantech.EdgeHub
             if (orgList.Count == 0)
             {
                 MessageBox.Show("No organization found. Please check if the account status is correct.");
-                Close();
+                Load += (sender, e) => Close();
                 return;
             }
 
