@@ -378,10 +378,9 @@ namespace Advantech.EdgeHub.Library
 
         public async Task<bool> HttpSetTenantAsync(int tenantIdx)
         {
-            // Only the upper bound is checked. A negative index is stored in m_selctedTenantIndex
-            // before the list lookup throws, leaving a negative selection that the "== -1" checks
-            // elsewhere do not catch unless it is exactly -1.
-            if (tenantIdx >= m_tenant.Count)
+            // An index outside the tenant list, negative or too large, is rejected before
+            // anything is stored in m_selctedTenantIndex.
+            if (tenantIdx < 0 || tenantIdx >= m_tenant.Count)
             {
                 return false;
             }
@@ -438,9 +437,9 @@ namespace Advantech.EdgeHub.Library
                 return false;
             }
 
-            // Only the upper bound is checked; a negative orgIdx passes and makes the Org indexer
-            // throw. The same applies in HttpGetDeviceCredentialAsync and HttpCreateDeviceAsync.
-            if (orgIdx >= m_tenant[m_selctedTenantIndex].Org.Count)
+            // An orgIdx outside the Org list, negative or too large, returns false. The same
+            // applies in HttpGetDeviceCredentialAsync and HttpCreateDeviceAsync.
+            if (orgIdx < 0 || orgIdx >= m_tenant[m_selctedTenantIndex].Org.Count)
             {
                 return false;
             }
@@ -859,7 +858,7 @@ namespace Advantech.EdgeHub.Library
                 return false;
             }
 
-            if (orgIdx >= m_tenant[m_selctedTenantIndex].Org.Count)
+            if (orgIdx < 0 || orgIdx >= m_tenant[m_selctedTenantIndex].Org.Count)
             {
                 return false;
             }
@@ -1018,7 +1017,7 @@ namespace Advantech.EdgeHub.Library
                 return false;
             }
 
-            if (orgIdx >= m_tenant[m_selctedTenantIndex].Org.Count)
+            if (orgIdx < 0 || orgIdx >= m_tenant[m_selctedTenantIndex].Org.Count)
             {
                 return false;
             }
