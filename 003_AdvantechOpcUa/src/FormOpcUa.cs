@@ -402,8 +402,8 @@ namespace Advantech.OpcUa
         }
         /// <summary>
         /// Builds a REST session keyed by the module MAC, in colon-separated form such as
-        /// 00:D0:C9:11:22:33, and attaches a certificate view to the Cert tab. Each call adds
-        /// another control to the tab, so repeated ReInitialize calls add more views.
+        /// 00:D0:C9:11:22:33, and attaches a certificate view to the Cert tab. Each call replaces
+        /// the previous view on the tab, so repeated ReInitialize calls keep a single view.
         /// </summary>
         private void SetupCertificateManagement()
         {
@@ -417,6 +417,12 @@ namespace Advantech.OpcUa
             var adamRestfulSessMgr = new DeviceSessionManager();
             adamRestfulSessMgr.CreateSession(mMacAddress, mUdpIp, adamRestfulClient, 0);
 
+            if (m_settingCertificate != null)
+            {
+                m_settingCertificate.RestartModule -= RestartModule;
+                tabPageCert.Controls.Remove(m_settingCertificate);
+                m_settingCertificate.Dispose();
+            }
             m_settingCertificate = new SettingCertificate(m_storePathBase, m_statusBarMain);
             m_settingCertificate.RestartModule += RestartModule;
             tabPageCert.Controls.Add(m_settingCertificate);
