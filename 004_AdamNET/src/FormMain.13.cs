@@ -305,8 +305,10 @@ namespace AdamNET
             Rectangle rec = new Rectangle(0, 0, frm.Width, frm.Height);
             LinearGradientBrush lgbrush = new LinearGradientBrush(frm.DisplayRectangle, Color.White, Color.LightGray, 110f);
             bufferedGraphics.Graphics.FillRectangle(lgbrush, rec);
+            lgbrush.Dispose();
             // Renders to a fresh Graphics from CreateGraphics, not to e.Graphics.
-            bufferedGraphics.Render(frm.CreateGraphics());
+            using (Graphics frmGraphics = frm.CreateGraphics())
+                bufferedGraphics.Render(frmGraphics);
             bufferedGraphics.Dispose();
         }
 
