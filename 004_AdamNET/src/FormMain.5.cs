@@ -170,6 +170,7 @@ namespace AdamNET
                         if (!this.adamCtl.OpenDevice())
                         {
                             int num = (int)MessageBox.Show("Failed to open Apax-5000 device driver!", "Error");
+                            this.adamCtl = (AdamControl)null;
                             return;
                         }
                     }
@@ -192,6 +193,7 @@ namespace AdamNET
                         if (!this.m_adamModbusSocket.Connect(strIP, System.Net.Sockets.ProtocolType.Tcp, 502))
                         {
                             int num = (int)MessageBox.Show("Connecting to coupler failed!", "Error");
+                            this.m_adamModbusSocket = (AdamSocket)null;
                             return;
                         }
                     }
@@ -386,9 +388,10 @@ namespace AdamNET
                 if (this.m_adamUDP.AdamTransaction(pszSend1, out pszRecvStr1) && pszRecvStr1.Length > 7 && pszRecvStr1.Substring(0, 3) == ">01")
                 {
                     int expectedTotalLen = int.Parse(pszRecvStr1.Substring(3, 4), System.Globalization.NumberStyles.HexNumber);
-                    // timeout1 is not reset between attempts, so a failed partial download is
-                    // still in it when the next attempt appends. The empty-string assignments
-                    // after the loop keep that partial text from being returned.
+                    // timeout1 is reset before each attempt, so a failed partial download is
+                    // not carried into the next attempt. The empty-string assignments
+                    // after the loop keep partial text from being returned.
+                    timeout1 = string.Empty;
                     flag = this.DownloadModbusAddrGetData(expectedTotalLen, ref timeout1);
                     if (flag)
                         break;
@@ -446,10 +449,10 @@ namespace AdamNET
             int num1 = 3;
             for (int index = 0; index < num1; ++index)
             {
-                if (this.m_adamUDP.AdamTransaction(str1, out pszRecvStr))
+                if (this.m_adamUDP.AdamTransaction(str1, out pszRecvStr) && pszRecvStr.Length >= 11)
                 {
                     // The ID is the eight hex characters after the three-character reply prefix. A
-                    // reply shorter than 11 characters throws here.
+                    // reply shorter than 11 characters counts as a failed attempt.
                     num = ulong.Parse(pszRecvStr.Substring(3, 8), System.Globalization.NumberStyles.AllowHexSpecifier);
                     break;
                 }

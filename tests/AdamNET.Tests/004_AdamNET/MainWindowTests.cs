@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -155,6 +156,32 @@ namespace AdamNET.Tests.Part004
             Assert.Equal("ADAM-6017:", status.Items[0].Text);
             Assert.Equal(new[] { "Ch-0", "Ch-7", "Average" }, new[] { node.Nodes[0].Text, node.Nodes[7].Text, node.Nodes[8].Text });
             active.Dispose();
+        }
+
+        [Fact]
+        public void ModbusTableDownloadRetriedAfterABrokenTransferGivesTheWholeTable()
+        {
+            const string xml = "<Modbus><ref0x><Base>17</Base></ref0x></Modbus>";
+            Func<string, string> withSum = r => r + (r.Sum(c => (int)c) & 0xFF).ToString("X2");
+            int chunk = 0;
+            bool broken = false;
+            using (UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                // The first transfer stops after one chunk; the retry sends the whole table.
+                AdamSocket udp = AdamNET.Tests.AdvantechAdamForm.EthernetModulePagesTests.Module(device, cmd =>
+                {
+                    if (cmd == "$01UMBINIT") { chunk = 0; return withSum(">01" + xml.Length.ToString("X4")); }
+                    if (chunk == 1 && !broken) { broken = true; return "?01"; }
+                    if (chunk * 16 >= xml.Length) { string sum = xml.Sum(c => (int)c).ToString("X4"); return withSum(">01FFFF" + sum.Substring(sum.Length - 4)); }
+                    string part = xml.Substring(chunk * 16, Math.Min(16, xml.Length - chunk * 16));
+                    return withSum(">01" + (chunk++).ToString("X2") + part.Length.ToString("X2") + part);
+                });
+                object main = FormatterServices.GetUninitializedObject(typeof(FormMain));
+                typeof(FormMain).GetField("m_adamUDP", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, udp);
+                Assert.Equal(xml, typeof(FormMain).GetMethod("DownloadModbusAddrViaUdp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null));
+                Assert.True(broken);
+                udp.Disconnect();
+            }
         }
     }
 }
