@@ -116,7 +116,7 @@ namespace Advantech.AdamForm.Adam200.Adam250PN
                         m_doValue[i] = ((value[0] & (1 << i)) != 0);
                         if (m_opMode[i] == (int)DioOperationMode.DoMode)
                         {
-                            m_overallView.RefreshDiValue(i, m_doValue[i], (m_isChlErrorAlarm[i] && m_errorToggle), (m_isChlMaintainAlarm[i] && m_errorToggle));
+                            m_overallView.RefreshDoValue(i, m_doValue[i], (m_isChlErrorAlarm[i] && m_errorToggle), (m_isChlMaintainAlarm[i] && m_errorToggle));
                         }
                     }
                 }
