@@ -265,6 +265,8 @@ namespace Advantech.AdamForm
         /// <summary>Get timestamp as DateTime (if parseable).</summary>
         public DateTime? TryParseTimestamp()
         {
+            if (T is DateTime)
+                return (DateTime)T;
             string timeStr = GetTimestampString();
             if (!string.IsNullOrEmpty(timeStr))
             {
