@@ -67,16 +67,16 @@ namespace Advantech.AdamForm
             NodeCollection pNodes = this.columnTreeViewChInfo.Nodes;
             for(int i = 0; i < pNodes.Count; i++)
             {
-                if(pNodes[i].Nodes[0].ToString() == root)
+                if(Convert.ToString(pNodes[i].GetDataByIdx(0)) == root)
                 {
                     pNode = pNodes[i];
                     break;
                 }
             }
-            if (pNode == null) return;
+            if (pNode == null) { this.columnTreeViewChInfo.EndUpdate(); return; }
 
             NodeCollection rowNodes = pNode.Nodes;
-            if (rowNodes.Count != rowsDataArray[0].Length) return;
+            if (rowNodes.Count != rowsDataArray.Length) { this.columnTreeViewChInfo.EndUpdate(); return; }
 
             if (pNode.Expanded)
             {
