@@ -251,8 +251,9 @@ namespace Advantech.AdamForm.AdamRestfulLib
                     // SessionExpired for the old one.
                     existingSession.Expired -= OnSessionExpired;
                     // Disposing the old session logs out and disposes its client before the new
-                    // session takes the key.
-                    existingSession.Dispose();
+                    // session takes the key, unless the new session reuses that same client.
+                    if (existingSession.RestfulClient != restfulClient)
+                        existingSession.Dispose();
                 }
 
                 // 建立新的會話
@@ -304,11 +305,9 @@ namespace Advantech.AdamForm.AdamRestfulLib
                 // 檢查是否為會話過期相關的錯誤
                 if (IsSessionExpiredError(ex, session.RestfulClient))
                 {
-                    // MarkAsExpired raises Expired, which this manager handles, and
-                    // OnSessionExpired is called again here, so subscribers are notified from both
-                    // paths.
+                    // MarkAsExpired raises Expired, which this manager handles, so subscribers
+                    // are notified through that path.
                     session.MarkAsExpired();
-                    OnSessionExpired(session, EventArgs.Empty);
                     throw new SessionExpiredException(macAddress, ex);
                 }
                 // Errors that do not look like expiry are rethrown unchanged and leave the session
@@ -338,7 +337,6 @@ namespace Advantech.AdamForm.AdamRestfulLib
                 if (IsSessionExpiredError(ex, session.RestfulClient))
                 {
                     session.MarkAsExpired();
-                    OnSessionExpired(session, EventArgs.Empty);
                     throw new SessionExpiredException(macAddress, ex);
                 }
                 throw;

@@ -75,5 +75,22 @@ namespace AdamNET.Tests.AdvantechAdamForm
             Assert.True(client.AccessControl.SetAccessControlSettings("{\"CtlMd\":0}"));
             Assert.Equal("POST http://127.0.0.1/ctl/AccessControl {\"CtlMd\":0}", http.Requests[1]);
         }
+
+        [Fact]
+        public void AnExpiredSessionIsReportedOnce()
+        {
+            // The module answers 401 once the login has lapsed; a call that then fails marks the session expired.
+            var http = new RecordingHttpClient { Status = 401 };
+            DeviceSessionManager sessions = SecureIoPagesTests.Sessions(http);
+            int reported = 0;
+            sessions.SessionExpired += (s, e) => reported++;
+
+            Assert.Throws<SessionExpiredException>(() => sessions.ExecuteWithSession("00:D0:C9:00:00:01", c =>
+            {
+                c.Sensor.GetProfileSettings(out JsonProfile profile);
+                return profile.Id;
+            }));
+            Assert.Equal(1, reported);
+        }
     }
 }
