@@ -45,6 +45,13 @@ namespace Advantech.AdamForm.AdamRestfulLib
                 return;
             }
 
+            m_view.TriggerRefreshSetting += View_OnTriggerRefreshSetting;
+            m_view.ApplyModbusSetting += View_OnApplySetting;
+
+            var session = SessionManager.GetSession(MacAddress);
+            // Apply is enabled only for an admin session. A missing session leaves it disabled.
+            m_view.ApplyModbusAddrEnabled = (session != null && session.LevelType == AccountLevelType.Admin);
+
             if (!profileResult.Success || profileResult.Data == null)
             {
                 m_view.ShowMessage(true, "Failed to initialize: " + profileResult.ErrorMessage);
@@ -60,13 +67,6 @@ namespace Advantech.AdamForm.AdamRestfulLib
             // Lengths are keyed by item name and built from the profile's DIn, DOn, AIn and AOn
             // counts. Later lookups depend on this table.
             this.m_modbusLengths = UtClass.InitialModbusLengthDictionary(iDIn, iDOn, iAIn, iAOn);
-
-            m_view.TriggerRefreshSetting += View_OnTriggerRefreshSetting;
-            m_view.ApplyModbusSetting += View_OnApplySetting;
-
-            var session = SessionManager.GetSession(MacAddress);
-            // Apply is enabled only for an admin session. A missing session leaves it disabled.
-            m_view.ApplyModbusAddrEnabled = (session != null && session.LevelType == AccountLevelType.Admin);
         }
 
 
