@@ -208,7 +208,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
         /// <summary>
         /// Gets the total number of accounts in the system
         /// </summary>
-        public int AccountCount => this.dataGridView1.Rows.Count;
+        public int AccountCount => this.dataGridView1.Rows.Count - (this.dataGridView1.NewRowIndex >= 0 ? 1 : 0);
 
         #endregion
 
