@@ -30,8 +30,8 @@ namespace Advantech.AdamForm.AdamRestfulLib
         public bool IsLogin => m_isLogin;
         public string UserName => m_userName;
         /// <summary>
-        /// Defaults to User and changes only when Login sees status 1 or 2, so a status 0 login
-        /// keeps whatever level was last assigned.
+        /// Defaults to User, is reset to User by Logout, and changes on Login only when status is
+        /// 1 or 2, so a status 0 login keeps the level held since the last logout.
         /// </summary>
         public AccountLevelType LevelType { get; set; } = AccountLevelType.User;
 
@@ -223,6 +223,7 @@ namespace Advantech.AdamForm.AdamRestfulLib
             m_advHttpClient.ClearCookies();
             m_isLogin = false;
             m_userName = string.Empty;
+            LevelType = AccountLevelType.User;
         }
 
         /// <summary>
@@ -633,7 +634,8 @@ namespace Advantech.AdamForm.AdamRestfulLib
         /// <summary>
         /// Gets the time remaining until the next synchronization.
         /// </summary>
-        public uint NextSync { get; }
+        [JsonProperty]
+        public uint NextSync { get; private set; }
     }
 
     /// <summary>
