@@ -294,7 +294,7 @@ namespace Advantech.AdamForm
         private string UrlEncodeMqttTopicPropertyBag(string szTopicName)
         {
             string szSearch = "/messages/events/";
-            int i = szTopicName.IndexOf(szSearch, StringComparison.OrdinalIgnoreCase);
+            int i = (szTopicName == null) ? -1 : szTopicName.IndexOf(szSearch, StringComparison.OrdinalIgnoreCase);
             string res = "";
             string szRetTopicName = szTopicName;
 
@@ -302,7 +302,10 @@ namespace Advantech.AdamForm
             {
                 res = szTopicName.Substring(i + szSearch.Length);
                 string encoded = HttpUtility.UrlEncode(res);
-                szRetTopicName = szTopicName.Replace(res, encoded);
+                if (res != "")
+                {
+                    szRetTopicName = szTopicName.Replace(res, encoded);
+                }
             }
             return szRetTopicName;
         }
@@ -524,7 +527,7 @@ namespace Advantech.AdamForm
                     {
                         bMqttTextEntered = true;
                     }
-                    if (!m_adamMqttConfig.SetPublishChannelSubMConfigAI(param.SubMsgAITypeCode.Trim()))
+                    if (!m_adamMqttConfig.SetPublishChannelSubMConfigAI((param.SubMsgAITypeCode ?? "").Trim()))
                     {
                         MessageBox.Show("Failed to set the subscribe AI type message.");
                         return;
@@ -536,7 +539,7 @@ namespace Advantech.AdamForm
                         {
                             bMqttTextEntered = true;
                         }
-                        if (!m_adamMqttConfig.SetPublishChannelSubTypeConfigAI(i, szVale.Trim()))
+                        if (!m_adamMqttConfig.SetPublishChannelSubTypeConfigAI(i, (szVale ?? "").Trim()))
                         {
                             MessageBox.Show("Failed to set the subscribe AI type topic. CH: " + i.ToString());
                             return;
@@ -550,7 +553,7 @@ namespace Advantech.AdamForm
                     {
                         bMqttTextEntered = true;
                     }
-                    if (!m_adamMqttConfig.SetPublishChannelSubMControlDO(param.DoMessageControl.Trim()))
+                    if (!m_adamMqttConfig.SetPublishChannelSubMControlDO((param.DoMessageControl ?? "").Trim()))
                     {
                         MessageBox.Show("Failed to set the subscribe DO control message.");
                         return;
@@ -562,7 +565,7 @@ namespace Advantech.AdamForm
                         {
                             bMqttTextEntered = true;
                         }
-                        if (!m_adamMqttConfig.SetPublishChannelSubTopicControlDO(i, szVale.Trim()))
+                        if (!m_adamMqttConfig.SetPublishChannelSubTopicControlDO(i, (szVale ?? "").Trim()))
                         {
                             MessageBox.Show("Failed to set Subscribe DO Control topic. CH: " + i.ToString() + ", The format of topic name is incorrect.");
                             return;
@@ -576,7 +579,7 @@ namespace Advantech.AdamForm
                     {
                         bMqttTextEntered = true;
                     }
-                    if (!m_adamMqttConfig.SetPublishChannelSubMAoControlMsg(param.AoMessageControl.Trim()))
+                    if (!m_adamMqttConfig.SetPublishChannelSubMAoControlMsg((param.AoMessageControl ?? "").Trim()))
                     {
                         MessageBox.Show("Failed to set the subscribe AO control message.");
                         return;
@@ -585,7 +588,7 @@ namespace Advantech.AdamForm
                     {
                         bMqttTextEntered = true;
                     }
-                    if (!m_adamMqttConfig.SetPublishChannelSubMAoConfigMsg(param.SubMsgAoTypeCode.Trim()))
+                    if (!m_adamMqttConfig.SetPublishChannelSubMAoConfigMsg((param.SubMsgAoTypeCode ?? "").Trim()))
                     {
                         MessageBox.Show("Failed to set the subscribe AO type message.");
                         return;
@@ -597,7 +600,7 @@ namespace Advantech.AdamForm
                         {
                             bMqttTextEntered = true;
                         }
-                        if (!m_adamMqttConfig.SetPublishChannelSubTypeAoConfig(i, szVale.Trim()))
+                        if (!m_adamMqttConfig.SetPublishChannelSubTypeAoConfig(i, (szVale ?? "").Trim()))
                         {
                             MessageBox.Show("Failed to set the subscribe AO type topic . CH: " + i.ToString());
                             return;
@@ -610,7 +613,7 @@ namespace Advantech.AdamForm
                         {
                             bMqttTextEntered = true;
                         }
-                        if (!m_adamMqttConfig.SetPublishChannelSubTopicAoControl(i, szVale.Trim()))
+                        if (!m_adamMqttConfig.SetPublishChannelSubTopicAoControl(i, (szVale ?? "").Trim()))
                         {
                             MessageBox.Show("Failed to set Subscribe AO Control topic. CH: " + i.ToString() + ", The format of topic name is incorrect.");
                             return;
