@@ -385,7 +385,7 @@ namespace Advantech.AdamForm
                 //urlDecode string
                 string strUrlDec = HttpUtility.UrlDecode(strUrlString);
                 //get the new topic
-                strTemp = (szTopicName.Replace(strUrlString, strUrlDec));
+                strTemp = (szTopicName.Substring(0, begin + strMsgTag.Length) + strUrlDec);
             }
             return strTemp;
         }

@@ -148,6 +148,22 @@ namespace AdamNET.Tests.AdvantechAdamForm
             }
         }
 
+        [Fact]
+        public void MqttAdvancedPageShowsAWillTopicEndingWithTheEventsPath()
+        {
+            using (UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                AdamSocket udp = Module(device, new List<string>(), new Dictionary<string, string> { { "%01GETMQTPCWT", "!devices/dev1/messages/events/" } });
+                using (AdamTCPLocal2Cloud page = CloudPage(udp))
+                {
+                    Advantech.IOUserCtl.SettinqMqttAdvanced advanced = (Advantech.IOUserCtl.SettinqMqttAdvanced)EthernetModulePagesTests.Field<TabPage>(page, "tabPageMqttAdv").Controls[0];
+                    Call(page, "RefreshAdvancedMqtt", advanced);
+                    Assert.Equal("devices/dev1/messages/events/", EthernetModulePagesTests.Field<TextBox>(advanced, "m_txtWillName").Text);
+                }
+                udp.Disconnect();
+            }
+        }
+
         private static FormAdamTCPLocal2 NetworkPage(AdamSocket udp, AdamInformation info)
         {
             FormAdamTCPLocal2 form = new FormAdamTCPLocal2();
