@@ -170,7 +170,7 @@ namespace Advantech.AdamForm
                 }
             }
 
-            if (m_Adam4000Type == Adam4000Type.Adam4150)
+            if (bRet && m_Adam4000Type == Adam4000Type.Adam4150)
             {
                 // Keep-last-value needs firmware 4.08 or later on the 4150 and 4.04 on the 4168.
                 // With older firmware m_bKeepLastValue is left as it was, possibly null, and the
@@ -190,7 +190,7 @@ namespace Advantech.AdamForm
                         bRet = false;
                 }
             }
-            else if (m_Adam4000Type == Adam4000Type.Adam4168)
+            else if (bRet && m_Adam4000Type == Adam4000Type.Adam4168)
             {
                 if (UtClass.ChkFwSup(ref adamCom, m_iAddr, 4.04f) == 1)
                 {
@@ -205,7 +205,7 @@ namespace Advantech.AdamForm
                         bRet = false;
                 }
             }
-            else if (m_Adam4000Type == Adam4000Type.Adam4055)
+            else if (bRet && m_Adam4000Type == Adam4000Type.Adam4055)
             {
                 // The 4055 reads its mask with no firmware check here. The save path calls this
                 // method for a 4055 only when the 4.01 check passes.
