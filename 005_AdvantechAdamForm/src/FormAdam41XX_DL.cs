@@ -319,16 +319,15 @@ namespace Advantech.AdamForm
                     if (txtVersion.Text.Substring(0, 1) == "A")
                     {
                         // Only the second character of the version is compared, as a string. Any
-                        // value from "2" upward takes this branch, so the "4" branch below is
-                        // reached only by characters that sort below "2", and those also sort
-                        // below "4".
-                        if (txtVersion.Text.Substring(1, 1).CompareTo("2") >= 0)
-                        {
-                            btnDownload.Tag = 2;
-                        }
-                        else if (txtVersion.Text.Substring(1, 1).CompareTo("4") >= 0)
+                        // value from "4" upward takes this branch, and values from "2" up to
+                        // below "4" take the next one.
+                        if (txtVersion.Text.Substring(1, 1).CompareTo("4") >= 0)
                         {
                             btnDownload.Tag = 4;
+                        }
+                        else if (txtVersion.Text.Substring(1, 1).CompareTo("2") >= 0)
+                        {
+                            btnDownload.Tag = 2;
                         }
                         else
                         {
