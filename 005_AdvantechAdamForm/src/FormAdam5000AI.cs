@@ -1916,9 +1916,15 @@ namespace Advantech.AdamForm
 				// channel 0.
 				this.cbxChannel.SelectedIndex = 0;
 
-				// Range codes come from the supported-range list by combo box index. This assumes
-				// cbxInputRange was filled from m_byRangeSupport in the same order.
-				r = m_byRangeSupport[idxRange];
+				// Range codes come by combo box index from the list cbxInputRange was filled from.
+				if (m_Adam5000Type == Adam5000Type._35017)
+				{
+					r = Convert.ToByte(AnalogInput.GetRangeCode(m_Adam5000Type, idxRange));
+				}
+				else
+				{
+					r = m_byRangeSupport[idxRange];
+				}
 
 				FormPrompt formPrompt = new FormPrompt();
 				formPrompt.label1.Text = "Set InputRange.....";
@@ -1997,7 +2003,14 @@ namespace Advantech.AdamForm
 			else
 			{
 				i = idxChannel;
-				r = m_byRangeSupport[idxRange];
+				if (m_Adam5000Type == Adam5000Type._35017)
+				{
+					r = Convert.ToByte(AnalogInput.GetRangeCode(m_Adam5000Type, idxRange));
+				}
+				else
+				{
+					r = m_byRangeSupport[idxRange];
+				}
 
 				if (r != m_byRange[i])
 				{
