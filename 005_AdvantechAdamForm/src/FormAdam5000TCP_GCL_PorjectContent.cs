@@ -633,8 +633,8 @@ namespace Advantech.AdamForm
             }
             else if (byInputType == (byte)RuleInputType.Rule)
             {
-                // The text shows idxRule - 1, not the rule number shown in the first column.
-                strInput = strSlot + "Rule" + Convert.ToString(idxRule - 1);
+                // The text shows idxRule, which is the number shown in the first column for the previous rule.
+                strInput = strSlot + "Rule" + Convert.ToString(idxRule);
             }
             else
             {
