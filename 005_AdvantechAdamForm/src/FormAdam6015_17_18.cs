@@ -2520,7 +2520,7 @@ namespace Advantech.AdamForm
                 if ((adamModbus != null) && (!adamModbus.Connected))
                 {
                     adamModbus.Disconnect();
-                    if (adamModbus.Connect(AdamType.Adam15000, adamModbus.GetIP(), ProtocolType.Tcp))
+                    if (adamModbus.Connect(AdamType.Adam6000, adamModbus.GetIP(), ProtocolType.Tcp))
                     {
                         m_statusBarMain.Items[1].BackColor = Color.Lime;
                         m_statusBarMain.Items[1].Text += "Reconnect() done.";
