@@ -1879,13 +1879,13 @@ namespace Advantech.AdamForm
             m_loopBase = PID_Loop.Loop0;
             // Both loop buffers are read up front so the label arrays hold values for either loop
             // before one is chosen.
+            m_pv1LblHigh = new float[2];
+            m_pv1LblLow = new float[2];
+            m_pv2LblHigh = new float[2];
+            m_pv2LblLow = new float[2];
             if(adamModbus.Pid().ModbusRefreshBuffer(PID_Loop.Loop0) && 
                 adamModbus.Pid().ModbusRefreshBuffer(PID_Loop.Loop1))
             {
-                m_pv1LblHigh = new float[2];
-                m_pv1LblLow = new float[2];
-                m_pv2LblHigh = new float[2];
-                m_pv2LblLow = new float[2];
 
                 // The label arrays are indexed by loop: [0] holds Loop0 and [1] holds Loop1.
                 m_pv1LblHigh[0] = adamModbus.Pid().GetBufferFloat(PID_Loop.Loop0, PID_Addr.PV1_HighLabel);
@@ -3306,7 +3306,12 @@ namespace Advantech.AdamForm
                     if(txtSV.Text.Length > 0 )
                     {
                         timer1.Enabled = false;
-                        float fValue = Convert.ToSingle(txtSV.Text);
+                        float fValue;
+                        if(!float.TryParse(txtSV.Text, out fValue))
+                        {
+                            timer1.Enabled = true;
+                            return;
+                        }
                         float fHigh;
                         float fLow;
                         string szTemp;
@@ -3405,7 +3410,12 @@ namespace Advantech.AdamForm
                     if(txtMV.Text.Length > 0 )
                     {
                         timer1.Enabled = false;
-                        float fMVValue = Convert.ToSingle(txtMV.Text);
+                        float fMVValue;
+                        if(!float.TryParse(txtMV.Text, out fMVValue))
+                        {
+                            timer1.Enabled = true;
+                            return;
+                        }
                         if(fMVValue >= 0.000f && fMVValue <= 100.0000f)
                         {
                             float fValue;
@@ -3481,7 +3491,12 @@ namespace Advantech.AdamForm
                     if(txtGraphHigh.Text.Length > 0 )
                     {
                         timer1.Enabled = false;
-                        float fValue = Convert.ToSingle(txtGraphHigh.Text);
+                        float fValue;
+                        if(!float.TryParse(txtGraphHigh.Text, out fValue))
+                        {
+                            timer1.Enabled = true;
+                            return;
+                        }
                         float fHigh;
                         float fLow;
                         float fSV;
@@ -3568,7 +3583,12 @@ namespace Advantech.AdamForm
                     if(txtGraphLow.Text.Length > 0 )
                     {
                         timer1.Enabled = false;
-                        float fValue = Convert.ToSingle(txtGraphLow.Text);
+                        float fValue;
+                        if(!float.TryParse(txtGraphLow.Text, out fValue))
+                        {
+                            timer1.Enabled = true;
+                            return;
+                        }
                         float fHigh;
                         float fLow;
                         float fSV;

@@ -65,10 +65,17 @@ namespace AdamNET.Tests.AdvantechAdamForm
 
                 sv.Text = "70";
                 enter.Invoke(form, new object[] { sv, new KeyPressEventArgs('\r') });
-                closer.Stop();
                 Assert.Equal(1, boxes);
                 Assert.Equal(70f, GetFloat(regs, PID_Addr.SP1_Value));
                 Assert.Equal("70.000", sv.Text);
+
+                // A lone minus sign is no number: Enter leaves the set point as it was and polling on.
+                sv.Text = "-";
+                enter.Invoke(form, new object[] { sv, new KeyPressEventArgs('\r') });
+                Assert.Equal(1, boxes);
+                Assert.Equal(70f, GetFloat(regs, PID_Addr.SP1_Value));
+                Assert.True(((Timer)typeof(FormAdam6022).GetField("timer1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Enabled);
+                closer.Stop();
             }
             socket.Disconnect();
         }
