@@ -375,6 +375,8 @@ namespace Advantech.AdamForm
             m_bPwdPass = false;
             m_UpdateForm = i_UpdateForm;
 
+            m_userCtlAoDiSetting = new UserCtl_AODISetting(this.m_Adam6000Type, m_iDiStart, ref this.m_statusBarMain,
+                ref adamUDP, ref this.adamModbus, this.timer1);
             InitialConstructor();
 
             // Fills the range caches over UDP alone so that SaveConfig has data without any Modbus
@@ -439,6 +441,8 @@ namespace Advantech.AdamForm
             m_bPwdPass = true;
             m_UpdateForm = this;
 
+            m_userCtlAoDiSetting = new UserCtl_AODISetting(this.m_Adam6000Type, m_iDiStart, ref this.m_statusBarMain,
+                ref adamUDP, ref adamModbus, this.timer1);
             InitialConstructor();
         }
         /// <summary>
