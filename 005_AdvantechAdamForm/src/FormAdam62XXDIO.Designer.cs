@@ -3027,7 +3027,7 @@ namespace Advantech.AdamForm
 							moduleTable.Rows.Add(moduleRow);
 							objDataSet.Tables.Add(moduleTable);
 							System.Data.DataTable WDTMaskTable = new System.Data.DataTable("WDTMask");
-							for (int i=0; i<8; i++)
+							for (int i=0; i<m_iDoTotal; i++)
 								WDTMaskTable.Columns.Add("Ch" + i.ToString());
 							moduleRow = WDTMaskTable.NewRow();
 							for (int i=0; i<WDTMaskTable.Columns.Count; i++)
@@ -3083,7 +3083,7 @@ namespace Advantech.AdamForm
 							if ( m_Adam6000Type != Adam6000Type.Adam6055 )
 							{
 								System.Data.DataTable DOTable = new System.Data.DataTable("DOConfig");
-								for (int i=0; i<m_byDIConfig.Length; i++)
+								for (int i=0; i<m_byDOConfig.Length; i++)
 									DOTable.Columns.Add("DO" + i.ToString());
 								System.Data.DataRow DORow = DOTable.NewRow();
 								for (int i=0; i<DOTable.Columns.Count; i++)
