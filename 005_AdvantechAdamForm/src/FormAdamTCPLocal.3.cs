@@ -130,8 +130,8 @@ namespace Advantech.AdamForm
                 this.gbxP2P_Basic.BringToFront();
 
                 // P2P is offered only for the device ID pairs listed here. Family 0x60 also needs
-                // firmware 3.01 or later, while family 0x61 has no version check. All other cases
-                // lock the page and return before any module query.
+                // firmware 3.01 or later, while families 0x61 and 0x62 have no version check. All
+                // other cases lock the page and return before any module query.
                 if (tmpAdamInfo.DeviceID[0] == 0x60)
                 {
                     if ((tmpAdamInfo.DeviceID[1] != 0x50) &&
@@ -162,7 +162,7 @@ namespace Advantech.AdamForm
                         return;
                     }
                 }
-                else if (tmpAdamInfo.DeviceID[0] == 0x61)
+                else if ((tmpAdamInfo.DeviceID[0] == 0x61) || (tmpAdamInfo.DeviceID[0] == 0x62))
                 {
                     if ((tmpAdamInfo.DeviceID[1] != 0x50) &&
                     (tmpAdamInfo.DeviceID[1] != 0x51) &&
@@ -432,7 +432,7 @@ namespace Advantech.AdamForm
                                         // Sub-item positions are fixed: 1 state, 2 period, 3 IP, 4
                                         // target channel, 5 module name, 6 deviation.
                                         // btnP2PApplyAdv_Click writes back by these indexes, so a
-                                        // failed channel read leaves its row with no sub-items.
+                                        // failed channel read fills its row with empty sub-items.
                                         this.listViewP2P_Adv.Items[iX].SubItems.Add("Yes");     //index 1
                                     }
                                     else
@@ -526,6 +526,10 @@ namespace Advantech.AdamForm
                                     // Failures are appended to the status text, so several failing
                                     // channels are listed together.
                                     m_statusBarMain.Items[2].Text = m_statusBarMain.Items[2].Text + "GetP2P_Config(Advanced:" + iX.ToString() + ") failed;";
+                                    for (int iY = 0; iY < 6; iY++)
+                                    {
+                                        this.listViewP2P_Adv.Items[iX].SubItems.Add(string.Empty);
+                                    }
                                 }
                             }// End for(iX = 0; iX < m_iChIndex; iX++)
                         } // End else
@@ -1036,6 +1040,10 @@ namespace Advantech.AdamForm
             // Changes here only update the row in the list for the selected source channel;
             // nothing is sent to the module. iCh is -1 if no channel is selected.
             int iCh = this.cbxChFromP2P_Adv.SelectedIndex;
+            if (iCh < 0)
+            {
+                return;
+            }
 
             if (this.chbxStateP2P_Adv.Checked == true)
             {
