@@ -554,8 +554,7 @@ namespace Advantech.AdamForm
         {
             try
             {
-                // If the text does not parse, the error box is shown and the default 502 is still
-                // compared and written.
+                // If the text does not parse, the error box is shown and nothing is written.
                 int inputPort = 502;
                 try
                 {
@@ -564,6 +563,7 @@ namespace Advantech.AdamForm
                 catch
                 {
                     MessageBox.Show("Invalid value!", "Error");
+                    return;
                 }
 
                 int oldValue = 0;
@@ -592,8 +592,7 @@ namespace Advantech.AdamForm
         {
             try
             {
-                // If the text does not parse, the error box is shown and the default 80 is still
-                // compared and written.
+                // If the text does not parse, the error box is shown and nothing is written.
                 int inputPort = 80;
                 try
                 {
@@ -602,6 +601,7 @@ namespace Advantech.AdamForm
                 catch
                 {
                     MessageBox.Show("Invalid value!", "Error");
+                    return;
                 }
 
                 int oldValue = 0;
