@@ -877,10 +877,15 @@ namespace Advantech.AdamForm
                 return;
             }
 
-            iHour = System.Convert.ToInt32(txtStreamHours.Text);
-            iMin = System.Convert.ToInt32(txtStreamMins.Text);
-            iSec = System.Convert.ToInt32(txtStreamSecs.Text);
-            iMSec = System.Convert.ToInt32(txtStreamMSecs.Text);
+            if (!int.TryParse(txtStreamHours.Text, out iHour) ||
+                !int.TryParse(txtStreamMins.Text, out iMin) ||
+                !int.TryParse(txtStreamSecs.Text, out iSec) ||
+                !int.TryParse(txtStreamMSecs.Text, out iMSec))
+            {
+                MessageBox.Show("Please enter numeric values!", "Error", MessageBoxButtons.OK,
+                    MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                return;
+            }
 
             // Only upper bounds are checked per field; milliseconds are not capped at 999, so 0 h
             // 0 min 1 s 1500 ms gives 2500 ms.
