@@ -526,10 +526,12 @@ namespace Advantech.AdamForm
                                     break;
                                 szXmlContent = szXmlContent + szRecv.Substring(7, szRecvLen);
                                 totalLen = totalLen + szRecvLen;
+                                continue;
                             }
                         }
                     }
                 }
+                break;
             }
             return isOK;
         }
@@ -580,6 +582,7 @@ namespace Advantech.AdamForm
                         if (szRecv.Substring(0, 3) == ">01")
                         {
                             expectedTotalLen = int.Parse(szRecv.Substring(3, 4), System.Globalization.NumberStyles.HexNumber);
+                            retString = string.Empty;
                             isOK = UploadModbusAddrGetData(expectedTotalLen, ref retString);
                             if(isOK)
                             {
@@ -666,12 +669,12 @@ namespace Advantech.AdamForm
             szCommand = "$" + adamUDP.Modbus().Address.ToString("X02") + "PD\r";
             for (int i = 0; i < retryIteration; i++)
             {
-                if (adamUDP.AdamTransaction(szCommand, out sRecv))
+                if (adamUDP.AdamTransaction(szCommand, out sRecv) && sRecv.Length >= 11 &&
+                    ulong.TryParse(sRecv.Substring(3, 8), System.Globalization.NumberStyles.AllowHexSpecifier, null, out ulTempRecvId))
                 {
                     // Characters 3 to 10 of the reply are the 8-hex-digit id of the module's
                     // current table. The cached m_XmlContent is reused only when this id equals
                     // the stored nonzero id.
-                    ulTempRecvId = ulong.Parse(sRecv.Substring(3, 8), System.Globalization.NumberStyles.AllowHexSpecifier);
                     // discard old dataset if it's not equal to received Id number
                     if (m_ReceiveUlongId != 0 && m_ReceiveUlongId == ulTempRecvId)
                     {
