@@ -958,7 +958,19 @@ namespace Advantech.AdamForm
                                 return;
                             }
 
-                            if (!GetXmlModuleId(xmlDocNew, out iNewModuleId))
+                            bool blnIdFound;
+
+                            try
+                            {
+                                blnIdFound = GetXmlModuleId(xmlDocNew, out iNewModuleId);
+                            }
+                            catch (FormatException)
+                            {
+                                iNewModuleId = 0;
+                                blnIdFound = false;
+                            }
+
+                            if (!blnIdFound)
                             {
                                 fsExsited.Close();
 
