@@ -167,18 +167,27 @@ namespace Advantech.AdamForm
                 // address mode each box is read as hex, so "1A" gives 26.
                 for(int j=0; j<6; j++)
                 {
-                    if(modeFlag == 0)
+                    try
                     {
-                        iData = Convert.ToInt32(m_txtSec[iIdx][j].Text);
-                        if(iData>255)
+                        if(modeFlag == 0)
                         {
-                            MessageBox.Show("The value is between 0~255.","Error", 
-                                MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
-                            return;
+                            iData = Convert.ToInt32(m_txtSec[iIdx][j].Text);
+                            if(iData>255)
+                            {
+                                MessageBox.Show("The value is between 0~255.","Error", 
+                                    MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                                return;
+                            }
                         }
+                        else
+                            iData = Convert.ToInt32(m_txtSec[iIdx][j].Text, 16);
                     }
-                    else
-                        iData = Convert.ToInt32(m_txtSec[iIdx][j].Text, 16);
+                    catch
+                    {
+                        MessageBox.Show("Invalid value!","Error", 
+                            MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                        return;
+                    }
 
                     Pwd_or_Mac[j] = Convert.ToByte(iData);
                 }
@@ -671,6 +680,7 @@ namespace Advantech.AdamForm
                 catch
                 {
                     MessageBox.Show("Invalid value!", "Error");
+                    return;
                 }
 
                 if(adamUDP.Configuration().SetDatastreamPort(iPort))
@@ -761,6 +771,7 @@ namespace Advantech.AdamForm
                     catch
                     {
                         MessageBox.Show("Invalid value!", "Error");
+                        return;
                     }
 
                     if (adamUDP.Configuration().SetEventTriggerPort(iPort))
@@ -789,6 +800,7 @@ namespace Advantech.AdamForm
                     catch
                     {
                         MessageBox.Show("Invalid value!", "Error");
+                        return;
                     }
 
                     if (stInformation.DeviceID[0] == 0x60)    //ADAM-6000 series
@@ -1030,6 +1042,7 @@ namespace Advantech.AdamForm
         /// </summary>
         private void dataGridView0X_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
+            e.Control.KeyPress -= new KeyPressEventHandler(EditingControl_KeyPress);
             if (dataGridView0X.CurrentCell.ColumnIndex == 2) //Desired Column
             {
                 e.Control.KeyPress += new KeyPressEventHandler(EditingControl_KeyPress);
@@ -1049,6 +1062,7 @@ namespace Advantech.AdamForm
 
         private void dataGridView4X_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
+            e.Control.KeyPress -= new KeyPressEventHandler(EditingControl_KeyPress);
             if (dataGridView4X.CurrentCell.ColumnIndex == 2) //Desired Column
             {
                 e.Control.KeyPress += new KeyPressEventHandler(EditingControl_KeyPress);

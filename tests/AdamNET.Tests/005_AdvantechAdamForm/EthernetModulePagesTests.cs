@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -85,6 +86,33 @@ namespace AdamNET.Tests.AdvantechAdamForm
                     Assert.True(Field<RadioButton>(form, "rbtnSecIP").Checked);
                     Assert.Equal(new[] { "10", "77", "0", "1" }, new[] { rows[0][0].Text, rows[0][1].Text, rows[0][2].Text, rows[0][3].Text });
                     Assert.All(rows, row => Assert.True(row[3].Visible && !row[4].Visible));
+                }
+                udp.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void EmptyDatastreamPortIsRefusedWithoutWritingAPort()
+        {
+            using (UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                System.Collections.Concurrent.ConcurrentQueue<string> sets = new System.Collections.Concurrent.ConcurrentQueue<string>();
+                AdamSocket udp = Module(device, cmd => { if (cmd.StartsWith("$01=")) sets.Enqueue(cmd); return "!01"; });
+                AdamInformation info = new AdamInformation();
+                info.DeviceID = new byte[] { 0x60, 0x50 };
+                using (FormAdamTCPLocal2 form = new FormAdamTCPLocal2())
+                {
+                    typeof(FormAdamTCPLocal2).GetField("adamList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, new ArrayList { info });
+                    typeof(FormAdamTCPLocal2).GetField("adamUDP", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, udp);
+                    Field<TextBox>(form, "txtDatastreamPort").Text = "";
+                    int boxes = 0;
+                    Timer closer = new Timer { Interval = 100 };
+                    closer.Tick += (s, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray()) { boxes++; box.Close(); } };
+                    closer.Start();
+                    typeof(FormAdamTCPLocal2).GetMethod("btnApplyDatastreamPort_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+                    closer.Stop();
+                    Assert.Equal(1, boxes);   // "Invalid value!" only
+                    Assert.Empty(sets);
                 }
                 udp.Disconnect();
             }
