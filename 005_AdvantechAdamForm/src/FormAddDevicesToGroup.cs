@@ -399,6 +399,10 @@ namespace Advantech.AdamForm
 			// dialog stays open.
 			if (radioBtnNew.Checked)
 			{	szGroup = txtNewGroup.Text;
+				if (szGroup.Length==0)
+				{	MessageBox.Show("Please enter a group name!","Information");
+					return;
+				}
 				//if the new group name has been used ?
 				if (dsUserDfd.Tables[szGroup]!=null)
 				{	MessageBox.Show("The group name has been used!","Information");
