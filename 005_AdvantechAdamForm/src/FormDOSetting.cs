@@ -1717,6 +1717,8 @@ namespace Advantech.AdamForm
 					{
 						m_byConfig[ichannelStart + m_iCh] = byOldMode;
 						MessageBox.Show("Change DO mode failed!", "Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+						timer1.Enabled = true;
+						return;
 					}
 				}
 				else
@@ -1733,6 +1735,9 @@ namespace Advantech.AdamForm
 					else
 					{
 						m_statusBarMain.Items[2].Text += "PresetSingleReg(DO Mode) failed;";
+						MessageBox.Show("Change DO mode failed!", "Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+						timer1.Enabled = true;
+						return;
 					}
 				}
 			}
@@ -1755,6 +1760,8 @@ namespace Advantech.AdamForm
 				{
 					m_byConfig[ichannelStart + m_iCh] = byOldMode;
 					MessageBox.Show("Change DO mode failed!", "Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+					timer1.Enabled = true;
+					return;
 				}
 			}
 
