@@ -51,10 +51,10 @@ namespace Advantech.AdamForm //Advantech.AdamForm.FormGCL
             // 確認 modbus 連線
             if (!adamModbus.Connected)
             {
-                // When the Modbus link is down, a true return from Connect is treated as failure
-                // and ends the refresh with false; a false return reports reconnected and carries
+                // When the Modbus link is down, a false return from Connect is treated as failure
+                // and ends the refresh with false; a true return reports reconnected and carries
                 // on.
-                if (adamModbus.Connect(adamModbus.GetIP(), ProtocolType.Tcp, adamModbus.GetPort()))
+                if (!adamModbus.Connect(adamModbus.GetIP(), ProtocolType.Tcp, adamModbus.GetPort()))
                 {
                     // Appends rather than replaces, so status text from earlier failed polls keeps
                     // accumulating until something assigns the item outright.
