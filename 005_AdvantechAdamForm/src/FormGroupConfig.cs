@@ -1390,7 +1390,7 @@ namespace Advantech.AdamForm
             }
             else
             {
-                str = cbxModuleType.Text.Substring(cbxModuleType.Text.Length - 4);
+                str = cbxModuleType.Text.Replace(@"ADAM-", "").Substring(0, 4);
                 usFwHideInfoOffset = ((ComboItem)cbxModuleType.SelectedItem).GetAioFwHideInfoOffset();
                 if (bytes.Length > usFwHideInfoOffset + 20)
                 {
@@ -2435,7 +2435,7 @@ namespace Advantech.AdamForm
                     }
                 }
             }
-            return true;
+            return false;
         }
         /// <summary>
         /// this method is not completed and will no call it from app now
@@ -2595,7 +2595,17 @@ namespace Advantech.AdamForm
         {
             using (var semaphore = new SemaphoreSlim(10, 10))
             {
-                byte[] bin_file = System.IO.File.ReadAllBytes(file_name);
+                byte[] bin_file;
+                try
+                {
+                    bin_file = System.IO.File.ReadAllBytes(file_name);
+                }
+                catch (System.Exception ex)
+                {
+                    foreach (int idx in rows_idx)
+                        DataGridViewStatusUpdate(idx, "Failed : " + ex.Message);
+                    return;
+                }
                 var results = await Task.WhenAll(rows_idx.Select(idx =>
                     Adam500FwUpgradeWrapAsync(idx, bin_file, download_type, semaphore, ct)));
                 foreach (var result in results)
@@ -2972,9 +2982,9 @@ namespace Advantech.AdamForm
             {
                 m_groupConfigCommand = new GroupConfigCommand();
                 m_groupConfigCommand.Type = GroupConfigType.MqttHost;
-                string szHostIpPort = dgViewModuleList.Rows[m_RowIndex].Cells[m_ClmMqttHost].Value.ToString();
-                string szUserName = dgViewModuleList.Rows[m_RowIndex].Cells[m_ClmMqttUserName].Value.ToString();
-                string szPassword = dgViewModuleList.Rows[m_RowIndex].Cells[m_ClmMqttPassword].Value.ToString();
+                string szHostIpPort = Convert.ToString(dgViewModuleList.Rows[m_RowIndex].Cells[m_ClmMqttHost].Value);
+                string szUserName = Convert.ToString(dgViewModuleList.Rows[m_RowIndex].Cells[m_ClmMqttUserName].Value);
+                string szPassword = Convert.ToString(dgViewModuleList.Rows[m_RowIndex].Cells[m_ClmMqttPassword].Value);
                 m_groupConfigCommand = new GroupConfigCommand()
                 {
                     Type = GroupConfigType.MqttHost,
