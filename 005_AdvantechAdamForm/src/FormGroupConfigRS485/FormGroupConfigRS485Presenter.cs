@@ -250,15 +250,27 @@ namespace Advantech.AdamForm.FormGroupConfigRS485
                     selected_dev_list.Add(m_dev_map[pair.Key]);
                 }
             }
-            // async void: exceptions from the upgrade are not returned to the caller, and Finish
-            // is set only when the upgrade returns normally.
-            await Task.Run(async () =>
+            // async void: exceptions from the upgrade are not returned to the caller; they are
+            // shown to the view, and Finish is set however the upgrade ends.
+            try
             {
-                await m_group_config_485.GroupFwUpgradeAsync(selected_dev_list, file_name, ct);
-                
-                m_form_handle.SetUIStatus(UIStatus.Finish);
+                await Task.Run(async () =>
+                {
+                    try
+                    {
+                        await m_group_config_485.GroupFwUpgradeAsync(selected_dev_list, file_name, ct);
+                    }
+                    finally
+                    {
+                        m_form_handle.SetUIStatus(UIStatus.Finish);
+                    }
 
-            });
+                });
+            }
+            catch (Exception ex)
+            {
+                m_form_handle.ShowMessage(true, ex.Message);
+            }
         }
 
         /// <summary>檢查選擇的模組是否與韌體支援一致</summary>
@@ -268,9 +280,11 @@ namespace Advantech.AdamForm.FormGroupConfigRS485
             {
                 if (selected_addr_map.ContainsKey(pair.Key) && selected_addr_map[pair.Key])     //設備勾選且線上顯示
                 {
-                    // Substring test: the target name has to contain the device's module name, so
-                    // "ADAM-4017" also accepts a device named "4017".
-                    if (pair.Value.MultiFwUpgrade && target_module_name.Contains(pair.Value.ModuleName))
+                    // The target name has to hold the device's module name, not followed by a letter,
+                    // digit or '+': "ADAM-4017.BIN" accepts a device named "4017", "ADAM-4017P.BIN" does
+                    // not, nor does any name accept a device with an empty name.
+                    if (pair.Value.MultiFwUpgrade && !string.IsNullOrEmpty(pair.Value.ModuleName)
+                        && Regex.IsMatch(target_module_name, Regex.Escape(pair.Value.ModuleName) + @"(?![0-9A-Z+])"))
                     {
                         continue;
                     }

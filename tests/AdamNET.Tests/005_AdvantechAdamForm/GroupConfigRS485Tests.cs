@@ -72,5 +72,17 @@ namespace AdamNET.Tests.AdvantechAdamForm
             Assert.Equal("Successed ", view.Status[1]);
             Assert.Equal("Successed ", view.Status[3]);
         }
+
+        // A file named for another model whose name begins with the modules' name is refused.
+        [Fact]
+        public void GroupUpgradeRefusesAFileOfALongerModelName()
+        {
+            AdamCom com = new ModulesOnTheLine();
+            FormGroupConfigRS485Presenter presenter = new FormGroupConfigRS485Presenter(new View());
+            Assert.True(presenter.Initialize(ref com));
+            presenter.RefreshDeviceInfo(new List<DeviceInfo> { new DeviceInfo(AdamType.Adam4000, Adam_Protocol.ADVANTECH_ASCII, false) { Address = 1 } });
+            Assert.True(presenter.GetDeviceInfoByAddr(1).Result.MultiFwUpgrade);
+            Assert.False(presenter.CheckSelectedModulesValid(new Dictionary<int, bool> { { 1, true } }, "ADAM-4050P.BIN"));
+        }
     }
 }
