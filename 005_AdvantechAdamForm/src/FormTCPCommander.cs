@@ -1015,19 +1015,20 @@ namespace Advantech.AdamForm
 						MessageBox.Show("IP is incorrect!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 						return;
 					}
+					bool flag = false;
 					if (rbtnUDP.Checked)
 					{
-						adamUDP.Connect(txtTargetIP.Text, ProtocolType.Udp, m_UDP_Port);
+						flag = adamUDP.Connect(txtTargetIP.Text, ProtocolType.Udp, m_UDP_Port);
 						adamUDP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 					}
 					else
 					{
-						adamTCP.Connect(txtTargetIP.Text, ProtocolType.Tcp, m_TCP_Port);
+						flag = adamTCP.Connect(txtTargetIP.Text, ProtocolType.Tcp, m_TCP_Port);
 						adamTCP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 					}
-					// Both sockets must connect to the typed address before the tab pages are
-					// enabled.
-					if (adamUDP.Connect(txtTargetIP.Text, ProtocolType.Udp, m_UDP_Port) && adamTCP.Connect(txtTargetIP.Text, ProtocolType.Tcp, m_TCP_Port))
+					// The socket for the chosen protocol must connect to the typed address before
+					// the tab pages are enabled.
+					if (flag)
 					{
 						cbxIP.Enabled = false;
 						tabControl1.Enabled = true;
