@@ -547,6 +547,7 @@ namespace Advantech.AdamForm
                 AiChDrivingAlarm = org.AiChDrivingAlarm,
                 DrivingAlarmMode = org.DrivingAlarmMode,
                 KeepLastDOValue = org.KeepLastDOValue,
+                TagName = org.TagName,
                 ConfigId = org.ConfigId
             };
             return doChCfg;
