@@ -244,8 +244,7 @@ namespace Advantech.AdamForm.SecureMode.IoSettingPage
         /// </summary>
         public void RefreshMode(int channel, int type, byte mode, Adam6000Type a6kType)
         {
-            if (this.InvokeRequired)
-                this.BeginInvoke(new Action(() =>
+            Action update = new Action(() =>
                 {
                     string desc = "";
                     if (type == 0)
@@ -274,8 +273,11 @@ namespace Advantech.AdamForm.SecureMode.IoSettingPage
                         }
                     }
                     this.listViewModbus.Items[channel].SubItems[4].Text = desc;
-                }));
-
+                });
+            if (this.InvokeRequired)
+                this.BeginInvoke(update);
+            else
+                update();
         }
 
         /// <summary>
