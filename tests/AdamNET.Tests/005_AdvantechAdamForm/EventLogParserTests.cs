@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using Advantech.AdamForm.AdamRestfulLib;
+using Advantech.AdamForm.SecureMode.TabEventLog;
 using Xunit;
 
 namespace AdamNET.Tests.AdvantechAdamForm
@@ -78,6 +83,38 @@ namespace AdamNET.Tests.AdvantechAdamForm
             Assert.Equal("bob", EventLogParser.GetUserNameById(accounts, 2));
             Assert.Equal("0x05(Deleted)", EventLogParser.GetUserNameById(accounts, 5));
             Assert.Equal("0x05(Deleted)", EventLogParser.GetUserNameById(null, 5));
+        }
+
+        [Fact]
+        public void LoadPreviousAfterTheLatest1000FetchesTheRecordsBeforeThem()
+        {
+            // A module with 1050 records, newest first; record n has n in its remark.
+            var http = new RecordingHttpClient
+            {
+                BodyFor = url =>
+                {
+                    if (!url.Contains("/eventlog/query"))
+                        return "{\"Levels\":[]}";
+                    int offset = int.Parse(url.Split('=')[1].Split('&')[0]), limit = int.Parse(url.Split('=')[2]);
+                    var logs = Enumerable.Range(offset, Math.Min(limit, 1050 - offset)).Select(n =>
+                        "\"" + BitConverter.ToString(BuildRecord(Timestamp, (byte)EventLogParser.EventLogId.LinkUp, 0x08, BitConverter.GetBytes(n))).Replace("-", "") + "\"");
+                    return "{\"metadata\":{\"total\":1050},\"logs\":[" + string.Join(",", logs) + "]}";
+                }
+            };
+            var view = new TabEventLogView();
+            var pres = new TabEventLogPres(view, SecureIoPagesTests.Sessions(http), "00:D0:C9:00:00:01");
+            EthernetModulePagesTests.Field<ComboBox>(view, "cbxRange").SelectedIndex = 1;   // Latest 1000
+            foreach (string step in new[] { "RetrieveBySelectionAsync", "LoadPreviousAsync" })
+            {
+                MethodInfo method = typeof(TabEventLogPres).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic);
+                var task = (Task)method.Invoke(pres, step == "LoadPreviousAsync" ? new object[0] : new object[] { true });
+                for (DateTime end = DateTime.Now.AddSeconds(10); !task.IsCompleted && DateTime.Now < end; )
+                    Application.DoEvents();
+            }
+
+            Assert.EndsWith("/eventlog/query?offset=1000&limit=50", http.Requests.Last());
+            var loaded = EthernetModulePagesTests.Field<List<EventLogRecord>>(pres, "m_loadedRecords");
+            Assert.Equal(Enumerable.Range(0, 1050), loaded.Select(r => BitConverter.ToInt32(r.RemarkBytes, 0)));
         }
     }
 }

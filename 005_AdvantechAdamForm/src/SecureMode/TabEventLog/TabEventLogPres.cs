@@ -584,6 +584,7 @@ namespace Advantech.AdamForm.SecureMode.TabEventLog
                 }
 
                 result.Records.AddRange(pageResult.Records);
+                result.BaseOffset = currentOffset;
 
                 remaining -= limit;
                 currentOffset += limit;
