@@ -388,7 +388,7 @@ namespace Advantech.AdamForm
                     {
                         m_byDiConfigInfoArray[i * 2] = byData;
                     }
-                    bSetConfigDone = (adamUDP.DigitalInput().SetDIChannelConfigInfo(m_byDiConfigInfoArray) && adamUDP.DigitalInput().SetDigitalFilterMiniSignalWidth(i, lCntH, lCntL));
+                    bSetConfigDone &= (adamUDP.DigitalInput().SetDIChannelConfigInfo(m_byDiConfigInfoArray) && adamUDP.DigitalInput().SetDigitalFilterMiniSignalWidth(i, lCntH, lCntL));
                     // These sleeps run on the UI thread. For 8 channels the form is blocked for at
                     // least 8 × 100 + 500 = 1300 ms plus device time.
                     Thread.Sleep(100);
@@ -432,6 +432,10 @@ namespace Advantech.AdamForm
         private void ApplyDiOperationModeSetting(int idxChannel, int idxOpMode, bool bShowDone)
         {
             int i;
+            if (idxOpMode < 0 || idxOpMode >= cmbxDiOperationMode.Items.Count)
+            {
+                return;
+            }
             byte[] byTempConfigInfoArr = new byte[m_byDiConfigInfoArray.Length];
 
             Array.Copy(m_byDiConfigInfoArray, byTempConfigInfoArr, m_byDiConfigInfoArray.Length);
