@@ -62,8 +62,8 @@ namespace Advantech.AmaxLib.Core
                                 TypeSubItemEntry momEntry = new TypeSubItemEntry();
                                 momEntry.BitSize = subItem.BitSize;
                                 momEntry.BitOffs = subItem.BitOffs;
-                                // Only "rw" counts as writable; Flags or Access being null throws.
-                                momEntry.Access = subItem.Flags.Access.Value == "rw" ? true : false;
+                                // Only "rw" counts as writable; a missing Flags or Access counts as read-only.
+                                momEntry.Access = subItem.Flags?.Access?.Value == "rw" ? true : false;
 
                                 momEntry.Name = subItem.Name;
                                 momEntry.Type = subItem.Type;
