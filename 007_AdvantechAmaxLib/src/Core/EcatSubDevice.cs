@@ -335,10 +335,10 @@ namespace Advantech.AmaxLib.Core
                     foreach (var kvp in m_inputPdoMap)
                     {
                         string name = kvp.Key;
-                        // Only three-character names (AI0..AI9) are renamed, so "AI10" and above
-                        // keep their plain name and get no "_Raw" suffix; the renamed entry's Name
+                        // Names made of "AI" followed only by digits (AI0, AI1, ... AI10 and up)
+                        // get a "_Raw" suffix; the renamed entry's Name
                         // is updated too so that lists built from the map show the new key.
-                        if (name.Length == 3 && name.Substring(0, 2) == "AI")
+                        if (name.Length >= 3 && name.Substring(0, 2) == "AI" && name.Substring(2).All(char.IsDigit))
                         {
                             name += "_Raw";
                             kvp.Value.Name = name;
