@@ -236,7 +236,7 @@ namespace Advantech.AmaxLib.Core
         }
 
         /// <summary>
-        /// This command carries no trailing "\r", unlike the other writes in this class.
+        /// This command ends with a trailing "\r", like the other writes in this class.
         /// </summary>
         public bool UdpWriteOutputPdo(byte[] buffer)
 		{
@@ -246,6 +246,7 @@ namespace Advantech.AmaxLib.Core
 			//send command  
 			sendString = "$" + m_slaveId.ToString("X02") + "PDOSET" + m_textEncoder.GetString(new byte[] { dataLength });
 			sendString += m_textEncoder.GetString(buffer);
+			sendString += "\r";
 			//Send and wait for response
 			if (m_adamUDP.AdamTransaction(sendString, out receiveString))
 			{
