@@ -63,8 +63,8 @@ namespace Advantech.AmaxLib.Modules
         public AiModule(Core.EcatSubDevice ecatSubDevice) : base(ecatSubDevice)
         {
             // The array is always allocated, but entries are filled from the device only when the
-            // sub-device is in the Init state; otherwise they stay default until SetRange
-            // refreshes them.
+            // sub-device is in the Init state; otherwise they stay default until SetRange or
+            // ReadInputData refreshes them.
             uint channelCount = _ecatModule.GetAiChannelCount();
             m_channelTransferInfo = new ChannelTransferInfo[channelCount];
 
@@ -330,6 +330,11 @@ namespace Advantech.AmaxLib.Modules
 
                 for (int i = 0; i < channelCount; i++)
                 {
+                    if (m_channelTransferInfo[i].resolution == 0)
+                    {
+                        ReflashChannelTransferInfo(i);
+                    }
+
                     string strReadPdoName = string.Format(AiChannelPrefix, i) + InputPdoFieldRaw;
                     // A field that fails to read keeps its default (0 or false); the method still
                     // returns true.
