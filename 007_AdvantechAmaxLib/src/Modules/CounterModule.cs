@@ -1197,17 +1197,16 @@ namespace Advantech.AmaxLib.Modules
         }
 
         /// <summary>
-        /// The name is built with GetCfgEntryName, which uses the "C{n}_" prefix rather than the
-        /// output prefix.
+        /// The name is built with GetOutputPdoEntryName, which uses the "CO{n}_" output prefix.
         /// </summary>
         public AmaxErr SetPulseTrainOutputEnable(int channel, bool enabled)
         {
-            return _ecatModule.SetOutputPdoByName(GetCfgEntryName(OutputPdoFieldPulseTrainOutput, channel), enabled);
+            return _ecatModule.SetOutputPdoByName(GetOutputPdoEntryName(OutputPdoFieldPulseTrainOutput, channel), enabled);
         }
         public AmaxErr GetPulseTrainOutputEnable(int channel, ref bool enabled)
         {
             object value;
-            AmaxErr ret=_ecatModule.ReadOutputPdoByName(GetCfgEntryName(OutputPdoFieldPulseTrainOutput, channel),out value);
+            AmaxErr ret=_ecatModule.ReadOutputPdoByName(GetOutputPdoEntryName(OutputPdoFieldPulseTrainOutput, channel),out value);
             if (ret == AmaxErr.AmaxSuccess)
             {
                 enabled = Convert.ToBoolean(value);
