@@ -103,12 +103,11 @@ namespace Advantech.AmaxLib.Protocol
         /// <returns></returns>
         private static uint AppendModbusOffset(uint startAddress, uint offsetByteSize)
         {
-            // Converts a byte size to a register count, then adds one more register when that
-            // count is odd, so a module that is skipped always advances the address by an even
-            // number of registers. Example: 6 bytes gives 3 registers, and 3 is odd, so it becomes
-            // 4. A 3-byte size gives 1 register by integer division, which also becomes 2.
+            // Converts a byte size to a register count, then adds one more register when the
+            // byte size is odd, so a partly used register is still reserved. Example: 6 bytes
+            // gives 3 registers. A 3-byte size gives 1 register by integer division, which becomes 2.
             uint value = offsetByteSize / 2;
-            if (value % 2 > 0)
+            if (offsetByteSize % 2 > 0)
                 value += 1;
             uint result = startAddress + value;
             return result;
@@ -178,9 +177,8 @@ namespace Advantech.AmaxLib.Protocol
                     uint pdoSize = GetPdoSizeFromESI(inputPdoMap); // Get pdo size by using Esi xml file.
                     GenerateModbusInfo4x(ref inputPdoMap, startAddress, ref modbusInfos, IoType.InputPDO);
                     // Registers are 16 bits, so an odd byte size is rounded up by one register.
-                    // Example: 5 bytes gives 2 registers plus 1, which is 3. This differs from
-                    // AppendModbusOffset: for 6 bytes this gives 3 registers but
-                    // AppendModbusOffset gives 4.
+                    // Example: 5 bytes gives 2 registers plus 1, which is 3. This matches
+                    // AppendModbusOffset: for 6 bytes both give 3 registers.
                     startAddress += pdoSize / 2;
                     if (pdoSize % 2 != 0)
                         startAddress += 1;

@@ -300,6 +300,27 @@ namespace AdamNET.Tests.AmaxLib
             }
         }
 
+        [Fact]
+        public void ModuleLeftOutOfTheTableStillReservesItsRegisters()
+        {
+            var replies = new Dictionary<string, string>
+            {
+                { "$01SN", "!0102\r" }, { "$01FIMG", "!01v1.2.9_70.1.020\r" },
+                // A module no ESI describes, with one byte of inputs, ahead of an AMAX-5051.
+                { "$00SM", "!0099990000\r" }, { "$00SR", "!0000010000\r" }, { "#00SS", ">000\r" }, { "#00PDOIN", ">00A\r" }, { "#00PDOOUT", ">00\r" },
+                { "$01SM", "!0050510000\r" }, { "$01SR", "!0000010000\r" }, { "#01SS", ">010\r" }, { "#01PDOIN", ">01A\r" }, { "#01PDOOUT", ">01\r" },
+            };
+            using (new FakeCoupler("127.0.0.72", replies))
+            {
+                var sys = new EcatSystem(AdamType.Amax5070);
+                Assert.True(sys.AppendEsiFile(TempFile(Esi)));
+                Assert.True(sys.Connect("127.0.0.72", new[] { 1000, 1000, 1000 }));
+                Assert.True(sys.RefreshSystem());
+                sys.GetModbusTable4x(out List<SlaveModbusTable> regs);
+                Assert.Equal(new[] { "DI0@4x5002.0", "DI1@4x5002.1" }, Addresses(regs[1]));
+            }
+        }
+
         [Theory]
         [InlineData(0x0143, "0.000")]
         [InlineData(0x0140, "0.0000")]
