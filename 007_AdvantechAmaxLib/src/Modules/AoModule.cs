@@ -42,7 +42,7 @@ namespace Advantech.AmaxLib.Modules
         AoChannelTransferInfo[] m_channelTransferInfo;
         /// <summary>
         /// The transfer-info cache is only filled when the device is in the boot state. In any
-        /// other state every entry keeps default zeros until SetRange runs for that channel.
+        /// other state every entry keeps default zeros until SetRange or AoTransferToScaleData refreshes it.
         /// </summary>
         public AoModule(EcatSubDevice ecatSubDevice)
             : base(ecatSubDevice)
@@ -408,12 +408,14 @@ namespace Advantech.AmaxLib.Modules
             {
                 return 0;
             }
+            if (m_channelTransferInfo[channel].resolution == 0)
+            {
+                UpdateChannelTransferInfo(channel, false);
+            }
             AoChannelTransferInfo info = m_channelTransferInfo[channel];
             double rawMax = 0;
             ushort rawData = origData;
             double dTemp = (info.rangeInfo.fHigh - info.rangeInfo.fLow) * rawData;
-            // With an uninitialised cache, resolution is 0 and rawMax becomes 0, so the division
-            // gives NaN or infinity.
             rawMax = Math.Pow(2, info.resolution) - 1;
             return (dTemp / rawMax) + info.rangeInfo.fLow;
         }
