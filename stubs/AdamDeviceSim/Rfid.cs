@@ -1,5 +1,5 @@
 // Stand-in for an RFID reader on the serial line (--serial-type RFID), in the protocol of the
-// program's reader link (004_AdamNET/src/Advantech.RFID/RfidLib.cs): one line each way, ending in '\r'.
+// program's reader link (AdamNET/src/Advantech.RFID/RfidLib.cs): one line each way, ending in '\r'.
 //   ":INV"           the tags in range: "!EPC,module;EPC,module"
 //   "EPC:command"    an ASCII command for the module the tag is attached to, answered by that module
 //                    ("E200...01:$01M" -> "!014117"); an unknown tag gets no answer.

@@ -1,7 +1,7 @@
 // Stand-in for a wireless sensor network on the serial line (--serial-type WSN): a coordinator at
 // the serial address (01) with the end devices 02 (an ADAM-4015, temperatures) and 03 (an ADAM-4017)
 // and the router 04 (an ADAM-4015) joined to it, for the program's wireless tree
-// (004_AdamNET/src/Advantech.WsnForm/WsnWindows.cs):
+// (AdamNET/src/Advantech.WsnForm/WsnWindows.cs):
 //   "$AA?Coordinator"  the coordinator's device type, 0 (with --boot-loader 1: bit 15, its boot loader runs)
 //   "$AA?NodeIds,t"    the slave ids joined to it: t 0 end devices ("2;3"), 1 routers ("4")
 //   "$AA?NodeParents,t" the id each of them links to: end device 02 through the router 04, 03 and

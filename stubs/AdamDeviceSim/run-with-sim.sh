@@ -6,7 +6,7 @@
 # handed to the program as COM n (ADAM_COM<n>). Everything is removed on exit. Needs root,
 # iproute2, socat, mono; build first (dotnet build AdamNET.sln).
 # Usage: stubs/AdamDeviceSim/run-with-sim.sh [command ...]
-#   default command: env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
+#   default command: env MONO_IOMAP=all xvfb-run -a mono AdamNET/bin/Debug/net48/AdamNET.exe
 # Settings (environment): SIM_TYPE (6050; 5070 an APAX coupler, WISE-4050 a WISE module), SIM_SERIAL_TYPE (4050;
 #   WSN a wireless coordinator with its nodes, RFID an RFID reader), SIM_ADDRESS (01; "01,03" a module of
 #   SIM_SERIAL_TYPE at each address on the line), SIM_COM (1),
@@ -126,7 +126,7 @@ if [ "${SIM_CLOUD:-0}" = 1 ]; then
     echo "broker: 10.77.0.2:1883 (WebSocket 9001), EdgeHub stand-in: http://10.77.0.2:8080, log $SIM_CLOUD_LOG" >&2
 fi
 
-[ $# -gt 0 ] || set -- env MONO_IOMAP=all xvfb-run -a mono 004_AdamNET/bin/Debug/net48/AdamNET.exe
+[ $# -gt 0 ] || set -- env MONO_IOMAP=all xvfb-run -a mono AdamNET/bin/Debug/net48/AdamNET.exe
 # The program runs as root here: chromium, the desktop's browser (Tools > MQTT), starts as root
 # only with --no-sandbox, and xdg-open (with no desktop environment) waits for the browser it
 # starts. So its choice for text/html and http(s) links (a module's web page, Help > Check

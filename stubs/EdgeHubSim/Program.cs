@@ -1,5 +1,5 @@
 // Stand-in for the EdgeHub cloud service: the HTTP API that the EdgeHub library calls
-// (002_Advantech/src/EdgeHub/Library/EdgeHubLib.cs), answered from what it was told. One account
+// (Advantech.Cloud/src/EdgeHub/Library/EdgeHubLib.cs), answered from what it was told. One account
 // (--user, --password) with one tenant and one organisation; a login sets a session cookie that
 // every later call must carry (401 without it). Devices are created, listed, deleted and given
 // credentials that point at the broker (--broker host:port, --broker-user, --broker-password). A

@@ -7,7 +7,7 @@ using Advantech.Adam;
 using AdamNET;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class MonitorPageTests
     {

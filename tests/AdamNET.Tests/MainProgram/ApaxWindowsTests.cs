@@ -12,7 +12,7 @@ using Advantech.Adam;
 using Advantech.ApaxForm;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     /// <summary>The coupler's network page, the monitor and the group configuration of the APAX windows.</summary>
     public class ApaxWindowsTests

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.AdamForm;
 using Xunit;
-using AnsweringCom = AdamNET.Tests.Part004.WsnAndRfidTests.AnsweringCom;
+using AnsweringCom = AdamNET.Tests.MainProgram.WsnAndRfidTests.AnsweringCom;
 
 namespace AdamNET.Tests.AdvantechAdamForm
 {

@@ -14,7 +14,7 @@ using Advantech.Adam5550;
 using Advantech.ApaxForm;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class LocalSystemAndCouplerTests
     {

@@ -11,7 +11,7 @@ using Advantech.AdamForm;
 using AdamNET;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class NtpServerAndEthernetPageTests
     {

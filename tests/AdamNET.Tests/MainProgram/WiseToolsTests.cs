@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Advantech.Wise;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class WiseToolsTests
     {

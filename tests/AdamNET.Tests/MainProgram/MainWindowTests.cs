@@ -13,7 +13,7 @@ using Advantech.IOUserCtl;
 using AdamNET;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class MainWindowTests
     {

@@ -4,7 +4,7 @@ using Advantech.AdamForm.AdamRestfulLib;
 using AdamNET.Tests.AdvantechAdamForm;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class SecureLoginTests
     {

@@ -12,7 +12,7 @@ using Advantech.AdamForm;
 using AdamNET;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class SerialFavouriteAndDialogTests
     {

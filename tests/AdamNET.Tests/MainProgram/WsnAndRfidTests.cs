@@ -13,7 +13,7 @@ using Advantech.RFID;
 using Advantech.WsnForm;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class WsnAndRfidTests
     {

@@ -6,7 +6,7 @@ using Advantech.Adam5550;
 using Advantech.ApaxForm;
 using Xunit;
 
-namespace AdamNET.Tests.Part004
+namespace AdamNET.Tests.MainProgram
 {
     public class Adam5550SlotWindowsTests
     {
