@@ -56,7 +56,7 @@ namespace AdamNET
                             // the socket created above stays assigned to m_adamUDP.
                             if (frmAdam5000TCP_GCL.GetLogicStatus(out pbyStatus) && (int)pbyStatus == 102)
                             {
-                                int num = (int)MessageBox.Show("The GCL of the device is at Run mode!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                                MessageBox.Show("The GCL of the device is at Run mode!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                                 return;
                             }
                         }
@@ -67,7 +67,7 @@ namespace AdamNET
                         byte pbyStatus;
                         if (frmGCL.GetLogicStatus(out pbyStatus) && (int)pbyStatus == 102)
                         {
-                            int num = (int)MessageBox.Show("The GCL of the device is at Run mode!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                            MessageBox.Show("The GCL of the device is at Run mode!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                             return;
                         }
                     }
@@ -93,7 +93,7 @@ namespace AdamNET
                 }
                 else
                 {
-                    int num = (int)MessageBox.Show("This module does not support Data Stream!", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show("This module does not support Data Stream!", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
                 }
             }
@@ -175,7 +175,7 @@ namespace AdamNET
                         }
                     }
                     FormApaxMonitor formApaxMonitor = new FormApaxMonitor(ref this.adamCtl, this.m_ScanTime_LocalSys[0]);
-                    int num1 = (int)((Form)formApaxMonitor).ShowDialog();
+                    formApaxMonitor.ShowDialog();
                     ((Component)formApaxMonitor).Dispose();
                     this.adamCtl.CloseDevice();
                     this.adamCtl = (AdamControl)null;
@@ -198,7 +198,7 @@ namespace AdamNET
                         }
                     }
                     FormApaxMonitor formApaxMonitor = new FormApaxMonitor(ref this.m_adamModbusSocket, this.m_iTimeout[3], ref tag);
-                    int num1 = (int)((Form)formApaxMonitor).ShowDialog();
+                    formApaxMonitor.ShowDialog();
                     ((Component)formApaxMonitor).Dispose();
                     this.m_adamModbusSocket.Disconnect();
                     this.m_adamModbusSocket = (AdamSocket)null;
@@ -206,19 +206,19 @@ namespace AdamNET
             }
             catch (Exception ex)
             {
-                int num = (int)MessageBox.Show(ex.ToString());
+                MessageBox.Show(ex.ToString());
             }
         }
         private void aPConfigurationToolStripMenuItem_Click(object sender, EventArgs e)
         {
             WiseScanner wiseScanner = new WiseScanner();
-            int num = (int)((Form)wiseScanner).ShowDialog();
+            wiseScanner.ShowDialog();
             ((Component)wiseScanner).Dispose();
         }
         private void networkMonitoringToolStripMenuItem_Click(object sender, EventArgs e)
         {
             WiseTopology wiseTopology = new WiseTopology();
-            int num = (int)((Form)wiseTopology).ShowDialog();
+            wiseTopology.ShowDialog();
             ((Component)wiseTopology).Dispose();
         }
         private void mQTTToolStripMenuItem_Click(object sender, EventArgs e)
@@ -230,7 +230,7 @@ namespace AdamNET
             }
             catch
             {
-                int num = (int)MessageBox.Show("Unable to open the MQTT page.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show("Unable to open the MQTT page.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
         private void showDeviceSearchLocalPortToolStripMenuItem_Click(object sender, EventArgs e)
@@ -281,7 +281,7 @@ namespace AdamNET
             }
             if (flag)
                 return;
-            int num = (int)MessageBox.Show("Failed to " + str + " Cloud I/O File Server Port!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            MessageBox.Show("Failed to " + str + " Cloud I/O File Server Port!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
         }
         private void manageCertificateToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -289,7 +289,7 @@ namespace AdamNET
             // The presenter is not stored. It is assumed to attach itself to the view in its
             // constructor and to live as long as the view keeps a reference to it.
             new Advantech.AdamForm.SecureMode.DeviceCerManager.FormDevCerManagerPres(formDevCerManagerView);
-            int num = (int)((Form)formDevCerManagerView).ShowDialog();
+            formDevCerManagerView.ShowDialog();
             ((Component)formDevCerManagerView).Dispose();
         }
         /// <summary>
@@ -458,7 +458,7 @@ namespace AdamNET
                 }
                 else if (index == num1 - 1)
                 {
-                    int num2 = (int)MessageBox.Show("Failed to get the ID number of current Modbus address table!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                    MessageBox.Show("Failed to get the ID number of current Modbus address table!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     return false;
                 }
                 else
@@ -488,7 +488,7 @@ namespace AdamNET
             {
                 this.m_szLastModbusIP = string.Empty;
                 this.m_ReceiveUlongId = 0UL;
-                int num2 = (int)MessageBox.Show("Failed to get MODBUS XML!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Failed to get MODBUS XML!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;
             }
             else
@@ -745,7 +745,7 @@ namespace AdamNET
                     }
                     else
                     {
-                        int num2 = (int)MessageBox.Show("The module is not supported!.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        MessageBox.Show("The module is not supported!.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         break;
                     }
             }

@@ -634,7 +634,7 @@ namespace Advantech.AdamForm
             {
                 if (txtCommand.Text.Length == 0)
                 {
-                    int num = (int)MessageBox.Show("Please input the ASCII command!", "Warnning");
+                    MessageBox.Show("Please input the ASCII command!", "Warnning");
                 }
                 else
                 {
@@ -837,7 +837,7 @@ namespace Advantech.AdamForm
                 // The dialog receives the shared timer, so it can act on polling while it is open.
                 // The address is the 1-based start plus the row offset.
                 FormModbusWrite formModbusWrite = new FormModbusWrite(ref timer1, ref adamCom, 0, m_iSlave, m_iStart + index, i_iVal);
-                int num = (int)((Form)formModbusWrite).ShowDialog();
+                formModbusWrite.ShowDialog();
                 formModbusWrite.Dispose();
             }
             else
@@ -845,7 +845,7 @@ namespace Advantech.AdamForm
                 if (cbxModbusType.SelectedIndex != 2)
                     return;
                 FormModbusWrite formModbusWrite = new FormModbusWrite(ref timer1, ref adamCom, 2, m_iSlave, m_iStart + index, i_iVal);
-                int num = (int)((Form)formModbusWrite).ShowDialog();
+                formModbusWrite.ShowDialog();
                 formModbusWrite.Dispose();
             }
         }
@@ -862,7 +862,7 @@ namespace Advantech.AdamForm
             {
                 if (txtCommand.Text.Length == 0)
                 {
-                    int num = (int)MessageBox.Show("Please input the ASCII command!", "Warnning");
+                    MessageBox.Show("Please input the ASCII command!", "Warnning");
                 }
                 else
                 {
