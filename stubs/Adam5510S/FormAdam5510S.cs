@@ -1,5 +1,5 @@
 // Stand-in for the ADAM-4500/5510 series plug-in (Adam5510S.dll): the main window loads it from the
-// Plug folder beside the program for a COM port under "ADAM4500_5510Series" (FormMain.9.cs,
+// Plug folder beside the program for a COM port under "ADAM4500_5510Series" (FormMain.WirelessAndLocal.cs,
 // AfterSelect_ADAM5510Series) and sets PORT. This page shows the port and what the controller at
 // address 01 on it answers (name and firmware), through the module library's serial port.
 using System;

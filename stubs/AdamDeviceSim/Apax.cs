@@ -1,5 +1,5 @@
 // Stand-in for an APAX-5070 Modbus/TCP coupler with I/O modules in its slots (--type 5070), for
-// the program's coupler and slot windows (FormMain.10.cs AfterSelect_APAX5070Device/_APAX5000Slot):
+// the program's coupler and slot windows (FormMain.ApaxAmaxPages.cs AfterSelect_APAX5070Device/_APAX5000Slot):
 //   search     device id 0x50 0x70 and hardware type "BE" (bytes 60-61): the program's image 54.
 //   ASCII      (on TCP 502) "$01?SlotInfo" -> the slots' modules "5017;5028;5040;5046";
 //              "$01=RefreshIOInfo" acknowledged; "$01?Values,slot,n" -> the slot's channels;

@@ -1,5 +1,5 @@
 // Stand-in for an I/O module: the slots of an APAX-5071/5072 coupler or an ADAM EtherNet/IP or PROFINET
-// device, asked on the search port, UDP 5048 (FormMain.10.cs AfterSelect_APAXEiPnDevice/_APAXEiPnSlot,
+// device, asked on the search port, UDP 5048 (FormMain.ApaxAmaxPages.cs AfterSelect_APAXEiPnDevice/_APAXEiPnSlot,
 // AfterSelect_ADAMEiPnDevice/_ADAMEiPnDeviceSub, and their FormApax5072 and FormApax5070IOModule).
 // It is the coupler of Apax.cs (--type 5070) with the slot modules it keeps, found under another device ID
 // and hardware type: --devid 5071 / 5072 (an APAX-5071/5072), --devid 6150 --hwtype 4549 ("EI", an ADAM

@@ -1,12 +1,12 @@
 // Stand-in for a WISE-4050/LAN module (--type WISE-4050: 4 digital inputs, 4 digital outputs), for
-// the program's WISE page (FormMain.11.cs: images 57-59 -> AfterSelect_LoadDeviceWebPage):
+// the program's WISE page (FormMain.TreeSelection.cs: images 57-59 -> AfterSelect_LoadDeviceWebPage):
 //   search     device id 0x6A 0x50 (WISE-4000/LAN, model 50): the program's image 57; the page links
 //              to the module's web page.
 //   HTTP 80    "/" the module's web page: its inputs and outputs; "/?do<n>=0|1" sets output n first
 //              (served by the module's web service, WebService.cs).
 //   Modbus/TCP the module's I/O as the other modules (DI coils 1.., DO coils 17..), and holding
 //              registers 0xFFFD-0xFFFF the model, 0x4050 "/L" "AN", as a favourite's connection
-//              check reads them (FormMain.2.cs: "WISE-4050/LAN").
+//              check reads them (FormMain.FavoriteDevices.cs: "WISE-4050/LAN").
 //   Wi-Fi      hardware type 0x4D 0x02 (wireless), so the search asks query 65, its wireless side:
 //              in access point mode (mode byte 0; 1 would be a station joined to an access point) as
 //              "WISE-4050_<last three MAC bytes>", open, channel 6, 192.168.1.1/24. Its beacon is a

@@ -26,7 +26,7 @@ namespace AdamNET.Tests.MainProgram
             return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
-        // The icon Open Favorite Group gives a serial row of a protocol (FormMain.14.cs).
+        // The icon Open Favorite Group gives a serial row of a protocol (FormMain.Construction.cs).
         private static int FavouriteIcon(string name)
         {
             return (int)Enum.Parse(typeof(FormMain).Assembly.GetType("AdamNET.s_2Dicons"), name);
