@@ -1,5 +1,5 @@
 // Stand-in for the module communication library: names the callers import without using a
-// member of them. "using UtClass = Advantech.Adam.Utility;" (FormAdamTCPLocal2.8.cs) needs the
+// member of them. "using UtClass = Advantech.Adam.Utility;" (FormAdamTCPLocal2.PeerToPeerAdvanced.cs) needs the
 // class, and "using Advantech.Adam.Restful;" (AdamRestfulLib) needs the namespace to exist.
 namespace Advantech.Adam
 {

@@ -1,6 +1,6 @@
 // Stand-in for the serial-port naming of the outside utility library (Advantech.Protocol): the
 // device name of COM port n - "COMn" on Windows, the matching /dev/ttyS device under Mono on Linux.
-// The program imports this namespace (FormAdamTCPLocal2.7.cs) but calls nothing in it.
+// The program imports this namespace (FormAdamTCPLocal2.PeerToPeer.cs) but calls nothing in it.
 using System;
 
 namespace Advantech.Protocol
