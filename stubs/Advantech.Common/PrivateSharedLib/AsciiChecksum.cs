@@ -1,6 +1,6 @@
 // Stand-in for the shared serial helpers of the outside utility library (namespace PrivateSharedLib):
 // the checksum of an RS-485 ASCII command - the sum of its characters modulo 256, written as two
-// hex digits before the carriage return. The program imports this namespace (FormAdam40XXDIO.2.cs)
+// hex digits before the carriage return. The program imports this namespace (FormAdam40XXDIO.RefreshAndApply.cs)
 // but calls nothing in it.
 namespace PrivateSharedLib
 {
