@@ -10,5 +10,5 @@ namespace ADAMForm.Common { }
 namespace ADAMForm.Cryptography { }
 namespace AdamForm.Properties { }
 // The bare IOUserCtl namespace of the user-control library; JsonData.cs and
-// AdamTCPLocal2Cloud.4.cs import it but use nothing from it.
+// AdamTCPLocal2Cloud.Types.cs import it but use nothing from it.
 namespace IOUserCtl { }
