@@ -146,7 +146,7 @@ namespace Advantech.Adam
 
         public static double GetCounterScaledValue(int high, int low)
         {
-            return (double)(((uint)high << 16) | ((uint)low & 0xFFFF));
+            return ((uint)high << 16) | ((uint)low & 0xFFFF);
         }
 
         public static string GetDIOperationModeName(byte mode)

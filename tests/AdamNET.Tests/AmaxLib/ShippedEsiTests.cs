@@ -32,7 +32,7 @@ namespace AdamNET.Tests.AmaxLib
             var selection = shipped.Select(t => sys.GetSupportedDeviceVersions(t).Single()).ToList();
             Assert.True(sys.BuildFromVirtualDeviceList(selection));
             Assert.Equal(new[] { FunctionBitMap.DI, FunctionBitMap.DO, FunctionBitMap.AI, FunctionBitMap.AO, FunctionBitMap.CNT, FunctionBitMap.COM },
-                Enumerable.Range(0, 6).Select(i => (FunctionBitMap)(sys.GetFunctionBitMap(i) ^ FunctionBitMap.General)).ToArray());
+                Enumerable.Range(0, 6).Select(i => sys.GetFunctionBitMap(i) ^ FunctionBitMap.General).ToArray());
             // the COM port page's settings: the data frames it splits into data bits, stop bits and parity
             Assert.Equal(AmaxErr.AmaxSuccess, sys.GetEcatSubDevice(5).Sdo.GetEnumItems("Data frame", out string[] frames, out int[] frameIds));
             Assert.Contains("7E1(7, 1, Even)", frames);
