@@ -41,7 +41,7 @@ namespace AdamNET
                 {
                     bool isMSOptionRun = false;
                     byte[] ipAddr = adamInformation.IP;
-                    string strIp = string.Format("{0}.{1}.{2}.{3}", (object)ipAddr[0], (object)ipAddr[1], (object)ipAddr[2], (object)ipAddr[3]);
+                    string strIp = string.Format("{0}.{1}.{2}.{3}", ipAddr[0], ipAddr[1], ipAddr[2], ipAddr[3]);
                     this.m_adamUDP = new AdamSocket();
                     if ((int)deviceId[0] == 80 && (int)deviceId[1] == 0)
                     {
@@ -78,7 +78,7 @@ namespace AdamNET
                 }
                 if ((int)deviceId[0] == 80 && (int)deviceId[1] == 112)
                 {
-                    string strIp = string.Format("{0}.{1}.{2}.{3}", (object)adamInformation.IP[0], (object)adamInformation.IP[1], (object)adamInformation.IP[2], (object)adamInformation.IP[3]);
+                    string strIp = string.Format("{0}.{1}.{2}.{3}", adamInformation.IP[0], adamInformation.IP[1], adamInformation.IP[2], adamInformation.IP[3]);
                     // Runs the UDP monitor on its own thread so it does not block the UI thread.
                     // The thread is not tracked or joined here.
                     new Thread(new ThreadStart(new ThreadFormUdpMonitor(strIp).InvockFormUdpMonitor)).Start();
@@ -185,7 +185,7 @@ namespace AdamNET
                     // The device is looked up from treeView1.SelectedNode, not from e, so the
                     // caller must pass the selected node.
                     AdamInformation tag = (AdamInformation)this.m_adamList[(int)this.treeView1.SelectedNode.Tag];
-                    string strIP = string.Format("{0:D}.{1:D}.{2:D}.{3:D}", (object)tag.IP[0], (object)tag.IP[1], (object)tag.IP[2], (object)tag.IP[3]);
+                    string strIP = string.Format("{0:D}.{1:D}.{2:D}.{3:D}", tag.IP[0], tag.IP[1], tag.IP[2], tag.IP[3]);
                     if (this.m_adamModbusSocket == null)
                     {
                         this.m_adamModbusSocket = new AdamSocket(AdamType.Apax5070);
@@ -254,7 +254,7 @@ namespace AdamNET
                 // exception thrown by the call, are ignored.
                 MethodInfo method = this.m_frmActive.GetType().GetMethod("ShowUserSpecifiedLocalPortRegistrySetting");
                 if (method != (MethodInfo)null)
-                    method.Invoke((object)this.m_frmActive, new object[1] { (object)this.showDeviceSearchLocalPortToolStripMenuItem.Checked });
+                    method.Invoke(this.m_frmActive, new object[1] { this.showDeviceSearchLocalPortToolStripMenuItem.Checked });
             }
             catch
             {
@@ -578,9 +578,9 @@ namespace AdamNET
             if (registryKey != null)
             {
                 // A value stored as a non-DWORD type would make this cast throw.
-                if ((int)registryKey.GetValue(strRegistryKeyValueItem, (object)0) < num1)
+                if ((int)registryKey.GetValue(strRegistryKeyValueItem, 0) < num1)
                 {
-                    registryKey.SetValue(strRegistryKeyValueItem, (object)num1, RegistryValueKind.DWord);
+                    registryKey.SetValue(strRegistryKeyValueItem, num1, RegistryValueKind.DWord);
                     flag = true;
                 }
                 else
@@ -592,7 +592,7 @@ namespace AdamNET
                 registryKey = Registry.CurrentUser.OpenSubKey(name, true);
                 if (registryKey != null)
                 {
-                    registryKey.SetValue(strRegistryKeyValueItem, (object)num1, RegistryValueKind.DWord);
+                    registryKey.SetValue(strRegistryKeyValueItem, num1, RegistryValueKind.DWord);
                     flag = true;
                 }
                 else
@@ -710,7 +710,7 @@ namespace AdamNET
                             TreeNode treeNode = new TreeNode("Ch-" + index.ToString());
                             treeNode.ImageIndex = 25;
                             treeNode.SelectedImageIndex = 26;
-                            treeNode.Tag = (object)index;
+                            treeNode.Tag = index;
                             selectedNode.Nodes.Add(treeNode);
                         }
                     }
@@ -765,7 +765,7 @@ namespace AdamNET
                 TreeNode treeNode = new TreeNode("DI-" + index.ToString());
                 treeNode.ImageIndex = 25;
                 treeNode.SelectedImageIndex = 26;
-                treeNode.Tag = (object)index;
+                treeNode.Tag = index;
                 selectedNode.Nodes.Add(treeNode);
             }
             int channelTotalDo = DigitalOutput.GetChannelTotal(a4type);
@@ -774,7 +774,7 @@ namespace AdamNET
                 TreeNode treeNode = new TreeNode("DO-" + index.ToString());
                 treeNode.ImageIndex = 25;
                 treeNode.SelectedImageIndex = 26;
-                treeNode.Tag = (object)(index + 100);
+                treeNode.Tag = index + 100;
                 selectedNode.Nodes.Add(treeNode);
             }
             int channelTotal = Counter.GetChannelTotal(a4type);
@@ -783,7 +783,7 @@ namespace AdamNET
                 TreeNode treeNode = new TreeNode("Cnt-" + index.ToString());
                 treeNode.ImageIndex = 25;
                 treeNode.SelectedImageIndex = 26;
-                treeNode.Tag = (object)(index + 200);
+                treeNode.Tag = index + 200;
                 selectedNode.Nodes.Add(treeNode);
             }
             this.treeView1.EndUpdate();
