@@ -71,9 +71,9 @@ namespace AdamNET
                             return;
                         }
                     }
-                    this.SetActiveForm((Form)null);
+                    this.SetActiveForm(null);
                     this.frmDataStream = new FormDataStream(ref this.treeView1, ref this.m_adamList, isMSOptionRun);
-                    this.SetActiveForm((Form)this.frmDataStream);
+                    this.SetActiveForm(this.frmDataStream);
                     return;
                 }
                 if ((int)deviceId[0] == 80 && (int)deviceId[1] == 112)
@@ -86,9 +86,9 @@ namespace AdamNET
                 }
                 if ((int)deviceId[0] == 98)
                 {
-                    this.SetActiveForm((Form)null);
+                    this.SetActiveForm(null);
                     this.frmDataStream = new FormDataStream(ref this.treeView1, ref this.m_adamList, false);
-                    this.SetActiveForm((Form)this.frmDataStream);
+                    this.SetActiveForm(this.frmDataStream);
                     return;
                 }
                 else
@@ -124,9 +124,9 @@ namespace AdamNET
                         if (this.m_adamUDP.Connect(AdamType.Adam5000TCP, strIp, System.Net.Sockets.ProtocolType.Tcp))
                             UtClass.ChkFwSup_5kTCP(ref this.m_adamUDP, 1.41f);
                     }
-                    this.SetActiveForm((Form)null);
+                    this.SetActiveForm(null);
                     this.frmDataStream = new FormDataStream(ref this.treeView1, ref this.dsUserDfd, isMSOptionRun);
-                    this.SetActiveForm((Form)this.frmDataStream);
+                    this.SetActiveForm(this.frmDataStream);
                     return;
                 }
                 else if (str == "APAX-5070")
@@ -137,9 +137,9 @@ namespace AdamNET
                 }
                 else if (str == "ADAM-6217" || str == "ADAM-6218" || (str == "ADAM-6222" || str == "ADAM-6224") || (str == "ADAM-6250" || str == "ADAM-6251" || (str == "ADAM-6256" || str == "ADAM-6260") || str == "ADAM-6266"))
                 {
-                    this.SetActiveForm((Form)null);
+                    this.SetActiveForm(null);
                     this.frmDataStream = new FormDataStream(ref this.treeView1, ref this.dsUserDfd, false);
-                    this.SetActiveForm((Form)this.frmDataStream);
+                    this.SetActiveForm(this.frmDataStream);
                     return;
                 }
                 else
@@ -170,15 +170,15 @@ namespace AdamNET
                         if (!this.adamCtl.OpenDevice())
                         {
                             int num = (int)MessageBox.Show("Failed to open Apax-5000 device driver!", "Error");
-                            this.adamCtl = (AdamControl)null;
+                            this.adamCtl = null;
                             return;
                         }
                     }
                     FormApaxMonitor formApaxMonitor = new FormApaxMonitor(ref this.adamCtl, this.m_ScanTime_LocalSys[0]);
                     formApaxMonitor.ShowDialog();
-                    ((Component)formApaxMonitor).Dispose();
+                    formApaxMonitor.Dispose();
                     this.adamCtl.CloseDevice();
-                    this.adamCtl = (AdamControl)null;
+                    this.adamCtl = null;
                 }
                 else if (e.ImageIndex == 33 && (e.Parent.ImageIndex == 7 || e.Parent.ImageIndex == 9) || (e.ImageIndex == 35 && e.Parent.ImageIndex == 33 && e.Parent.Parent.ImageIndex == 7 || e.ImageIndex == 33 && e.Parent.ImageIndex == 28 || e.ImageIndex == 35 && e.Parent.ImageIndex == 33 && e.Parent.Parent.ImageIndex == 28))
                 {
@@ -193,15 +193,15 @@ namespace AdamNET
                         if (!this.m_adamModbusSocket.Connect(strIP, System.Net.Sockets.ProtocolType.Tcp, 502))
                         {
                             int num = (int)MessageBox.Show("Connecting to coupler failed!", "Error");
-                            this.m_adamModbusSocket = (AdamSocket)null;
+                            this.m_adamModbusSocket = null;
                             return;
                         }
                     }
                     FormApaxMonitor formApaxMonitor = new FormApaxMonitor(ref this.m_adamModbusSocket, this.m_iTimeout[3], ref tag);
                     formApaxMonitor.ShowDialog();
-                    ((Component)formApaxMonitor).Dispose();
+                    formApaxMonitor.Dispose();
                     this.m_adamModbusSocket.Disconnect();
-                    this.m_adamModbusSocket = (AdamSocket)null;
+                    this.m_adamModbusSocket = null;
                 }
             }
             catch (Exception ex)
@@ -213,13 +213,13 @@ namespace AdamNET
         {
             WiseScanner wiseScanner = new WiseScanner();
             wiseScanner.ShowDialog();
-            ((Component)wiseScanner).Dispose();
+            wiseScanner.Dispose();
         }
         private void networkMonitoringToolStripMenuItem_Click(object sender, EventArgs e)
         {
             WiseTopology wiseTopology = new WiseTopology();
             wiseTopology.ShowDialog();
-            ((Component)wiseTopology).Dispose();
+            wiseTopology.Dispose();
         }
         private void mQTTToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -253,7 +253,7 @@ namespace AdamNET
                 // ShowUserSpecifiedLocalPortRegistrySetting(bool). Forms without it, and any
                 // exception thrown by the call, are ignored.
                 MethodInfo method = this.m_frmActive.GetType().GetMethod("ShowUserSpecifiedLocalPortRegistrySetting");
-                if (method != (MethodInfo)null)
+                if (method != null)
                     method.Invoke(this.m_frmActive, new object[1] { this.showDeviceSearchLocalPortToolStripMenuItem.Checked });
             }
             catch
@@ -290,7 +290,7 @@ namespace AdamNET
             // constructor and to live as long as the view keeps a reference to it.
             new Advantech.AdamForm.SecureMode.DeviceCerManager.FormDevCerManagerPres(formDevCerManagerView);
             formDevCerManagerView.ShowDialog();
-            ((Component)formDevCerManagerView).Dispose();
+            formDevCerManagerView.Dispose();
         }
         /// <summary>
         /// Reads the Modbus address table in chunks by repeating "$01UMBUPLD" until the device
@@ -423,7 +423,7 @@ namespace AdamNET
                     FormDownload2 formDownload2 = new FormDownload2(this.m_adamUDP.GetIP(), false);
                     timeout = formDownload2.GetXmlModbusAddrTable();
                     formDownload2.Clear();
-                    ((Component)formDownload2).Dispose();
+                    formDownload2.Dispose();
                     break;
                 }
                 if (index != num1 - 1)
@@ -615,50 +615,50 @@ namespace AdamNET
                 case Adam4000Type.Adam4012:
                 case Adam4000Type.Adam4013:
                     this.frmAdam4011_12_13 = new FormAdam4011_12_13(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4011_12_13);
+                    this.SetActiveForm(this.frmAdam4011_12_13);
                     break;
                 case Adam4000Type.Adam4015:
                 case Adam4000Type.Adam4015T:
                     this.frmAdam4015_15T = new FormAdam4015_15T(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4015_15T);
+                    this.SetActiveForm(this.frmAdam4015_15T);
                     break;
                 case Adam4000Type.Adam4016:
                     this.frmAdam4016 = new FormAdam4016(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4016);
+                    this.SetActiveForm(this.frmAdam4016);
                     break;
                 case Adam4000Type.Adam4017:
                 case Adam4000Type.Adam4018:
                     this.frmAdam4017_18 = new FormAdam4017_18(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4017_18);
+                    this.SetActiveForm(this.frmAdam4017_18);
                     break;
                 case Adam4000Type.Adam4017P:
                 case Adam4000Type.Adam4018P:
                     this.frmAdam4017P_18P = new FormAdam4017P_18P(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4017P_18P);
+                    this.SetActiveForm(this.frmAdam4017P_18P);
                     break;
                 case Adam4000Type.Adam4018M:
                     this.frmAdam4018M = new FormAdam4018M(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4018M);
+                    this.SetActiveForm(this.frmAdam4018M);
                     break;
                 case Adam4000Type.Adam4019:
                     this.frmAdam4019 = new FormAdam4019(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4019);
+                    this.SetActiveForm(this.frmAdam4019);
                     break;
                 case Adam4000Type.Adam4019P:
                     this.frmAdam4019P = new FormAdam4019P(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4019P);
+                    this.SetActiveForm(this.frmAdam4019P);
                     break;
                 case Adam4000Type.Adam4021:
                     this.frmAdam4021 = new FormAdam4021(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4021);
+                    this.SetActiveForm(this.frmAdam4021);
                     break;
                 case Adam4000Type.Adam4022T:
                     this.frmAdam4022T = new FormAdam4022T(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4022T);
+                    this.SetActiveForm(this.frmAdam4022T);
                     break;
                 case Adam4000Type.Adam4024:
                     this.frmAdam4024 = new FormAdam4024(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4024);
+                    this.SetActiveForm(this.frmAdam4024);
                     break;
                 case Adam4000Type.ADam4050:
                 case Adam4000Type.ADam4051:
@@ -677,26 +677,26 @@ namespace AdamNET
                     if (a4type == Adam4000Type.Adam4055 && UtClass.ChkFwSup(ref this.m_adamCom, iAddr, 4.01f) == 1)
                         this.CreateDIOCounterChannelNodes(a4type, selectedNode);
                     this.frmAdam40XXDIO = new FormAdam40XXDIO(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam40XXDIO);
+                    this.SetActiveForm(this.frmAdam40XXDIO);
                     break;
                 case Adam4000Type.Adam4080:
                     this.frmAdam4080 = new FormAdam4080(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4080);
+                    this.SetActiveForm(this.frmAdam4080);
                     break;
                 case Adam4000Type.Adam4080D:
                     this.frmAdam4080D = new FormAdam4080D(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4080D);
+                    this.SetActiveForm(this.frmAdam4080D);
                     break;
                 case Adam4000Type.Adam4150:
                 case Adam4000Type.Adam4168:
                     this.CreateDIOCounterChannelNodes(a4type, selectedNode);
                     this.frmAdam40XXDIO = new FormAdam40XXDIO(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam40XXDIO);
+                    this.SetActiveForm(this.frmAdam40XXDIO);
                     break;
                 case Adam4000Type.Adam4115:
                 case Adam4000Type.Adam4115T:
                     this.frmAdam4115 = new FormAdam4115(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4115);
+                    this.SetActiveForm(this.frmAdam4115);
                     break;
                 case Adam4000Type.Adam4117:
                     int num1 = AnalogInput.GetChannelTotal(Adam4000Type.Adam4117);
@@ -719,28 +719,28 @@ namespace AdamNET
                     // stays on the shared m_adamCom after this form opens.
                     this.m_adamCom.SetComPortTimeout(2000, 2000, 0, 2000, 0);
                     this.frmAdam4017P_18P = new FormAdam4017P_18P(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4017P_18P);
+                    this.SetActiveForm(this.frmAdam4017P_18P);
                     break;
                 case Adam4000Type.Adam4118:
                     this.frmAdam4017P_18P = new FormAdam4017P_18P(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4017P_18P);
+                    this.SetActiveForm(this.frmAdam4017P_18P);
                     break;
                 case Adam4000Type.Adam4521:
                     this.frmAdam4521 = new FormAdam4521(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, a4type, iScanInterval);
-                    this.SetActiveForm((Form)this.frmAdam4521);
+                    this.SetActiveForm(this.frmAdam4521);
                     break;
                 default:
                     if (selectedNode.Text.IndexOf("40XX") != -1 || selectedNode.Text.IndexOf("41XX") != -1 || selectedNode.Text.IndexOf("5XX") != -1)
                     {
                         this.frmAdam41XX_DL = new FormAdam41XX_DL(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr);
-                        this.SetActiveForm((Form)this.frmAdam41XX_DL);
+                        this.SetActiveForm(this.frmAdam41XX_DL);
                         break;
                     }
                     else if (selectedNode.Text.StartsWith("0000HB"))
                     {
                         this.frmAdam4024 = new FormAdam4024(ref this.statusStripMain, ref this.treeView1, ref this.m_adamCom, iAddr, Adam4000Type.Adam4024, iScanInterval);
                         this.frmAdam4024.ModuleName = "0000HB";
-                        this.SetActiveForm((Form)this.frmAdam4024);
+                        this.SetActiveForm(this.frmAdam4024);
                         break;
                     }
                     else
