@@ -169,7 +169,7 @@ namespace AdamNET
                         this.adamCtl = new AdamControl(AdamType.Apax5000);
                         if (!this.adamCtl.OpenDevice())
                         {
-                            int num = (int)MessageBox.Show("Failed to open Apax-5000 device driver!", "Error");
+                            MessageBox.Show("Failed to open Apax-5000 device driver!", "Error");
                             this.adamCtl = null;
                             return;
                         }
@@ -192,7 +192,7 @@ namespace AdamNET
                         this.m_adamModbusSocket.SetTimeout(this.m_iTimeout[0], this.m_iTimeout[1], this.m_iTimeout[2]);
                         if (!this.m_adamModbusSocket.Connect(strIP, System.Net.Sockets.ProtocolType.Tcp, 502))
                         {
-                            int num = (int)MessageBox.Show("Connecting to coupler failed!", "Error");
+                            MessageBox.Show("Connecting to coupler failed!", "Error");
                             this.m_adamModbusSocket = null;
                             return;
                         }
