@@ -37,13 +37,13 @@ namespace AdamNET
                 
                 // Only these DeviceID pairs get the GCL run-mode check before the view opens. The
                 // pair 80/0 is handled as an ADAM-5000/TCP and the others as ADAM-6000.
-                if (((int)deviceId[0] == 96 && (int)deviceId[1] == 21 || (int)deviceId[0] == 96 && (int)deviceId[1] == 23 || ((int)deviceId[0] == 96 && (int)deviceId[1] == 24 || (int)deviceId[0] == 96 && (int)deviceId[1] == 36) || ((int)deviceId[0] == 96 && (int)deviceId[1] == 80 || (int)deviceId[0] == 96 && (int)deviceId[1] == 81 || ((int)deviceId[0] == 96 && (int)deviceId[1] == 82 || (int)deviceId[0] == 96 && (int)deviceId[1] == 96)) || ((int)deviceId[0] == 96 && (int)deviceId[1] == 102 || (int)deviceId[0] == 80 && (int)deviceId[1] == 0)))
+                if ((deviceId[0] == 96 && deviceId[1] == 21 || deviceId[0] == 96 && deviceId[1] == 23 || (deviceId[0] == 96 && deviceId[1] == 24 || deviceId[0] == 96 && deviceId[1] == 36) || (deviceId[0] == 96 && deviceId[1] == 80 || deviceId[0] == 96 && deviceId[1] == 81 || (deviceId[0] == 96 && deviceId[1] == 82 || deviceId[0] == 96 && deviceId[1] == 96)) || (deviceId[0] == 96 && deviceId[1] == 102 || deviceId[0] == 80 && deviceId[1] == 0)))
                 {
                     bool isMSOptionRun = false;
                     byte[] ipAddr = adamInformation.IP;
                     string strIp = string.Format("{0}.{1}.{2}.{3}", ipAddr[0], ipAddr[1], ipAddr[2], ipAddr[3]);
                     this.m_adamUDP = new AdamSocket();
-                    if ((int)deviceId[0] == 80 && (int)deviceId[1] == 0)
+                    if (deviceId[0] == 80 && deviceId[1] == 0)
                     {
                         // The run-mode check runs only if the connection succeeds and the firmware
                         // check returns 1. If either fails, the view still opens without the
@@ -54,7 +54,7 @@ namespace AdamNET
                             byte pbyStatus;
                             // A logic status of 102 means GCL is running. The view is refused, and
                             // the socket created above stays assigned to m_adamUDP.
-                            if (frmAdam5000TCP_GCL.GetLogicStatus(out pbyStatus) && (int)pbyStatus == 102)
+                            if (frmAdam5000TCP_GCL.GetLogicStatus(out pbyStatus) && pbyStatus == 102)
                             {
                                 MessageBox.Show("The GCL of the device is at Run mode!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                                 return;
@@ -65,7 +65,7 @@ namespace AdamNET
                     {
                         this.frmGCL = new FormGCL(ref this.statusStripMain, ref this.m_adamUDP);
                         byte pbyStatus;
-                        if (frmGCL.GetLogicStatus(out pbyStatus) && (int)pbyStatus == 102)
+                        if (frmGCL.GetLogicStatus(out pbyStatus) && pbyStatus == 102)
                         {
                             MessageBox.Show("The GCL of the device is at Run mode!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                             return;
@@ -76,7 +76,7 @@ namespace AdamNET
                     this.SetActiveForm(this.frmDataStream);
                     return;
                 }
-                if ((int)deviceId[0] == 80 && (int)deviceId[1] == 112)
+                if (deviceId[0] == 80 && deviceId[1] == 112)
                 {
                     string strIp = string.Format("{0}.{1}.{2}.{3}", adamInformation.IP[0], adamInformation.IP[1], adamInformation.IP[2], adamInformation.IP[3]);
                     // Runs the UDP monitor on its own thread so it does not block the UI thread.
@@ -84,7 +84,7 @@ namespace AdamNET
                     new Thread(new ThreadStart(new ThreadFormUdpMonitor(strIp).InvockFormUdpMonitor)).Start();
                     return;
                 }
-                if ((int)deviceId[0] == 98)
+                if (deviceId[0] == 98)
                 {
                     this.SetActiveForm(null);
                     this.frmDataStream = new FormDataStream(ref this.treeView1, ref this.m_adamList, false);
@@ -363,7 +363,7 @@ namespace AdamNET
             byte[] bytes = Encoding.ASCII.GetBytes(szXmlContent);
             int num = 0;
             for (int index = 0; index < bytes.Length; ++index)
-                num += (int)bytes[index];
+                num += bytes[index];
             string str = num.ToString("X4");
             if (str.Substring(str.Length - 4, 4) == lower)
                 flag = true;
@@ -468,7 +468,7 @@ namespace AdamNET
             {
                 // An ID of 0 is treated as "nothing cached", so a device reporting ID 0 is always
                 // downloaded again.
-                if ((long)this.m_ReceiveUlongId != 0L && (long)this.m_ReceiveUlongId == (long)num)
+                if (this.m_ReceiveUlongId != 0UL && this.m_ReceiveUlongId == num)
                     return true;
                 else
                     this.m_ReceiveUlongId = 0UL;
