@@ -444,10 +444,10 @@ namespace Advantech.AdamForm
             this.cbxModbusType.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbxModbusType.Items.AddRange(new object[4]
             {
-        (object) "01: Coil status",
-        (object) "02: Input status",
-        (object) "03: Holding register",
-        (object) "04: Input register"
+        "01: Coil status",
+        "02: Input status",
+        "03: Holding register",
+        "04: Input register"
             });
             this.cbxModbusType.Location = new Point(8, 56);
             this.cbxModbusType.Name = "cbxModbusType";
@@ -597,7 +597,7 @@ namespace Advantech.AdamForm
         {
             // A carriage return ends each command. The history logs it with that terminator
             // included.
-            string s1 = txtCommand.Text + (object)'\r';
+            string s1 = txtCommand.Text + '\r';
             string szRes;
             // Taken before the transaction so the history shows when the command was sent, not
             // when the reply arrived.
@@ -606,8 +606,8 @@ namespace Advantech.AdamForm
             {
                 DateTime now2 = DateTime.Now;
                 txtResponse.Text = szRes;
-                listBoxAscii.Items.Add((object)(now1.ToString("hh:mm:ss") + "\t" + s1));
-                listBoxAscii.Items.Add((object)(now2.ToString("hh:mm:ss") + "\t" + szRes));
+                listBoxAscii.Items.Add(now1.ToString("hh:mm:ss") + "\t" + s1);
+                listBoxAscii.Items.Add(now2.ToString("hh:mm:ss") + "\t" + szRes);
                 listBoxAscii.SelectedIndex = listBoxAscii.Items.Count - 1;
             }
             else
@@ -620,8 +620,8 @@ namespace Advantech.AdamForm
                     txtResponse.Text = szRes;
                 else
                     txtResponse.Text = ((AdamBase)adamCom).LastError.ToString();
-                listBoxAscii.Items.Add((object)(now1.ToString("hh:mm:ss") + "\t" + s1));
-                listBoxAscii.Items.Add((object)(now2.ToString("hh:mm:ss") + "\t" + ((AdamBase)adamCom).LastError.ToString()));
+                listBoxAscii.Items.Add(now1.ToString("hh:mm:ss") + "\t" + s1);
+                listBoxAscii.Items.Add(now2.ToString("hh:mm:ss") + "\t" + ((AdamBase)adamCom).LastError.ToString());
                 listBoxAscii.SelectedIndex = listBoxAscii.Items.Count - 1;
             }
         }
