@@ -457,7 +457,7 @@ namespace Advantech.AdamForm
             this.numUpdownID.Location = new Point(128, 8);
             this.numUpdownID.Maximum = new Decimal(new int[4]
             {
-        (int) byte.MaxValue,
+        byte.MaxValue,
         0,
         0,
         0
