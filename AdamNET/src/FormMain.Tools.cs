@@ -443,7 +443,7 @@ namespace AdamNET
         {
             // The command uses the socket's Modbus address as two uppercase hex digits, for
             // example address 1 gives "$01PD\r".
-            string str1 = "$" + ((AdamBase)this.m_adamUDP.Modbus()).Address.ToString("X02") + "PD\r";
+            string str1 = "$" + this.m_adamUDP.Modbus().Address.ToString("X02") + "PD\r";
             string pszRecvStr;
             ulong num = 0UL;
             int num1 = 3;

@@ -531,18 +531,18 @@ namespace Advantech.AdamForm
 
         private void FormCOMCommander_Load(object sender, EventArgs e)
         {
-            txtComPort.Text = "COM" + ((ComPort)adamCom).GetPortNum().ToString();
+            txtComPort.Text = "COM" + adamCom.GetPortNum().ToString();
             Baudrate curBaudrate;
             Databits curDatabits;
             Parity curParity;
             Stopbits curStopbits;
-            ((ComPort)adamCom).GetComPortState(out curBaudrate, out curDatabits, out curParity, out curStopbits);
+            adamCom.GetComPortState(out curBaudrate, out curDatabits, out curParity, out curStopbits);
             int interCharTimeout;
             int totalTimeout;
             int writeTimeoutConstant;
             int writeTimeoutMultiplier;
             int adjustment;
-            ((ComPort)adamCom).GetComPortTimeout(out interCharTimeout, out totalTimeout, out writeTimeoutConstant, out writeTimeoutMultiplier, out adjustment);
+            adamCom.GetComPortTimeout(out interCharTimeout, out totalTimeout, out writeTimeoutConstant, out writeTimeoutMultiplier, out adjustment);
             txtBaudrate.Text = curBaudrate.ToString();
             txtParity.Text = curParity.ToString();
             txtDatabits.Text = curDatabits.ToString();
@@ -619,9 +619,9 @@ namespace Advantech.AdamForm
                 if (szRes.Length > 0)
                     txtResponse.Text = szRes;
                 else
-                    txtResponse.Text = ((AdamBase)adamCom).LastError.ToString();
+                    txtResponse.Text = adamCom.LastError.ToString();
                 listBoxAscii.Items.Add(now1.ToString("hh:mm:ss") + "\t" + s1);
-                listBoxAscii.Items.Add(now2.ToString("hh:mm:ss") + "\t" + ((AdamBase)adamCom).LastError.ToString());
+                listBoxAscii.Items.Add(now2.ToString("hh:mm:ss") + "\t" + adamCom.LastError.ToString());
                 listBoxAscii.SelectedIndex = listBoxAscii.Items.Count - 1;
             }
         }
@@ -638,7 +638,7 @@ namespace Advantech.AdamForm
                 }
                 else
                 {
-                    ((AdamBase)adamCom).Checksum = chkboxChecksum.Checked;
+                    adamCom.Checksum = chkboxChecksum.Checked;
                     if (chkboxContinue.Checked)
                     {
                         txtCommand.ReadOnly = true;
@@ -817,7 +817,7 @@ namespace Advantech.AdamForm
             txtValidResponse.Text = m_iValid.ToString();
             // Shows the last error even after a successful read, so this box reflects the result
             // of every poll, not only failures.
-            txtModbusError.Text = ((AdamBase)adamCom.Modbus(m_iSlave)).LastError.ToString();
+            txtModbusError.Text = adamCom.Modbus(m_iSlave).LastError.ToString();
         }
 
         private void listViewModbus_DoubleClick(object sender, EventArgs e)
@@ -866,7 +866,7 @@ namespace Advantech.AdamForm
                 }
                 else
                 {
-                    ((AdamBase)adamCom).Checksum = chkboxChecksum.Checked;
+                    adamCom.Checksum = chkboxChecksum.Checked;
                     if (chkboxContinue.Checked)
                     {
                         txtCommand.ReadOnly = true;
