@@ -376,7 +376,7 @@ namespace AdamNET
         /// </summary>
         private string DownloadModbusAddrViaUdp()
         {
-            string timeout1 = string.Empty;
+            string xml = string.Empty;
             string pszSend1 = "$01UMBINIT\r";
             string pszRecvStr1 = "";
             int num1 = 3;
@@ -388,22 +388,22 @@ namespace AdamNET
                 if (this.m_adamUDP.AdamTransaction(pszSend1, out pszRecvStr1) && pszRecvStr1.Length > 7 && pszRecvStr1.Substring(0, 3) == ">01")
                 {
                     int expectedTotalLen = int.Parse(pszRecvStr1.Substring(3, 4), System.Globalization.NumberStyles.HexNumber);
-                    // timeout1 is reset before each attempt, so a failed partial download is
+                    // xml is reset before each attempt, so a failed partial download is
                     // not carried into the next attempt. The empty-string assignments
                     // after the loop keep partial text from being returned.
-                    timeout1 = string.Empty;
-                    flag = this.DownloadModbusAddrGetData(expectedTotalLen, ref timeout1);
+                    xml = string.Empty;
+                    flag = this.DownloadModbusAddrGetData(expectedTotalLen, ref xml);
                     if (flag)
                         break;
                 }
                 if (index != num1 - 1)
                     Thread.Sleep(100);
                 else
-                    timeout1 = string.Empty;
+                    xml = string.Empty;
             }
             if (!flag)
-                timeout1 = string.Empty;
-            return timeout1;
+                xml = string.Empty;
+            return xml;
         }
         /// <summary>
         /// Fallback path. A successful "$01UMB" transaction only triggers the transfer, and the XML
@@ -412,7 +412,7 @@ namespace AdamNET
         /// </summary>
         private string DownloadModbusAddrViaTcpip()
         {
-            string timeout = string.Empty;
+            string xml = string.Empty;
             int num1 = 3;
             string pszSend = "$01UMB\r";
             string pszRecvStr = "";
@@ -421,7 +421,7 @@ namespace AdamNET
                 if (this.m_adamUDP.AdamTransaction(pszSend, out pszRecvStr))
                 {
                     FormDownload2 formDownload2 = new FormDownload2(this.m_adamUDP.GetIP(), false);
-                    timeout = formDownload2.GetXmlModbusAddrTable();
+                    xml = formDownload2.GetXmlModbusAddrTable();
                     formDownload2.Clear();
                     formDownload2.Dispose();
                     break;
@@ -429,9 +429,9 @@ namespace AdamNET
                 if (index != num1 - 1)
                     Thread.Sleep(100);
                 else
-                    timeout = string.Empty;
+                    xml = string.Empty;
             }
-            return timeout;
+            return xml;
         }
         /// <summary>
         /// Ensures m_szLastModbusXml holds the Modbus table of the currently connected device. The
