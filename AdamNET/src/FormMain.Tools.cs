@@ -105,16 +105,16 @@ namespace AdamNET
                 // The favorite's row is located by the parent node's text as the table name and by
                 // the node's index as the row. The tree order must therefore match the row order
                 // of that table.
-                string str = this.dsUserDfd.Tables[this.treeView1.SelectedNode.Parent.Text].Rows[this.treeView1.SelectedNode.Index]["ModuleType"].ToString();
+                string moduleType = this.dsUserDfd.Tables[this.treeView1.SelectedNode.Parent.Text].Rows[this.treeView1.SelectedNode.Index]["ModuleType"].ToString();
                 // Removes "MB" only when it appears after the first character, so a model string
                 // that starts with "MB" is left as it is.
-                if (str.IndexOf("MB") > 0)
-                    str = str.Replace("MB", "");
+                if (moduleType.IndexOf("MB") > 0)
+                    moduleType = moduleType.Replace("MB", "");
 
-                if (str == "ADAM-6015" || str == "ADAM-6017" || str == "ADAM-6018" || (str == "ADAM-6018P" || str == "ADAM-6024") || (str == "ADAM-6050" || str == "ADAM-6051" || str == "ADAM-6052" || (str == "ADAM-6060" || str == "ADAM-6066") || str == "ADAM-5000/TCP"))
+                if (moduleType == "ADAM-6015" || moduleType == "ADAM-6017" || moduleType == "ADAM-6018" || (moduleType == "ADAM-6018P" || moduleType == "ADAM-6024") || (moduleType == "ADAM-6050" || moduleType == "ADAM-6051" || moduleType == "ADAM-6052" || (moduleType == "ADAM-6060" || moduleType == "ADAM-6066") || moduleType == "ADAM-5000/TCP"))
                 {
                     bool isMSOptionRun = false;
-                    if (str == "ADAM-5000/TCP")
+                    if (moduleType == "ADAM-5000/TCP")
                     {
                         string strIp = this.dsUserDfd.Tables[this.treeView1.SelectedNode.Parent.Text].Rows[this.treeView1.SelectedNode.Index]["IP"].ToString();
                         this.m_adamUDP = new AdamSocket();
@@ -129,13 +129,13 @@ namespace AdamNET
                     this.SetActiveForm(this.frmDataStream);
                     return;
                 }
-                else if (str == "APAX-5070")
+                else if (moduleType == "APAX-5070")
                 {
                     string strIp = this.dsUserDfd.Tables[this.treeView1.SelectedNode.Parent.Text].Rows[this.treeView1.SelectedNode.Index]["IP"].ToString();
                     new Thread(new ThreadStart(new ThreadFormUdpMonitor(strIp).InvockFormUdpMonitor)).Start();
                     return;
                 }
-                else if (str == "ADAM-6217" || str == "ADAM-6218" || (str == "ADAM-6222" || str == "ADAM-6224") || (str == "ADAM-6250" || str == "ADAM-6251" || (str == "ADAM-6256" || str == "ADAM-6260") || str == "ADAM-6266"))
+                else if (moduleType == "ADAM-6217" || moduleType == "ADAM-6218" || (moduleType == "ADAM-6222" || moduleType == "ADAM-6224") || (moduleType == "ADAM-6250" || moduleType == "ADAM-6251" || (moduleType == "ADAM-6256" || moduleType == "ADAM-6260") || moduleType == "ADAM-6266"))
                 {
                     this.SetActiveForm(null);
                     this.frmDataStream = new FormDataStream(ref this.treeView1, ref this.dsUserDfd, false);
@@ -262,26 +262,26 @@ namespace AdamNET
         }
         private void CloudIoFileServerPortSettingToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            bool flag = false;
-            string str;
-            // Cancel or closing the box returns before str is used, so str is always assigned when
+            bool succeeded = false;
+            string action;
+            // Cancel or closing the box returns before action is used, so action is always assigned when
             // it is read.
             switch (MessageBox.Show("Would you like to enable the Cloud I/O file server port?\nYes means enable, No means disable.", "Information", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1))
             {
                 case DialogResult.Yes:
-                    flag = Advantech.AdamMqttClientHelper.FileTransferHelper.EnableFileServerPortSetting();
-                    str = "Enable";
+                    succeeded = Advantech.AdamMqttClientHelper.FileTransferHelper.EnableFileServerPortSetting();
+                    action = "Enable";
                     break;
                 case DialogResult.No:
-                    flag = Advantech.AdamMqttClientHelper.FileTransferHelper.DisableFileServerPortSetting();
-                    str = "Disable";
+                    succeeded = Advantech.AdamMqttClientHelper.FileTransferHelper.DisableFileServerPortSetting();
+                    action = "Disable";
                     break;
                 default:
                     return;
             }
-            if (flag)
+            if (succeeded)
                 return;
-            MessageBox.Show("Failed to " + str + " Cloud I/O File Server Port!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            MessageBox.Show("Failed to " + action + " Cloud I/O File Server Port!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
         }
         private void manageCertificateToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -303,11 +303,11 @@ namespace AdamNET
         /// </summary>
         private bool DownloadModbusAddrGetData(int expectedTotalLen, ref string szXmlContent)
         {
-            int num1 = 0;
-            int num2 = 0;
+            int receivedLen = 0;
+            int expectedSeq = 0;
             int len = 0;
             string pszRecvStr = "";
-            bool flag = false;
+            bool downloaded = false;
             string pszSend = "$01UMBUPLD\r";
             while (true)
             {
@@ -320,17 +320,17 @@ namespace AdamNET
                         // The checksum is verified only if the total collected length matches the
                         // length announced by UMBINIT. A short or long transfer fails even when
                         // every chunk looked valid.
-                        if (num1 == expectedTotalLen)
-                            flag = this.DownloadModbusAddrVerifyCheckSum(pszRecvStr, ref szXmlContent);
+                        if (receivedLen == expectedTotalLen)
+                            downloaded = this.DownloadModbusAddrVerifyCheckSum(pszRecvStr, ref szXmlContent);
                         break;
                     }
                     else
                     {
                         // Chunks must arrive in order starting at 00. A repeated or skipped chunk
                         // aborts the whole transfer instead of being reordered.
-                        if (int.Parse(pszRecvStr.Substring(3, 2), System.Globalization.NumberStyles.HexNumber) != num2)
+                        if (int.Parse(pszRecvStr.Substring(3, 2), System.Globalization.NumberStyles.HexNumber) != expectedSeq)
                             break;
-                        ++num2;
+                        ++expectedSeq;
                         len = int.Parse(pszRecvStr.Substring(5, 2), System.Globalization.NumberStyles.HexNumber);
                         // The reply must hold the whole declared payload. For example, a length
                         // byte of "20" (32) needs at least 40 characters, 7 header characters plus
@@ -338,7 +338,7 @@ namespace AdamNET
                         if (pszRecvStr.Length > len + 7)
                         {
                             szXmlContent = szXmlContent + pszRecvStr.Substring(7, len);
-                            num1 += len;
+                            receivedLen += len;
                         }
                         else
                             break;
@@ -347,7 +347,7 @@ namespace AdamNET
                 else
                     break;
             }
-            return flag;
+            return downloaded;
         }
         /// <summary>
         /// The end-marker reply carries the expected checksum as four hex characters at offset 7.
@@ -358,16 +358,16 @@ namespace AdamNET
         /// </summary>
         private bool DownloadModbusAddrVerifyCheckSum(string szRecv, ref string szXmlContent)
         {
-            bool flag = false;
-            string lower = szRecv.Substring(7, 4);
+            bool matched = false;
+            string expectedSum = szRecv.Substring(7, 4);
             byte[] bytes = Encoding.ASCII.GetBytes(szXmlContent);
-            int num = 0;
+            int sum = 0;
             for (int index = 0; index < bytes.Length; ++index)
-                num += bytes[index];
-            string str = num.ToString("X4");
-            if (str.Substring(str.Length - 4, 4) == lower)
-                flag = true;
-            return flag;
+                sum += bytes[index];
+            string sumHex = sum.ToString("X4");
+            if (sumHex.Substring(sumHex.Length - 4, 4) == expectedSum)
+                matched = true;
+            return matched;
         }
         /// <summary>
         /// Starts a UDP upload with "$01UMBINIT". The reply gives the total XML length as four hex
@@ -377,31 +377,31 @@ namespace AdamNET
         private string DownloadModbusAddrViaUdp()
         {
             string xml = string.Empty;
-            string pszSend1 = "$01UMBINIT\r";
-            string pszRecvStr1 = "";
-            int num1 = 3;
-            bool flag = false;
-            for (int index = 0; index < num1; ++index)
+            string pszSend = "$01UMBINIT\r";
+            string pszRecvStr = "";
+            int attempts = 3;
+            bool downloaded = false;
+            for (int index = 0; index < attempts; ++index)
             {
                 // Length > 7 guarantees the four length characters at offsets 3..6 exist before
                 // they are parsed.
-                if (this.m_adamUDP.AdamTransaction(pszSend1, out pszRecvStr1) && pszRecvStr1.Length > 7 && pszRecvStr1.Substring(0, 3) == ">01")
+                if (this.m_adamUDP.AdamTransaction(pszSend, out pszRecvStr) && pszRecvStr.Length > 7 && pszRecvStr.Substring(0, 3) == ">01")
                 {
-                    int expectedTotalLen = int.Parse(pszRecvStr1.Substring(3, 4), System.Globalization.NumberStyles.HexNumber);
+                    int expectedTotalLen = int.Parse(pszRecvStr.Substring(3, 4), System.Globalization.NumberStyles.HexNumber);
                     // xml is reset before each attempt, so a failed partial download is
                     // not carried into the next attempt. The empty-string assignments
                     // after the loop keep partial text from being returned.
                     xml = string.Empty;
-                    flag = this.DownloadModbusAddrGetData(expectedTotalLen, ref xml);
-                    if (flag)
+                    downloaded = this.DownloadModbusAddrGetData(expectedTotalLen, ref xml);
+                    if (downloaded)
                         break;
                 }
-                if (index != num1 - 1)
+                if (index != attempts - 1)
                     Thread.Sleep(100);
                 else
                     xml = string.Empty;
             }
-            if (!flag)
+            if (!downloaded)
                 xml = string.Empty;
             return xml;
         }
@@ -413,10 +413,10 @@ namespace AdamNET
         private string DownloadModbusAddrViaTcpip()
         {
             string xml = string.Empty;
-            int num1 = 3;
+            int attempts = 3;
             string pszSend = "$01UMB\r";
             string pszRecvStr = "";
-            for (int index = 0; index < num1; ++index)
+            for (int index = 0; index < attempts; ++index)
             {
                 if (this.m_adamUDP.AdamTransaction(pszSend, out pszRecvStr))
                 {
@@ -426,7 +426,7 @@ namespace AdamNET
                     formDownload2.Dispose();
                     break;
                 }
-                if (index != num1 - 1)
+                if (index != attempts - 1)
                     Thread.Sleep(100);
                 else
                     xml = string.Empty;
@@ -443,20 +443,20 @@ namespace AdamNET
         {
             // The command uses the socket's Modbus address as two uppercase hex digits, for
             // example address 1 gives "$01PD\r".
-            string str1 = "$" + this.m_adamUDP.Modbus().Address.ToString("X02") + "PD\r";
+            string pszSend = "$" + this.m_adamUDP.Modbus().Address.ToString("X02") + "PD\r";
             string pszRecvStr;
-            ulong num = 0UL;
-            int num1 = 3;
-            for (int index = 0; index < num1; ++index)
+            ulong tableId = 0UL;
+            int attempts = 3;
+            for (int index = 0; index < attempts; ++index)
             {
-                if (this.m_adamUDP.AdamTransaction(str1, out pszRecvStr) && pszRecvStr.Length >= 11)
+                if (this.m_adamUDP.AdamTransaction(pszSend, out pszRecvStr) && pszRecvStr.Length >= 11)
                 {
                     // The ID is the eight hex characters after the three-character reply prefix. A
                     // reply shorter than 11 characters counts as a failed attempt.
-                    num = ulong.Parse(pszRecvStr.Substring(3, 8), System.Globalization.NumberStyles.AllowHexSpecifier);
+                    tableId = ulong.Parse(pszRecvStr.Substring(3, 8), System.Globalization.NumberStyles.AllowHexSpecifier);
                     break;
                 }
-                else if (index == num1 - 1)
+                else if (index == attempts - 1)
                 {
                     MessageBox.Show("Failed to get the ID number of current Modbus address table!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     return false;
@@ -468,7 +468,7 @@ namespace AdamNET
             {
                 // An ID of 0 is treated as "nothing cached", so a device reporting ID 0 is always
                 // downloaded again.
-                if (this.m_ReceiveUlongId != 0UL && this.m_ReceiveUlongId == num)
+                if (this.m_ReceiveUlongId != 0UL && this.m_ReceiveUlongId == tableId)
                     return true;
                 else
                     this.m_ReceiveUlongId = 0UL;
@@ -477,12 +477,12 @@ namespace AdamNET
                 this.m_ReceiveUlongId = 0UL;
             this.m_szLastModbusXml = this.DownloadModbusAddrViaUdp();
             if (this.m_szLastModbusXml != string.Empty)
-                this.m_ReceiveUlongId = num;
+                this.m_ReceiveUlongId = tableId;
             else
             {
                 this.m_szLastModbusXml = this.DownloadModbusAddrViaTcpip();
                 if (this.m_szLastModbusXml != string.Empty)
-                    this.m_ReceiveUlongId = num;
+                    this.m_ReceiveUlongId = tableId;
             }
             if (this.m_szLastModbusXml == string.Empty)
             {
@@ -505,7 +505,7 @@ namespace AdamNET
         /// </summary>
         private bool CheckAutomaticUpdateRegistrySetting(string strRegistryKeyValueItem = "AutomaticUpdate")
         {
-            bool flag = true;
+            bool succeeded = true;
             string strKey = "SOFTWARE\\Advantech\\Adam.NET Utility";
             string strKeyContext = string.Empty;
             if (ClassBasicFcn.GetRegistryKeyContext(strKey, strRegistryKeyValueItem, ref strKeyContext))
@@ -520,20 +520,20 @@ namespace AdamNET
                     }
                 }
                 else if (!ClassBasicFcn.SetRegistryKeyContext(strKey, strRegistryKeyValueItem, "FALSE"))
-                    flag = false;
+                    succeeded = false;
             }
             else if (!ClassBasicFcn.SetRegistryKeyContext(strKey, strRegistryKeyValueItem, "FALSE"))
-                flag = false;
-            return flag;
+                succeeded = false;
+            return succeeded;
         }
         private bool SetDisplayModeRegistrySetting(int value)
         {
-            bool flag = true;
+            bool succeeded = true;
             string strKey = "SOFTWARE\\Advantech\\Adam.NET Utility";
             string strItem = "DisplayMode";
             if (!ClassBasicFcn.SetRegistryKeyContext(strKey, strItem, value.ToString()))
-                flag = false;
-            return flag;
+                succeeded = false;
+            return succeeded;
         }
 
         private bool SetShowUserSpecifiedLocalPortRegistrySetting(bool enabled)
@@ -552,39 +552,39 @@ namespace AdamNET
         /// </summary>
         private bool CheckBrowserRegistrySetting(string strRegistryKeyValueItem)
         {
-            bool flag = false;
+            bool succeeded = false;
             string name = "Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION";
-            int num1;
-            int num2 = 8;
+            int emulationValue;
+            int browserVersion = 8;
             try
             {
-                string str = new WebBrowser().Version.ToString();
-                int length = str.IndexOf('.');
-                num2 = int.Parse(str.Substring(0, length));
+                string versionText = new WebBrowser().Version.ToString();
+                int length = versionText.IndexOf('.');
+                browserVersion = int.Parse(versionText.Substring(0, length));
             }
             catch
             {
-                num2 = 8;
+                browserVersion = 8;
             }
-            if (num2 >= 11)
-                num1 = 11001;
-            else if (num2 >= 10)
-                num1 = 10001;
-            else if (num2 >= 9)
-                num1 = 9999;
+            if (browserVersion >= 11)
+                emulationValue = 11001;
+            else if (browserVersion >= 10)
+                emulationValue = 10001;
+            else if (browserVersion >= 9)
+                emulationValue = 9999;
             else
-                num1 = 8888;
+                emulationValue = 8888;
             RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name, true);
             if (registryKey != null)
             {
                 // A value stored as a non-DWORD type would make this cast throw.
-                if ((int)registryKey.GetValue(strRegistryKeyValueItem, 0) < num1)
+                if ((int)registryKey.GetValue(strRegistryKeyValueItem, 0) < emulationValue)
                 {
-                    registryKey.SetValue(strRegistryKeyValueItem, num1, RegistryValueKind.DWord);
-                    flag = true;
+                    registryKey.SetValue(strRegistryKeyValueItem, emulationValue, RegistryValueKind.DWord);
+                    succeeded = true;
                 }
                 else
-                    flag = true;
+                    succeeded = true;
             }
             else
             {
@@ -592,13 +592,13 @@ namespace AdamNET
                 registryKey = Registry.CurrentUser.OpenSubKey(name, true);
                 if (registryKey != null)
                 {
-                    registryKey.SetValue(strRegistryKeyValueItem, num1, RegistryValueKind.DWord);
-                    flag = true;
+                    registryKey.SetValue(strRegistryKeyValueItem, emulationValue, RegistryValueKind.DWord);
+                    succeeded = true;
                 }
                 else
-                    flag = false;
+                    succeeded = false;
             }
-            return flag;
+            return succeeded;
         }
         /// <summary>
         /// Clears the node's children and opens the settings form for the given ADAM-4000 type on
@@ -699,13 +699,13 @@ namespace AdamNET
                     this.SetActiveForm(this.frmAdam4115);
                     break;
                 case Adam4000Type.Adam4117:
-                    int num1 = AnalogInput.GetChannelTotal(Adam4000Type.Adam4117);
+                    int channelTotal = AnalogInput.GetChannelTotal(Adam4000Type.Adam4117);
                     this.treeView1.BeginUpdate();
                     // Per-channel nodes are added only on firmware 2.01 or later, so older units
                     // show no channel list.
                     if (UtClass.ChkFwSup(ref this.m_adamCom, iAddr, 2.01f) == 1)
                     {
-                        for (int index = 0; index < num1; ++index)
+                        for (int index = 0; index < channelTotal; ++index)
                         {
                             TreeNode treeNode = new TreeNode("Ch-" + index.ToString());
                             treeNode.ImageIndex = 25;
