@@ -597,22 +597,22 @@ namespace Advantech.AdamForm
         {
             // A carriage return ends each command. The history logs it with that terminator
             // included.
-            string s1 = txtCommand.Text + '\r';
+            string szCmd = txtCommand.Text + '\r';
             string szRes;
             // Taken before the transaction so the history shows when the command was sent, not
             // when the reply arrived.
-            DateTime now1 = DateTime.Now;
-            if (adamCom.AdamTransaction(s1, out szRes))
+            DateTime dtCmd = DateTime.Now;
+            if (adamCom.AdamTransaction(szCmd, out szRes))
             {
-                DateTime now2 = DateTime.Now;
+                DateTime dtRes = DateTime.Now;
                 txtResponse.Text = szRes;
-                listBoxAscii.Items.Add(now1.ToString("hh:mm:ss") + "\t" + s1);
-                listBoxAscii.Items.Add(now2.ToString("hh:mm:ss") + "\t" + szRes);
+                listBoxAscii.Items.Add(dtCmd.ToString("hh:mm:ss") + "\t" + szCmd);
+                listBoxAscii.Items.Add(dtRes.ToString("hh:mm:ss") + "\t" + szRes);
                 listBoxAscii.SelectedIndex = listBoxAscii.Items.Count - 1;
             }
             else
             {
-                DateTime now2 = DateTime.Now;
+                DateTime dtRes = DateTime.Now;
                 // A failed transaction may still return text from the device. That text is shown
                 // in preference to the error code, while the history always records the error
                 // code.
@@ -620,8 +620,8 @@ namespace Advantech.AdamForm
                     txtResponse.Text = szRes;
                 else
                     txtResponse.Text = adamCom.LastError.ToString();
-                listBoxAscii.Items.Add(now1.ToString("hh:mm:ss") + "\t" + s1);
-                listBoxAscii.Items.Add(now2.ToString("hh:mm:ss") + "\t" + adamCom.LastError.ToString());
+                listBoxAscii.Items.Add(dtCmd.ToString("hh:mm:ss") + "\t" + szCmd);
+                listBoxAscii.Items.Add(dtRes.ToString("hh:mm:ss") + "\t" + adamCom.LastError.ToString());
                 listBoxAscii.SelectedIndex = listBoxAscii.Items.Count - 1;
             }
         }
@@ -693,12 +693,12 @@ namespace Advantech.AdamForm
             // Displayed addresses are the type's base plus the 1-based start, so coil start 1
             // shows as 00001 and holding register start 5 shows as 40005, while the device request
             // uses m_iStart alone.
-            int num = m_iAddr + m_iStart;
+            int iDisplayAddr = m_iAddr + m_iStart;
             for (int index = 0; index < m_iLen; ++index)
             {
-                listViewModbus.Items.Add(num.ToString("00000"));
+                listViewModbus.Items.Add(iDisplayAddr.ToString("00000"));
                 listViewModbus.Items[index].SubItems.Add("0");
-                ++num;
+                ++iDisplayAddr;
             }
         }
 
