@@ -208,8 +208,8 @@ namespace Advantech.AdamForm
 			for (int i = 0; i < adamList.Count; i++)
 			{
 				AdamInformation adamInformation = (AdamInformation)adamList[i];
-				byte[] iP = adamInformation.IP;
-				cbxIP.Items.Add($"{iP[0]}.{iP[1]}.{iP[2]}.{iP[3]}");
+				byte[] ip = adamInformation.IP;
+				cbxIP.Items.Add($"{ip[0]}.{ip[1]}.{ip[2]}.{ip[3]}");
 			}
 			if (adamList.Count > 0)
 			{
@@ -984,18 +984,18 @@ namespace Advantech.AdamForm
 				// of the chosen list entry.
 				if (cbxIP.SelectedIndex != 0)
 				{
-					bool flag = false;
+					bool connected = false;
 					if (rbtnUDP.Checked)
 					{
-						flag = adamUDP.Connect(cbxIP.Text, ProtocolType.Udp, m_UDP_Port);
+						connected = adamUDP.Connect(cbxIP.Text, ProtocolType.Udp, m_UDP_Port);
 						adamUDP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 					}
 					else
 					{
-						flag = adamTCP.Connect(cbxIP.Text, ProtocolType.Tcp, m_TCP_Port);
+						connected = adamTCP.Connect(cbxIP.Text, ProtocolType.Tcp, m_TCP_Port);
 						adamTCP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 					}
-					if (flag)
+					if (connected)
 					{
 						cbxIP.Enabled = false;
 						tabControl1.Enabled = true;
@@ -1015,20 +1015,20 @@ namespace Advantech.AdamForm
 						MessageBox.Show("IP is incorrect!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 						return;
 					}
-					bool flag = false;
+					bool connected = false;
 					if (rbtnUDP.Checked)
 					{
-						flag = adamUDP.Connect(txtTargetIP.Text, ProtocolType.Udp, m_UDP_Port);
+						connected = adamUDP.Connect(txtTargetIP.Text, ProtocolType.Udp, m_UDP_Port);
 						adamUDP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 					}
 					else
 					{
-						flag = adamTCP.Connect(txtTargetIP.Text, ProtocolType.Tcp, m_TCP_Port);
+						connected = adamTCP.Connect(txtTargetIP.Text, ProtocolType.Tcp, m_TCP_Port);
 						adamTCP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 					}
 					// The socket for the chosen protocol must connect to the typed address before
 					// the tab pages are enabled.
-					if (flag)
+					if (connected)
 					{
 						cbxIP.Enabled = false;
 						tabControl1.Enabled = true;
@@ -1114,20 +1114,20 @@ namespace Advantech.AdamForm
 				Tool.HexStringToRTUArray(i_szSendHexCmd, out var o_bRTUArray);
 				// Two hex characters make one byte, so "0103" sends 2 bytes. With an odd length
 				// the last character is dropped.
-				int num = i_szSendHexCmd.Length / 2;
-				byte[] array = new byte[num];
-				Array.Copy(o_bRTUArray, 0, array, 0, num);
-				int length = array.Length;
-				if (i_adamTransCmdSocket.Send(array, length))
+				int iSendLen = i_szSendHexCmd.Length / 2;
+				byte[] bySend = new byte[iSendLen];
+				Array.Copy(o_bRTUArray, 0, bySend, 0, iSendLen);
+				int length = bySend.Length;
+				if (i_adamTransCmdSocket.Send(bySend, length))
 				{
 					// The receive buffer is ADAM_MAX_MSGLEN bytes. Only the o_iRecvLen bytes
 					// actually received are converted to text.
-					byte[] array2 = new byte[1200];
-					if (i_adamTransCmdSocket.Receive(array2, out var o_iRecvLen) && o_iRecvLen > 0)
+					byte[] byRecvBuffer = new byte[1200];
+					if (i_adamTransCmdSocket.Receive(byRecvBuffer, out var o_iRecvLen) && o_iRecvLen > 0)
 					{
-						byte[] array3 = new byte[o_iRecvLen];
-						Array.Copy(array2, array3, o_iRecvLen);
-						Tool.RTUArrayToHexString(array3, out o_szRecv);
+						byte[] byRecv = new byte[o_iRecvLen];
+						Array.Copy(byRecvBuffer, byRecv, o_iRecvLen);
+						Tool.RTUArrayToHexString(byRecv, out o_szRecv);
 						// On success the error string still carries a status code,
 						// SOCKET_CONNECT_SUCCESSFULLY.
 						o_szLastError = ErrorCode.SOCKET_CONNECT_SUCCESSFULLY.ToString();
@@ -1151,7 +1151,7 @@ namespace Advantech.AdamForm
 		{
 			string o_szRecv = string.Empty;
 			string o_szLastError = string.Empty;
-			bool flag = false;
+			bool succeeded = false;
 			if (rbtnUDP.Checked)
 			{
 				// A dropped socket is closed and reopened to the same address before sending. The
@@ -1159,10 +1159,10 @@ namespace Advantech.AdamForm
 				if (!adamUDP.Connected)
 				{
 					adamUDP.Disconnect();
-					flag = ((cbxIP.SelectedIndex != 0) ?
+					succeeded = ((cbxIP.SelectedIndex != 0) ?
 						adamUDP.Connect(cbxIP.Text, ProtocolType.Udp, m_UDP_Port)
 						: adamUDP.Connect(txtTargetIP.Text, ProtocolType.Udp, m_UDP_Port));
-					if (flag)
+					if (succeeded)
 					{
 						adamUDP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 					}
@@ -1176,10 +1176,10 @@ namespace Advantech.AdamForm
 			else if (!adamTCP.Connected)
 			{
 				adamTCP.Disconnect();
-				flag = ((cbxIP.SelectedIndex != 0) ?
+				succeeded = ((cbxIP.SelectedIndex != 0) ?
 					adamTCP.Connect(cbxIP.Text, ProtocolType.Tcp, m_TCP_Port)
 					: adamTCP.Connect(txtTargetIP.Text, ProtocolType.Tcp, m_TCP_Port));
-				if (flag)
+				if (succeeded)
 				{
 					adamTCP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 				}
@@ -1190,20 +1190,20 @@ namespace Advantech.AdamForm
 				}
 			}
 			string i_szSendHexCmd = txtHexCommand.Text.Trim();
-			DateTime now = DateTime.Now;
-			flag = ((!rbtnUDP.Checked) ? AdamTCPTransactionHexCmd(adamTCP, i_szSendHexCmd, out o_szRecv, out o_szLastError) : AdamTCPTransactionHexCmd(adamUDP, i_szSendHexCmd, out o_szRecv, out o_szLastError));
-			if (flag)
+			DateTime dtSend = DateTime.Now;
+			succeeded = ((!rbtnUDP.Checked) ? AdamTCPTransactionHexCmd(adamTCP, i_szSendHexCmd, out o_szRecv, out o_szLastError) : AdamTCPTransactionHexCmd(adamUDP, i_szSendHexCmd, out o_szRecv, out o_szLastError));
+			if (succeeded)
 			{
-				DateTime now2 = DateTime.Now;
+				DateTime dtRecv = DateTime.Now;
 				txtHexResponse.Text = o_szRecv;
 				// The time stamps use a 12-hour clock with no AM/PM marker.
-				listBoxHexData.Items.Add(now.ToString("hh:mm:ss") + "\t" + i_szSendHexCmd);
-				listBoxHexData.Items.Add(now2.ToString("hh:mm:ss") + "\t" + o_szRecv);
+				listBoxHexData.Items.Add(dtSend.ToString("hh:mm:ss") + "\t" + i_szSendHexCmd);
+				listBoxHexData.Items.Add(dtRecv.ToString("hh:mm:ss") + "\t" + o_szRecv);
 				listBoxHexData.SelectedIndex = listBoxHexData.Items.Count - 1;
 			}
 			else
 			{
-				DateTime now3 = DateTime.Now;
+				DateTime dtRecv = DateTime.Now;
 				if (o_szRecv.Length > 0)
 				{
 					txtHexResponse.Text = o_szRecv;
@@ -1212,14 +1212,14 @@ namespace Advantech.AdamForm
 				{
 					txtHexResponse.Text = o_szLastError;
 				}
-				listBoxHexData.Items.Add(now.ToString("hh:mm:ss") + "\t" + i_szSendHexCmd);
+				listBoxHexData.Items.Add(dtSend.ToString("hh:mm:ss") + "\t" + i_szSendHexCmd);
 				if (o_szRecv.Length > 0)
 				{
-					listBoxHexData.Items.Add(now3.ToString("hh:mm:ss") + "\t" + o_szRecv);
+					listBoxHexData.Items.Add(dtRecv.ToString("hh:mm:ss") + "\t" + o_szRecv);
 				}
 				else
 				{
-					listBoxHexData.Items.Add(now3.ToString("hh:mm:ss") + "\t" + o_szLastError);
+					listBoxHexData.Items.Add(dtRecv.ToString("hh:mm:ss") + "\t" + o_szLastError);
 				}
 				listBoxHexData.SelectedIndex = listBoxHexData.Items.Count - 1;
 			}
@@ -1228,16 +1228,16 @@ namespace Advantech.AdamForm
 		private void SendASCIICommand()
 		{
 			string o_ustrResponse;
-			bool flag = false;
+			bool succeeded = false;
 			if (rbtnUDP.Checked)
 			{
 				if (!adamUDP.Connected)
 				{
 					adamUDP.Disconnect();
-					flag = ((cbxIP.SelectedIndex != 0) ?
+					succeeded = ((cbxIP.SelectedIndex != 0) ?
 						adamUDP.Connect(cbxIP.Text, ProtocolType.Udp, m_UDP_Port)
 						: adamUDP.Connect(txtTargetIP.Text, ProtocolType.Udp, m_UDP_Port));
-					if (flag)
+					if (succeeded)
 					{
 						adamUDP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 					}
@@ -1251,10 +1251,10 @@ namespace Advantech.AdamForm
 			else if (!adamTCP.Connected)
 			{
 				adamTCP.Disconnect();
-				flag = ((cbxIP.SelectedIndex != 0) ?
+				succeeded = ((cbxIP.SelectedIndex != 0) ?
 					adamTCP.Connect(cbxIP.Text, ProtocolType.Tcp, m_TCP_Port)
 					: adamTCP.Connect(txtTargetIP.Text, ProtocolType.Tcp, m_TCP_Port));
-				if (flag)
+				if (succeeded)
 				{
 					adamTCP.SetTimeout(m_iConnectTimeout, m_iSendTimeout, m_iRecvTimeout);
 				}
@@ -1266,21 +1266,21 @@ namespace Advantech.AdamForm
 			}
 			// A carriage return ends every ASCII command, and the log shows the command with it.
 			string ustrCommand = txtCommand.Text + "\r";
-			DateTime now = DateTime.Now;
-			flag = ((!rbtnUDP.Checked) ? 
+			DateTime dtCommand = DateTime.Now;
+			succeeded = ((!rbtnUDP.Checked) ? 
 				adamTCP.AdamTransaction(ustrCommand, out o_ustrResponse) 
 				: adamUDP.AdamTransaction(ustrCommand, out o_ustrResponse));
-			if (flag)
+			if (succeeded)
 			{
-				DateTime now2 = DateTime.Now;
+				DateTime dtResponse = DateTime.Now;
 				txtResponse.Text = o_ustrResponse;
-				listBoxAscii.Items.Add(now.ToString("hh:mm:ss") + "\t" + ustrCommand);
-				listBoxAscii.Items.Add(now2.ToString("hh:mm:ss") + "\t" + o_ustrResponse);
+				listBoxAscii.Items.Add(dtCommand.ToString("hh:mm:ss") + "\t" + ustrCommand);
+				listBoxAscii.Items.Add(dtResponse.ToString("hh:mm:ss") + "\t" + o_ustrResponse);
 				listBoxAscii.SelectedIndex = listBoxAscii.Items.Count - 1;
 			}
 			else
 			{
-				DateTime now3 = DateTime.Now;
+				DateTime dtResponse = DateTime.Now;
 				if (o_ustrResponse.Length > 0)
 				{
 					txtResponse.Text = o_ustrResponse;
@@ -1293,18 +1293,18 @@ namespace Advantech.AdamForm
 				{
 					txtResponse.Text = adamTCP.LastError.ToString();
 				}
-				listBoxAscii.Items.Add(now.ToString("hh:mm:ss") + "\t" + ustrCommand);
+				listBoxAscii.Items.Add(dtCommand.ToString("hh:mm:ss") + "\t" + ustrCommand);
 				if (o_ustrResponse.Length > 0)
 				{
-					listBoxAscii.Items.Add(now3.ToString("hh:mm:ss") + "\t" + o_ustrResponse);
+					listBoxAscii.Items.Add(dtResponse.ToString("hh:mm:ss") + "\t" + o_ustrResponse);
 				}
 				else if (rbtnUDP.Checked)
 				{
-					listBoxAscii.Items.Add(now3.ToString("hh:mm:ss") + "\t" + adamUDP.LastError.ToString());
+					listBoxAscii.Items.Add(dtResponse.ToString("hh:mm:ss") + "\t" + adamUDP.LastError.ToString());
 				}
 				else
 				{
-					listBoxAscii.Items.Add(now3.ToString("hh:mm:ss") + "\t" + adamTCP.LastError.ToString());
+					listBoxAscii.Items.Add(dtResponse.ToString("hh:mm:ss") + "\t" + adamTCP.LastError.ToString());
 				}
 				listBoxAscii.SelectedIndex = listBoxAscii.Items.Count - 1;
 			}
@@ -1382,13 +1382,13 @@ namespace Advantech.AdamForm
 			}
 			m_iStart = Convert.ToInt32(numUpdownAddr.Value);
 			m_iLen = Convert.ToInt32(numUpdownLen.Value);
-			int num = m_iAddr + m_iStart;
+			int iDisplayAddr = m_iAddr + m_iStart;
 			for (int i = 0; i < m_iLen; i++)
 			{
 				// The "00000" format pads coil addresses, so start 1 shows as 00001.
-				listViewModbus.Items.Add(num.ToString("00000"));
+				listViewModbus.Items.Add(iDisplayAddr.ToString("00000"));
 				listViewModbus.Items[i].SubItems.Add("0");
-				num++;
+				iDisplayAddr++;
 			}
 		}
 
@@ -1553,19 +1553,19 @@ namespace Advantech.AdamForm
 			// row 2 writes address 7.
 			if (btnModbus.Text == "Stop" && listViewModbus.SelectedIndices.Count > 0)
 			{
-				int num = listViewModbus.SelectedIndices[0];
+				int index = listViewModbus.SelectedIndices[0];
 				// Value cells hold only "0", "1" or decimal register text written by this form, so
 				// the conversion expects an integer.
-				int i_iValue = Convert.ToInt32(listViewModbus.Items[num].SubItems[1].Text);
+				int i_iValue = Convert.ToInt32(listViewModbus.Items[index].SubItems[1].Text);
 				if (cbxModbusType.SelectedIndex == 0)
 				{
-					FormModbusWrite formModbusWrite = new FormModbusWrite(ref timer1, ref adamTCP, 0, m_iSlave, m_iStart + num, i_iValue);
+					FormModbusWrite formModbusWrite = new FormModbusWrite(ref timer1, ref adamTCP, 0, m_iSlave, m_iStart + index, i_iValue);
 					formModbusWrite.ShowDialog();
 					formModbusWrite.Dispose();
 				}
 				else if (cbxModbusType.SelectedIndex == 2)
 				{
-					FormModbusWrite formModbusWrite2 = new FormModbusWrite(ref timer1, ref adamTCP, 2, m_iSlave, m_iStart + num, i_iValue);
+					FormModbusWrite formModbusWrite2 = new FormModbusWrite(ref timer1, ref adamTCP, 2, m_iSlave, m_iStart + index, i_iValue);
 					formModbusWrite2.ShowDialog();
 					formModbusWrite2.Dispose();
 				}
