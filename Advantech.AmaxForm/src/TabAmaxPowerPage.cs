@@ -397,36 +397,11 @@ namespace Advantech.AmaxForm
                 }
                 else if (m_amax5072CurrentMappingMode == amax5072ModeFixed)
                 {
-                    EcatSubDevice subDevice = m_eCatSys.GetEcatSubDevice(m_slaveId);
-
-                    int pdoStartIdx = 0;
-                    List<EcatOdEntry> amax5072EcatOdEntryList = null;
-                    if (m_slaveId == LocalSlaveId)
-                    {
-                        Amax5072HelperFunc.GenerateAmax5072LocalIOPdoList(AmaxHelper.DataSourceType.PdoInput, out amax5072EcatOdEntryList);
-                    }
-                    else
-                    {
-                        // Same offset rule as InitFieldForAmax5072Module: the local input block plus
-                        // the input sizes of lower-numbered sub-devices.
-                        pdoStartIdx += System.Runtime.InteropServices.Marshal.SizeOf(typeof(Amax5072HelperFunc.Amax5072LocalInput));
-                        for (int idx = 0; idx < m_slaveId; idx++)
-                        {
-                            pdoStartIdx += m_eCatSys.GetEcatSubDevice(idx).Pdo.GetInputSize();
-                        }
-                    }
-
-                    string fieldNameStr = diRootName;
-                    EcatOdEntry entry;
-
-                    entry = (m_slaveId == LocalSlaveId) ? GetAmax5072LocalIoEcatOdEntry(amax5072EcatOdEntryList, fieldNameStr) : subDevice.Pdo.GetInPdoOdEntry(fieldNameStr);
-
-                    if (entry != null)
-                    {
-                        string ethernetIpOffsetStr = Amax5072HelperFunc.BuildEthernetIpAddressOffsetString(pdoStartIdx, entry.BitOffs, entry.BitSize, Amax5072HelperFunc.EthernetIpInputTitle);
-
-                        m_infoDataView.UpdateColumnTreeViewNode(DiRootIndex + i, modbusColumnIndex, m_diFieldIndexMap[(int)DiField.DiStatus], ethernetIpOffsetStr);
-                    }
+                    // The DI node's status field is keyed by the node name itself, such as "DI0".
+                    InitFieldForAmax5072Module(
+                        new Dictionary<int, int> { { (int)DiField.DiStatus, m_diFieldIndexMap[(int)DiField.DiStatus] } },
+                        new Dictionary<int, string> { { (int)DiField.DiStatus, diRootName } },
+                        DiRootIndex + i, modbusColumnIndex);
                 }
             }
         }
