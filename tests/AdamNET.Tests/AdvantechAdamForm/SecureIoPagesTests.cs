@@ -109,6 +109,22 @@ namespace AdamNET.Tests.AdvantechAdamForm
         }
 
         [Fact]
+        public void DoChannelPageKeepsAppliedPulseWidthsWhenADelayIsAppliedNext()
+        {
+            var http = new RecordingHttpClient { BodyFor = Module };
+            StatusStrip status = NewStatusStrip();
+            using (var view = new FormCloudDoChView(Adam6000Type.Adam6050, ref status, 101))
+            {
+                var pres = new SecureDoChPres(Adam6000Type.Adam6050, view, Sessions(http), Mac, Profile, 101);
+                Func<string, object[], object> call = (name, args) => typeof(SecureDoChPres).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pres, args);
+
+                Assert.True((bool)call("SetPulseOutputWidth", new object[] { 30u, 20u, false }));
+                call("SetLowToHighDelay", new object[] { 60u, false });
+                Assert.Contains("\"PsHi\":30", http.Requests.Last(r => r.StartsWith("POST")));
+            }
+        }
+
+        [Fact]
         public void DoChannelPageShowsTheDelaySettingAndSetsTheOutput()
         {
             var http = new RecordingHttpClient { BodyFor = Module };

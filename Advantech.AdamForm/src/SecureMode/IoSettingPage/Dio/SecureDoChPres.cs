@@ -384,8 +384,8 @@ namespace Advantech.AdamForm.SecureMode.IoSettingPage.Dio
         private bool SetPulseOutputWidth(uint lNewPulseHigh, uint lNewPulseLow, out bool isExpired)
         {
             isExpired = false;
-            // Works on a copy, so a failed write leaves the cached widths unchanged. The cache is
-            // not refreshed after success either.
+            // Works on a copy, so a failed write leaves the cached widths unchanged. The copy
+            // replaces the cached entry after success.
             var doChCfg = AdamMqttJsonCopyHelper.CopyJsonDoChCfg(m_cloudIoCfg.DoChCfg[m_iCh]);
             if (doChCfg == null)
             {
@@ -399,6 +399,8 @@ namespace Advantech.AdamForm.SecureMode.IoSettingPage.Dio
                 return client.Sensor.SetDoConfig(doChCfg);
             });
 
+            if (result.Success)
+                m_cloudIoCfg.DoChCfg[m_iCh] = doChCfg;
             isExpired = result.IsSessionExpired;
             return result.Success;
         }
