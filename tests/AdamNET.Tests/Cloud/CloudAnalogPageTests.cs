@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Advantech.Adam;
@@ -154,6 +155,29 @@ namespace AdamNET.Tests.Cloud
                 finally
                 {
                     presenter.Dispose();
+                }
+            }
+        }
+
+        [Fact]
+        public void AlarmPage_KeepsADotInLimitsUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            using (LoopbackBroker broker = new LoopbackBroker())
+            {
+                AlarmView view = new AlarmView();
+                FormCloudAlarmChPres presenter = new FormCloudAlarmChPres(view, Device(broker.Host, "ADAM-6017", new JsonProfile { AIn = 8, DOn = 2, FwVer = "6.14 B03" }), 0);
+                try
+                {
+                    Assert.True(broker.WaitSubscribed());
+                    Assert.True(presenter.SetHighAlarmLimit(2.5f));
+                    Assert.Equal("2.5", (string)JObject.Parse(broker.Published.Last().Item2)["HiA"]);
+                }
+                finally
+                {
+                    presenter.Dispose();
+                    CultureInfo.CurrentCulture = culture;
                 }
             }
         }

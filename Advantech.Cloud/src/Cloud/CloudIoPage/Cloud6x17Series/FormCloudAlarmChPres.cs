@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
@@ -385,8 +386,8 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
 		{
             string strCfgId = string.Format("{0}{1}", CfgIdPrefix, m_cfgId);
             var aiChCfg = m_cloudIoCfg.AiChCfg[m_iCh];
-            // The limit is sent as text formatted with the current culture.
-            aiChCfg.HighAlarmValue = fVal.ToString();
+            // The limit is sent as text with a dot decimal separator, whatever the current culture.
+            aiChCfg.HighAlarmValue = fVal.ToString(CultureInfo.InvariantCulture);
             aiChCfg.ConfigId = strCfgId;
             m_cfgId++;
 
