@@ -173,6 +173,8 @@ namespace AdamNET.Tests.Cloud
                     Assert.True(broker.WaitSubscribed());
                     Assert.True(presenter.SetHighAlarmLimit(2.5f));
                     Assert.Equal("2.5", (string)JObject.Parse(broker.Published.Last().Item2)["HiA"]);
+                    Assert.True(presenter.SetLowAlarmLimit(-1.5f));
+                    Assert.Equal("-1.5", (string)JObject.Parse(broker.Published.Last().Item2)["LoA"]);
                 }
                 finally
                 {

@@ -402,7 +402,7 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
 		{
             string strCfgId = string.Format("{0}{1}", CfgIdPrefix, m_cfgId);
             var aiChCfg = m_cloudIoCfg.AiChCfg[m_iCh];
-            aiChCfg.LowAlarmValue = fVal.ToString();
+            aiChCfg.LowAlarmValue = fVal.ToString(CultureInfo.InvariantCulture);
             aiChCfg.ConfigId = strCfgId;
             m_cfgId++;
 
