@@ -114,8 +114,8 @@ namespace AdamNET.Tests.Cloud
             public void RefreshChannelValue(ushort range, float value) { Add("Value " + value); }
             public void RefreshChannelValue(ushort range, ushort rawValue) { Add("Raw " + rawValue); }
             public void RefreshRange(ushort range) { }
-            public void RefreshHighAlarmLimit(float limit) { }
-            public void RefreshLowAlarmLimit(float limit) { }
+            public void RefreshHighAlarmLimit(float limit) { Add("HighLimit " + limit.ToString(CultureInfo.InvariantCulture)); }
+            public void RefreshLowAlarmLimit(float limit) { Add("LowLimit " + limit.ToString(CultureInfo.InvariantCulture)); }
             public void RefreshHighAlarmMode(bool enabled, int alarmMode) { }
             public void RefreshLowAlarmMode(bool enabled, int alarmMode) { }
             public void RefreshChannelEnabled(bool enabled) { }
@@ -175,6 +175,9 @@ namespace AdamNET.Tests.Cloud
                     Assert.Equal("2.5", (string)JObject.Parse(broker.Published.Last().Item2)["HiA"]);
                     Assert.True(presenter.SetLowAlarmLimit(-1.5f));
                     Assert.Equal("-1.5", (string)JObject.Parse(broker.Published.Last().Item2)["LoA"]);
+                    broker.Send(Topic + "update/sensor/ai_config/slot_0/ch_0", "{\"Ch\":0,\"HiA\":\"2.5\",\"LoA\":\"-1.5\"}");
+                    Assert.True(view.WaitFor("LowLimit -1.5"));
+                    Assert.Contains("HighLimit 2.5", view.Calls);
                 }
                 finally
                 {

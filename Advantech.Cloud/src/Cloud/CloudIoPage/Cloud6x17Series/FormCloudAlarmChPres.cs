@@ -209,8 +209,8 @@ namespace Advantech.Cloud.CloudIoPage.Cloud6x17Series
 
             // Refresh UI
             m_view.RefreshRange((ushort)aiChCfg.InputRange);
-            m_view.RefreshHighAlarmLimit(Convert.ToSingle(aiChCfg.HighAlarmValue));
-            m_view.RefreshLowAlarmLimit(Convert.ToSingle(aiChCfg.LowAlarmValue));
+            m_view.RefreshHighAlarmLimit(Convert.ToSingle(aiChCfg.HighAlarmValue, CultureInfo.InvariantCulture));
+            m_view.RefreshLowAlarmLimit(Convert.ToSingle(aiChCfg.LowAlarmValue, CultureInfo.InvariantCulture));
             m_view.RefreshHighAlarmMode(aiChCfg.EnableHighAlarm == 1, aiChCfg.AlarmHighMode);
             m_view.RefreshLowAlarmMode(aiChCfg.EnableLowAlarm == 1, aiChCfg.AlarmLowMode);
             m_view.RefreshChannelEnabled(aiChCfg.ChannelEnable == 1);
