@@ -130,8 +130,8 @@ namespace Advantech.AmaxLib.Modules
             double maxRaw = Math.Pow(2, resolution) - 1;
             double perCount = rangeSpan / maxRaw;
             // Inverse of the AI formula: with range 0..10 at 16 bits, 5.0 gives round(5 /
-            // (10/65535)) = 32768. Results beyond 0..65535 do not fit a ushort.
-            return (ushort)Math.Round((scaledData - rangeInfo.fLow) / perCount);
+            // (10/65535)) = 32768. A value outside the range takes the code of the nearer end.
+            return (ushort)Math.Min(Math.Max(Math.Round((scaledData - rangeInfo.fLow) / perCount), 0), ushort.MaxValue);
         }
 
         #endregion

@@ -502,9 +502,8 @@ namespace Advantech.AmaxLib.Modules
             double db_orig = Convert.ToDouble(origData);
             double dTemp = info.rangeInfo.fHigh - info.rangeInfo.fLow;
             dTemp = dTemp / (Math.Pow(2, info.resolution) - 1);
-            // There is no clamping: values outside the range, or results above 65535, are cast to
-            // ushort without a range check.
-            ushort usTemp = (ushort)Math.Round((db_orig - info.rangeInfo.fLow) / dTemp);
+            // A value outside the range takes the code of the nearer end (0 or 65535).
+            ushort usTemp = (ushort)Math.Min(Math.Max(Math.Round((db_orig - info.rangeInfo.fLow) / dTemp), 0), ushort.MaxValue);
             return usTemp;
         }
 

@@ -54,7 +54,8 @@ namespace AdamNET.Tests.AmaxLib
             + Device("AMAX-5090", "<Mailbox><CoE/></Mailbox><Slots SlotPdoIncrement=\"#x10\"><Slot><Name>Port 1</Name>"
                 + "<ModuleIdent Default=\"1\">#x00000001</ModuleIdent><ModuleClass Class=\"COM\"/></Slot></Slots>")
             + Device("AMAX-5024", Pdo("TxPdo", "1A00", "AO Read Back", Sm3, Entry("6000", 1, 16, "AO0", "INT"))
-                + Pdo("RxPdo", "1600", "Analog Output Channel 0", Sm2, Entry("7000", 1, 16, "AO0", "INT")))
+                + Pdo("RxPdo", "1600", "Analog Output Channel 0", Sm2, Entry("7000", 1, 16, "AO0", "INT")),
+                "<Object><Index>#x8000</Index><Name>AO0_Range</Name><Type>DT_RANGE</Type></Object>")
             + "</Devices><Modules>"
             + "<Module><Type ModuleIdent=\"#x00000001\" ModuleClass=\"COM\">RS232</Type>" + Pdo("TxPdo", "1A00", "COM In", Sm3, Entry("6000", 1, 8, "Status", "USINT")) + "</Module>"
             + "<Module><Type ModuleIdent=\"#x00000002\" ModuleClass=\"COM\">Modbus</Type>" + Pdo("TxPdo", "1A08", "Modbus In", Sm3, Entry("6000", 1, 8, "Status", "USINT")) + "</Module>"
@@ -297,6 +298,28 @@ namespace AdamNET.Tests.AmaxLib
                 Assert.Equal("AO0_Raw", raw.name);
                 Assert.Equal(16u, raw.bitStart);
                 Assert.Equal(16u, raw.bitLength);
+            }
+        }
+
+        [Fact]
+        public void OutputValueJustOutsideTheRangeGivesTheNearestEnd()
+        {
+            var replies = new Dictionary<string, string>
+            {
+                { "$01SN", "!0101\r" }, { "$01FIMG", "!01v1.2.9_70.1.020\r" },
+                { "$00SM", "!0050240000\r" }, { "$00SR", "!0000010000\r" }, { "#00SS", ">000\r" }, { "#00PDOIN", ">00AB\r" }, { "#00PDOOUT", ">00AB\r" },
+                // AO0_Range (2 bytes) reads +/-10 V, 0x0143.
+                { "#00SDO800000\u0002", ">00C\u0001\r" },
+            };
+            using (new FakeCoupler("127.0.0.73", replies))
+            {
+                var sys = new EcatSystem(AdamType.Amax5070);
+                Assert.True(sys.AppendEsiFile(TempFile(Esi)));
+                Assert.True(sys.Connect("127.0.0.73", new[] { 1000, 1000, 1000 }));
+                Assert.True(sys.RefreshSystem());
+                var ao = (Advantech.AmaxLib.Modules.AoModule)sys.GetModule(0, FunctionBitMap.AO);
+                Assert.Equal(0, ao.AoTransferToRawData(0, -10.001));
+                Assert.Equal(65535, ao.AoTransferToRawData(0, 10.001));
             }
         }
 
