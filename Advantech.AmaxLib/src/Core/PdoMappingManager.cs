@@ -175,10 +175,10 @@ namespace Advantech.AmaxLib.Core
 
             const string reserved = "Reserve";
 
-            try
+            string key;
+            foreach (var pdoEntry in pdoType.Entry)
             {
-                string key;
-                foreach (var pdoEntry in pdoType.Entry)
+                try
                 {
                     var odEntry = new EcatOdEntry();
 
@@ -203,15 +203,15 @@ namespace Advantech.AmaxLib.Core
                         odEntry.SubIndex = AmaxHelper.HexStringToUint(pdoEntry.SubIndex);
                         odEntry.Type     = pdoEntry.DataType.Value;
                     }
-                    // Dictionary.Add throws on a repeated name. The catch then skips the rest of
-                    // this PDO's entries, but maps added earlier stay in place.
+                    // Dictionary.Add throws on a repeated name. The catch then skips only this
+                    // entry, whose bits still advance the offset, and the map added earlier stays.
                     pdoMap.Add(key, odEntry);
-                    bitOffset += pdoEntry.BitLen;
                 }
-            }
-            catch(Exception e)
-            {
-                Console.WriteLine(e.Message);
+                catch(Exception e)
+                {
+                    Console.WriteLine(e.Message);
+                }
+                bitOffset += pdoEntry.BitLen;
             }
 		}
 

@@ -62,6 +62,7 @@ namespace AdamNET.Tests.AmaxLib
             + "</Modules></Descriptions></EtherCATInfo>");
 
         readonly List<string> files = new List<string>();
+        string esiText = Esi;
 
         string TempFile(string text)
         {
@@ -80,7 +81,7 @@ namespace AdamNET.Tests.AmaxLib
         EcatSystem Build(string eniPath, params string[] types)
         {
             var sys = new EcatSystem(AdamType.Amax5070);
-            Assert.True(sys.AppendEsiFile(TempFile(Esi)));
+            Assert.True(sys.AppendEsiFile(TempFile(esiText)));
             if (eniPath != null) sys.SetEniFile(eniPath);
             Assert.True(sys.BuildFromVirtualDeviceList(new List<ECatModuleArg>()));
             Assert.True(sys.BuildFromVirtualDeviceList(types.Select(t => t == "?" ? new ECatModuleArg { ProductCode = "00009999", Revision = "00000001" }
@@ -228,6 +229,17 @@ namespace AdamNET.Tests.AmaxLib
             Assert.True(again.GetDeviceInfo().IsSlotsPdoAssigned);
             Assert.Equal(2u, again.EthernetCatSlots[0].SelectedModuleIdent);
             Assert.Equal(new[] { 0x1A08 }, again.GetPdoAssignmentInt());
+        }
+
+        [Fact]
+        public void RepeatedEntryNameLeavesTheLaterEntriesTheirBits()
+        {
+            // Each AI channel's PDO has a Status entry; only the first can be mapped by that name.
+            esiText = Esi.Replace(Entry("6000", 1, 16, "AI0", "INT"), Entry("6000", 1, 16, "AI0", "INT") + Entry("6000", 2, 16, "Status", "INT"))
+                .Replace(Entry("6010", 1, 16, "AI1", "INT"), Entry("6010", 2, 16, "Status", "INT") + Entry("6010", 1, 16, "AI1", "INT"));
+            Build(null, "AMAX-5017V").GetGeneralModule(0, out Advantech.AmaxLib.Modules.GeneralModule general);
+            general.GetInPdoMap(out List<EcatOdEntry> inputs);
+            Assert.Equal(new[] { "AI0_Raw@0", "Status@16", "AI1_Raw@48" }, inputs.Select(e => e.Name + "@" + e.BitOffs));
         }
 
         /// <summary>
