@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -10,6 +11,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Advantech.Adam;
 using Advantech.AmaxForm;
+using Advantech.AmaxForm.ConfigPages.CommDiagnostics;
 using Advantech.AmaxLib.Core;
 using Xunit;
 
@@ -20,9 +22,10 @@ namespace AdamNET.Tests.AmaxForm
     {
         private static readonly Encoding Latin1 = Encoding.GetEncoding("ISO-8859-1");
 
-        // The coupler on a loopback address: one AMAX-5090 whose objects are the description's defaults
-        // (RS-485, 9600 bps, 8N1, Modbus RTU port 1); an SDO write is kept and read back.
-        private static UdpClient Coupler(string ip, List<string> writes)
+        // The coupler on a loopback address: AMAX-5090s whose objects are the description's defaults
+        // (RS-485, 9600 bps, 8N1, Modbus RTU port 1); an SDO write is kept and read back. A register
+        // read fails in slot 0 and gives 5 in every byte in the other slots.
+        private static UdpClient Coupler(string ip, List<string> writes, int slots = 1)
         {
             var sdo = new Dictionary<string, byte[]> { { "800000", new byte[] { 2 } }, { "800100", new byte[] { 3 } }, { "800200", new byte[] { 0 } },
                 { "800300", new byte[] { 0 } }, { "800400", new byte[] { 10, 0 } }, { "800500", new byte[] { 1, 0 } }, { "800600", new byte[] { 0 } } };
@@ -34,7 +37,8 @@ namespace AdamNET.Tests.AmaxForm
                     while (true)
                     {
                         IPEndPoint from = null;
-                        string cmd = Latin1.GetString(udp.Receive(ref from)).TrimEnd('\r'), reply;
+                        string cmd = Latin1.GetString(udp.Receive(ref from)).TrimEnd('\r'), reply, aa = cmd.Substring(1, 2), rest = cmd.Substring(3), n = slots.ToString("X8");
+                        bool slot = string.CompareOrdinal(aa, slots.ToString("X2")) < 0;
                         if (cmd.StartsWith("#00SDO"))
                             reply = ">00" + Latin1.GetString(sdo[cmd.Substring(6, 6)]);
                         else if (cmd.StartsWith("$00SDO"))
@@ -44,9 +48,9 @@ namespace AdamNET.Tests.AmaxForm
                             reply = "!00";
                         }
                         else
-                            reply = cmd == "$01SN" ? "!0101" : cmd == "$01FIMG" ? "!01v1.4.1_70.1.034" : cmd == "$01GTS" ? "!01" + "00000001" + "00000001" + "00000000" + "00"
-                                : cmd == "$00GPRV" ? "!00000013FE0000509000010001" : cmd == "$00SM" ? "!0050900000" : cmd == "$00SR" ? "!0000010001"
-                                : cmd == "#00SS" ? ">000" : cmd.StartsWith("#00PDO") ? ">00" : "?01";
+                            reply = cmd == "$01SN" ? "!01" + slots.ToString("X2") : cmd == "$01FIMG" ? "!01v1.4.1_70.1.034" : cmd == "$01GTS" ? "!01" + n + n + "00000000" + "00"
+                                : slot && rest == "GPRV" ? "!" + aa + "000013FE0000509000010001" : slot && rest == "SM" ? "!" + aa + "50900000" : slot && rest == "SR" ? "!" + aa + "00010001"
+                                : slot && rest == "SS" ? ">" + aa + "0" : cmd.StartsWith("#00PDO") ? ">00" : slot && aa != "00" && rest.StartsWith("RGT") ? ">" + aa + new string((char)5, rest[7]) : "?01";
                         byte[] answer = Latin1.GetBytes(reply + "\r");
                         udp.Send(answer, answer.Length, from);
                     }
@@ -55,6 +59,16 @@ namespace AdamNET.Tests.AmaxForm
                 catch (ObjectDisposedException) { }
             }) { IsBackground = true }.Start();
             return udp;
+        }
+
+        /// <summary>The system of the coupler at ip, its modules found.</summary>
+        private static EcatSystem Connected(string ip)
+        {
+            var sys = new EcatSystem(AdamType.Amax5070);
+            Assert.True(sys.AppendEsiFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "EtherCatESI")));
+            Assert.True(sys.Connect(ip, new[] { 1000, 1000, 1000 }));
+            Assert.True(sys.RefreshSystem());
+            return sys;
         }
 
         private static T Field<T>(object o, string name)
@@ -69,10 +83,7 @@ namespace AdamNET.Tests.AmaxForm
             using (Coupler("127.0.0.72", writes))
             using (var view = new SettingAmaxComPort())
             {
-                var sys = new EcatSystem(AdamType.Amax5070);
-                Assert.True(sys.AppendEsiFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "EtherCatESI")));
-                Assert.True(sys.Connect("127.0.0.72", new[] { 1000, 1000, 1000 }));
-                Assert.True(sys.RefreshSystem());
+                EcatSystem sys = Connected("127.0.0.72");
                 Type pageType = typeof(SettingAmaxComPort).Assembly.GetType("Advantech.AmaxForm.TabAmaxComPortPage");
                 object page = Activator.CreateInstance(pageType, sys, 0, view);
                 var messages = new List<string>();
@@ -99,6 +110,31 @@ namespace AdamNET.Tests.AmaxForm
                 Assert.Contains("800100=7,0", writes);   // a USINT goes as two bytes
                 Assert.Contains("800200=2,0", writes);
                 Assert.Equal("115200 bps Even", baud.Text + " " + parity.Text);
+            }
+        }
+
+        /// <summary>The communication diagnostics view, its messages kept instead of shown.</summary>
+        private class QuietCommDiagView : CommDiagView, ICommDiagView
+        {
+            public readonly List<string> Messages = new List<string>();
+
+            public new void ShowMessage(string msg, bool isError) { Messages.Add(msg); }
+        }
+
+        [Fact]
+        public void CommDiagnosticsKeepEachModulesColumnWhenAnEarlierModulesReadFails()
+        {
+            using (Coupler("127.0.0.73", new List<string>(), 2))
+            using (var view = new QuietCommDiagView())
+            {
+                EcatSystem sys = Connected("127.0.0.73");
+                Type presType = typeof(CommDiagView).Assembly.GetType("Advantech.AmaxForm.ConfigPages.CommDiagnostics.CommDiagPres");
+                object pres = Activator.CreateInstance(presType, view, sys, new TreeNode());
+                Assert.True((bool)presType.GetMethod("view_GetDiagnosisStatus", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pres, null));
+
+                Assert.Contains("Can't Get Communication Status of Module S0", view.Messages);
+                DataRow row0x300 = ((DataTable)typeof(CommDiagView).GetField("m_dataTableDiagnosisStatus", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view)).Rows[0];
+                Assert.Equal(new object[] { "0x300", (byte)0, (byte)5 }, new[] { row0x300["Addr"], row0x300["0"], row0x300["1"] });
             }
         }
     }

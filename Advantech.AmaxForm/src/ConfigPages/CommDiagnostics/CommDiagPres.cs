@@ -263,6 +263,7 @@ namespace Advantech.AmaxForm.ConfigPages.CommDiagnostics
                     else
                     {
                         m_view.ShowMessage("Can't Get Communication Status of Module S" + i.ToString(), true);
+                        statusList.Add(new byte[regAddrLen]);
                     }
                 }
             }
