@@ -137,5 +137,17 @@ namespace AdamNET.Tests.AmaxForm
                 Assert.Equal(new object[] { "0x300", (byte)0, (byte)5 }, new[] { row0x300["Addr"], row0x300["0"], row0x300["1"] });
             }
         }
+
+        [Fact]
+        public void CommDiagnosticsLeaveTheIconAsItIsWhenAThresholdIsEmpty()
+        {
+            using (var view = new CommDiagView())
+            {
+                Field<TextBox>(view, "txbErrorHighLevel").Text = "";
+                var node = new TreeNode { ImageIndex = 7 };
+                view.UpdateIconByCommStatusErrorSum(node, new[] { 0, 0, 0 }, false, false);
+                Assert.Equal(7, node.ImageIndex);
+            }
+        }
     }
 }

@@ -405,9 +405,12 @@ namespace Advantech.AmaxForm.ConfigPages.CommDiagnostics
             int errorHighThreshold = 0;
             int errorMiddleThreshold = 0;
 
-            // Non-numeric or empty text makes Convert.ToInt32 throw before any icon changes.
-            errorHighThreshold = Convert.ToInt32(this.txbErrorHighLevel.Text);
-            errorMiddleThreshold = Convert.ToInt32(this.txbErrorMiddleLevel.Text);
+            // Non-numeric or empty text leaves the icon as it is.
+            if (!int.TryParse(this.txbErrorHighLevel.Text, out errorHighThreshold)
+                || !int.TryParse(this.txbErrorMiddleLevel.Text, out errorMiddleThreshold))
+            {
+                return;
+            }
 
             
             // The three port sums are added and compared. Below middle is green, from middle up to
