@@ -232,6 +232,11 @@ namespace Advantech.AmaxForm.ConfigPages.CommDiagnostics
                     var info = subDevice.GetDeviceInfo();
                     deviceInfoList.Add(info);
                 }
+                else
+                {
+                    // A missing sub device keeps its place, as one not in the normal state.
+                    deviceInfoList.Add(new DeviceInfo { CurrentState = ErrSubDeviceState.ScanBusy });
+                }
             }
 
             return ret;
