@@ -1033,7 +1033,8 @@ namespace Advantech.AmaxForm
 
         /// <summary>
         /// Expects Di, and CntSetting with at least DiTotal entries when counters are supported.
-        /// Filter failures are reported but do not stop the counter writes.
+        /// Filter failures are reported but do not stop the counter writes; any reported failure
+        /// still makes the result false.
         /// </summary>
         public bool SetConfigToDevice(ref ModuleIOConfig moduleIOConfig)
         {
@@ -1111,7 +1112,7 @@ namespace Advantech.AmaxForm
                     System.Threading.Thread.Sleep(1000);
                 }
             }
-            return err == AmaxErr.AmaxSuccess;
+            return err == AmaxErr.AmaxSuccess && szMsg == "";
         }
 
         /// <summary>

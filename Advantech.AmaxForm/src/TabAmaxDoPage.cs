@@ -1247,6 +1247,12 @@ namespace Advantech.AmaxForm
                     // the pause gives the module time before later calls.
                     err = m_amaxDoModule.OdmCheckAndLoadPulseConfigFile();
                     System.Threading.Thread.Sleep(1000);
+                    if (err != AmaxErr.AmaxSuccess)
+                    {
+                        strErrorMsg = AmaxHelper.BuildErrorMessage("Writing Do Pulse Out settings to the startup configuration file", err);
+                        this.AppendStatusBarMesage(strErrorMsg);
+                        bHasError = false;
+                    }
                 }
             }
             return bHasError;

@@ -245,7 +245,7 @@ namespace AdamNET.Tests.AmaxLib
         /// <summary>
         /// Answers the coupler's ASCII commands on a loopback address, one datagram per reply.
         /// </summary>
-        sealed class FakeCoupler : IDisposable
+        internal sealed class FakeCoupler : IDisposable
         {
             readonly UdpClient udp;
 
