@@ -127,15 +127,14 @@ namespace Advantech.AmaxForm
             m_uiCntStartupValue = new uint[uiNumOfCh];
             m_uiCntBoundary = new uint[uiNumOfCh];
 
-            // FeatureNotSupported from the filter query aborts the whole initialisation. No event
-            // handlers are wired and no columns are built in that case. Any other failure only
-            // leaves the filter marked as unsupported.
+            // FeatureNotSupported from the filter query raises ShowErrorMessage. It, like any other
+            // failure, only leaves the filter marked as unsupported, and the rest of the page is
+            // built.
             AmaxErr err = DiModule.GetFilterEnable(ref bEnable);
             if (err == AmaxErr.AmaxFunctionNotSupported)
             {
                 string szErrStr = AmaxHelper.BuildErrorMessage("Initial DI Page", err);
                 ShowMesageByMessageBox(true, "Error", szErrStr);
-                return;
             }
             if (err == AmaxErr.AmaxSuccess)
             {
