@@ -117,15 +117,14 @@ namespace Advantech.AmaxForm
                 uint chCnt = DoModule.GetChannelCount();
 
                 bool bVal = false;
-                // Channel 0 is used as the probe for safety-value support. NOT_SUPPORT aborts the
-                // whole setup before any handler is attached or any column is built. Any other
-                // failure just leaves the safety feature off and setup continues.
+                // Channel 0 is used as the probe for safety-value support. NOT_SUPPORT raises
+                // ShowErrorMessage; it, like any other failure, just leaves the safety feature off
+                // and setup continues.
                 AmaxErr err = DoModule.GetSafetyValueEnable(0, ref bVal);
                 if (err == AmaxErr.AmaxFunctionNotSupported)
                 {
                     string strErrMsg = AmaxHelper.BuildErrorMessage("Initial DO Page", err);
                     this.ShowMesageByMessageBox(true, "Error", strErrMsg);
-                    return;
                 }
                 else if (err == AmaxErr.AmaxSuccess)
                 {
