@@ -1031,14 +1031,17 @@ namespace Advantech.AmaxForm
             psStatus = new string[chanel];
 
             DoOutputData[] updStatusBuf;
-            // If the read fails, psStatus keeps null entries, which are passed on to the Value
-            // column.
+            // If the read fails, the poll fails and the Value column keeps what it showed.
             if (m_amaxDoModule.ReadOutputData(out updStatusBuf))
             {                
                 for (int ch = 0; ch < chanel; ch++)
                 {
                     psStatus[ch] = updStatusBuf[ch].doStatus.ToString();
                 }
+            }
+            else
+            {
+                return false;
             }
 
             // With no selection, channel 0 drives the start button and the remaining-count

@@ -58,6 +58,20 @@ namespace AdamNET.Tests.AmaxForm
         }
 
         [Fact]
+        public void PollingFailsWhenTheOutputsCannotBeRead()
+        {
+            var replies = Coupler("5056", "#00SDO800000\u0001", "?00", "$00PSM", "?00");   // no safety values, no pulse output
+            using (new AmaxLibTests.FakeCoupler("127.0.0.95", replies))
+            using (var view = new SettingAmaxDO())
+            {
+                TabAmaxPageBase page = Page("127.0.0.95", "TabAmaxDoPage", view);
+                Assert.True(page.RefreshData());
+                replies["#00PDOOUT"] = "?00\r";
+                Assert.False(page.RefreshData());
+            }
+        }
+
+        [Fact]
         public void LoadingAConfigurationFailsWhenTheFilterIsNotSet()
         {
             // the coupler refuses object writes (its topology query fails); the counter settings
