@@ -123,6 +123,8 @@ namespace AdamDeviceSim
     {
         public const string Firmware = "v1.4.1_70.1.034";
         public readonly List<CouplerSlot> Slots;
+        // Settings whose writes the coupler refuses ("--refuse RDCY"), as a device without them.
+        public string[] Refused = new string[0];
         // Coupler and per-channel settings, by command name (and group or channel): what was
         // written is what is read back.
         private readonly Dictionary<string, string> m_kept = new Dictionary<string, string>();
@@ -276,6 +278,8 @@ namespace AdamDeviceSim
         private string CouplerAnswer(char lead, string rest, string ok, string data)
         {
             int count = Slots.Count;
+            if (lead == '$' && Refused.Any(r => r.Length > 0 && rest.StartsWith(r)))
+                return "?" + ok.Substring(1);
             switch (rest)
             {
                 case "SN":
@@ -369,12 +373,13 @@ namespace AdamDeviceSim
     static partial class Program
     {
         /// <summary>The coupler on the module's search side, with its own command port.</summary>
-        private static void StartCoupler(Module eth, string slots)
+        private static void StartCoupler(Module eth, string slots, string refused)
         {
             eth.HardwareType = new byte[] { 0x4D, 0x58 };   // "MX"
             eth.Firmware = Coupler5070.Firmware;   // the search gives 1.4
             eth.Description = "AMAX-5000 EtherCAT coupler stand-in";
             Coupler5070 coupler = new Coupler5070(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "EtherCatESI"), slots);
+            coupler.Refused = refused.Split(',');
             Log("coupler: firmware " + Coupler5070.Firmware + ", slots " + string.Join(" ", coupler.Slots.Select(s => s.Type)));
             Start("udp 1025", () => AsciiUdp(coupler.Answer));
         }

@@ -1056,7 +1056,7 @@ namespace AdamDeviceSim
                         if (opt.ContainsKey("twin"))
                             StartTwin(eth, opt["twin"], config);   // Twin.cs: a second module at the same address
                         if (amax)
-                            StartCoupler(eth, get("slots", null));
+                            StartCoupler(eth, get("slots", null), get("refuse", ""));
                         else
                             Start("udp 1025", () => AsciiUdp(eth.Ascii, eth));
                         Start("tcp 502", () => ModbusTcp(eth));
