@@ -252,9 +252,10 @@ namespace Advantech.AmaxForm
             m_ecatSys = (EcatSystem)EcatSystem;
             m_statusBarMain = i_statusBarMain;
             m_TreeView = tree;
+            selNode = e;
 
             // This constructor keeps only the Setting tab and loads network values at once. It
-            // sets no selNode or sub-device list, and the Information tab is never filled.
+            // sets no sub-device list, and the Information tab is never filled.
             tabControlMain.Controls.Clear();
             tabControlMain.Controls.Add(this.tabSetting);
 

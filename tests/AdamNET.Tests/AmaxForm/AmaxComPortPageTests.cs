@@ -24,8 +24,9 @@ namespace AdamNET.Tests.AmaxForm
 
         // The coupler on a loopback address: AMAX-5090s whose objects are the description's defaults
         // (RS-485, 9600 bps, 8N1, Modbus RTU port 1); an SDO write is kept and read back. A register
-        // read fails in slot 0 and gives 5 in every byte in the other slots.
-        private static UdpClient Coupler(string ip, List<string> writes, int slots = 1)
+        // read fails in slot 0 and gives 5 in every byte in the other slots. A command
+        // that answerOf gives a reply for gets that reply.
+        internal static UdpClient Coupler(string ip, List<string> writes, int slots = 1, Func<string, string> answerOf = null)
         {
             var sdo = new Dictionary<string, byte[]> { { "800000", new byte[] { 2 } }, { "800100", new byte[] { 3 } }, { "800200", new byte[] { 0 } },
                 { "800300", new byte[] { 0 } }, { "800400", new byte[] { 10, 0 } }, { "800500", new byte[] { 1, 0 } }, { "800600", new byte[] { 0 } } };
@@ -48,9 +49,9 @@ namespace AdamNET.Tests.AmaxForm
                             reply = "!00";
                         }
                         else
-                            reply = cmd == "$01SN" ? "!01" + slots.ToString("X2") : cmd == "$01FIMG" ? "!01v1.4.1_70.1.034" : cmd == "$01GTS" ? "!01" + n + n + "00000000" + "00"
+                            reply = answerOf?.Invoke(cmd) ?? (cmd == "$01SN" ? "!01" + slots.ToString("X2") : cmd == "$01FIMG" ? "!01v1.4.1_70.1.034" : cmd == "$01GTS" ? "!01" + n + n + "00000000" + "00"
                                 : slot && rest == "GPRV" ? "!" + aa + "000013FE0000509000010001" : slot && rest == "SM" ? "!" + aa + "50900000" : slot && rest == "SR" ? "!" + aa + "00010001"
-                                : slot && rest == "SS" ? ">" + aa + "0" : cmd.StartsWith("#00PDO") ? ">00" : slot && aa != "00" && rest.StartsWith("RGT") ? ">" + aa + new string((char)5, rest[7]) : "?01";
+                                : slot && rest == "SS" ? ">" + aa + "0" : cmd.StartsWith("#00PDO") ? ">00" : slot && aa != "00" && rest.StartsWith("RGT") ? ">" + aa + new string((char)5, rest[7]) : "?01");
                         byte[] answer = Latin1.GetBytes(reply + "\r");
                         udp.Send(answer, answer.Length, from);
                     }
