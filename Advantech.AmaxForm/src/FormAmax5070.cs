@@ -979,11 +979,11 @@ namespace Advantech.AmaxForm
         /// <summary>
         /// Status probe polled by the wait dialogs. It returns Success only when the topology
         /// status can be read and ScanBusy is 0. A failed read and a scan still in progress both
-        /// give FetchFail.
+        /// give InProgress, so the dialog polls on.
         /// </summary>
         private FuncCheckStatus CheckTopologyScanFinished()
         {
-            FuncCheckStatus checkResult = FuncCheckStatus.Failed;
+            FuncCheckStatus checkResult = FuncCheckStatus.InProgress;
             Advantech.AmaxLib.TopologyStatus topologyStatus = default(Advantech.AmaxLib.TopologyStatus);
             if (m_ecatSys.GetTopologyStatus(ref topologyStatus) && topologyStatus.ScanBusy == 0)
             {

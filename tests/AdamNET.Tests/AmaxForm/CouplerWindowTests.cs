@@ -45,6 +45,7 @@ namespace AdamNET.Tests.AmaxForm
         // the rescan is done, then reloads the coupler's node.
         [Theory]
         [InlineData("127.0.0.171", 0)]
+        [InlineData("127.0.0.172", 1)]
         public void RestartReloadsTheCouplersNodeOnceItsRescanIsDone(string ip, int busyReads)
         {
             int busy = 0;
