@@ -1070,7 +1070,11 @@ namespace Advantech.AmaxForm
                     MessageBoxDefaultButton.Button1);
             }
 
-            m_ecatSys.SetCableRedundancyEnable(bApplyEnable);
+            if (!m_ecatSys.SetCableRedundancyEnable(bApplyEnable))
+            {
+                MessageBox.Show("Setting up cable redundancy setup failed !", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                return;
+            }
 
             MessageBox.Show("Setting up cable redundancy setup succeeded. It takes about 50 seconds to reset " + deviceName,
                 "Cable-Redundancy Setting",

@@ -65,5 +65,30 @@ namespace AdamNET.Tests.AmaxForm
                 Assert.Empty(tree.Nodes[0].Nodes);
             }
         }
+
+        [Fact]
+        public void RefusedCableRedundancySettingIsReportedAsFailed()
+        {
+            var boxes = new List<string>();
+            var closer = new Timer { Interval = 50 };
+            closer.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().GetField("msgbox_text", Private) != null).ToList())
+                {
+                    boxes.Add((string)box.GetType().GetField("msgbox_text", Private).GetValue(box));
+                    box.DialogResult = DialogResult.OK;
+                }
+            };
+            using (AmaxComPortPageTests.Coupler("127.0.0.173", new List<string>(), cmd => cmd == "#01RDCYS" ? ">010" : null))   // $01RDCY1: ?01
+            using (FormAmax5070 form = Window(Connected("127.0.0.173"), new TreeView()))
+            {
+                ((RadioButton)typeof(FormAmax5070).GetField("rdoCableRedundEnable", Private).GetValue(form)).Checked = true;
+                closer.Start();
+                Click(form, "btnCableRedundApply_Click");
+                closer.Stop();
+            }
+            Assert.Equal("Setting up cable redundancy setup failed !", boxes.Last());
+            Assert.DoesNotContain(boxes, b => b.Contains("succeeded"));
+        }
     }
 }
