@@ -373,9 +373,14 @@ namespace Advantech.AmaxForm
             ChangeIpConfigOption();
 
             // Device-dependent groups are refreshed only while the device answers. Otherwise they
-            // are all hidden, including host idle timeout even when it is supported.
+            // are all hidden, including host idle timeout even when it is supported, and shown
+            // again once it answers.
             if (m_ecatSys != null && m_ecatSys.IsCommunicable == true)
             {
+                gbxResetConnection.Visible = true;
+                gbxSystemRestart.Visible = true;
+                gpxRedundant.Visible = true;
+                panelSwitchID.Visible = true;
                 RefreshCableRedundancySetting();
                 RefreshTopologyStatus();
                 RefreshCouplerSwitchId();
@@ -387,6 +392,7 @@ namespace Advantech.AmaxForm
                 {
                     RefreshFsvWdtSetting();
                 }
+                gpxHostIdleTimeout.Visible = m_ecatSys.IsSupportHostIdleTime;
                 if (m_ecatSys.IsSupportHostIdleTime)
                 {
                     RefreshHostIdleTimeout();

@@ -90,5 +90,22 @@ namespace AdamNET.Tests.AmaxForm
             Assert.Equal("Setting up cable redundancy setup failed !", boxes.Last());
             Assert.DoesNotContain(boxes, b => b.Contains("succeeded"));
         }
+
+        // The coupler did not answer when the window opened, and answers at a later refresh.
+        [Fact]
+        public void SettingTabShowsTheCouplersGroupsAgainOnceItAnswers()
+        {
+            EcatSystem sys = Connected("127.0.0.174");
+            Assert.False(sys.IsCommunicable);
+            using (FormAmax5070 form = Window(sys, new TreeView()))
+            using (AmaxComPortPageTests.Coupler("127.0.0.174", new List<string>()))
+            {
+                form.Show();
+                Assert.True(sys.Connect("127.0.0.174", new[] { 300, 300, 300 }));
+                typeof(FormAmax5070).GetMethod("RefreshNetwork", Private).Invoke(form, null);
+                Assert.All(new[] { "gbxResetConnection", "gbxSystemRestart", "gpxRedundant", "panelSwitchID" },
+                    name => Assert.True(((Control)typeof(FormAmax5070).GetField(name, Private).GetValue(form)).Visible, name));
+            }
+        }
     }
 }
