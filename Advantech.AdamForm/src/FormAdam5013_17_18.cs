@@ -1168,7 +1168,10 @@ namespace Advantech.AdamForm
 
                     byte[] byValues;
                     bResult = adamCom.Modbus(m_iAddr).ReadHoldingRegs(iMod_StartAddr, 1, out byValues);
-                    m_byRange = byValues[0];
+                    if (bResult == true)
+                    {
+                        m_byRange = byValues[0];
+                    }
                 }
             }
             else

@@ -122,6 +122,20 @@ namespace AdamNET.Tests.AdvantechAdamForm
             }
             Assert.Equal("CJC reading: 26.5", reading);
         }
+
+        // A serial 5017 slot over Modbus whose range register read fails still loads and says so.
+        [Fact]
+        public void Serial5017ModbusWindowLoadsWhenItsRangeReadFails()
+        {
+            AdamCom adamCom = new AnsweringCom();   // no port: every Modbus read fails
+            StatusStrip strip = NewStatusStrip();
+            using (var form = new FormAdam5013_17_18(ref strip, ref adamCom, 1, 2, Adam5000Type.Adam5017, 1000, true))
+            {
+                form.Show();
+                Field<Timer>(form, "timer1").Enabled = false;
+                Assert.Contains("GetRangeIndex() failed;", strip.Items[2].Text);
+            }
+        }
         private class Search : SerialSearchForm
         {
             public Search(AdamCom com) : base(null, com, "Search", 0, 1)
