@@ -583,9 +583,8 @@ namespace Advantech.AdamForm
             strCmd = "%" + m_iAddr.ToString("X02") + "0000" + szBaudrate + szCheckSum + "\r";
             if (adamCom.AdamTransaction(strCmd, out strReply))
             {
-                // The address in the expected reply is formatted as decimal, while the command
-                // uses hex, so the two match only for addresses 0 to 9.
-                if (strReply.IndexOf("!" + m_iAddr.ToString("00")) != -1)
+                // The reply carries the address in two hex digits, as the command does.
+                if (strReply.IndexOf("!" + m_iAddr.ToString("X02")) != -1)
                     return true;
                 else
                     return false;

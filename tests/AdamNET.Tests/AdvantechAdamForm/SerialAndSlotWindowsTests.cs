@@ -136,6 +136,17 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 Assert.Contains("GetRangeIndex() failed;", strip.Items[2].Text);
             }
         }
+
+        // The download page's baud rate write to a module at address 10h takes its "!10" reply as done.
+        [Fact]
+        public void DownloadPageBaudWriteAtAddress10hSucceeds()
+        {
+            AdamCom adamCom = new AnsweringCom { Answers = { ["%1000000700"] = "!10\r" } };
+            StatusStrip strip = NewStatusStrip();
+            TreeView tree = new TreeView();
+            using (var form = new FormAdam41XX_DL(ref strip, ref tree, ref adamCom, 0x10))
+                Assert.True((bool)form.GetType().GetMethod("WriteConfig", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { Baudrate.BAUD_19200 }));
+        }
         private class Search : SerialSearchForm
         {
             public Search(AdamCom com) : base(null, com, "Search", 0, 1)
