@@ -79,7 +79,7 @@ namespace AdamNET.Tests.AmaxForm
                     box.DialogResult = DialogResult.OK;
                 }
             };
-            using (AmaxComPortPageTests.Coupler("127.0.0.173", new List<string>(), cmd => cmd == "#01RDCYS" ? ">010" : null))   // $01RDCY1: ?01
+            using (AmaxComPortPageTests.Coupler("127.0.0.173", new List<string>(), answerOf: cmd => cmd == "#01RDCYS" ? ">010" : null))   // $01RDCY1: ?01
             using (FormAmax5070 form = Window(Connected("127.0.0.173"), new TreeView()))
             {
                 ((RadioButton)typeof(FormAmax5070).GetField("rdoCableRedundEnable", Private).GetValue(form)).Checked = true;
