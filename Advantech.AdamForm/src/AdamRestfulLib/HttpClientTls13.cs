@@ -562,7 +562,9 @@ namespace Advantech.AdamForm.AdamRestfulLib
             catch (Exception ex)
             {
                 // Every failure here, including the timeout thrown above, becomes a 500 response.
-                // It does not reach the callers' TimeoutException handlers.
+                // It does not reach the callers' TimeoutException handlers, so the connection is
+                // dropped here: late bytes of this response must not answer the next request.
+                CleanUp();
                 return new HttpResponse(500, $"Internal Error: {ex.Message}");
             }
         }

@@ -1,9 +1,27 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Advantech.AdamForm;
 using Advantech.AdamForm.AdamRestfulLib;
+using Advantech.AdamForm.SecureMode;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.Tls;
+using Org.BouncyCastle.Tls.Crypto;
+using Org.BouncyCastle.Tls.Crypto.Impl.BC;
+using Org.BouncyCastle.X509;
 using Xunit;
 
 namespace AdamNET.Tests.AdvantechAdamForm
@@ -13,6 +31,88 @@ namespace AdamNET.Tests.AdvantechAdamForm
         private static AdamRestfulClient NewClient(RecordingHttpClient http)
         {
             return new AdamRestfulClient("127.0.0.1", "00:D0:C9:00:00:01", http, false);
+        }
+
+        // The module's HTTPS side on loopback: TLS 1.3 with a self-signed RSA certificate.
+        private class ModuleTls : DefaultTlsServer
+        {
+            private static readonly SecureRandom s_random = new SecureRandom();
+            public static readonly AsymmetricCipherKeyPair Key = NewKey();
+            private static readonly byte[] s_der = SelfSign();
+
+            public ModuleTls() : base(new BcTlsCrypto(s_random)) { }
+
+            private static AsymmetricCipherKeyPair NewKey()
+            {
+                var keys = new RsaKeyPairGenerator();
+                keys.Init(new KeyGenerationParameters(s_random, 2048));
+                return keys.GenerateKeyPair();
+            }
+
+            private static byte[] SelfSign()
+            {
+                var cert = new X509V3CertificateGenerator();
+                cert.SetSerialNumber(BigInteger.One);
+                cert.SetIssuerDN(new X509Name("CN=module"));
+                cert.SetSubjectDN(new X509Name("CN=module"));
+                cert.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+                cert.SetNotAfter(DateTime.UtcNow.AddDays(1));
+                cert.SetPublicKey(Key.Public);
+                return cert.Generate(new Asn1SignatureFactory("SHA256WITHRSA", Key.Private, s_random)).GetEncoded();
+            }
+
+            public override ProtocolVersion[] GetProtocolVersions() { return ProtocolVersion.TLSv13.Only(); }
+
+            public override TlsCredentials GetCredentials()
+            {
+                var chain = new Certificate(TlsUtilities.EmptyBytes, new[] { new CertificateEntry(Crypto.CreateCertificate(s_der), null) });
+                return new BcDefaultTlsCredentialedSigner(new TlsCryptoParameters(m_context), (BcTlsCrypto)Crypto, Key.Private, chain, SignatureAndHashAlgorithm.rsa_pss_rsae_sha256);
+            }
+        }
+
+        // Gets as many replies as bodies from the module on loopback, through HttpClientTls13 with a
+        // 2 s read timeout and its certificate prompt answered Yes. Each request, on whichever
+        // connection, is answered with the next body, the first after firstDelay ms.
+        private static string[] GetOverTls(int firstDelay, params string[] bodies)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int served = 0;
+            Assert.NotNull(ModuleTls.Key);   // made now, not while the client's handshake waits
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    TcpClient peer = listener.AcceptTcpClient();
+                    Task.Run(() =>
+                    {
+                        var tls = new TlsServerProtocol(peer.GetStream());
+                        tls.Accept(new ModuleTls());
+                        var reader = new StreamReader(tls.Stream, Encoding.ASCII);
+                        for (string line; (line = reader.ReadLine()) != null; )
+                        {
+                            if (line.Length > 0)
+                                continue;
+                            int n = Interlocked.Increment(ref served) - 1;
+                            Thread.Sleep(n == 0 ? firstDelay : 0);
+                            byte[] body = Encoding.UTF8.GetBytes(bodies[n]);
+                            byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\n\r\n").Concat(body).ToArray();
+                            tls.Stream.Write(reply, 0, reply.Length);
+                        }
+                    });
+                }
+            });
+            var client = new HttpClientTls13();
+            typeof(HttpClientTls13).GetField("m_readTimeout", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(client, 2000);
+            var yes = new System.Windows.Forms.Timer { Interval = 50 };
+            yes.Tick += delegate { foreach (Form f in Application.OpenForms.OfType<FormCertificateValidation>().ToList()) f.DialogResult = DialogResult.Yes; };
+            yes.Start();
+            string url = "https://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            string[] got = bodies.Select(b => { HttpResponse r = client.Get(url); return (int)r.StatusCode + " " + r.Content; }).ToArray();
+            yes.Stop();
+            client.Dispose();
+            listener.Stop();
+            return got;
         }
 
         [Fact]
@@ -91,6 +191,13 @@ namespace AdamNET.Tests.AdvantechAdamForm
                 return profile.Id;
             }));
             Assert.Equal(1, reported);
+        }
+
+        [Fact]
+        public void ARequestAfterATimedOutOneGetsItsOwnReply()
+        {
+            // The first reply comes after the read has timed out; it must not answer the second request.
+            Assert.Equal("200 second", GetOverTls(3000, "first", "second")[1]);
         }
     }
 }
