@@ -532,9 +532,10 @@ namespace Advantech.AdamForm.AdamRestfulLib
                     }
 
                     // Available counts raw socket bytes, which are still TLS records, not
-                    // decrypted data. When it is zero the loop sleeps 10 ms rather than blocking
-                    // in Read.
-                    if (tcpClient.Available > 0)
+                    // decrypted data; ApplicationDataAvailable counts decrypted data that an
+                    // earlier Read left in the TLS layer. When both are zero the loop sleeps 10 ms
+                    // rather than blocking in Read.
+                    if (tcpClient.Available > 0 || protocol.ApplicationDataAvailable > 0)
                     {
                         int bytesRead = tlsStream.Read(buffer, 0, buffer.Length);
                         if (bytesRead == 0)

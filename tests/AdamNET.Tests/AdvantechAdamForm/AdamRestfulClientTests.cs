@@ -199,5 +199,12 @@ namespace AdamNET.Tests.AdvantechAdamForm
             // The first reply comes after the read has timed out; it must not answer the second request.
             Assert.Equal("200 second", GetOverTls(3000, "first", "second")[1]);
         }
+
+        [Fact]
+        public void AReplyLargerThanOneReadIsReadWhole()
+        {
+            string list = string.Concat(Enumerable.Range(0, 600).Select(i => "client" + i + ".der\r\n"));
+            Assert.Equal("200 " + list.TrimEnd(), GetOverTls(0, list)[0]);
+        }
     }
 }
