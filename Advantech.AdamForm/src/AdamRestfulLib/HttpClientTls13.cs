@@ -520,6 +520,8 @@ namespace Advantech.AdamForm.AdamRestfulLib
             try
             {
                 byte[] buffer = new byte[8192];
+                Decoder decoder = Encoding.UTF8.GetDecoder();
+                char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
                 StringBuilder responseBuilder = new StringBuilder();
                 DateTime startTime = DateTime.UtcNow;
 
@@ -541,9 +543,9 @@ namespace Advantech.AdamForm.AdamRestfulLib
                         if (bytesRead == 0)
                             break;
 
-                        // Each chunk is decoded on its own before the completeness check, which
-                        // works on characters.
-                        string chunk = Encoding.UTF8.GetString(buffer, 0, bytesRead);
+                        // The decoder keeps a character split between two reads for the next
+                        // chunk; the completeness check counts UTF-8 bytes.
+                        string chunk = new string(chars, 0, decoder.GetChars(buffer, 0, bytesRead, chars, 0));
                         responseBuilder.Append(chunk);
 
                         // Check if we've received a complete HTTP response
@@ -600,14 +602,14 @@ namespace Advantech.AdamForm.AdamRestfulLib
 
             // Calculate expected total length
             int headerLength = headerEnd + 4; // +4 for the double CRLF
-            // For example, "\r\n\r\n" found at index 100 gives 104 header characters. With
-            // Content-Length 20 the response counts as complete at 124 characters. Without a
-            // Content-Length header, contentLength stays 0 and the response is complete once the
-            // headers end.
+            // For example, "\r\n\r\n" found at index 100 gives 104 header bytes (the headers are
+            // ASCII). With Content-Length 20, a count of body bytes, the response counts as complete
+            // at 124 UTF-8 bytes. Without a Content-Length header, contentLength stays 0 and the
+            // response is complete once the headers end.
             int expectedLength = headerLength + contentLength;
 
             // Check if we have the complete response
-            return response.Length >= expectedLength;
+            return Encoding.UTF8.GetByteCount(response) >= expectedLength;
         }
 
         private HttpResponse ParseHttpResponse(string response)

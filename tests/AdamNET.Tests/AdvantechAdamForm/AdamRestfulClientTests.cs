@@ -206,5 +206,13 @@ namespace AdamNET.Tests.AdvantechAdamForm
             string list = string.Concat(Enumerable.Range(0, 600).Select(i => "client" + i + ".der\r\n"));
             Assert.Equal("200 " + list.TrimEnd(), GetOverTls(0, list)[0]);
         }
+
+        [Fact]
+        public void AReplyWithNonAsciiTextIsReadWhole()
+        {
+            // 41 bytes of head, then the body: its "ü" is split between the first read of 8192 bytes and the next.
+            string split = new string('a', 8150) + "ü";
+            Assert.Equal(new[] { "200 Zähler.der", "200 " + split }, GetOverTls(0, "Zähler.der", split));
+        }
     }
 }
