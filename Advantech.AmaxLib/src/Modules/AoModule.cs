@@ -499,12 +499,8 @@ namespace Advantech.AmaxLib.Modules
         /// </summary>
         private ushort AoTransferToRawDataHelper(object origData, AoChannelTransferInfo info)
         {
-            double db_orig = Convert.ToDouble(origData);
-            double dTemp = info.rangeInfo.fHigh - info.rangeInfo.fLow;
-            dTemp = dTemp / (Math.Pow(2, info.resolution) - 1);
             // A value outside the range takes the code of the nearer end (0 or 65535).
-            ushort usTemp = (ushort)Math.Min(Math.Max(Math.Round((db_orig - info.rangeInfo.fLow) / dTemp), 0), ushort.MaxValue);
-            return usTemp;
+            return TransferToRawData(Convert.ToDouble(origData), info.resolution, info.rangeInfo);
         }
 
         protected override string GetChannelPrefix()
